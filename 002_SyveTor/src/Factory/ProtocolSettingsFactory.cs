@@ -1,0 +1,21 @@
+using SyveTor.Model.BACnet;
+using SyveTor.Model;
+using SyveTor.StringTables;
+
+using SolreZo.BACnet.BACnetObjectLibrary;
+using SolreZo.BACnet.BACnetObjectLibrary.Object;
+using SolreZo.BACnet.BACnetBaseLibrary;
+using SolreZo.BACnet.BACnetCommunicator;
+
+namespace SyveTor.Factory
+{
+    /// <summary>
+    /// Holds no state and defines no members.
+    /// </summary>
+    class ProtocolSettingsFactory
+    {
+        public ProtocolSettingsFactory()
+        {
+        }
+    }
+}
