@@ -10,7 +10,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using SyveTor.Model;
 using SyveTor.Tools;
-using SyveTor.Tools.Enums;
+using static SyveTor.Tools.Enums;
 using Resources = SyveTor.StringTables.Resources;
 using System.Configuration;
 using System.Reflection;

@@ -12,7 +12,6 @@ using SyveTor.Model.BACnet;
 using SyveTor.Tools;
 using System.Collections;
 using SyveTor.Model;
-using SyveTor.Constants;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using System.Windows.Markup;

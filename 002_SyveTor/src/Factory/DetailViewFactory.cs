@@ -7,9 +7,7 @@ using SyveTor.Model;
 using System.Windows;
 
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SolreZo.BACnet.BACnetObjectLibrary.Object;
 using SolreZo.BACnet.BACnetBaseLibrary;
-using SolreZo.BACnet.BACnetCommunicator;
 namespace SyveTor.Factory
 {
     public class DetailViewFactory

@@ -1,11 +1,7 @@
-using SyveTor.Functions.Common;
 using SyveTor.Model;
-using SyveTor.Model.Controls;
 using SyveTor.Model.BACnet;
 using SyveTor.StringTables;
 using System.Windows;
-using SyveTor.Model.Controls.TypedControls;
-using BacnetLibrary;
 using SyveTor.Views;
 
 namespace SyveTor.Factory

@@ -2,17 +2,9 @@ using SolreZo.BACnet.BACnetBaseLibrary;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using SyveTor.View.Tabs;
-using SyveTor.HelperClasses;
-using SyveTor.HelperClasses.BACnet;
 using SyveTor.StringTables;
-using System.Windows.Controls.DataVisualization.Charting;
-using SyveTor.HelperClasses.Utils;
-using ZALRIVO.Framework;
-using SyveTor.Views.WindowsForms;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using System.Windows.Media.Effects;
-using SyveTor.View.Tabs.GridEvents;
 using Microsoft.Win32;
 
 

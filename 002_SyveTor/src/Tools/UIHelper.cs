@@ -6,7 +6,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Threading;
 using SyveTor.Controls;
-using SyveTor.ViewModel;
 
 namespace SyveTor.Tools
 {

@@ -101,20 +101,20 @@ namespace SyveTor.Views
         {
             Dictionary<int, string> ret = new Dictionary<int, string>() {
                                                                 { 255, "*" },
-                                                                { 1, Resources.STR_JANUAR },
-                                                                { 2, Resources.STR_FEBRUAR },
-                                                                { 3, Resources.STR_MARCH },
-                                                                { 4, Resources.STR_APRIL },
-                                                                { 5, Resources.STR_MAI },
-                                                                { 6, Resources.STR_JUNI },
-                                                                { 7, Resources.STR_JULI },
-                                                                { 8, Resources.STR_AUGUST },
-                                                                { 9, Resources.STR_SEPTEMBER },
-                                                                { 10, Resources.STR_OKTOBER },
-                                                                { 11, Resources.STR_NOVEMBER },
-                                                                { 12, Resources.STR_DEZEMBER },
-                                                                { 13, Resources.STR_ODD },
-                                                                { 14, Resources.STR_EVEN }
+                                                                { 1, StringTables.Resources.STR_JANUAR },
+                                                                { 2, StringTables.Resources.STR_FEBRUAR },
+                                                                { 3, StringTables.Resources.STR_MARCH },
+                                                                { 4, StringTables.Resources.STR_APRIL },
+                                                                { 5, StringTables.Resources.STR_MAI },
+                                                                { 6, StringTables.Resources.STR_JUNI },
+                                                                { 7, StringTables.Resources.STR_JULI },
+                                                                { 8, StringTables.Resources.STR_AUGUST },
+                                                                { 9, StringTables.Resources.STR_SEPTEMBER },
+                                                                { 10, StringTables.Resources.STR_OKTOBER },
+                                                                { 11, StringTables.Resources.STR_NOVEMBER },
+                                                                { 12, StringTables.Resources.STR_DEZEMBER },
+                                                                { 13, StringTables.Resources.STR_ODD },
+                                                                { 14, StringTables.Resources.STR_EVEN }
                                                         };
 
 
@@ -134,9 +134,9 @@ namespace SyveTor.Views
             {
                 ret.Add(i, i.ToString(CultureInfo.InvariantCulture));
             }
-            ret.Add(32, Resources.STR_LASTDAY);
-            ret.Add(33, Resources.STR_ODD);
-            ret.Add(34, Resources.STR_EVEN);
+            ret.Add(32, StringTables.Resources.STR_LASTDAY);
+            ret.Add(33, StringTables.Resources.STR_ODD);
+            ret.Add(34, StringTables.Resources.STR_EVEN);
 
             return ret;
         }

@@ -3,19 +3,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 using SolreZo.BACnet.BACnetBaseLibrary;
-using SolreZo.BACnet.BACnetBaseLibrary.Objects;
-using SolreZo.BACnet.BACnetBaseLibrary.Helper;
 using SyveTor.Factory.Controller;
 using SyveTor.Factory.Controller.BACnet;
-using SyveTor.Model.Debug;
 using SyveTor.Factory;
 using SyveTor.Model;
 using SyveTor.Tools;
 using SyveTor.StringTables;
 using System.Data;
-using SolreZo.BACnet.BACnetBaseLibrary.ApduServices.Confirmed;
-using SyveTor.Model.BACnetException;
-using SyveTor.Factory.Routing;
 using System.Windows.Threading;
 
 namespace SyveTor.Views

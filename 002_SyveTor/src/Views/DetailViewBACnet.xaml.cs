@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using SyveTor.Controllers.BACnet;
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Factory.Controller;
-using SolreZo.Extension;
 using SolreZo.BACnet.BACnetObjectLibrary;
 
 namespace SyveTor.Views

@@ -1,15 +1,10 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using SyveTor.Controller;
-using SyveTor.Exceptions;
-using SyveTor.Logistic;
 using SyveTor.Model;
 using SyveTor.Model.BACnet;
-using SyveTor.Properties;
 using Controls = SyveTor.Controls;
-using Factory = SyveTor.Factory.Controller.BACnet;
-using Log = SyveTor.Logistic.Logger;
+using BACnetControllers = SyveTor.Factory.Controller.BACnet;
 
 namespace SyveTor.Views
 {
@@ -22,9 +17,9 @@ namespace SyveTor.Views
         /// The change callback keeps DataContext in step with DataSource, so bindings follow any
         /// later reassignment too.
         /// </summary>
-        public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register("DataSource", typeof(Factory.DetailViewControllerBACnetAnalogInput), typeof(DetailViewBACnetAnalogInput), new PropertyMetadata(null, OnDataSourceChanged));
+        public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register("DataSource", typeof(BACnetControllers.DetailViewControllerBACnetAnalogInput), typeof(DetailViewBACnetAnalogInput), new PropertyMetadata(null, OnDataSourceChanged));
 		
-        public DetailViewBACnetAnalogInput(Factory.DetailViewControllerBACnetAnalogInput vm)
+        public DetailViewBACnetAnalogInput(BACnetControllers.DetailViewControllerBACnetAnalogInput vm)
         {
             // Must run before anything touches txtSearch, autoRefresh or notCl, which exist only
             // once the XAML is loaded.
@@ -87,9 +82,9 @@ namespace SyveTor.Views
                 view.SetDataSource();
         }
 
-        public Factory.DetailViewControllerBACnetAnalogInput DataSource
+        public BACnetControllers.DetailViewControllerBACnetAnalogInput DataSource
         {
-            get { return (Factory.DetailViewControllerBACnetAnalogInput)GetValue(DataSourceProperty); }
+            get { return (BACnetControllers.DetailViewControllerBACnetAnalogInput)GetValue(DataSourceProperty); }
             set { SetValue(DataSourceProperty, value); }
         }
 

@@ -2,15 +2,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using SyveTor.Controller;
-using SyveTor.Exceptions;
-using SyveTor.Logistic;
 using SyveTor.Model;
 using SyveTor.Model.BACnet;
-using SyveTor.Properties;
 using Controls = SyveTor.Controls;
-using Factory = SyveTor.Factory.Controller.BACnet;
-using Log = SyveTor.Logistic.Logger;
+using BACnetControllers = SyveTor.Factory.Controller.BACnet;
 
 namespace SyveTor.Views
 {
@@ -23,9 +18,9 @@ namespace SyveTor.Views
         /// The change callback keeps DataContext in step with DataSource, so bindings follow any
         /// later reassignment too.
         /// </summary>
-        public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register("DataSource", typeof(Factory.DetailViewControllerBACnetAnalogValue), typeof(DetailViewBACnetAnalogValue), new PropertyMetadata(null, OnDataSourceChanged));
+        public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register("DataSource", typeof(BACnetControllers.DetailViewControllerBACnetAnalogValue), typeof(DetailViewBACnetAnalogValue), new PropertyMetadata(null, OnDataSourceChanged));
 		
-        public DetailViewBACnetAnalogValue(Factory.DetailViewControllerBACnetAnalogValue vm)
+        public DetailViewBACnetAnalogValue(BACnetControllers.DetailViewControllerBACnetAnalogValue vm)
         {
             // Must run before anything touches txtSearch or autoRefresh, which exist only once the
             // XAML is loaded.
@@ -86,9 +81,9 @@ namespace SyveTor.Views
                 view.SetDataSource();
         }
 
-        public Factory.DetailViewControllerBACnetAnalogValue DataSource
+        public BACnetControllers.DetailViewControllerBACnetAnalogValue DataSource
         {
-            get { return (Factory.DetailViewControllerBACnetAnalogValue)GetValue(DataSourceProperty); }
+            get { return (BACnetControllers.DetailViewControllerBACnetAnalogValue)GetValue(DataSourceProperty); }
             set { SetValue(DataSourceProperty, value); }
         }
 

@@ -4,17 +4,12 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using SyveTor.Controls;
-using SyveTor.Topology;
-using SyveTor.Utils;
-using LORVIRA.Util;
 using SyveTor.Model.BACnet;
 using SyveTor.Factory.Controller;
 using SyveTor.Factory.Controller.BACnet;
-using SyveTor.Factory.Links;
 using SyveTor.Factory;
 using SyveTor.Controls.Schedule;
 using SolreZo.BACnet.BACnetBaseLibrary;
-using SyveTor.Controls.ViewAction;
 
 namespace SyveTor.Views {
     /// <summary>

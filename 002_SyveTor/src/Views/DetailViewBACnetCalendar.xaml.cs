@@ -13,7 +13,6 @@ namespace SyveTor.Views
     using System.Windows.Input;
     using System.Windows.Media;
     using SyveTor.Factory;
-    using SyveTor.Factory.BACnet;
     using SyveTor.Factory.Controller.BACnet;
     using System.Text.RegularExpressions;
     using SyveTor.Model;

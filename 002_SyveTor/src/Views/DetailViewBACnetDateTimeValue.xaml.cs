@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using SyveTor.Controls;
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Model.BACnet;
-using SyveTor.ValueConvert;
 using SyveTor.StringTables;
 
 namespace SyveTor.Views

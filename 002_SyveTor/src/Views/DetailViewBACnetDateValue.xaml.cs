@@ -12,7 +12,6 @@ using SyveTor.StringTables;
 using SyveTor.Tools;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SolreZo.BACnet.EncodingTools;
 
 namespace SyveTor.Views
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Model.BACnet;
 using System.Diagnostics.Contracts;
-using BACeyeFree.BACnet.BACnetObjectExtension;
 
 #endregion
 

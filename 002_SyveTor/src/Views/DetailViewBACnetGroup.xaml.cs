@@ -3,10 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using SyveTor.Controls;
 using SyveTor.Factory.Controller.BACnet;
-using SyveTor.Messaging;
 using SyveTor.Model;
 using SyveTor.Model.BACnet;
-using Action = SyveTor.Messaging.Action;
 using SyveTor.StringTables;
 
 namespace SyveTor.Views

@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using BACnetBaseLibrary;
 using SyveTor.Factory.Controller.BACnet;
-using SyveTor.Helpers;
 using SyveTor.Model.BACnet;
-using BACnetObjectLibrary;
 
 namespace SyveTor.Views
 {

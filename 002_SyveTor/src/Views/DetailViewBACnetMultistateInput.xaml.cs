@@ -6,7 +6,6 @@ using SyveTor.Tools;
 using SyveTor.Controls;
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Model.BACnet;
-using SyveTor.Enumerations.BACnet;
 
 namespace SyveTor.Views
 {

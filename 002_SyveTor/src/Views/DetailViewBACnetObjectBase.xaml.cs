@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using SyveTor.Factory.Controller.BACnet;
-using Action = SyveTor.Messaging.Action;
-using SyveTor.Messaging;
 using SyveTor.Model;
 
 

@@ -211,7 +211,7 @@ namespace SyveTor.Views
                 {
                     // Switching tabs from a chart click asks first; on Cancel the selection is
                     // left unchanged.
-                    if (MessageBox.Show(Resources.SwitchToExceptionSchedules, Resources.SwitchTabStrip, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+                    if (MessageBox.Show(StringTables.Resources.SwitchToExceptionSchedules, StringTables.Resources.SwitchTabStrip, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                     {
                         this.tabException.IsSelected = true;
                         this.SelectExceptionTimeFromGrafik(markerHelper);
@@ -226,7 +226,7 @@ namespace SyveTor.Views
                 }
                 else
                 {
-                    if (MessageBox.Show(Resources.SwitchToWeeklySchedules, Resources.SwitchTabStrip, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+                    if (MessageBox.Show(StringTables.Resources.SwitchToWeeklySchedules, StringTables.Resources.SwitchTabStrip, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                     {
                         this.tabWeekly.IsSelected = true;
                         this.SelectWeeklyTimeFromGrafik(markerHelper);
@@ -621,7 +621,7 @@ namespace SyveTor.Views
         {
             if (this.dgWeeklySchedule.SelectedItems != null && this.dgWeeklySchedule.SelectedItems.Count > 0)
             {
-                var result = MessageBox.Show(Resources.DetailViewBACnetSchedule_BtnDeleteClick_Soll_der_ausgewählte_Eintrag_unwiderruflich_geloescht_werden_, Resources.DetailViewBACnetCalendar_BtnDeleteClick_Loeschen,
+                var result = MessageBox.Show(StringTables.Resources.DetailViewBACnetSchedule_BtnDeleteClick_Soll_der_ausgewählte_Eintrag_unwiderruflich_geloescht_werden_, StringTables.Resources.DetailViewBACnetCalendar_BtnDeleteClick_Loeschen,
                                              MessageBoxButton.YesNo, MessageBoxImage.Question);
                 if (result == MessageBoxResult.Yes)
                 {
@@ -711,8 +711,8 @@ namespace SyveTor.Views
 
                     var result =
                         MessageBox.Show(
-                            Resources.DetailViewBACnetSchedule_BtnDeleteClick_Soll_der_ausgewählte_Eintrag_unwiderruflich_geloescht_werden_,
-                            Resources.DetailViewBACnetCalendar_BtnDeleteClick_Loeschen,
+                            StringTables.Resources.DetailViewBACnetSchedule_BtnDeleteClick_Soll_der_ausgewählte_Eintrag_unwiderruflich_geloescht_werden_,
+                            StringTables.Resources.DetailViewBACnetCalendar_BtnDeleteClick_Loeschen,
                             MessageBoxButton.YesNo, MessageBoxImage.Question);
                     if (result == MessageBoxResult.Yes)
                     {
@@ -840,7 +840,7 @@ namespace SyveTor.Views
         {
             if (this.dgEx.SelectedItems.Count > 0)
             {
-                var result = MessageBox.Show(Resources.DetailViewBACnetSchedule_BtnDeleteClick_Soll_der_ausgewählte_Eintrag_unwiderruflich_geloescht_werden_, Resources.DetailViewBACnetCalendar_BtnDeleteClick_Loeschen,
+                var result = MessageBox.Show(StringTables.Resources.DetailViewBACnetSchedule_BtnDeleteClick_Soll_der_ausgewählte_Eintrag_unwiderruflich_geloescht_werden_, StringTables.Resources.DetailViewBACnetCalendar_BtnDeleteClick_Loeschen,
                                              MessageBoxButton.YesNo, MessageBoxImage.Question);
                 if (result == MessageBoxResult.Yes)
                 {
@@ -918,9 +918,9 @@ namespace SyveTor.Views
                 // enabled. Items are matched on their header text, so "Edit", which uses a literal
                 // header, is always disabled here.
                 if (menItem != null &&
-                    (string)menItem.Header != Resources.DetailViewBACnetSchedule_btnNewExceptionSchedule_New_TimeValue_Entry &&
-                    (string)menItem.Header != Resources.CopyEPICs &&
-                    (string)menItem.Header != Resources.ShowEPICs)
+                    (string)menItem.Header != StringTables.Resources.DetailViewBACnetSchedule_btnNewExceptionSchedule_New_TimeValue_Entry &&
+                    (string)menItem.Header != StringTables.Resources.CopyEPICs &&
+                    (string)menItem.Header != StringTables.Resources.ShowEPICs)
                 {
                     menItem.IsEnabled = false;
                 }
@@ -933,9 +933,9 @@ namespace SyveTor.Views
             {
                 // Without a selected special event, only adding a new event and the EPICs actions
                 // remain usable.
-                if (menItem != null && (string)menItem.Header != Resources.DetailViewBACnetSchedule_btnNewSpecialEvent_New_Special_Event &&
-                     (string)menItem.Header != Resources.CopyEPICs &&
-                     (string)menItem.Header != Resources.ShowEPICs)
+                if (menItem != null && (string)menItem.Header != StringTables.Resources.DetailViewBACnetSchedule_btnNewSpecialEvent_New_Special_Event &&
+                     (string)menItem.Header != StringTables.Resources.CopyEPICs &&
+                     (string)menItem.Header != StringTables.Resources.ShowEPICs)
                 {
                     menItem.IsEnabled = false;
                 }
@@ -948,9 +948,9 @@ namespace SyveTor.Views
             {
                 // Without a selected weekly row, only adding a new daily entry and the EPICs
                 // actions remain usable.
-                if (menItem != null && (string)menItem.Header != Resources.DetailViewBACnetSchedule__New_daily_schedule &&
-                     (string)menItem.Header != Resources.CopyEPICs &&
-                     (string)menItem.Header != Resources.ShowEPICs)
+                if (menItem != null && (string)menItem.Header != StringTables.Resources.DetailViewBACnetSchedule__New_daily_schedule &&
+                     (string)menItem.Header != StringTables.Resources.CopyEPICs &&
+                     (string)menItem.Header != StringTables.Resources.ShowEPICs)
                 {
                     menItem.IsEnabled = false;
                 }

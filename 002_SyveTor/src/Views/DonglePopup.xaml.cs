@@ -61,7 +61,7 @@ namespace SyveTor.Views
         private void btnToProgramClickEventHandler(object sender, RoutedEventArgs e)
         {
             var checkResult = Dongle.CheckDongle(Licensing.CurrentLicense.DongleId);
-            if (checkResult == CheckDongleResult.Passed)
+            if (checkResult == CheckDongleResult.OK)
             {
                 DialogResult = true;
                 return;

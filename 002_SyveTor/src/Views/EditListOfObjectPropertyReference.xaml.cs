@@ -5,8 +5,6 @@ using System.Windows.Media;
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Model.BACnet;
 using System.Text.RegularExpressions;
-using BACnetObjectLibrary;
-using BACnetBaseLibrary;
 using SyveTor.Controls;
 using SyveTor.Factory.Controller;
 

@@ -3,6 +3,7 @@ using System.Windows;
 using System;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
+using SyveTor.Factory.Controller;
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Model.BACnet;
 using SolreZo.BACnet.BACnetObjectLibrary;
@@ -76,7 +77,7 @@ namespace SyveTor.Views
             bool deviceFound = DataSource.DeviceFound();
             if (deviceFound)
             {
-                BACnetDevice device = DataSource.BacNetDevice;
+                Model.BACnet.BACnetDevice device = DataSource.BacNetDevice;
                 int instNumber = device.InstNumber;
                 // Invariant culture keeps the number free of culture-specific formatting.
                 TxtInstNumber.Text = instNumber.ToString(System.Globalization.CultureInfo.InvariantCulture);
@@ -134,7 +135,7 @@ namespace SyveTor.Views
         
         private void BtnAccept_Click(object sender, RoutedEventArgs e)
         {
-            BACnetDevice device = DataSource.BacNetDevice;
+            Model.BACnet.BACnetDevice device = DataSource.BacNetDevice;
             // A binding is added only when this instance number is not already in the static list,
             // so accepting a known number adds no duplicate. The device is still marked as
             // statically bound below in either case.

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using SyveTor.Controls;
+using SyveTor.Factory.Controller;
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Model;
 using SyveTor.Model.BACnet;

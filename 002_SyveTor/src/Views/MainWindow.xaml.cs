@@ -17,7 +17,7 @@ using SyveTor.Model;
 using SyveTor.Model.BACnet;
 using SyveTor.StringTables;
 using SyveTor.Tools;
-using SyveTor.Tools.Enums;
+using static SyveTor.Tools.Enums;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using Microsoft.Win32;
@@ -1600,7 +1600,7 @@ namespace SyveTor.Views
       if (!(Licensing.DemoMode == true))
       {
         var result = Dongle.CheckDongle(Licensing.CurrentLicense.DongleId);
-        if (result != CheckDongleResult.Ok)
+        if (result != CheckDongleResult.OK)
         {
           var popup = new DonglePopup(result);
           var retry = popup.ShowDialog();

@@ -6,9 +6,7 @@ namespace SyveTor.Views
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Documents;
-    using SyveTor.AppDatabase;
     using SyveTor.Model;
-    using SyveTor.TechnicalNotes;
 
     public class NoteEntry : INotifyPropertyChanged
     {

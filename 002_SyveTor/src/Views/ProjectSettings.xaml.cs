@@ -84,7 +84,7 @@ namespace SyveTor.Views
             // With nothing selected the button does nothing and shows no prompt.
             if (noteEntries.SelectedItems.Count > 0)
             {
-                if (MessageBox.Show("Wollen Sie die ausgewählte Notiz wirklich löschen?", Resources.ProductName, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                if (MessageBox.Show("Wollen Sie die ausgewählte Notiz wirklich löschen?", StringTables.Resources.ProductName, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
                     // With several rows selected, only SelectedItem (the first) is removed.
                     var noteEntry = (NoteEntry)noteEntries.SelectedItem;

@@ -3,7 +3,6 @@ namespace SyveTor.Views
     using System;
     using System.Windows.Controls;
 
-    using SyveTor.Managers;
 
     /// <summary>
     /// Encapsulates a file name and sets the visibility of menu entries.

@@ -10,7 +10,7 @@ using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Model.BACnet;
 using SyveTor.StringTables;
 using SyveTor.Tools;
-using SyveTor.Tools.Enums;
+using static SyveTor.Tools.Enums;
 using SyveTor.Tools.ObservableCollectionMt;
 
 namespace SyveTor.Views

@@ -179,7 +179,7 @@ namespace SyveTor.Views {
                 // OnClosed finds it by this same Tag string.
                 MenuItem zOOm = new MenuItem() {
                     Tag = "AllZooms",
-                    Header = Resources.ShowAllZooms
+                    Header = StringTables.Resources.ShowAllZooms
                 };
                 zOOm.Click += menAllItem_Click;
                 menuwind.Items.Add(zOOm);

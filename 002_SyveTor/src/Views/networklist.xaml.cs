@@ -5,7 +5,6 @@ namespace SyveTor.Views
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
-    using Factory.HelpClasses;
 
     /// <summary>
     /// Interaction logic for NetworkList.xaml

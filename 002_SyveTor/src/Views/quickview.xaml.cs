@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using SyveTor.Controls;
 using SyveTor.Factory.Controller;
 using SyveTor.Factory.Controller.BACnet;
-using SyveTor.Helper;
 using SyveTor.Model;
 using SyveTor.Model.BACnet;
 using SyveTor.StringTables;

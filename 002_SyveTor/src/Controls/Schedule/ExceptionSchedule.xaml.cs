@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using SyveTor.Extensions;
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Model;
 using SyveTor.Tools;

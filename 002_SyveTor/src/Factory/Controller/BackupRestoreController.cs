@@ -1,5 +1,4 @@
 using SyveTor.Model;
-using SyveTor.Scripting;
 using SyveTor.StringTables;
 using SyveTor.Tools;
 using SyveTor.Factory.Controller.BACnet;

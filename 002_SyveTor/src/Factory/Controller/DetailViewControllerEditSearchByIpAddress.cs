@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Controls;
 using SyveTor.Model;
 using SyveTor.Model.BACnet;
-using SyveTor.Controller;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using SyveTor.StringTables;
@@ -20,7 +19,7 @@ namespace SyveTor.Factory.Controller
     {
         public DeviceList DeviceList { get; set; }
         public Project CurrentProject { get; set; }
-        public BACnetDevice BacNetDevice;
+        public Model.BACnet.BACnetDevice BacNetDevice;
 
         public DetailViewControllerEditSearchByIpAddress(DeviceList deviceList, Project currentProject)
         {

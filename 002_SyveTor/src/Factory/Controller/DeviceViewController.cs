@@ -1,6 +1,5 @@
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Model.BACnet;
-using SyveTor.Model.Base;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using SyveTor.StringTables;

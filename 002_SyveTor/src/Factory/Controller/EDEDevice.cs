@@ -3,7 +3,6 @@ using System.Linq;
 using SyveTor.Model.BACnet;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SyveTor.Tools;
-using SyveTor.Model.BACnet.Constructed;
 using System.ComponentModel;
 
 namespace SyveTor.Factory.Controller

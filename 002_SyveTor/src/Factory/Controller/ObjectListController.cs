@@ -2,10 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 
-using AKSoftware.SetupProducer;
 using SyveTor.Tools;
 using SyveTor.Factory.Controller;
-using BACnetObjectLibrary;
 
 namespace SyveTor.Factory.Controller
 {

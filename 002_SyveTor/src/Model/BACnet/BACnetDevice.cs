@@ -5,11 +5,9 @@ using System.ComponentModel;
 using System.Linq;
 using System.Resources;
 
-using SyveTor.Beo;
-using SyveTor.Beo.Export;
 using SyveTor.StringTables;
 using SyveTor.Tools;
-using SyveTor.Tools.Enums;
+using static SyveTor.Tools.Enums;
 using SyveTor.Tools.ObservableCollectionMt;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;

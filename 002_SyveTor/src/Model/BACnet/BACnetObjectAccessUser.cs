@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SyveTor.Controller;
 using SyveTor.StringTables;
 
 namespace SyveTor.Model.BACnet

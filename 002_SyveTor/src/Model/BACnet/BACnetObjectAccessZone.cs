@@ -2,7 +2,6 @@ using System.Linq;
 using SyveTor.StringTables;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SolreZo.BACnet.EPICS;
 using PropertyLabel = SyveTor.StringTables.PropertyLabel;
 
 namespace SyveTor.Model.BACnet
@@ -183,7 +182,7 @@ namespace SyveTor.Model.BACnet
 				// shows beside a partial or missing array.
 				if (_eventTimeStamps.Value != null && _eventTimeStamps.Value.Count() == 3)
 				{
-					result = SyveTor.StringTables.EventTimeStamps.OffNormal;
+					result = SyveTor.StringTables.Resources.OffNormal;
 				}
 				return result;
 			}
@@ -198,7 +197,7 @@ namespace SyveTor.Model.BACnet
 				// are either shown together or hidden together.
 				if (_eventTimeStamps.Value != null && _eventTimeStamps.Value.Count() == 3)
 				{
-					result = SyveTor.StringTables.EventTimeStamps.Fault;
+					result = SyveTor.StringTables.Resources.Fault;
 				}
 				return result;
 			}
@@ -213,7 +212,7 @@ namespace SyveTor.Model.BACnet
 				// for example, all three labels stay empty.
 				if (_eventTimeStamps.Value != null && _eventTimeStamps.Value.Count() == 3)
 				{
-					result = SyveTor.StringTables.EventTimeStamps.Normal;
+					result = SyveTor.StringTables.Resources.Normal;
 				}
 				return result;
 			}

@@ -16,7 +16,7 @@ namespace SyveTor.Model.BACnet
         private readonly BACnetPropertyObjectReal _presenValue = 
             new BACnetPropertyObjectReal(PropertyLabel.Present_Value);
 
-        public BACnetObjectAnalogValue(BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+        public BACnetObjectAnalogValue(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
             : base(baseObject, currentProject,deviceSupportsReadPropMultiple)
         {}
 
@@ -61,7 +61,7 @@ namespace SyveTor.Model.BACnet
 
             NotifyPropertyChanged("ExistingProperties");
         }
-        public override void HandlePropCall(BACnetObjectLibrary.BACnetProperty prop)
+        public override void HandlePropCall(SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop)
         {
             base.HandlePropCall(prop);
 

@@ -283,5 +283,13 @@ namespace SyveTor.Model.BACnet
 
             return returnList;
         }
+
+        /// <summary>
+        /// Builds the EPICS form of a date list: the entries' EPICS strings in braces, separated by commas.
+        /// </summary>
+        public static string BuildEpicsStringForDateList(List<BACnetCalendarEntry> entries)
+        {
+            return "{" + string.Join(",", entries.Select(entry => entry.BuildEpicsString())) + "}";
+        }
     }
 }

@@ -18,7 +18,7 @@ namespace SyveTor.Model.BACnet
         private readonly BACnetPropertyObjectString _supportedFormats = new BACnetPropertyObjectString(PropertyLabel.Supported_Formats);
         private readonly BACnetPropertyObjectString _supportedFormatClasses = new BACnetPropertyObjectString(PropertyLabel.Supported_Format_Classes);
 
-        public BACnetObjectCredentialDataInput(BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+        public BACnetObjectCredentialDataInput(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         { }
 
@@ -82,7 +82,7 @@ namespace SyveTor.Model.BACnet
         /// <summary>
         /// The base handles shared properties first; ids not listed below are left to it alone.
         /// </summary>
-        public override void HandlePropCall(BACnetObjectLibrary.BACnetProperty prop)
+        public override void HandlePropCall(SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop)
         {
             base.HandlePropCall(prop);
             var propertyId = prop.PropertyId.EnumValue;

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using SyveTor.StringTables;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SolreZo.BACnet.BACnetProperties;
-using SolreZo.BACnet.BACnetTypeLibrary;
-using SolreZo.BACnet.DataStructures;
 
 namespace SyveTor.Model.BACnet
 {

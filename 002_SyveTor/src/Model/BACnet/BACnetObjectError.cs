@@ -1,11 +1,9 @@
 using System;
-using SyveTor.Model.Base;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using SyveTor.StringTables;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using System.Collections.Generic;
 using SyveTor.Factory;
-using SyveTor.Model.BACnet.Enum;
 
 namespace SyveTor.Model.BACnet
 {

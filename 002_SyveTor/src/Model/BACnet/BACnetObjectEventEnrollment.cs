@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using SyveTor.StringTables;
-using SyveTor.ViewModel.Strings;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
 

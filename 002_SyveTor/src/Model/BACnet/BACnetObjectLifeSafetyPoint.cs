@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using SolreZo.BACnet.BACnetBaseLibrary;
-using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows.Controls;
-using SyveTor.Dialogs;
 namespace SyveTor.Model.BACnet
 {
     /// <summary>

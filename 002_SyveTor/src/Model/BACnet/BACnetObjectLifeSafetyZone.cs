@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SyveTor.Model;
 using SyveTor.StringTables;
-using SyveTor.Persistency;
 
 namespace SyveTor.Model.BACnet
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Common.BaCSharp.Interface;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SyveTor.Extentions;
 using SyveTor.StringTables;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;

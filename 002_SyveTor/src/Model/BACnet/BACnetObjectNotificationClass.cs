@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using SyveTor.StringTables;
 using SolreZo.BACnet.BACnetBaseLibrary;
-using SolreZo.BACnet.BACnetLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SolreZo.BACnet.BACnetPrimitivLibrary;
 
 namespace SyveTor.Model.BACnet
 {

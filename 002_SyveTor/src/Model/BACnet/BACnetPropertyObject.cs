@@ -443,7 +443,7 @@ namespace SyveTor.Model.BACnet
     {
         public BACnetPropertyObjectDeviceStatus(string caption) : base(caption) { }
 
-        public BACnetDeviceStatus Value { get; set; }
+        public eBACnetDeviceStatus Value { get; set; }
 
         /// <summary>
         /// Gets the value as string.
@@ -816,7 +816,7 @@ namespace SyveTor.Model.BACnet
             // back to ToString.
             if (value != null && value is List<BACnetCalendarEntry>)
             {
-                return BACnetCalendarObject.BuildEpicsStringForDateList((value as List<BACnetCalendarEntry>));
+                return BACnetObjectCalendarObject.BuildEpicsStringForDateList((value as List<BACnetCalendarEntry>));
             }
 
             return base.GetTextForValue(value);

@@ -1,4 +1,3 @@
-using BACnetBaseLibrary.Common;
 using System.Windows.Controls;
 
 namespace SyveTor.Model.BACnet

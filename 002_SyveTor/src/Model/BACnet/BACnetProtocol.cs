@@ -11,7 +11,7 @@ using BacEye.DynamicResources;
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.StringTables;
 using SyveTor.Tools;
-using SyveTor.Tools.Enums;
+using static SyveTor.Tools.Enums;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
 

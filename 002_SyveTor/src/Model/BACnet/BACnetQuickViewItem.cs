@@ -5,7 +5,6 @@ using System.ComponentModel;
 
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SolreZo.BACnet.BACnetExtensionLibrary;
 using SyveTor.Tools;
 
 namespace SyveTor.Model.BACnet

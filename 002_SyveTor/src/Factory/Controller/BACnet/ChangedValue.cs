@@ -1,5 +1,4 @@
 using SyveTor.Model.BACnet;
-using SyveTor.Resource;
 using SolreZo.BACnet.BACnetBaseLibrary;
 
 namespace SyveTor.Factory.Controller.BACnet

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using SyveTor.Model.BACnet;
-using SyveTor.BACnetProtocol;
-using SyveTor.View.GridMapping;
 
 using SolreZo.BACnet.BACnetBaseLibrary;
-using SyveTor.Resource;
 
 namespace SyveTor.Factory.Controller.BACnet
 {

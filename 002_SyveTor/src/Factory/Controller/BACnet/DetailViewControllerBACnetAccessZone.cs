@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using SyveTor.Globalization;
-using SyveTor.Model.SBC;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SolreZo.SBC;
 using SyveTor.Model.BACnet;
 using System.Collections;
-using SolreZo.BACnet.BACnetSupport;
 
 namespace SyveTor.Factory.Controller.BACnet
 {

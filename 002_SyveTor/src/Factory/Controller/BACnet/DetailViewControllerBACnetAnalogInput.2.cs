@@ -1,10 +1,7 @@
 using System;
 using System.Windows;
 using SyveTor.Model.BACnet;
-using SyveTor.BACnetProtocol;
 using SolreZo.BACnet.BACnetBaseLibrary;
-using SyveTor.View.GridMapping;
-using SyveTor.Resource;
 
 namespace SyveTor.Factory.Controller.BACnet
 {

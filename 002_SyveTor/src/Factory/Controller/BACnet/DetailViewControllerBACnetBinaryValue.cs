@@ -5,10 +5,7 @@ using SyveTor.Model;
 using SyveTor.Model.BACnet;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using System.Collections.Generic;
-using SyveTor.UserControls.TrendDataViewer;
-using ProgressBar = SyveTor.UserControls.ProgressBarUserControl;
 using System.Windows;
-using SyveTor.Properties;
 #endregion
 
 namespace SyveTor.Factory.Controller.BACnet

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using SyveTor.Model.BACnet;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using ProgressBar = SyveTor.UserControls.ProgressBarUserControl;
 
 #endregion
 

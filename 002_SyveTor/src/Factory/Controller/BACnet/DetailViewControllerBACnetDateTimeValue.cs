@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows;
-using SyveTor.Helper;
 using SyveTor.Model;
 using SyveTor.Model.BACnet;
 using SolreZo.BACnet.BACnetBaseLibrary;

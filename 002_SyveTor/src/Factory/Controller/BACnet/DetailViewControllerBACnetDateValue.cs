@@ -7,7 +7,6 @@ using SolreZo.BACnet.BACnetObjectLibrary;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using SyveTor.CustomTreeview;
 
 using SolreZo.BACnet.BACnetBaseLibrary;
 

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-using SyveTor.Factory.Message;
 using SyveTor.Model;
 using SyveTor.StringTables;
-using SyveTor.ViewModel.Helper;
 
 using SolreZo.BACnet.BACnetBaseLibrary;
 

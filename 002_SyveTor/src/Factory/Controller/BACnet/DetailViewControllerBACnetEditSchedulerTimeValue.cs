@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using SyveTor.CustomTreeview;
 
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SyveTor.StringTables;

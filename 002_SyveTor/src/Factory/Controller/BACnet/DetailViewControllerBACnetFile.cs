@@ -2,7 +2,6 @@ using System;
 using SyveTor.Model;
 using SyveTor.Model.BACnet;
 using SyveTor.Tools;
-using SyveTor.Model.Base;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SyveTor.StringTables;

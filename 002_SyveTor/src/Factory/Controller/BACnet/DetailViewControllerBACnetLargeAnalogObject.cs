@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using SyveTor.Core;
 using SyveTor.Model.BACnet;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using SyveTor.Core;
-using SyveTor.Events.Events;
 using SyveTor.Model.BACnet;
 using SolreZo.BACnet.BACnetObjectLibrary;
 

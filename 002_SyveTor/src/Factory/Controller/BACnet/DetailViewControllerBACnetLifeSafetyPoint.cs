@@ -3,7 +3,6 @@ namespace SyveTor.Factory.Controller.BACnet
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using SyveTor.Editor;
     using SyveTor.Factory.Controller;
     using SyveTor.Model.BACnet;
     using SolreZo.BACnet.BACnetBaseLibrary;

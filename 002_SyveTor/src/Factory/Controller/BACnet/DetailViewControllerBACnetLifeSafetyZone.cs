@@ -1,14 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using SyveTor.Factory.Common;
-using SyveTor.Objects.Lists;
-using SyveTor.View;
 using SolreZo.BACnet.BACnetBaseLibrary;
-using SolreZo.BACnet.BACnetEventLibrary;
-using SolreZo.BACnet.BACnetException;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SolreZo.BACnet.BACnetPropertyLibrary;
-using SolreZo.BACnet.BACnetStandartLibrary;
 
 namespace SyveTor.Factory.Controller.BACnet
 {

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 
-using SolreZo.BACnet.BACnetSerializingLibrary;
 
 using SyveTor.Model.BACnet;
 using SyveTor.Factory.Controller;

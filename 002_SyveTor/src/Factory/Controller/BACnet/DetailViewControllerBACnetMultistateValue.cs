@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using SyveTor.Model.BACnet;
-using SyveTor.Utilities;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SyveTor.ViewModel;
 using System.Windows;
 
 namespace SyveTor.Factory.Controller.BACnet

@@ -11,9 +11,7 @@ using SyveTor.Model;
 using SyveTor.StringTables;
 
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SolreZo.BACnet.BACnetObjectLibrary.Object;
 using SolreZo.BACnet.BACnetBaseLibrary;
-using SolreZo.BACnet.BACnetCommunicator;
 
 
 using SyveTor.Controls;

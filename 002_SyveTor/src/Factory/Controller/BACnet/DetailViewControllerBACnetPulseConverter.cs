@@ -1,7 +1,5 @@
 using System.Windows.Controls;
-using SyveTor.Classes.Controller;
 using SyveTor.Model.BACnet;
-using SyveTor.Model.Project;
 using SolreZo.BACnet.BACnetObjectLibrary;
 
 namespace SyveTor.Factory.Controller.BACnet

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SyveTor.Extensions;
 using SyveTor.Model;
 using SyveTor.Model.BACnet;
-using SyveTor.Model.ItemsStore;
 using SyveTor.Tools;
 using SyveTor.Tools.ObservableCollectionMt;
 using SolreZo.BACnet.BACnetBaseLibrary;
-using SolreZo.BACnet.BACnetNetworkLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using System.ComponentModel;
 using System.Data;

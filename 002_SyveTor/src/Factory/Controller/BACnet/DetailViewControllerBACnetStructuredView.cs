@@ -1,11 +1,6 @@
 using System.Collections.Generic;
-using SyveTor.Factory.Common;
-using SyveTor.View;
-using SyveTor.Windows;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SolreZo.BACnet.BACnetPropertyLibrary;
-using SolreZo.BACnet.BACnetStandartLibrary;
 
 namespace SyveTor.Factory.Controller.BACnet
 {

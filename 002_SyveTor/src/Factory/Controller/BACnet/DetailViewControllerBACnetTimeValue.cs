@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using SyveTor.Model.BACnet;
 using SolreZo.BACnet.BACnetObjectLibrary;
-using SyveTor.Model.Project;
 using SyveTor.Factory.Controller;
 using SolreZo.BACnet.BACnetBaseLibrary;
-using SyveTor.Classes.Controller;
 using System.Windows;
 using System.Windows.Controls;
 

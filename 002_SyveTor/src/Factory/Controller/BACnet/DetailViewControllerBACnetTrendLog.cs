@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using SyveTor.Views;
-using SyveTor.Model.TypedList;
 using SyveTor.Model.BACnet;
 using SyveTor.Model;
 using System.Globalization;
-using SyveTor.Model.BACnet.TypedList;
 using System.Collections;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using SolreZo.BACnet.BACnetBaseLibrary;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using SyveTor.Model;
-using SyveTor.Utils;
 using SolreZo.BACnet.BACnetBaseLibrary;
 
 namespace SyveTor.Factory.Controller.BACnet

@@ -46,7 +46,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// Takes ownership of the event subscriptions for the given device. Every handler attached
         /// here must be detached in Cleanup.
         /// </summary>
-        public DeviceViewControllerBACnet(DeviceTreeControllerBACnet deviceTreeController, BACnetDevice device)
+        public DeviceViewControllerBACnet(DeviceTreeControllerBACnet deviceTreeController, Model.BACnet.BACnetDevice device)
         {
             Device = device;
             _deviceTreeController = deviceTreeController;
@@ -2347,7 +2347,7 @@ namespace SyveTor.Factory.Controller.BACnet
             get { return Device; }
         }
 
-        public BACnetDevice Device
+        public Model.BACnet.BACnetDevice Device
         {
             get; set;
         }
