@@ -135,9 +135,9 @@ namespace BacEye.DynamicResources
         #region helpers
         Uri GetResourcesUri(string resourceName)
         {
-            // Pack URI into the TelleDex assembly; the file must be built into that assembly under
-            // Resources, or loading fails when the image is first used.
-            return new Uri(string.Format(@"pack://application:,,,/TelleDex;component/Resources/{0}", resourceName));
+            // Pack URI into this assembly; the file must be built into it under Resources, or
+            // loading fails when the image is first used.
+            return new Uri(string.Format(@"pack://application:,,,/BacEye.DynamicResources;component/Resources/{0}", resourceName));
         }
         #endregion
     }
