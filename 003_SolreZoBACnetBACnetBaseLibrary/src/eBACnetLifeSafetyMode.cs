@@ -1,0 +1,24 @@
+namespace SolreZo.BACnet.BACnetBaseLibrary
+{
+    /// <summary>
+    /// Life safety mode (ASHRAE 135-2012, 21 BACnetLifeSafetyMode).
+    /// </summary>
+    public enum eBACnetLifeSafetyMode
+    {
+        Off                      = 0,
+        On                       = 1,
+        Test                     = 2,
+        Manned                   = 3,
+        Unmanned                 = 4,
+        Armed                    = 5,
+        Disarmed                 = 6,
+        Prearmed                 = 7,
+        Slow                     = 8,
+        Fast                     = 9,
+        Disconnected             = 10,
+        Enabled                  = 11,
+        Disabled                 = 12,
+        AutomaticReleaseDisabled = 13,
+        Default                  = 14
+    }
+}
