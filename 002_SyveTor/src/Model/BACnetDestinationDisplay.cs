@@ -67,7 +67,7 @@ namespace SyveTor.Model
 
             // RecipientData is copied only when its runtime type matches RecipientType. Otherwise
             // it is not set here.
-            if (destinationToCopy.RecipientType == eBACnetRecipientType.RECIPIENT_TYPE_RECIPIENT &&
+            if (destinationToCopy.RecipientType == eBACnetRecipientType.RecipientDevice &&
                 destinationToCopy.RecipientData is BACnetObjectId)
             {
                 BACnetObjectId objId = (BACnetObjectId)destinationToCopy.RecipientData;
@@ -75,7 +75,7 @@ namespace SyveTor.Model
                 retValue.RecipientData = retOId;
             }
 
-            if (destinationToCopy.RecipientType == eBACnetRecipientType.RECIPIENT_TYPE_MACADDR &&
+            if (destinationToCopy.RecipientType == eBACnetRecipientType.RecipientAddress &&
                 destinationToCopy.RecipientData is BACnetAddress)
             {
                 var address = (BACnetAddress)destinationToCopy.RecipientData;
@@ -196,11 +196,11 @@ namespace SyveTor.Model
         {
             get
             {
-                if (Destination.RecipientType == eBACnetRecipientType.RECIPIENT_TYPE_RECIPIENT)
+                if (Destination.RecipientType == eBACnetRecipientType.RecipientDevice)
                 {
                     return "device";
                 }
-                else if (Destination.RecipientType == eBACnetRecipientType.RECIPIENT_TYPE_MACADDR)
+                else if (Destination.RecipientType == eBACnetRecipientType.RecipientAddress)
                 {
                     return "MAC-adr";
                 }
@@ -221,13 +221,13 @@ namespace SyveTor.Model
             get
             {
                 string retVal = string.Empty;
-                if (Destination.RecipientType == eBACnetRecipientType.RECIPIENT_TYPE_RECIPIENT
+                if (Destination.RecipientType == eBACnetRecipientType.RecipientDevice
                     && Destination.RecipientData is BACnetObjectId)
                 {
                     BACnetObjectId recipientobjId = (BACnetObjectId)Destination.RecipientData;
                     retVal = recipientobjId.instNumber.ToString();
                 }
-                else if (Destination.RecipientType == eBACnetRecipientType.RECIPIENT_TYPE_MACADDR
+                else if (Destination.RecipientType == eBACnetRecipientType.RecipientAddress
                         && Destination.RecipientData is BACnetAddress)
                 {
                     BACnetAddress recipientAdr = (BACnetAddress)Destination.RecipientData;

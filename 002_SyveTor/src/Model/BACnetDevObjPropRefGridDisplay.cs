@@ -67,7 +67,7 @@ namespace SyveTor.Model
         {
             get
             {
-                var retVal = new BACnetObjectId(eBACnetObjectType.BACNET_OBJECT_TYPE_DEVICE, 0);
+                var retVal = new BACnetObjectId(eBACnetObjectType.Device, 0);
                 if (!DevObjPropRef.IsDeviceIdValid)
                 {
                     return retVal;

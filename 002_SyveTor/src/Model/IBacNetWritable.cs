@@ -22,7 +22,7 @@ namespace SyveTor.Model
         /// encoding (default ANSI) and codepage (default 0).
         /// </summary>
         bool WriteProperty(eBACnetPriorityLevel priority, BACnetPropertyId id,
-            object newVal, int arrayIndex,  string epicsString, int numberOfElements, eBACnetStringType encoding = eBACnetStringType.ANSI, int codepage = 0);
+            object newVal, int arrayIndex,  string epicsString, int numberOfElements, eBACnetStringType encoding = eBACnetStringType.Utf8, int codepage = 0);
 
         BACnetErrorReply LastError {get;}
   

@@ -53,10 +53,10 @@ namespace SyveTor.Model
             }
             switch (rec.RecordType)
             {
-                case eBACnetLogRecordType.logNull:
+                case eBACnetLogRecordType.Null:
                     this.LogDatum = "NULL";
                     break;
-                case eBACnetLogRecordType.logFailure:
+                case eBACnetLogRecordType.Failure:
                     // If the record's runtime type does not match its RecordType, the cast yields
                     // null and LogDatum stays null instead of throwing. The same holds for every
                     // typed case below.
@@ -69,7 +69,7 @@ namespace SyveTor.Model
                             Resources.LogRecordDisplayView_LogRecordDisplayView_Status+": " + f.Value.Status;
                     }
                     break;
-                case eBACnetLogRecordType.logBitString:
+                case eBACnetLogRecordType.BitString:
                     BACnetLogRecordBitString bstring = rec as BACnetLogRecordBitString;
                     if (bstring != null)
                     {
@@ -81,14 +81,14 @@ namespace SyveTor.Model
                         if (this.LogDatum != null && this.LogDatum.Length > 3) this.LogDatum = this.LogDatum.Substring(0, this.LogDatum.Length - 3);
                     }
                     break;
-                case eBACnetLogRecordType.logTimeChange:
+                case eBACnetLogRecordType.TimeChange:
                     BACnetLogRecordTimeChange change = rec as BACnetLogRecordTimeChange;
                     if (change != null)
                     {
                         this.LogDatum = change.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     }
                     break;
-                case eBACnetLogRecordType.logReal:
+                case eBACnetLogRecordType.Real:
                     BACnetLogRecordReal real = rec as BACnetLogRecordReal;
                     if (real != null)
                     {
@@ -99,7 +99,7 @@ namespace SyveTor.Model
                                                              System.Globalization.CultureInfo.InvariantCulture);
                     }
                     break;
-                case eBACnetLogRecordType.logBool:
+                case eBACnetLogRecordType.Bool:
                     BACnetLogRecordBool logbool = rec as BACnetLogRecordBool;
                     if (logbool!=null)
                     {
@@ -107,7 +107,7 @@ namespace SyveTor.Model
                     }
                     break;
 
-                case eBACnetLogRecordType.logStatus:
+                case eBACnetLogRecordType.Status:
                     BACnetLogRecordStatus status = rec as BACnetLogRecordStatus;
                     // A status record is only shown when it has exactly three flags; any other
                     // length leaves LogDatum null.
@@ -119,28 +119,28 @@ namespace SyveTor.Model
                     }
                     break;
 
-                case eBACnetLogRecordType.logSigned:
+                case eBACnetLogRecordType.Signed:
                     BACnetLogRecordSigned signed = rec as BACnetLogRecordSigned;
                     if (signed!=null)
                     {
                         this.LogDatum=signed.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     }
                     break;
-                case eBACnetLogRecordType.logUnsigned:
+                case eBACnetLogRecordType.Unsigned:
                     BACnetLogRecordUnsigned unsigned = rec as BACnetLogRecordUnsigned;
                     if (unsigned != null)
                     {
                         this.LogDatum = unsigned.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     }
                     break;
-                case eBACnetLogRecordType.logEnum:
+                case eBACnetLogRecordType.Enum:
                     BACnetLogRecordEnum logEnum = rec as BACnetLogRecordEnum;
                     if (logEnum != null)
                     {
                         this.LogDatum = logEnum.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     }
                     break;
-                case eBACnetLogRecordType.logAny:
+                case eBACnetLogRecordType.Any:
                     BACnetLogRecordAny anyEnum = rec as BACnetLogRecordAny;
                     if (anyEnum != null)
                     {

@@ -169,11 +169,11 @@ namespace SyveTor.Model
             // LogDatum null.
             switch (rec.RecordType)
             {
-                case eBACnetLogRecordType.nullValue:
+                case eBACnetLogRecordType.Null:
                     LogDatum = "NULL";
                     break;
                 // A failure record fills Function, Failure and Status and leaves LogDatum unset.
-                case eBACnetLogRecordType.failure:
+                case eBACnetLogRecordType.Failure:
                     fail = rec as BACnetLogRecordFailure;
                     if (fail != null)
                     {
@@ -182,7 +182,7 @@ namespace SyveTor.Model
                         Status = fail.Value.Status.ToString();
                     }
                     break;
-                case eBACnetLogRecordType.bitString:
+                case eBACnetLogRecordType.BitString:
                     bits = rec as BACnetLogRecordBitString;
                     if (bits != null)
                     {
@@ -197,22 +197,22 @@ namespace SyveTor.Model
                             LogDatum = LogDatum.Substring(0, LogDatum.Length - 3);
                     }
                     break;
-                case eBACnetLogRecordType.timeChange:
+                case eBACnetLogRecordType.TimeChange:
                     timechg = rec as BACnetLogRecordTimeChange;
                     if (timechg != null)
                         LogDatum = timechg.Value.ToString(CultureInfo.InvariantCulture);
                     break;
-                case eBACnetLogRecordType.real:
+                case eBACnetLogRecordType.Real:
                     lreal = rec as BACnetLogRecordReal;
                     if (lreal != null)
                         LogDatum = lreal.Value.ToString(string.Format("F{0}",Settings.Resolution), CultureInfo.InvariantCulture);
                     break;
-                case eBACnetLogRecordType.boolean:
+                case eBACnetLogRecordType.Bool:
                     lbool = rec as BACnetLogRecordBool;
                     if (lbool != null)
                         LogDatum = lbool.Value == true ? Resources.LogRecordDisplayView_LogRecordDisplayView_Wahr : Resources.LogRecordDisplayView_LogRecordDisplayView_Falsch;
                     break;
-                case eBACnetLogRecordType.status:
+                case eBACnetLogRecordType.Status:
                     status = rec as BACnetLogRecordStatus;
                     // The status bits are copied only when there are exactly three of them.
                     // Otherwise the three log flags keep their default of false.
@@ -223,22 +223,22 @@ namespace SyveTor.Model
                         LogInterrupted = status.Value[2];
                     }
                     break;
-                case eBACnetLogRecordType.signedInteger:
+                case eBACnetLogRecordType.Signed:
                     sint = rec as BACnetLogRecordSigned;
                     if (sint != null)
                         LogDatum = sint.Value.ToString(CultureInfo.InvariantCulture);
                     break;
-                case eBACnetLogRecordType.unsignedInteger:
+                case eBACnetLogRecordType.Unsigned:
                     luint = rec as BACnetLogRecordUnsigned;
                     if (luint != null)
                         LogDatum = luint.Value.ToString(CultureInfo.InvariantCulture);
                     break;
-                case eBACnetLogRecordType.enumeratedInteger:
+                case eBACnetLogRecordType.Enum:
                     eint = rec as BACnetLogRecordEnum;
                     if (eint != null)
                         LogDatum = eint.Value.ToString(CultureInfo.InvariantCulture);
                     break;
-                case eBACnetLogRecordType.any:
+                case eBACnetLogRecordType.Any:
                     BACnetLogRecordAny any = rec as BACnetLogRecordAny;
                     if (any != null)
                         LogDatum = any.ValueToString();

@@ -87,7 +87,7 @@ namespace SyveTor.Model
       _apduTimeout = 3000;
       _numberOfApduRetries = 5;
       _maxApduLengthAccepted = 1476;
-      _segmentationSupported = eBACnetSegmentation.Unsegmented;
+      _segmentationSupported = eBACnetSegmentation.no;
       _maxSegmentsAccepted = 16;
       _windowSize = 8;
       _useStaticDeviceAddressBinding = false;

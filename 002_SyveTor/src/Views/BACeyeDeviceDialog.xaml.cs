@@ -42,7 +42,7 @@ namespace SyveTor.Views
 			{
 				// Only segmentation support is applied. The value must be a boxed uint, or the
 				// unboxing cast throws.
-				if (prop.PropertyId == SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.SEGMENTATION_SUPPORTED)
+				if (prop.PropertyId == SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.SegmentationSupported)
 					deviceProperties.SegmentationSupported = (uint)value;
 			}
 		}

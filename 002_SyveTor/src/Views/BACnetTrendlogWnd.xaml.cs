@@ -174,7 +174,7 @@ namespace SyveTor.Views
                 {
                     switch (logRecord.RecordType)
                     {
-                        case eBACnetLogRecordType.LogStatus:
+                        case eBACnetLogRecordType.Status:
                             break;
                         case eBACnetLogRecordType.Real:
                             BACnetLogRecordReal realValueLogRecord = logRecord as BACnetLogRecordReal;
@@ -185,7 +185,7 @@ namespace SyveTor.Views
                                     chartPoints.Add(new KeyValuePair<DateTime, double>(dateTime, realValueLogRecord.Value));
                             }
                             break;
-                        case eBACnetLogRecordType.SignedValue:
+                        case eBACnetLogRecordType.Signed:
                             var signedValueLogRecord = logRecord as BACnetLogRecordSigned;
                             if (signedValueLogRecord != null)
                             {
@@ -194,7 +194,7 @@ namespace SyveTor.Views
                                     chartPoints.Add(new KeyValuePair<DateTime, double>(dateTime, signedValueLogRecord.Value));
                             }
                             break;
-                        case eBACnetLogRecordType.UnsignedValue:
+                        case eBACnetLogRecordType.Unsigned:
                             var unsignedValueLogRecord = logRecord as BACnetLogRecordUnsigned;
                             if (unsignedValueLogRecord != null)
                             {
@@ -205,7 +205,7 @@ namespace SyveTor.Views
                             break;
                         case eBACnetLogRecordType.BitString:
                             break;
-                        case eBACnetLogRecordType.Enumerated:
+                        case eBACnetLogRecordType.Enum:
                             break;
                         case eBACnetLogRecordType.Any:
                             var anyValueLogRecord = logRecord as BACnetLogRecordAny;

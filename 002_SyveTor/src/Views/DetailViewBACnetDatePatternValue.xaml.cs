@@ -78,7 +78,7 @@ namespace SyveTor.Views
         {
             // PropertyId is nullable; GetValueOrDefault lets the enum comparison run without
             // throwing when no id is set.
-            if (prop.PropertyId.GetValueOrDefault() == eBACnetPropertyId.PROP_PRESENT_VALUE && prop.PropertyId.HasValue)
+            if (prop.PropertyId.GetValueOrDefault() == eBACnetPropertyId.PresentValue && prop.PropertyId.HasValue)
             {
                 // Only the present value carries a write priority, taken from the priority the
                 // user currently has selected.

@@ -119,7 +119,7 @@ namespace SyveTor.Views
             var pid = prop.PropertyId;
             // The null test only has an effect if PropertyId is a nullable type; comparing against
             // the enum alone already rules out null.
-            if (pid != null && pid == SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.PROP_PRESENT_VALUE)
+            if (pid != null && pid == SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.PresentValue)
                 prop.Priority = ((DetailViewControllerBACnetDateTimePatternValue)DataSource).SelectedPrio;
             DataSource.AddChangedValue(prop, value);
             // Notifies every binding so the view shows the pending change at once.

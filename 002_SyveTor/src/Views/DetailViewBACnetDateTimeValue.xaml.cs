@@ -98,7 +98,7 @@ namespace SyveTor.Views
         {
             // Only the present value is written with a command priority. That priority is taken
             // from the priority currently selected in the controller.
-            if (prop.PropertyId == eBACnetPropertyId.PropertyIdentifierPresentValue)
+            if (prop.PropertyId == eBACnetPropertyId.PresentValue)
                 prop.Priority = DataSource.SelectedPrio;
             // The change is queued in the controller, not sent. NotifyAll refreshes the bindings
             // so the pending value is shown.

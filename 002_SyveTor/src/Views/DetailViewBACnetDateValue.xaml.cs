@@ -92,7 +92,7 @@ namespace SyveTor.Views
 
         private void ValueChanged(Object value, BACnetPropertyObject prop)
         {
-            if (prop.PropertyId == eBACnetPropertyId.Present_Value)
+            if (prop.PropertyId == eBACnetPropertyId.PresentValue)
             {
                 prop.Priority = DataSource.SelectedPrio;
             }

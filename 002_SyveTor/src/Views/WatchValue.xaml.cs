@@ -67,10 +67,10 @@ namespace SyveTor.Views {
             // Maps the property id to the name that Obj raises in PropertyChanged. Two ids use
             // custom names; the rest use the enum member name, or the caption when there is no id.
             switch (PropertyObject.PropertyId) {
-                case eBACnetPropertyId.PROP_LOW_LIMIT:
+                case eBACnetPropertyId.LowLimit:
                     key = "LowLimit";
                     break;
-                case eBACnetPropertyId.PROP_UNITS:
+                case eBACnetPropertyId.Units:
                     key = "Unit";
                     break;
                 default:

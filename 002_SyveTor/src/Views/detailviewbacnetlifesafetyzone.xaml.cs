@@ -94,8 +94,8 @@ namespace SyveTor.Views
 
             //Only allow certain Object Types
             var restrictedTypes = new System.Collections.Generic.List<eBACnetObjectType>();
-            restrictedTypes.Add(eBACnetObjectType.OBJECT_LIFE_SAFETY_ZONE);
-            restrictedTypes.Add(eBACnetObjectType.OBJECT_LIFE_SAFETY_POINT);
+            restrictedTypes.Add(eBACnetObjectType.LifeSafetyZone);
+            restrictedTypes.Add(eBACnetObjectType.LifeSafetyPoint);
 
 
             var vcEditDevObjRef = new DetailViewControllerBACnetEditDeviceObjectReference(bACnetDevObjReference, DataSource.DeviceInstance, DataSource.CurrentObjectList,restrictedTypes);

@@ -100,7 +100,7 @@ namespace SyveTor.Views
         private void ValueChanged(object value, BACnetPropertyObject prop)
         {
             //set also objects priority if presentvalue was changed
-            if (prop.PropertyId != null && prop.PropertyId.Value == eBACnetPropertyId.PRESENT_VALUE)
+            if (prop.PropertyId != null && prop.PropertyId.Value == eBACnetPropertyId.PresentValue)
             {
                 // The priority is attached before the value is queued, so the write goes out at
                 // the priority currently selected, not at the one chosen when the edit started.

@@ -164,17 +164,17 @@ namespace SyveTor.Factory.Controller
             // TRUE when the flag is set; FALSE only for LOG_DATUM records; an empty field for any
             // other record type, so unset flags on those types are not shown as FALSE.
             s = logRecord.LogDisabled ? "TRUE" :
-                logRecord.RecordType == eBACnetLogMultipleRecordType.LOG_DATUM ? "FALSE" : string.Empty;
+                logRecord.RecordType == eBACnetLogMultipleRecordType.LogData ? "FALSE" : string.Empty;
             sb.Append(s);            
             sb.Append(";");
 
             s = logRecord.LogBufferPurgedDisabled ? "TRUE" :
-                logRecord.RecordType == eBACnetLogMultipleRecordType.LOG_DATUM ? "FALSE" : string.Empty;
+                logRecord.RecordType == eBACnetLogMultipleRecordType.LogData ? "FALSE" : string.Empty;
             sb.Append(s);            
             sb.Append(";");
 
             s = logRecord.LogInterrupted ? "TRUE" :
-                logRecord.RecordType == eBACnetLogMultipleRecordType.LOG_DATUM ? "FALSE" : string.Empty;
+                logRecord.RecordType == eBACnetLogMultipleRecordType.LogData ? "FALSE" : string.Empty;
             sb.Append(s);
             sb.Append(";");
 

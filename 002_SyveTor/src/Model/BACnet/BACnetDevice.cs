@@ -159,7 +159,7 @@ public class BACnetDevice : Device, IBacNetWritable
         // ExistingProperties, so later read rounds skip it. Only ids already in the dictionary are
         // changed, so proprietary ids are never added here.
         if (Obj.LastError != null &&
-            Obj.LastError.Failure == eBACnetFailureType.FAILURE_BACNET_ERROR)
+            Obj.LastError.Failure == eBACnetFailureType.Error)
         {
             var error = Obj.LastError as BACnetError;
             if (error != null &&
@@ -280,7 +280,7 @@ public class BACnetDevice : Device, IBacNetWritable
 
             // The write uses the project's priority and wait turns. A failed write shows a message
             // box but still updates Instance.InstNumber locally.
-            if (!DeviceObjectInstance.WriteProperty(CurrentProject.WritePropertyPriority, (BACnetPropertyId)eBACnetPropertyId.PROP_OBJECT_IDENTIFIER, oid,
+            if (!DeviceObjectInstance.WriteProperty(CurrentProject.WritePropertyPriority, (BACnetPropertyId)eBACnetPropertyId.ObjectIdentifier, oid,
                 CurrentProject.ApduWaitTurns))
             {
                 System.Windows.Forms.MessageBox.Show(
@@ -353,7 +353,7 @@ public class BACnetDevice : Device, IBacNetWritable
         {
             Exists = true,
             PropertyId = null,
-            Value = eBACnetObjectType.OBJECT_DEVICE
+            Value = eBACnetObjectType.Device
         };
 
     public BACnetPropertyObjectUInt SystemStatus => _systemStatus;
@@ -668,7 +668,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 result = Instance.InstNumber.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
                 if ((Instance.Objects.Count > 0 &&
-                     Instance.Objects.Any(o => o.Key.type == eBACnetObjectType.OBJECT_DEVICE)) ||
+                     Instance.Objects.Any(o => o.Key.type == eBACnetObjectType.Device)) ||
                     Instance.LoadDeviceObject())
                 {
                     var dev = ((BACnetDeviceInstanceBase)Instance)[Instance.DeviceObjectId] as LibBACnetDevice;
@@ -706,62 +706,62 @@ public class BACnetDevice : Device, IBacNetWritable
 
     private IEnumerable<eBACnetPropertyId> PropertyIds1 => new List<eBACnetPropertyId>()
     {
-        eBACnetPropertyId.PROP_OBJECT_NAME,
-        eBACnetPropertyId.PROP_OBJECT_IDENTIFIER,
-        eBACnetPropertyId.PROP_DESCRIPTION,
-        eBACnetPropertyId.PROP_VENDOR_NAME,
-        eBACnetPropertyId.PROP_VENDOR_IDENTIFIER,
-        eBACnetPropertyId.PROP_OBJECT_LIST,
-        eBACnetPropertyId.PROP_MODEL_NAME,
-        eBACnetPropertyId.PROP_FIRMWARE_REVISION,
-        eBACnetPropertyId.PROP_APPLICATION_SOFTWARE_VERSION,
-        eBACnetPropertyId.PROP_SEGMENTATION_SUPPORTED,
-        eBACnetPropertyId.PROP_MAX_SEGMENTS_ACCEPTED,
-        eBACnetPropertyId.PROP_MAX_APDU_LENGTH_ACCEPTED,
-        eBACnetPropertyId.PROP_APDU_SEGMENT_TIMEOUT,
-        eBACnetPropertyId.PROP_APDU_TIMEOUT,
-        eBACnetPropertyId.PROP_NUMBER_OF_APDU_RETRIES,
-        eBACnetPropertyId.PROP_PROTOCOL_VERSION,
-        eBACnetPropertyId.PROP_PROTOCOL_REVISION,
-        eBACnetPropertyId.PROP_ACTIVE_VT_SESSIONS,
-        eBACnetPropertyId.PROP_ACTIVE_COV_SUBSCRIPTIONS,
-        eBACnetPropertyId.PROP_UTC_TIME_SYNCHRONIZATION_RECIPIENTS,
-        eBACnetPropertyId.PROP_DEVICE_ADDRESS_BINDING,
-        eBACnetPropertyId.PROP_MANUAL_SLAVE_ADDRESS_BINDING,
-        eBACnetPropertyId.PROP_SLAVE_ADDRESS_BINDING,
-        eBACnetPropertyId.PROP_STRUCTURED_OBJECT_LIST,
-        eBACnetPropertyId.PROP_SYSTEM_STATUS,
-        eBACnetPropertyId.PROP_LOCATION,
-        eBACnetPropertyId.PROP_VT_CLASSES_SUPPORTED
+        eBACnetPropertyId.ObjectName,
+        eBACnetPropertyId.ObjectIdentifier,
+        eBACnetPropertyId.Description,
+        eBACnetPropertyId.VendorName,
+        eBACnetPropertyId.VendorIdentifier,
+        eBACnetPropertyId.ObjectList,
+        eBACnetPropertyId.ModelName,
+        eBACnetPropertyId.FirmwareRevision,
+        eBACnetPropertyId.AppSoftwareVersion,
+        eBACnetPropertyId.SegmentationSupported,
+        eBACnetPropertyId.MaxSegmentsAccepted,
+        eBACnetPropertyId.MaxApduLengthAccepted,
+        eBACnetPropertyId.ApduSegmentTimeout,
+        eBACnetPropertyId.ApduTimeout,
+        eBACnetPropertyId.NumberOfApduRetries,
+        eBACnetPropertyId.ProtocolVersion,
+        eBACnetPropertyId.ProtocolRevision,
+        eBACnetPropertyId.ActiveVTSession,
+        eBACnetPropertyId.ActiveCovSubscriptions,
+        eBACnetPropertyId.UtcTimeSyncRecipients,
+        eBACnetPropertyId.DeviceAddressBinding,
+        eBACnetPropertyId.ManualSlaveAddressBinding,
+        eBACnetPropertyId.SlaveAddressBinding,
+        eBACnetPropertyId.StructuredObjectList,
+        eBACnetPropertyId.SystemStatus,
+        eBACnetPropertyId.Location,
+        eBACnetPropertyId.VTClassesSupported
     };
 
     private IEnumerable<eBACnetPropertyId> PropertyIds2 => new List<eBACnetPropertyId>()
     {
-        eBACnetPropertyId.PROP_PROTOCOL_OBJECT_TYPES_SUPPORTED,
-        eBACnetPropertyId.PROP_LOCAL_TIME,
-        eBACnetPropertyId.PROP_LOCAL_DATE,
-        eBACnetPropertyId.PROP_UTC_OFFSET,
-        eBACnetPropertyId.PROP_DAYLIGHT_SAVINGS_STATUS,
-        eBACnetPropertyId.PROP_ALIGN_INTERVALS,
-        eBACnetPropertyId.PROP_INTERVAL_OFFSET,
-        eBACnetPropertyId.PROP_LAST_RESTORE_TIME,
-        eBACnetPropertyId.PROP_TIME_OF_DEVICE_RESTART,
-        eBACnetPropertyId.PROP_MAX_MASTER,
-        eBACnetPropertyId.PROP_MAX_INFO_FRAMES,
-        eBACnetPropertyId.PROP_DATABASE_REVISION,
-        eBACnetPropertyId.PROP_CONFIGURATION_FILES,
-        eBACnetPropertyId.PROP_BACKUP_FAILURE_TIMEOUT,
-        eBACnetPropertyId.PROP_SLAVE_PROXY_ENABLE,
-        eBACnetPropertyId.PROP_AUTO_SLAVE_DISCOVERY,
-        eBACnetPropertyId.PROP_PROFILE_NAME,
-        eBACnetPropertyId.PROP_LAST_RESTART_REASON,
-        eBACnetPropertyId.PROP_TIME_SYNCHRONIZATION_INTERVAL,
-        eBACnetPropertyId.PROP_RESTORE_PREPARATION_TIME,
-        eBACnetPropertyId.PROP_BACKUP_PREPARATION_TIME,
-        eBACnetPropertyId.PROP_RESTORE_COMPLETION_TIME,
-        eBACnetPropertyId.PROP_BACKUP_AND_RESTORE_STATE,
-        eBACnetPropertyId.PROP_TIME_SYNCHRONIZATION_RECIPIENTS,
-        eBACnetPropertyId.PROP_RESTART_NOTIFICATION_RECIPIENTS
+        eBACnetPropertyId.ProtObjTypesSupported,
+        eBACnetPropertyId.LocalTime,
+        eBACnetPropertyId.LocalDate,
+        eBACnetPropertyId.UtcOffset,
+        eBACnetPropertyId.DaylightSavingsStatus,
+        eBACnetPropertyId.AlignIntervals,
+        eBACnetPropertyId.IntervalOffset,
+        eBACnetPropertyId.LastRestoreTime,
+        eBACnetPropertyId.TimeOfDeviceRestart,
+        eBACnetPropertyId.MaxMaster,
+        eBACnetPropertyId.MaxInfoFrames,
+        eBACnetPropertyId.DatabaseRevision,
+        eBACnetPropertyId.ConfigurationFiles,
+        eBACnetPropertyId.BackupFailureTimeout,
+        eBACnetPropertyId.SlaveProxyEnable,
+        eBACnetPropertyId.AutoSlaveDiscovery,
+        eBACnetPropertyId.ProfileName,
+        eBACnetPropertyId.LastRestartReason,
+        eBACnetPropertyId.TimeSyncInterval,
+        eBACnetPropertyId.RestorePreparationTime,
+        eBACnetPropertyId.BackupPreparationTime,
+        eBACnetPropertyId.RestoreCompletionTime,
+        eBACnetPropertyId.BackupAndRestoreState,
+        eBACnetPropertyId.TimeSyncRecipientS,
+        eBACnetPropertyId.RestartNotificationRecipients
     };
 
     /// <summary>
@@ -801,7 +801,7 @@ public class BACnetDevice : Device, IBacNetWritable
         {
             ExistingProperties.Add(eBACnetPropertyId, true);
         }
-        ExistingProperties.Add(eBACnetPropertyId.PROP_PROTOCOL_SERVICES_SUPPORTED, true);
+        ExistingProperties.Add(eBACnetPropertyId.ProtServicesSupported, true);
         NotifyPropertyChanged("ExistingProperties");
     }
 
@@ -990,49 +990,49 @@ public class BACnetDevice : Device, IBacNetWritable
         }
         // The few properties needed for the device list are read one by one first. The list view
         // can stop after these, and the order here is the order they appear.
-        if (ExistingProperties.TryGetValue(eBACnetPropertyId.PROP_DESCRIPTION, out var isExisting))
+        if (ExistingProperties.TryGetValue(eBACnetPropertyId.Description, out var isExisting))
         {
             if (isExisting)
             {
-                DoReadProp(obj, (int)eBACnetPropertyId.PROP_DESCRIPTION, worker);
+                DoReadProp(obj, (int)eBACnetPropertyId.Description, worker);
             }
         }
-        if (ExistingProperties.TryGetValue(eBACnetPropertyId.PROP_OBJECT_NAME, out isExisting))
+        if (ExistingProperties.TryGetValue(eBACnetPropertyId.ObjectName, out isExisting))
         {
             if (isExisting)
             {
-                DoReadProp(obj, (int)eBACnetPropertyId.PROP_OBJECT_NAME, worker);
+                DoReadProp(obj, (int)eBACnetPropertyId.ObjectName, worker);
             }
         }
-        if (ExistingProperties.TryGetValue(eBACnetPropertyId.PROP_PROTOCOL_SERVICES_SUPPORTED, out isExisting))
+        if (ExistingProperties.TryGetValue(eBACnetPropertyId.ProtServicesSupported, out isExisting))
         {
             if (isExisting)
             {
-                DoReadProp(obj, (int)eBACnetPropertyId.PROP_PROTOCOL_SERVICES_SUPPORTED, worker);
+                DoReadProp(obj, (int)eBACnetPropertyId.ProtServicesSupported, worker);
             }
         }
-        if (ExistingProperties.TryGetValue(eBACnetPropertyId.PROP_LOCATION, out isExisting))
+        if (ExistingProperties.TryGetValue(eBACnetPropertyId.Location, out isExisting))
         {
             if (isExisting)
             {
-                DoReadProp(obj, (int)eBACnetPropertyId.PROP_LOCATION, worker);
+                DoReadProp(obj, (int)eBACnetPropertyId.Location, worker);
             }
         }
-        if (ExistingProperties.TryGetValue(eBACnetPropertyId.PROP_MODEL_NAME, out isExisting))
+        if (ExistingProperties.TryGetValue(eBACnetPropertyId.ModelName, out isExisting))
         {
             if (isExisting)
             {
-                DoReadProp(obj, (int)eBACnetPropertyId.PROP_MODEL_NAME, worker);
+                DoReadProp(obj, (int)eBACnetPropertyId.ModelName, worker);
             }
         }
         // Load objectIdentifier (Question for devices with 0x3FFFFF)
         if (InstNumber == 4194303)
         {
-            if (ExistingProperties.TryGetValue(eBACnetPropertyId.PROP_OBJECT_IDENTIFIER, out isExisting))
+            if (ExistingProperties.TryGetValue(eBACnetPropertyId.ObjectIdentifier, out isExisting))
             {
                 if (isExisting)
                 {
-                    DoReadProp(obj, (int)eBACnetPropertyId.PROP_OBJECT_IDENTIFIER, worker);
+                    DoReadProp(obj, (int)eBACnetPropertyId.ObjectIdentifier, worker);
 
                     // This relies on HandlePropCall having already stored the answer in
                     // ObjectIdentifier through DoReadProp. If the read failed, the value seen here
@@ -1254,7 +1254,7 @@ public class BACnetDevice : Device, IBacNetWritable
             if (result.Result == null)
             {
                 if (result.Error != null &&
-                    result.Error.Failure == eBACnetFailureType.FAILURE_BACNET_ERROR)
+                    result.Error.Failure == eBACnetFailureType.Error)
                 {
                     var error = result.Error as BACnetError;
                     if (error != null &&
@@ -1391,7 +1391,7 @@ public class BACnetDevice : Device, IBacNetWritable
         {
             worker.CancelAsync();
         }
-        if (error != null && error.Failure == eBACnetFailureType.FAILURE_BACNET_ERROR)
+        if (error != null && error.Failure == eBACnetFailureType.Error)
         {
             var error2 = error as BACnetError;
             if (error2 != null)
@@ -1455,14 +1455,14 @@ public class BACnetDevice : Device, IBacNetWritable
         Obj.CreateEpicString(Obj.ObjectId, prop, 8192u);
         switch (prop.PropertyId.EnumValue)
         {
-            case eBACnetPropertyId.PROP_OBJECT_NAME:
+            case eBACnetPropertyId.ObjectName:
             {
                 DeviceName.SetProperties(prop, PropertyLabel.Object_Name, Obj, eListType.None);
                 DeviceName.Value = prop.DataToString;
                 NotifyPropertyChanged("DeviceName");
                 break;
             }
-            case eBACnetPropertyId.PROP_OBJECT_LIST:
+            case eBACnetPropertyId.ObjectList:
             {
                 var value = prop.DataToObjectList;
                 Object_List.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -1478,7 +1478,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("Object_List");
                 break;
             }
-            case eBACnetPropertyId.PROP_DEVICE_ADDRESS_BINDING:
+            case eBACnetPropertyId.DeviceAddressBinding:
             {
                 var value = prop.DataToAddressBindingList;
 
@@ -1504,7 +1504,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("DeviceAddressBinding");
                 break;
             }
-            case eBACnetPropertyId.PROP_ACTIVE_VT_SESSIONS:
+            case eBACnetPropertyId.ActiveVTSession:
             {
                 var value = prop.DataToVtSessionsList;
 
@@ -1536,7 +1536,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("ActiveVtSessions");
                 break;
             }
-            case eBACnetPropertyId.PROP_MODEL_NAME:
+            case eBACnetPropertyId.ModelName:
             {
                 ModelName.SetProperties(prop, PropertyLabel.Model_Name, Obj, eListType.None);
                 ModelName.Value = prop.DataToString;
@@ -1544,14 +1544,14 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("ModelName");
                 break;
             }
-            case eBACnetPropertyId.PROP_FIRMWARE_REVISION:
+            case eBACnetPropertyId.FirmwareRevision:
             {
                 FirmwareRevision.SetProperties(prop, PropertyLabel.Firmware_Revision, Obj, eListType.None);
                 FirmwareRevision.Value = prop.DataToString;
                 NotifyPropertyChanged("FirmwareRevision");
                 break;
             }
-            case eBACnetPropertyId.PROP_APPLICATION_SOFTWARE_VERSION:
+            case eBACnetPropertyId.AppSoftwareVersion:
             {
                 AppSoftwareVersion.SetProperties(prop, PropertyLabel.Application_Software_Version, Obj,
                     eListType.None);
@@ -1559,21 +1559,21 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("AppSoftwareVersion");
                 break;
             }
-            case eBACnetPropertyId.PROP_LOCATION:
+            case eBACnetPropertyId.Location:
             {
                 Location.SetProperties(prop, PropertyLabel.Location, Obj, eListType.None);
                 Location.Value = prop.DataToString;
                 NotifyPropertyChanged("Location");
                 break;
             }
-            case eBACnetPropertyId.PROP_DESCRIPTION:
+            case eBACnetPropertyId.Description:
             {
                 Description.SetProperties(prop, PropertyLabel.Description, Obj, eListType.None);
                 Description.Value = prop.DataToString;
                 NotifyPropertyChanged("Description");
                 break;
             }
-            case eBACnetPropertyId.PROP_MAX_APDU_LENGTH_ACCEPTED:
+            case eBACnetPropertyId.MaxApduLengthAccepted:
             {
                 MaxApduLengthAccepted.SetProperties(prop, PropertyLabel.Max_APDU_Length_Accepted, Obj,
                     eListType.None);
@@ -1581,21 +1581,21 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("MaxApduLengthAccepted");
                 break;
             }
-            case eBACnetPropertyId.PROP_LOCAL_TIME:
+            case eBACnetPropertyId.LocalTime:
             {
                 LocalTime.SetProperties(prop, PropertyLabel.Local_Time, Obj, eListType.None);
                 LocalTime.Value = prop.DataToBACnetTime;
                 NotifyPropertyChanged("LocalTime");
                 break;
             }
-            case eBACnetPropertyId.PROP_LOCAL_DATE:
+            case eBACnetPropertyId.LocalDate:
             {
                 LocalDate.SetProperties(prop, PropertyLabel.Local_Date, Obj, eListType.None);
                 LocalDate.Value = prop.DataToBACnetDate;
                 NotifyPropertyChanged("LocalDate");
                 break;
             }
-            case eBACnetPropertyId.PROP_DAYLIGHT_SAVINGS_STATUS:
+            case eBACnetPropertyId.DaylightSavingsStatus:
             {
                 DaylightSavingsStatus.SetProperties(prop, PropertyLabel.Daylight_Savings_Status, Obj,
                     eListType.None);
@@ -1603,7 +1603,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("DaylightSavingsStatus");
                 break;
             }
-            case eBACnetPropertyId.PROP_APDU_SEGMENT_TIMEOUT:
+            case eBACnetPropertyId.ApduSegmentTimeout:
             {
                 ApduSegmentTimeout.SetProperties(prop, PropertyLabel.APDU_Segment_Timeout, Obj,
                     eListType.None);
@@ -1611,14 +1611,14 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("ApduSegmentTimeout");
                 break;
             }
-            case eBACnetPropertyId.PROP_APDU_TIMEOUT:
+            case eBACnetPropertyId.ApduTimeout:
             {
                 ApduTimeout.SetProperties(prop, PropertyLabel.APDU_Timeout, Obj, eListType.None);
                 ApduTimeout.Value = prop.DataToUint;
                 NotifyPropertyChanged("ApduTimeout");
                 break;
             }
-            case eBACnetPropertyId.PROP_NUMBER_OF_APDU_RETRIES:
+            case eBACnetPropertyId.NumberOfApduRetries:
             {
                 NumberOfApduRetries.SetProperties(prop, PropertyLabel.Number_Of_APDU_Retries, Obj,
                     eListType.None);
@@ -1626,21 +1626,21 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("NumberOfApduRetries");
                 break;
             }
-            case eBACnetPropertyId.PROP_MAX_MASTER:
+            case eBACnetPropertyId.MaxMaster:
             {
                 MaxMaster.SetProperties(prop, PropertyLabel.Max_Master, Obj, eListType.None);
                 MaxMaster.Value = prop.DataToUint;
                 NotifyPropertyChanged("MaxMaster");
                 break;
             }
-            case eBACnetPropertyId.PROP_MAX_INFO_FRAMES:
+            case eBACnetPropertyId.MaxInfoFrames:
             {
                 MaxInfoFrames.SetProperties(prop, PropertyLabel.Max_Info_Frames, Obj, eListType.None);
                 MaxInfoFrames.Value = prop.DataToUint;
                 NotifyPropertyChanged("MaxInfoFrames");
                 break;
             }
-            case eBACnetPropertyId.PROP_OBJECT_IDENTIFIER:
+            case eBACnetPropertyId.ObjectIdentifier:
             {
                 ObjectIdentifier.SetProperties(prop, PropertyLabel.Object_Identifier, Obj, eListType.None);
                 // Object_Identifier is decoded as a one-element object list. Any other count
@@ -1653,14 +1653,14 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("ObjectIdentifier");
                 break;
             }
-            case eBACnetPropertyId.PROP_DATABASE_REVISION:
+            case eBACnetPropertyId.DatabaseRevision:
             {
                 DatabaseRevision.SetProperties(prop, PropertyLabel.Database_Revision, Obj, eListType.None);
                 DatabaseRevision.Value = prop.DataToUint;
                 NotifyPropertyChanged("DatabaseRevision");
                 break;
             }
-            case eBACnetPropertyId.PROP_CONFIGURATION_FILES:
+            case eBACnetPropertyId.ConfigurationFiles:
             {
                 var value = prop.DataToObjectList;
                 ConfigurationFiles.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -1676,7 +1676,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("ConfigurationFiles");
                 break;
             }
-            case eBACnetPropertyId.PROP_BACKUP_FAILURE_TIMEOUT:
+            case eBACnetPropertyId.BackupFailureTimeout:
             {
                 BackupFailureTimeout.SetProperties(prop, PropertyLabel.Backup_Failure_Timeout, Obj,
                     eListType.None);
@@ -1686,7 +1686,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("BackupFailureTimeout");
                 break;
             }
-            case eBACnetPropertyId.PROP_SLAVE_PROXY_ENABLE:
+            case eBACnetPropertyId.SlaveProxyEnable:
             {
                 var value = prop.EpicsString;
                 SlaveProxyEnable.WriteEpicsString = true;
@@ -1695,7 +1695,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("SlaveProxyEnable");
                 break;
             }
-            case eBACnetPropertyId.PROP_AUTO_SLAVE_DISCOVERY:
+            case eBACnetPropertyId.AutoSlaveDiscovery:
             {
                 var value = prop.EpicsString;
                 AutoSlaveDiscovery.WriteEpicsString = true;
@@ -1704,7 +1704,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("AutoSlaveDiscovery");
                 break;
             }
-            case eBACnetPropertyId.PROP_SLAVE_ADDRESS_BINDING:
+            case eBACnetPropertyId.SlaveAddressBinding:
             {
                 var value = prop.DataToAddressBindingList;
 
@@ -1731,7 +1731,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("SlaveAddressBinding");
                 break;
             }
-            case eBACnetPropertyId.PROP_MANUAL_SLAVE_ADDRESS_BINDING:
+            case eBACnetPropertyId.ManualSlaveAddressBinding:
             {
                 var value = prop.DataToAddressBindingList;
 
@@ -1758,14 +1758,14 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("ManualSlaveAddressBinding");
                 break;
             }
-            case eBACnetPropertyId.PROP_VENDOR_NAME:
+            case eBACnetPropertyId.VendorName:
             {
                 VendorName.SetProperties(prop, PropertyLabel.Vendor_Name, Obj, eListType.None);
                 VendorName.Value = prop.DataToString;
                 NotifyPropertyChanged("VendorName");
                 break;
             }
-            case eBACnetPropertyId.PROP_VENDOR_IDENTIFIER:
+            case eBACnetPropertyId.VendorIdentifier:
             {
                 VendorIdentifier.SetProperties(prop, PropertyLabel.Vendor_Identifier, Obj, eListType.None);
                 VendorIdentifier.Value = prop.DataToUShort;
@@ -1775,7 +1775,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("VendorIdentifier");
                 break;
             }
-            case eBACnetPropertyId.PROP_SEGMENTATION_SUPPORTED:
+            case eBACnetPropertyId.SegmentationSupported:
             {
                 SegmentationSupported.ItemsSourceColumns = new List<DataGridColumInfo>
                 {
@@ -1792,7 +1792,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("SegmentationSupported");
                 break;
             }
-            case eBACnetPropertyId.PROP_MAX_SEGMENTS_ACCEPTED:
+            case eBACnetPropertyId.MaxSegmentsAccepted:
             {
                 MaxSegmentsAccepted.SetProperties(prop, PropertyLabel.Max_Segments_Accepted, Obj,
                     eListType.None);
@@ -1800,7 +1800,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("MaxSegmentsAccepted");
                 break;
             }
-            case eBACnetPropertyId.PROP_VT_CLASSES_SUPPORTED:
+            case eBACnetPropertyId.VTClassesSupported:
             {
                 VtClassesSupported.ItemsSourceColumns = new List<DataGridColumInfo>
                 {
@@ -1835,21 +1835,21 @@ public class BACnetDevice : Device, IBacNetWritable
                 break;
             }
 
-            case eBACnetPropertyId.PROP_PROTOCOL_VERSION:
+            case eBACnetPropertyId.ProtocolVersion:
             {
                 ProtocolVersion.SetProperties(prop, PropertyLabel.Protocol_Version, Obj, eListType.None);
                 ProtocolVersion.Value = prop.DataToUint;
                 NotifyPropertyChanged("ProtocolVersion");
                 break;
             }
-            case eBACnetPropertyId.PROP_PROTOCOL_REVISION:
+            case eBACnetPropertyId.ProtocolRevision:
             {
                 ProtocolRevision.SetProperties(prop, PropertyLabel.Protocol_Revision, Obj, eListType.None);
                 ProtocolRevision.Value = prop.DataToUint;
                 NotifyPropertyChanged("ProtocolRevision");
                 break;
             }
-            case eBACnetPropertyId.PROP_PROTOCOL_SERVICES_SUPPORTED:
+            case eBACnetPropertyId.ProtServicesSupported:
             {
                 var value = prop.DataToBitArray;
                 ProtocolServicesSupported.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -1883,7 +1883,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyProtServicesSupported();
                 break;
             }
-            case eBACnetPropertyId.PROP_PROTOCOL_OBJECT_TYPES_SUPPORTED:
+            case eBACnetPropertyId.ProtObjTypesSupported:
             {
                 var value = prop.DataToBitArray;
                 ProtocolObjectTypesSupported.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -1912,28 +1912,28 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("ProtocolObjectTypesSupported");
                 break;
             }
-            case eBACnetPropertyId.PROP_UTC_OFFSET:
+            case eBACnetPropertyId.UtcOffset:
             {
                 UtcOffset.SetProperties(prop, PropertyLabel.UTC_Offset, Obj, eListType.None);
                 UtcOffset.Value = prop.DataToInt;
                 NotifyPropertyChanged("UtcOffset");
                 break;
             }
-            case eBACnetPropertyId.PROP_ALIGN_INTERVALS:
+            case eBACnetPropertyId.AlignIntervals:
             {
                 AlignIntervals.SetProperties(prop, PropertyLabel.Align_Intervals, Obj, eListType.None);
                 AlignIntervals.Value = prop.DataToBoolean;
                 NotifyPropertyChanged("AlignIntervals");
                 break;
             }
-            case eBACnetPropertyId.PROP_INTERVAL_OFFSET:
+            case eBACnetPropertyId.IntervalOffset:
             {
                 IntervalOffset.SetProperties(prop, PropertyLabel.Interval_Offset, Obj, eListType.None);
                 IntervalOffset.Value = prop.DataToUint;
                 NotifyPropertyChanged("IntervalOffset");
                 break;
             }
-            case eBACnetPropertyId.PROP_LAST_RESTORE_TIME:
+            case eBACnetPropertyId.LastRestoreTime:
             {
                 LastRestoreTime.SetProperties(prop, PropertyLabel.Last_Restore_Time, Obj, eListType.None);
                 Obj.CreateEpicString(Obj.ObjectId, prop, 8192u);
@@ -1942,7 +1942,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("LastRestoreTime");
                 break;
             }
-            case eBACnetPropertyId.PROP_TIME_OF_DEVICE_RESTART:
+            case eBACnetPropertyId.TimeOfDeviceRestart:
             {
                 TimeOfDeviceRestart.SetProperties(prop, PropertyLabel.Time_Of_Device_Restart, Obj, eListType.None);
                 Obj.CreateEpicString(Obj.ObjectId, prop, 8192u);
@@ -1951,7 +1951,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("TimeOfDeviceRestart");
                 break;
             }
-            case eBACnetPropertyId.PROP_ACTIVE_COV_SUBSCRIPTIONS:
+            case eBACnetPropertyId.ActiveCovSubscriptions:
             {
                 ActiveCovSubscriptions.SetProperties(prop, PropertyLabel.Active_COV_Subscriptions, Obj,
                     eListType.None);
@@ -1961,14 +1961,14 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("ActiveCovSubscriptions");
                 break;
             }
-            case eBACnetPropertyId.PROP_PROFILE_NAME:
+            case eBACnetPropertyId.ProfileName:
             {
                 ProfileName.SetProperties(prop, PropertyLabel.Profile_Name, Obj, eListType.None);
                 ProfileName.Value = prop.DataToString;
                 NotifyPropertyChanged("ProfileName");
                 break;
             }
-            case eBACnetPropertyId.PROP_LAST_RESTART_REASON:
+            case eBACnetPropertyId.LastRestartReason:
             {
                 LastRestartReason.ItemsSourceColumns = new List<DataGridColumInfo>
                 {
@@ -1985,7 +1985,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("LastRestartReason");
                 break;
             }
-            case eBACnetPropertyId.PROP_TIME_SYNCHRONIZATION_INTERVAL:
+            case eBACnetPropertyId.TimeSyncInterval:
             {
                 TimeSynchronizationInterval.SetProperties(prop, PropertyLabel.Time_Synchronization_Interval, Obj,
                     eListType.None);
@@ -1993,7 +1993,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("TimeSynchronizationInterval");
                 break;
             }
-            case eBACnetPropertyId.PROP_TIME_SYNCHRONIZATION_RECIPIENTS:
+            case eBACnetPropertyId.TimeSyncRecipientS:
             {
                 TimeSynchronizationRecipients.SetProperties(prop, PropertyLabel.Time_Synchronization_Recipients, Obj,
                     eListType.None);
@@ -2004,7 +2004,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("TimeSynchronizationRecipients");
                 break;
             }
-            case eBACnetPropertyId.PROP_RESTART_NOTIFICATION_RECIPIENTS:
+            case eBACnetPropertyId.RestartNotificationRecipients:
             {
                 var value = prop.EpicsString;
                 RestartNotificationRecipients.SetProperties(prop, PropertyLabel.Restart_Notification_Recipients, Obj,
@@ -2014,7 +2014,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("RestartNotificationRecipients");
                 break;
             }
-            case eBACnetPropertyId.PROP_UTC_TIME_SYNCHRONIZATION_RECIPIENTS:
+            case eBACnetPropertyId.UtcTimeSyncRecipients:
             {
                 UtcTimeSynchronisationRecipients.SetProperties(prop, PropertyLabel.UTC_Time_Synchronization_Recipients,
                     Obj, eListType.None);
@@ -2025,7 +2025,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("UtcTimeSynchronisationRecipients");
                 break;
             }
-            case eBACnetPropertyId.PROP_RESTORE_PREPARATION_TIME:
+            case eBACnetPropertyId.RestorePreparationTime:
             {
                 RestorePreparationTime.SetProperties(prop, PropertyLabel.Restore_Preparation_Time, Obj,
                     eListType.None);
@@ -2033,7 +2033,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("RestorePreparationTime");
                 break;
             }
-            case eBACnetPropertyId.PROP_BACKUP_PREPARATION_TIME:
+            case eBACnetPropertyId.BackupPreparationTime:
             {
                 BackupPreparationTime.SetProperties(prop, PropertyLabel.Backup_Preparation_Time, Obj,
                     eListType.None);
@@ -2041,7 +2041,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("BackupPreparationTime");
                 break;
             }
-            case eBACnetPropertyId.PROP_RESTORE_COMPLETION_TIME:
+            case eBACnetPropertyId.RestoreCompletionTime:
             {
                 RestoreCompletionTime.SetProperties(prop, PropertyLabel.Restore_Completion_Time, Obj,
                     eListType.None);
@@ -2049,7 +2049,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("RestoreCompletionTime");
                 break;
             }
-            case eBACnetPropertyId.PROP_BACKUP_AND_RESTORE_STATE:
+            case eBACnetPropertyId.BackupAndRestoreState:
             {
                 BackupAndRestoreState.ItemsSourceColumns = new List<DataGridColumInfo>
                 {
@@ -2066,7 +2066,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("BackupAndRestoreState");
                 break;
             }
-            case eBACnetPropertyId.PROP_STRUCTURED_OBJECT_LIST:
+            case eBACnetPropertyId.StructuredObjectList:
             {
                 var value = prop.DataToObjectList;
                 StructuredObjectList.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -2083,7 +2083,7 @@ public class BACnetDevice : Device, IBacNetWritable
                 NotifyPropertyChanged("StructuredObjectList");
                 break;
             }
-            case eBACnetPropertyId.PROP_SYSTEM_STATUS:
+            case eBACnetPropertyId.SystemStatus:
             {
                 SystemStatus.ItemsSourceColumns = new List<DataGridColumInfo>
                 {

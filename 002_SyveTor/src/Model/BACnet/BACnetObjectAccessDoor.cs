@@ -58,29 +58,29 @@ namespace SyveTor.Model.BACnet
                 // the returned sequence.
                 return new List<eBACnetPropertyId>
                 {
-                    eBACnetPropertyId.PROP_PRIORITY_ARRAY,
-                    eBACnetPropertyId.PROP_RELINQUISH_DEFAULT,
-                    eBACnetPropertyId.PROP_DOOR_PULSE_TIME,
-                    eBACnetPropertyId.PROP_DOOR_EXTENDED_PULSE_TIME,
-                    eBACnetPropertyId.PROP_DOOR_UNLOCK_DELAY_TIME,
-                    eBACnetPropertyId.PROP_DOOR_OPEN_TOO_LONG_TIME,
-                    eBACnetPropertyId.PROP_TIME_DELAY,
-                    eBACnetPropertyId.PROP_NOTIFICATION_CLASS,
-                    eBACnetPropertyId.PROP_EVENT_TIME_STAMPS,
-                    eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS,
-                    eBACnetPropertyId.PROP_EVENT_ENABLE,
-                    eBACnetPropertyId.PROP_ACKED_TRANSITIONS,
-                    eBACnetPropertyId.PROP_PRESENT_VALUE,
-                    eBACnetPropertyId.PROP_DOOR_STATUS,
-                    eBACnetPropertyId.PROP_LOCK_STATUS,
-                    eBACnetPropertyId.PROP_SECURED_STATUS,
-                    eBACnetPropertyId.PROP_DOOR_MEMBERS,
-                    eBACnetPropertyId.PROP_DOOR_ALARM_STATE,
-                    eBACnetPropertyId.PROP_MASKED_ALARM_VALUES,
-                    eBACnetPropertyId.PROP_MAINTENANCE_REQUIRED,
-                    eBACnetPropertyId.PROP_ALARM_VALUES,
-                    eBACnetPropertyId.PROP_FAULT_VALUES,
-                    eBACnetPropertyId.PROP_NOTIFY_TYPE
+                    eBACnetPropertyId.PriorityArray,
+                    eBACnetPropertyId.RelinquishDefault,
+                    eBACnetPropertyId.DoorPulseTime,
+                    eBACnetPropertyId.DoorExtendedPulseTime,
+                    eBACnetPropertyId.DoorUunlockDelayTime,
+                    eBACnetPropertyId.DoorOpenTooLongTime,
+                    eBACnetPropertyId.TimeDelay,
+                    eBACnetPropertyId.NotificationClass,
+                    eBACnetPropertyId.EventTimeStamps,
+                    eBACnetPropertyId.EventMessageText,
+                    eBACnetPropertyId.EventEnable,
+                    eBACnetPropertyId.AckedTransitions,
+                    eBACnetPropertyId.PresentValue,
+                    eBACnetPropertyId.DoorStatus,
+                    eBACnetPropertyId.LockStatus,
+                    eBACnetPropertyId.SecuredStatus,
+                    eBACnetPropertyId.DoorMembers,
+                    eBACnetPropertyId.DoorAlarmState,
+                    eBACnetPropertyId.MaskedAlarmValues,
+                    eBACnetPropertyId.MaintenanceRequired,
+                    eBACnetPropertyId.AlarmValues,
+                    eBACnetPropertyId.FaultValues,
+                    eBACnetPropertyId.NotifyType
                 };
             }
         }
@@ -322,18 +322,18 @@ namespace SyveTor.Model.BACnet
             base.HandlePropCall(prop);
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
 
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj, eListType.None, null);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
-                case eBACnetPropertyId.PROP_NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj, eListType.None, null);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     break;
-                case eBACnetPropertyId.PROP_EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj, eListType.None, null);
                     EventEnable.Value = prop.DataToBitArray;
                     // Three per-transition names are raised along with EventEnable. This class
@@ -344,16 +344,16 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToFault");
                     NotifyPropertyChanged("EventEnableToNormal");
                     break;
-                case eBACnetPropertyId.PROP_ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     // Acked transitions are handled by a shared helper, so this class raises no
                     // change notification of its own here.
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     // Event state is handled by a shared helper, as with acked transitions.
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
-                case eBACnetPropertyId.PROP_ALARM_VALUES:
+                case eBACnetPropertyId.AlarmValues:
                     AlarmValues.SetProperties(prop, PropertyLabel.Alarm_Values, Obj, eListType.None, null);
                     // The EPICS text is built on the property itself, so EpicsString must be read
                     // only after this call. The same order holds in every case that uses
@@ -365,14 +365,14 @@ namespace SyveTor.Model.BACnet
                     AlarmValues.WriteEpicsString = true;
                     NotifyPropertyChanged("AlarmValues");
                     break;
-                case eBACnetPropertyId.PROP_FAULT_VALUES:
+                case eBACnetPropertyId.FaultValues:
                     FaultValues.SetProperties(prop, PropertyLabel.Fault_Values, Obj, eListType.None, null);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     FaultValues.Value = prop.EpicsString;
                     FaultValues.WriteEpicsString = true;
                     NotifyPropertyChanged("FaultValues");
                     break;
-                case eBACnetPropertyId.PROP_NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     // Columns are set before SetProperties, so the drop-down already has its
                     // column layout when it receives the list of all notify types.
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -384,14 +384,14 @@ namespace SyveTor.Model.BACnet
                     NotifyType.Value = prop.DataToInt;
                     NotifyPropertyChanged("NotifyType");
                     break;
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj, eListType.None, null);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     PresentValue.Value = prop.EpicsString;
                     PresentValue.WriteEpicsString = true;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.PROP_PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     // A device that returns a priority array makes Present_Value commandable. This
                     // flag is set only here and is never cleared in this class.
                     PresentValue.IsCommandable = true;
@@ -412,35 +412,35 @@ namespace SyveTor.Model.BACnet
                     };
                     NotifyPropertyChanged("PriorityArray");
                     break;
-                case eBACnetPropertyId.PROP_RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj, eListType.None, null);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     RelinquishDefault.Value = prop.EpicsString;
                     RelinquishDefault.WriteEpicsString = true;
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case eBACnetPropertyId.PROP_DOOR_STATUS:
+                case eBACnetPropertyId.DoorStatus:
                     DoorStatus.SetProperties(prop, PropertyLabel.Door_Status, Obj, eListType.None, null);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     DoorStatus.Value = prop.EpicsString;
                     DoorStatus.WriteEpicsString = true;
                     NotifyPropertyChanged("DoorStatus");
                     break;
-                case eBACnetPropertyId.PROP_LOCK_STATUS:
+                case eBACnetPropertyId.LockStatus:
                     LockStatus.SetProperties(prop, PropertyLabel.Lock_Status, Obj, eListType.None, null);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     LockStatus.Value = prop.EpicsString;
                     LockStatus.WriteEpicsString = true;
                     NotifyPropertyChanged("LockStatus");
                     break;
-                case eBACnetPropertyId.PROP_SECURED_STATUS:
+                case eBACnetPropertyId.SecuredStatus:
                     SecuredStatus.SetProperties(prop, PropertyLabel.Secured_Status, Obj, eListType.None, null);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     SecuredStatus.Value = prop.EpicsString;
                     SecuredStatus.WriteEpicsString = true;
                     NotifyPropertyChanged("SecuredStatus");
                     break;
-                case eBACnetPropertyId.PROP_DOOR_MEMBERS:
+                case eBACnetPropertyId.DoorMembers:
                     var doorMembers = prop.DataToDeviceObjectReferenceList;
                     // targetList is the same list instance as doorMembers, so the grid source and
                     // Value share one list. A change made through either shows in both.
@@ -456,58 +456,58 @@ namespace SyveTor.Model.BACnet
                     DoorMembers.Value = doorMembers;
                     NotifyPropertyChanged("DoorMembers");
                     break;
-                case eBACnetPropertyId.PROP_DOOR_PULSE_TIME:
+                case eBACnetPropertyId.DoorPulseTime:
                     DoorPulseTime.SetProperties(prop, PropertyLabel.Door_Pulse_Time, Obj, eListType.None, null);
                     DoorPulseTime.Value = prop.DataToUint;
                     NotifyPropertyChanged("DoorPulseTime");
                     break;
-                case eBACnetPropertyId.PROP_DOOR_EXTENDED_PULSE_TIME:
+                case eBACnetPropertyId.DoorExtendedPulseTime:
                     DoorExtendedPulseTime.SetProperties(prop, PropertyLabel.Door_Extended_Pulse_Time, Obj, eListType.None, null);
                     DoorExtendedPulseTime.Value = prop.DataToUint;
                     NotifyPropertyChanged("DoorExtendedPulseTime");
                     break;
-                case eBACnetPropertyId.PROP_DOOR_UNLOCK_DELAY_TIME:
+                case eBACnetPropertyId.DoorUunlockDelayTime:
                     DoorUnlockDelayTime.SetProperties(prop, PropertyLabel.Door_Unlock_Delay_Time, Obj, eListType.None, null);
                     DoorUnlockDelayTime.Value = prop.DataToUint;
                     NotifyPropertyChanged("DoorUnlockDelayTime");
                     break;
-                case eBACnetPropertyId.PROP_DOOR_OPEN_TOO_LONG_TIME:
+                case eBACnetPropertyId.DoorOpenTooLongTime:
                     DoorOpenTooLongTime.SetProperties(prop, PropertyLabel.Door_Open_Too_Long_Time, Obj, eListType.None, null);
                     DoorOpenTooLongTime.Value = prop.DataToUint;
                     NotifyPropertyChanged("DoorOpenTooLongTime");
                     break;
-                case eBACnetPropertyId.PROP_DOOR_ALARM_STATE:
+                case eBACnetPropertyId.DoorAlarmState:
                     DoorAlarmState.SetProperties(prop, PropertyLabel.Door_Alarm_State, Obj, eListType.None, null);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     DoorAlarmState.Value = prop.EpicsString;
                     DoorAlarmState.WriteEpicsString = true;
                     NotifyPropertyChanged("DoorAlarmState");
                     break;
-                case eBACnetPropertyId.PROP_MASKED_ALARM_VALUES:
+                case eBACnetPropertyId.MaskedAlarmValues:
                     MaskedAlarmValues.SetProperties(prop, PropertyLabel.Masked_Alarm_Values, Obj, eListType.None, null);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     MaskedAlarmValues.Value = prop.EpicsString;
                     MaskedAlarmValues.WriteEpicsString = true;
                     NotifyPropertyChanged("MaskedAlarmValues");
                     break;
-                case eBACnetPropertyId.PROP_MAINTENANCE_REQUIRED:
+                case eBACnetPropertyId.MaintenanceRequired:
                     MaintenanceRequired.SetProperties(prop, PropertyLabel.Maintenance_Required, Obj, eListType.None, null);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     MaintenanceRequired.Value = prop.EpicsString;
                     MaintenanceRequired.WriteEpicsString = true;
                     NotifyPropertyChanged("MaintenanceRequired");
                     break;
-                case eBACnetPropertyId.PROP_TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj, eListType.None, null);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged("TimeDelay");
                     break;
-                case eBACnetPropertyId.PROP_EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     // Stamps are stored by a shared helper. The three stamp getters above depend
                     // on that array holding exactly three entries.
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
-                case eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     // Texts are stored by a shared helper. The text getters above read entries 0,
                     // 1 and 2 by position.
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);

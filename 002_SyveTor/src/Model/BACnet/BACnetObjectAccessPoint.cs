@@ -53,7 +53,7 @@ namespace SyveTor.Model.BACnet
                                          eBACnetPropertyId.EventEnable,
                                          eBACnetPropertyId.AckedTransitions,
                                          eBACnetPropertyId.EventTimeStamps,
-                                         eBACnetPropertyId.EventMessageTexts,
+                                         eBACnetPropertyId.EventMessageText,
                                          eBACnetPropertyId.EventState,
                                          eBACnetPropertyId.AccessEventAuthenticationFactor,
                                          eBACnetPropertyId.AuthenticationStatus,
@@ -591,7 +591,7 @@ namespace SyveTor.Model.BACnet
                 case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
-                case eBACnetPropertyId.EventMessageTexts:
+                case eBACnetPropertyId.EventMessageText:
                    HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
                 case eBACnetPropertyId.EventEnable:

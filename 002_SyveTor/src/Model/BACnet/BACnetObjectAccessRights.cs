@@ -40,11 +40,11 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                 {
-                    eBACnetPropertyId.PROP_GLOBAL_IDENTIFIER,
-                    eBACnetPropertyId.PROP_ENABLE,
-                    eBACnetPropertyId.PROP_ACCOMPANIMENT,
-                    eBACnetPropertyId.PROP_NEGATIVE_ACCESS_RULES,
-                    eBACnetPropertyId.PROP_POSITIVE_ACCESS_RULES
+                    eBACnetPropertyId.GlobalIdentifier,
+                    eBACnetPropertyId.Enable,
+                    eBACnetPropertyId.Accompaniment,
+                    eBACnetPropertyId.NegativeAccessRules,
+                    eBACnetPropertyId.PositiveAccessRules
                 };
             }
         }
@@ -98,7 +98,7 @@ namespace SyveTor.Model.BACnet
 
             switch (propId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_GLOBAL_IDENTIFIER:
+                case eBACnetPropertyId.GlobalIdentifier:
                 {
                     GlobalIdentifier.SetProperties(prop, PropertyLabel.Global_Identifier, Obj, eListType.None, null);
                     GlobalIdentifier.Value = prop.DataToUint;
@@ -107,7 +107,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_ENABLE:
+                case eBACnetPropertyId.Enable:
                 {
                     Enable.SetProperties(prop, PropertyLabel.Enable, Obj, eListType.None, null);
                     Enable.Value = prop.DataToBoolean;
@@ -116,7 +116,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_ACCOMPANIMENT:
+                case eBACnetPropertyId.Accompaniment:
                 {
                     Accompaniment.SetProperties(prop, PropertyLabel.Accompaniment, Obj, eListType.None, null);
                     // These structured properties are shown as text built by CreateEpicString with
@@ -130,7 +130,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_NEGATIVE_ACCESS_RULES:
+                case eBACnetPropertyId.NegativeAccessRules:
                 {
                     NegativeAccessRules.SetProperties(prop, PropertyLabel.Negative_Access_Rules, Obj, eListType.None, null);
                     // Same text conversion as Accompaniment, and it must run before EpicsString is
@@ -143,7 +143,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_POSITIVE_ACCESS_RULES:
+                case eBACnetPropertyId.PositiveAccessRules:
                 {
                     PositiveAccessRules.SetProperties(prop, PropertyLabel.Positive_Access_Rules, Obj, eListType.None, null);
                     // Same text conversion; CreateEpicString has to run before EpicsString is

@@ -40,14 +40,14 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId> 
                 { 
-                    eBACnetPropertyId.PROP_GLOBAL_IDENTIFIER,
-                    eBACnetPropertyId.PROP_USER_NAME,
-                    eBACnetPropertyId.PROP_USER_EXTERNAL_IDENTIFIER,
-                    eBACnetPropertyId.PROP_USER_INFORMATION_REFERENCE,
-                    eBACnetPropertyId.PROP_USER_TYPE,
-                    eBACnetPropertyId.PROP_MEMBERS,
-                    eBACnetPropertyId.PROP_MEMBER_OF,
-                    eBACnetPropertyId.PROP_CREDENTIALS
+                    eBACnetPropertyId.GlobalIdentifier,
+                    eBACnetPropertyId.UserName,
+                    eBACnetPropertyId.UserExternalIdentifier,
+                    eBACnetPropertyId.UserInformationReference,
+                    eBACnetPropertyId.UserType,
+                    eBACnetPropertyId.Members,
+                    eBACnetPropertyId.MemberOf,
+                    eBACnetPropertyId.Credentials
                 };
             }
         }
@@ -98,29 +98,29 @@ namespace SyveTor.Model.BACnet
             switch (propertyId.EnumValue)
             {
                 
-                case eBACnetPropertyId.PROP_GLOBAL_IDENTIFIER:
+                case eBACnetPropertyId.GlobalIdentifier:
                     // SetProperties runs before Value is set in every case, so the wrapper has its
                     // id and label before a value change can reach the view.
                     GlobalIdentifier.SetProperties(prop, PropertyLabel.Global_Identifier, Obj, eListType.None);
                     GlobalIdentifier.Value = prop.DataToUint;
                     NotifyPropertyChanged("GlobalIdentifier");
                     break;
-                case eBACnetPropertyId.PROP_USER_NAME:
+                case eBACnetPropertyId.UserName:
                     UserName.SetProperties(prop, PropertyLabel.User_Name, Obj, eListType.None);
                     UserName.Value = prop.DataToString;
                     NotifyPropertyChanged("UserName");
                     break;
-                case eBACnetPropertyId.PROP_USER_EXTERNAL_IDENTIFIER:
+                case eBACnetPropertyId.UserExternalIdentifier:
                     UserExternalIdentifier.SetProperties(prop, PropertyLabel.User_External_Identifier, Obj, eListType.None);
                     UserExternalIdentifier.Value = prop.DataToString;
                     NotifyPropertyChanged("UserExternalIdentifier");
                     break;
-                case eBACnetPropertyId.PROP_USER_INFORMATION_REFERENCE:
+                case eBACnetPropertyId.UserInformationReference:
                     UserInformationReference.SetProperties(prop, PropertyLabel.User_Information_Reference, Obj, eListType.None);
                     UserInformationReference.Value = prop.DataToString;
                     NotifyPropertyChanged("UserInformationReference");
                     break;
-                case eBACnetPropertyId.PROP_USER_TYPE:
+                case eBACnetPropertyId.UserType:
                     UserType.SetProperties(prop, PropertyLabel.User_Type, Obj, eListType.None);
                     // The user type is shown in its EPICS text form rather than as raw data. The
                     // text is built on Obj first, and then read back from prop on the next line,
@@ -131,7 +131,7 @@ namespace SyveTor.Model.BACnet
                     UserType.WriteEpicsString = true;
                     NotifyPropertyChanged("UserType");
                     break;
-                case eBACnetPropertyId.PROP_MEMBERS:
+                case eBACnetPropertyId.Members:
 
                     // The same list is given both as the original and as the current value. Unless
                     // SetProperties or an edit makes a copy, a change to one shows in the other.
@@ -158,7 +158,7 @@ namespace SyveTor.Model.BACnet
                     Members.Value = valueList;
                     NotifyPropertyChanged("Members");
                     break;
-                case eBACnetPropertyId.PROP_MEMBER_OF:
+                case eBACnetPropertyId.MemberOf:
 
                     // Same pattern as Members: one list serves as both the original and the
                     // current value.
@@ -183,7 +183,7 @@ namespace SyveTor.Model.BACnet
                     MemberOf.Value = valueList1;
                     NotifyPropertyChanged("MemberOf");
                     break;
-                case eBACnetPropertyId.PROP_CREDENTIALS:
+                case eBACnetPropertyId.Credentials:
 
                     // Same pattern as Members: one list serves as both the original and the
                     // current value.

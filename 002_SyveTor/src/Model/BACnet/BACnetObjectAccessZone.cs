@@ -64,7 +64,7 @@ namespace SyveTor.Model.BACnet
 						   eBACnetPropertyId.PassbackTimeout,
 						   eBACnetPropertyId.GlobalIdentifier,
 						   eBACnetPropertyId.EventState,
-						   eBACnetPropertyId.EventMessageTexts,
+						   eBACnetPropertyId.EventMessageText,
 						   eBACnetPropertyId.EventTimeStamps,
 						   eBACnetPropertyId.OutOfService,
 						   eBACnetPropertyId.TimeDelay,
@@ -470,7 +470,7 @@ namespace SyveTor.Model.BACnet
 			        NotifyType.Value = prop.DataToInt;
 			        NotifyPropertyChanged("NotifyType");
 			        break;
-		        case eBACnetPropertyId.EventMessageTexts:
+		        case eBACnetPropertyId.EventMessageText:
 			        HandleEventMessageTextProperty(prop, EventMessageText, Obj); 
 			        break;
 		        case eBACnetPropertyId.GlobalIdentifier:

@@ -73,32 +73,32 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                            {
-                               eBACnetPropertyId.PROP_PRESENT_VALUE,
-                               eBACnetPropertyId.PROP_ACKED_TRANSITIONS,
-                               eBACnetPropertyId.PROP_DEVICE_TYPE,
-                               eBACnetPropertyId.PROP_EVENT_ENABLE,
-                               eBACnetPropertyId.PROP_EVENT_TIME_STAMPS,
-                               eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS,
-                               eBACnetPropertyId.PROP_EVENT_STATE,
-                               eBACnetPropertyId.PROP_NOTIFICATION_CLASS,
-                               eBACnetPropertyId.PROP_NOTIFY_TYPE,
-                               eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-                               eBACnetPropertyId.PROP_TIME_DELAY,
-                               eBACnetPropertyId.PROP_UNITS,
-                               eBACnetPropertyId.PROP_HIGH_LIMIT,
-                               eBACnetPropertyId.PROP_LOW_LIMIT,
-                               eBACnetPropertyId.PROP_LIMIT_ENABLE,
-                               eBACnetPropertyId.PROP_MAX_PRES_VALUE,
-                               eBACnetPropertyId.PROP_LIMIT_MONITORING_INTERVAL,
-                               eBACnetPropertyId.PROP_LOGGING_OBJECT,
-                               eBACnetPropertyId.PROP_PULSE_RATE,
-                               eBACnetPropertyId.PROP_VALUE_BEFORE_CHANGE,
-                               eBACnetPropertyId.PROP_VALUE_CHANGE_TIME,
-                               eBACnetPropertyId.PROP_VALUE_SET,
-                               eBACnetPropertyId.PROP_STATE_TEXT,
-                               eBACnetPropertyId.PROP_LOGGING_RECORD,
-                               eBACnetPropertyId.PROP_PRESCALE,
-                               eBACnetPropertyId.PROP_SCALE
+                               eBACnetPropertyId.PresentValue,
+                               eBACnetPropertyId.AckedTransitions,
+                               eBACnetPropertyId.DeviceType,
+                               eBACnetPropertyId.EventEnable,
+                               eBACnetPropertyId.EventTimeStamps,
+                               eBACnetPropertyId.EventMessageText,
+                               eBACnetPropertyId.EventState,
+                               eBACnetPropertyId.NotificationClass,
+                               eBACnetPropertyId.NotifyType,
+                               eBACnetPropertyId.OutOfService,
+                               eBACnetPropertyId.TimeDelay,
+                               eBACnetPropertyId.Units,
+                               eBACnetPropertyId.HighLimit,
+                               eBACnetPropertyId.LowLimit,
+                               eBACnetPropertyId.LimitEnable,
+                               eBACnetPropertyId.MaxPresValue,
+                               eBACnetPropertyId.LimitMonitoringInterval,
+                               eBACnetPropertyId.LoggingObject,
+                               eBACnetPropertyId.PulseRate,
+                               eBACnetPropertyId.ValueBeforeChange,
+                               eBACnetPropertyId.ValueChangeTime,
+                               eBACnetPropertyId.ValueSet,
+                               eBACnetPropertyId.StateText,
+                               eBACnetPropertyId.LoggingRecord,
+                               eBACnetPropertyId.Prescale,
+                               eBACnetPropertyId.Scale
                            };
             }
         }
@@ -124,7 +124,7 @@ namespace SyveTor.Model.BACnet
         {
             get
             {
-                if (ExistingProperties.ContainsKey(eBACnetPropertyId.PROP_EVENT_ENABLE))
+                if (ExistingProperties.ContainsKey(eBACnetPropertyId.EventEnable))
                 {
                     return _eventEnable;
                 }
@@ -135,7 +135,7 @@ namespace SyveTor.Model.BACnet
             // later reading goes through HandlePropCall.
             set
             {
-                var func = Obj.WriteProperty(CurrentProject.WritePropertyPriority, (BACnetPropertyId)eBACnetPropertyId.PROP_EVENT_ENABLE, value.Value, CurrentProject.ApduWaitTurns);
+                var func = Obj.WriteProperty(CurrentProject.WritePropertyPriority, (BACnetPropertyId)eBACnetPropertyId.EventEnable, value.Value, CurrentProject.ApduWaitTurns);
                 // A failed write is reported to the user. Change notification is still raised
                 // afterwards, so the view re-reads the property whether the write worked or not.
                 if (!func)
@@ -398,19 +398,19 @@ namespace SyveTor.Model.BACnet
 
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     {
                         HandleEventStateIntProperty(prop, EventState, Obj);
                         break;
                     }
-                case eBACnetPropertyId.PROP_ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     {
                         HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                         break;
                     }
                 // Goes through the EventEnable getter. When Event_Enable is not registered, the
                 // data lands on a throwaway placeholder and the stored field stays unchanged.
-                case eBACnetPropertyId.PROP_EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     {
                         EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj);
                         EventEnable.Value = prop.DataToBitArray;
@@ -422,38 +422,38 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("EventEnableToNormal");
                         break;
                     }
-                case eBACnetPropertyId.PROP_DEVICE_TYPE:
+                case eBACnetPropertyId.DeviceType:
                     {
                         DeviceType.SetProperties(prop, PropertyLabel.Device_Type, Obj);
                         DeviceType.Value = prop.DataToString;
                         NotifyPropertyChanged("DeviceType");
                         break;
                     }
-                case eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     {
                         HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                         break;
                     }
-                case eBACnetPropertyId.PROP_EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     {
                         HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                         break;
                     }
-                case eBACnetPropertyId.PROP_HIGH_LIMIT:
+                case eBACnetPropertyId.HighLimit:
                     {
                         HighLimit.SetProperties(prop, PropertyLabel.High_Limit, Obj);
                         HighLimit.Value = prop.DataToUint;
                         NotifyPropertyChanged("HighLimit");
                         break;
                     }
-                case eBACnetPropertyId.PROP_LOW_LIMIT:
+                case eBACnetPropertyId.LowLimit:
                     {
                         LowLimit.SetProperties(prop, PropertyLabel.Low_Limit, Obj);
                         LowLimit.Value = prop.DataToUint;
                         NotifyPropertyChanged("LowLimit");
                         break;
                     }
-                case eBACnetPropertyId.PROP_LIMIT_ENABLE:
+                case eBACnetPropertyId.LimitEnable:
                     {
                         LimitEnable.SetProperties(prop, PropertyLabel.Limit_Enable, Obj);
                         LimitEnable.Value = prop.DataToBitArray;
@@ -464,14 +464,14 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("LowLimitEnable");
                         break;
                     }
-                case eBACnetPropertyId.PROP_MAX_PRES_VALUE:
+                case eBACnetPropertyId.MaxPresValue:
                     {
                         MaxPresValue.SetProperties(prop, PropertyLabel.Max_Pres_Value, Obj);
                         MaxPresValue.Value = prop.DataToUint;
                         NotifyPropertyChanged("MaxPresValue");
                         break;
                     }
-                case eBACnetPropertyId.PROP_NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                     {
                         NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj);
                         NotificationClass.Value = prop.DataToUint;
@@ -480,7 +480,7 @@ namespace SyveTor.Model.BACnet
                     }
                 // Columns are set before SetProperties here, while Units sets them after; both
                 // give the drop-down a read-only ID column and a read-only description column.
-                case eBACnetPropertyId.PROP_NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     {
                         NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
                     {
@@ -504,14 +504,14 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("NotifyType");
                         break;
                     }
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     {
                         OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj);
                         OutOfService.Value = prop.DataToBoolean;
                         NotifyPropertyChanged("OutOfService");
                         break;
                     }
-                case eBACnetPropertyId.PROP_UNITS:
+                case eBACnetPropertyId.Units:
                     {
                         // The unit list is filled from GetAllUnits, and the column layout is then
                         // replaced with a new list on every reading, so columns never pile up.
@@ -533,28 +533,28 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("Unit");
                         break;
                     }
-                case eBACnetPropertyId.PROP_TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                     {
                         TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj);
                         TimeDelay.Value = prop.DataToUint;
                         NotifyPropertyChanged("TimeDelay");
                         break;
                     }
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     {
                         PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj);
                         PresentValue.Value = prop.DataToUint;
                         NotifyPropertyChanged("PresentValue");
                         break;
                     }
-                case eBACnetPropertyId.PROP_LIMIT_MONITORING_INTERVAL:
+                case eBACnetPropertyId.LimitMonitoringInterval:
                     {
                         LimitMonitoringInterval.SetProperties(prop, PropertyLabel.Limit_Monitoring_Interval, Obj);
                         LimitMonitoringInterval.Value = prop.DataToUint;
                         NotifyPropertyChanged("LimitMonitoringInterval");
                         break;
                     }
-                case eBACnetPropertyId.PROP_LOGGING_OBJECT:
+                case eBACnetPropertyId.LoggingObject:
                     {
                         LoggingObject.SetProperties(prop, PropertyLabel.Logging_Object, Obj);
                         // Only the first object id in the list is kept. An empty or null list
@@ -568,7 +568,7 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("LoggingObject");
                         break;
                     }
-                case eBACnetPropertyId.PROP_VALUE_CHANGE_TIME:
+                case eBACnetPropertyId.ValueChangeTime:
                     {
                         ValueChangeTime.SetProperties(prop, PropertyLabel.Value_Change_Time, Obj);
                         ValueChangeTime.Value = prop.DataToBACnetDateTime;
@@ -578,35 +578,35 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("ValueChangeTime");
                         break;
                     }
-                case eBACnetPropertyId.PROP_PULSE_RATE:
+                case eBACnetPropertyId.PulseRate:
                     {
                         PulseRate.SetProperties(prop, PropertyLabel.Pulse_Rate, Obj);
                         PulseRate.Value = prop.DataToUint;
                         NotifyPropertyChanged("PulseRate");
                         break;
                     }
-                case eBACnetPropertyId.PROP_VALUE_BEFORE_CHANGE:
+                case eBACnetPropertyId.ValueBeforeChange:
                     {
                         ValueBeforeChange.SetProperties(prop, PropertyLabel.Value_Before_Change, Obj);
                         ValueBeforeChange.Value = prop.DataToUint;
                         NotifyPropertyChanged("ValueBeforeChange");
                         break;
                     }
-                case eBACnetPropertyId.PROP_VALUE_SET:
+                case eBACnetPropertyId.ValueSet:
                     {
                         ValueSet.SetProperties(prop, PropertyLabel.Value_Set, Obj);
                         ValueSet.Value = prop.DataToUint;
                         NotifyPropertyChanged("ValueSet");
                         break;
                     }
-                case eBACnetPropertyId.PROP_STATE_TEXT:
+                case eBACnetPropertyId.StateText:
                     {
                         StateText.SetProperties(prop, PropertyLabel.State_Text, Obj);
                         StateText.Value = prop.DataToStringList;
                         NotifyPropertyChanged("StateText");
                         break;
                     }
-                case eBACnetPropertyId.PROP_LOGGING_RECORD:
+                case eBACnetPropertyId.LoggingRecord:
                     {
                         LoggingRecord.SetProperties(prop, PropertyLabel.Logging_Record, Obj);
                         // The reading is first turned into text through CreateEpicString with a
@@ -622,7 +622,7 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("LoggingRecord");
                         break;
                     }
-                case eBACnetPropertyId.PROP_PRESCALE:
+                case eBACnetPropertyId.Prescale:
                     {
                         Prescale.SetProperties(prop, PropertyLabel.Prescale, Obj);
                         // Same text conversion and size argument as Logging_Record, but left
@@ -633,7 +633,7 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("Prescale");
                         break;
                     }
-                case eBACnetPropertyId.PROP_SCALE:
+                case eBACnetPropertyId.Scale:
                     {
                         Scale.SetProperties(prop, PropertyLabel.Scale, Obj);
                         // Same text conversion and size argument as Prescale; left writable.

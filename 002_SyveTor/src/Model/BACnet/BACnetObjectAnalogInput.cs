@@ -48,12 +48,12 @@ namespace SyveTor.Model.BACnet
                 // the same name, so each class adds only its own ids.
                 return new List<eBACnetPropertyId>
                         {
-                            eBACnetPropertyId.PROP_PRESENT_VALUE,
-                            eBACnetPropertyId.PROP_DEVICE_TYPE,
-                            eBACnetPropertyId.PROP_UPDATE_INTERVAL,
-                            eBACnetPropertyId.PROP_MIN_PRES_VALUE, 
-                            eBACnetPropertyId.PROP_MAX_PRES_VALUE,
-                            eBACnetPropertyId.PROP_RESOLUTION
+                            eBACnetPropertyId.PresentValue,
+                            eBACnetPropertyId.DeviceType,
+                            eBACnetPropertyId.UpdateInterval,
+                            eBACnetPropertyId.MinPresValue, 
+                            eBACnetPropertyId.MaxPresValue,
+                            eBACnetPropertyId.Resolution
                         };
             }
         }
@@ -135,7 +135,7 @@ namespace SyveTor.Model.BACnet
             var curProp = prop.PropertyId;
             switch (curProp.EnumValue)
             {
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     {
                         // The descriptor is set from the incoming property before the decoded
                         // float is stored, and the notification follows so bindings read the
@@ -145,35 +145,35 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("PresentValue");
                         break;
                     }
-                case eBACnetPropertyId.PROP_DEVICE_TYPE:
+                case eBACnetPropertyId.DeviceType:
                     {
                         DeviceType.SetProperties(prop, PropertyLabel.Device_Type, Obj, eListType.None, null);
                         DeviceType.Value = prop.DataToString;
                         NotifyPropertyChanged("DeviceType");
                         break;
                     }
-                case eBACnetPropertyId.PROP_UPDATE_INTERVAL:
+                case eBACnetPropertyId.UpdateInterval:
                     {
                         UpdateInterval.SetProperties(prop, PropertyLabel.Update_Interval, Obj, eListType.None, null);
                         UpdateInterval.Value = prop.DataToUint;
                         NotifyPropertyChanged("UpdateInterval");
                         break;
                     }
-                case eBACnetPropertyId.PROP_MIN_PRES_VALUE:
+                case eBACnetPropertyId.MinPresValue:
                     {
                         MinPresValue.SetProperties(prop, PropertyLabel.Min_Pres_Value, Obj, eListType.None, null);
                         MinPresValue.Value = prop.DataToFloat;
                         NotifyPropertyChanged("MinPresValue");
                         break;
                     }
-                case eBACnetPropertyId.PROP_MAX_PRES_VALUE:
+                case eBACnetPropertyId.MaxPresValue:
                     {
                         MaxPresValue.SetProperties(prop, PropertyLabel.Max_Pres_Value, Obj, eListType.None, null);
                         MaxPresValue.Value = prop.DataToFloat;
                         NotifyPropertyChanged("MaxPresValue");
                         break;
                     }
-                case eBACnetPropertyId.PROP_RESOLUTION:
+                case eBACnetPropertyId.Resolution:
                     {
                         Resolution.SetProperties(prop, PropertyLabel.Resolution, Obj, eListType.None, null);
                         Resolution.Value = prop.DataToFloat;

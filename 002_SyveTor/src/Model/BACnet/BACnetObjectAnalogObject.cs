@@ -69,21 +69,21 @@ namespace SyveTor.Model.BACnet
                 // into ExistingProperties.
                 return new List<eBACnetPropertyId>
                         {
-                            eBACnetPropertyId.PROP_EVENT_STATE,
-                            eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-                            eBACnetPropertyId.PROP_UNITS,
-                            eBACnetPropertyId.PROP_COV_INCREMENT,
-                            eBACnetPropertyId.PROP_TIME_DELAY,
-                            eBACnetPropertyId.PROP_HIGH_LIMIT,
-                            eBACnetPropertyId.PROP_LOW_LIMIT,
-                            eBACnetPropertyId.PROP_DEADBAND,
-                            eBACnetPropertyId.PROP_LIMIT_ENABLE,
-                            eBACnetPropertyId.PROP_EVENT_ENABLE,
-                            eBACnetPropertyId.PROP_ACKED_TRANSITIONS,
-                            eBACnetPropertyId.PROP_NOTIFY_TYPE,
-                            eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS,
-                            eBACnetPropertyId.PROP_EVENT_TIME_STAMPS, 
-                            eBACnetPropertyId.PROP_NOTIFICATION_CLASS
+                            eBACnetPropertyId.EventState,
+                            eBACnetPropertyId.OutOfService,
+                            eBACnetPropertyId.Units,
+                            eBACnetPropertyId.CovIncrement,
+                            eBACnetPropertyId.TimeDelay,
+                            eBACnetPropertyId.HighLimit,
+                            eBACnetPropertyId.LowLimit,
+                            eBACnetPropertyId.Deadband,
+                            eBACnetPropertyId.LimitEnable,
+                            eBACnetPropertyId.EventEnable,
+                            eBACnetPropertyId.AckedTransitions,
+                            eBACnetPropertyId.NotifyType,
+                            eBACnetPropertyId.EventMessageText,
+                            eBACnetPropertyId.EventTimeStamps, 
+                            eBACnetPropertyId.NotificationClass
                         };
             }
         }
@@ -217,7 +217,7 @@ namespace SyveTor.Model.BACnet
                 // When the units property is not recorded in ExistingProperties, a fresh
                 // placeholder marked as not existing with value 0 is returned, so callers never
                 // get null but also never see updates to that placeholder.
-                if (_unit != null && ExistingProperties.ContainsKey(eBACnetPropertyId.PROP_UNITS))
+                if (_unit != null && ExistingProperties.ContainsKey(eBACnetPropertyId.Units))
                     return _unit;
 
                 // A new placeholder is built on every read, so values written to it are lost and
@@ -364,12 +364,12 @@ namespace SyveTor.Model.BACnet
             var curProp = prop.PropertyId;
             switch (curProp.EnumValue)
             {
-                case eBACnetPropertyId.PROP_ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     {
                         HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                         break;
                     }
-                case eBACnetPropertyId.PROP_COV_INCREMENT:
+                case eBACnetPropertyId.CovIncrement:
                     {
                         // Each case sets the descriptor from the incoming property before storing
                         // the decoded value, then notifies so bindings read the new value.
@@ -378,35 +378,35 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("CovIncrement");
                         break;
                     }
-                case eBACnetPropertyId.PROP_TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                     {
                         TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj, eListType.None, null);
                         TimeDelay.Value = prop.DataToUint;
                         NotifyPropertyChanged("TimeDelay");
                         break;
                     }
-                case eBACnetPropertyId.PROP_HIGH_LIMIT:
+                case eBACnetPropertyId.HighLimit:
                     {
                         HighLimit.SetProperties(prop, PropertyLabel.High_Limit, Obj, eListType.None, null);
                         HighLimit.Value = prop.DataToFloat;
                         NotifyPropertyChanged("HighLimit");
                         break;
                     }
-                case eBACnetPropertyId.PROP_LOW_LIMIT:
+                case eBACnetPropertyId.LowLimit:
                     {
                         LowLimit.SetProperties(prop, PropertyLabel.Low_Limit, Obj, eListType.None, null);
                         LowLimit.Value = prop.DataToFloat;
                         NotifyPropertyChanged("LowLimit");
                         break;
                     }
-                case eBACnetPropertyId.PROP_DEADBAND:
+                case eBACnetPropertyId.Deadband:
                     {
                         Deadband.SetProperties(prop, PropertyLabel.Deadband, Obj, eListType.None, null);
                         Deadband.Value = prop.DataToFloat;
                         NotifyPropertyChanged("Deadband");
                         break;
                     }
-                case eBACnetPropertyId.PROP_LIMIT_ENABLE:
+                case eBACnetPropertyId.LimitEnable:
                     {
                         LimitEnable.SetProperties(prop, PropertyLabel.Limit_Enable, Obj, eListType.None, null);
                         LimitEnable.Value = prop.DataToBitArray;
@@ -417,7 +417,7 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("LimitEnable");
                         break;
                     }
-                case eBACnetPropertyId.PROP_EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     {
                         EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj, eListType.None, null);
                         EventEnable.Value = prop.DataToBitArray;
@@ -429,14 +429,14 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("EventEnableToNormal");
                         break;
                     }
-                case eBACnetPropertyId.PROP_NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                     {
                         NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj, eListType.None, null);
                         NotificationClass.Value = prop.DataToUint;
                         NotifyPropertyChanged("NotificationClass");
                         break;
                     }
-                case eBACnetPropertyId.PROP_NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     {
                         // The column layout is assigned before SetProperties so the drop-down list
                         // of notify types is described by key and description columns when it is
@@ -464,29 +464,29 @@ namespace SyveTor.Model.BACnet
                         NotifyPropertyChanged("NotifyType");
                         break;
                     }
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     {
                         OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj, eListType.None, null);
                         OutOfService.Value = prop.DataToBoolean;
                         NotifyPropertyChanged("OutOfService");
                         break;
                     }
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     {
                         HandleEventStateIntProperty(prop, EventState, Obj);
                         break;
                     }
-                case eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     {
                         HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                         break;
                     }
-                case eBACnetPropertyId.PROP_EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     {
                         HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                         break;
                     }
-                case eBACnetPropertyId.PROP_UNITS:
+                case eBACnetPropertyId.Units:
                     {
                         // Unit goes through the getter, so when PROP_UNITS is not in
                         // ExistingProperties these settings land on a throwaway placeholder and

@@ -26,8 +26,8 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                            {
-                               eBACnetPropertyId.PROP_PRESENT_VALUE, eBACnetPropertyId.PROP_PRIORITY_ARRAY,
-                               eBACnetPropertyId.PROP_RELINQUISH_DEFAULT
+                               eBACnetPropertyId.PresentValue, eBACnetPropertyId.PriorityArray,
+                               eBACnetPropertyId.RelinquishDefault
                            };
             }
         }
@@ -71,7 +71,7 @@ namespace SyveTor.Model.BACnet
             {
                 // A priority array marks the present value as commandable, so the flag only turns
                 // on once this property has been read.
-                case eBACnetPropertyId.PROP_PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     PresentValue.IsCommandable = true;
                     var l = prop.DataToPriorityArray;
                     var list = new List<KeyValueObject>();
@@ -101,12 +101,12 @@ namespace SyveTor.Model.BACnet
                                                               };
                     NotifyPropertyChanged("PriorityArray");
                     break;
-                case eBACnetPropertyId.PROP_RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj);
                     RelinquishDefault.Value = prop.DataToFloat;
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj);
                     PresentValue.Value = prop.DataToFloat;
                     NotifyPropertyChanged("PresentValue");

@@ -52,17 +52,17 @@ namespace SyveTor.Model.BACnet {
 		private IEnumerable<eBACnetPropertyId> PropertyIds {
 			get {
 				return new List<eBACnetPropertyId> {
-					eBACnetPropertyId.PROP_ATTEMPTED_SAMPLES,
-					eBACnetPropertyId.PROP_AVERAGE_VALUE,
-					eBACnetPropertyId.PROP_MAXIMUM_VALUE,
-					eBACnetPropertyId.PROP_MAXIMUM_VALUE_TIMESTAMP,
-					eBACnetPropertyId.PROP_MINIMUM_VALUE,
-					eBACnetPropertyId.PROP_MINIMUM_VALUE_TIMESTAMP,
-					eBACnetPropertyId.PROP_OBJECT_PROPERTY_REFERENCE,
-					eBACnetPropertyId.PROP_VALID_SAMPLES,
-					eBACnetPropertyId.PROP_VARIANCE_VALUE,
-					eBACnetPropertyId.PROP_WINDOW_INTERVAL,
-					eBACnetPropertyId.PROP_WINDOW_SAMPLES
+					eBACnetPropertyId.AttemptedSamples,
+					eBACnetPropertyId.AverageValue,
+					eBACnetPropertyId.MaximumValue,
+					eBACnetPropertyId.MaximumValueTimestamp,
+					eBACnetPropertyId.MinimumValue,
+					eBACnetPropertyId.MinimumValueTimestamp,
+					eBACnetPropertyId.ObjectPropertyReference,
+					eBACnetPropertyId.ValidSamples,
+					eBACnetPropertyId.VarianceValue,
+					eBACnetPropertyId.WindowInterval,
+					eBACnetPropertyId.WindowSamples
 				};
 			}
 		}
@@ -128,7 +128,7 @@ namespace SyveTor.Model.BACnet {
 			// fall through the switch untouched.
 			base.HandlePropCall(prop);
 			switch (prop.PropertyId.EnumValue) {
-				case eBACnetPropertyId.PROP_ATTEMPTED_SAMPLES:
+				case eBACnetPropertyId.AttemptedSamples:
 					// Each case follows the same order: SetProperties, then the decoded value,
 					// then the notification, so a listener never sees a new value with stale
 					// metadata. The string passed to NotifyPropertyChanged must match the public
@@ -137,37 +137,37 @@ namespace SyveTor.Model.BACnet {
 					AttemptedSamples.Value = prop.DataToUint;
 					NotifyPropertyChanged("AttemptedSamples");
 					break;
-				case eBACnetPropertyId.PROP_AVERAGE_VALUE:
+				case eBACnetPropertyId.AverageValue:
 					AverageValue.SetProperties(prop, PropertyLabel.Average_Value, Obj);
 					AverageValue.Value = prop.DataToFloat;
 					NotifyPropertyChanged("AverageValue");
 					break;
 
-				case eBACnetPropertyId.PROP_MAXIMUM_VALUE:
+				case eBACnetPropertyId.MaximumValue:
 					MaximumValue.SetProperties(prop, PropertyLabel.Maximum_Value, Obj);
 					MaximumValue.Value = prop.DataToFloat;
 					NotifyPropertyChanged("MaximumValue");
 					break;
 
-				case eBACnetPropertyId.PROP_MAXIMUM_VALUE_TIMESTAMP:
+				case eBACnetPropertyId.MaximumValueTimestamp:
 					MaximumValueTimestamp.SetProperties(prop, PropertyLabel.Maximum_Value_Timestamp, Obj);
 					MaximumValueTimestamp.Value = prop.DataToBACnetDateTime;
 					NotifyPropertyChanged("MaximumValueTimestamp");
 					break;
 
-				case eBACnetPropertyId.PROP_MINIMUM_VALUE:
+				case eBACnetPropertyId.MinimumValue:
 					MinimumValue.SetProperties(prop, PropertyLabel.Minimum_Value, Obj);
 					MinimumValue.Value = prop.DataToFloat;
 					NotifyPropertyChanged("MinimumValue");
 					break;
 
-				case eBACnetPropertyId.PROP_MINIMUM_VALUE_TIMESTAMP:
+				case eBACnetPropertyId.MinimumValueTimestamp:
 					MinimumValueTimestamp.SetProperties(prop, PropertyLabel.Minimum_Value_Timestamp, Obj);
 					MinimumValueTimestamp.Value = prop.DataToBACnetDateTime;
 					NotifyPropertyChanged("MinimumValueTimestamp");
 					break;
 
-				case eBACnetPropertyId.PROP_OBJECT_PROPERTY_REFERENCE:
+				case eBACnetPropertyId.ObjectPropertyReference:
 					ObjectPropertyReference.SetProperties(prop, PropertyLabel.Object_Property_Reference, Obj);
 					// The reference is shown as formatted text rather than a raw value, so the
 					// text is built first and then read back from the property; 8192 is the size
@@ -180,7 +180,7 @@ namespace SyveTor.Model.BACnet {
 					NotifyPropertyChanged("ObjectPropertyReference");
 					break;
 
-				case eBACnetPropertyId.PROP_VALID_SAMPLES:
+				case eBACnetPropertyId.ValidSamples:
 					ValidSamples.SetProperties(prop, PropertyLabel.Valid_Samples, Obj);
 					ValidSamples.Value = prop.DataToUint;
 					// Valid_Samples is always forced read-only here, whatever SetProperties
@@ -189,19 +189,19 @@ namespace SyveTor.Model.BACnet {
 					NotifyPropertyChanged("ValidSamples");
 					break;
 
-				case eBACnetPropertyId.PROP_VARIANCE_VALUE:
+				case eBACnetPropertyId.VarianceValue:
 					VarianceValue.SetProperties(prop, PropertyLabel.Variance_Value, Obj);
 					VarianceValue.Value = prop.DataToFloat;
 					NotifyPropertyChanged("VarianceValue");
 					break;
 
-				case eBACnetPropertyId.PROP_WINDOW_INTERVAL:
+				case eBACnetPropertyId.WindowInterval:
 					WindowInterval.SetProperties(prop, PropertyLabel.Window_Interval, Obj);
 					WindowInterval.Value = prop.DataToUint;
 					NotifyPropertyChanged("WindowInterval");
 					break;
 
-				case eBACnetPropertyId.PROP_WINDOW_SAMPLES:
+				case eBACnetPropertyId.WindowSamples:
 					WindowSamples.SetProperties(prop, PropertyLabel.Window_Samples, Obj);
 					WindowSamples.Value = prop.DataToUint;
 					NotifyPropertyChanged("WindowSamples");

@@ -33,8 +33,8 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                 {
-                    eBACnetPropertyId.PROP_POLARITY,
-                    eBACnetPropertyId.PROP_DEVICE_TYPE
+                    eBACnetPropertyId.Polarity,
+                    eBACnetPropertyId.DeviceType
                 };
             }
         }
@@ -77,7 +77,7 @@ namespace SyveTor.Model.BACnet
 
             switch (propId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_DEVICE_TYPE:
+                case eBACnetPropertyId.DeviceType:
                 {
                     DeviceType.SetProperties(prop, PropertyLabel.Device_Type, Obj, eListType.None, null);
                     DeviceType.Value = prop.DataToString;
@@ -86,7 +86,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_POLARITY:
+                case eBACnetPropertyId.Polarity:
                 {
                     // Columns for the Polarity drop-down grid are set before SetProperties
                     // supplies the list that uses them.

@@ -90,24 +90,24 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                 {
-                    eBACnetPropertyId.PROP_PRESENT_VALUE,
-                    eBACnetPropertyId.PROP_EVENT_STATE,
-                    eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-                    eBACnetPropertyId.PROP_CHANGE_OF_STATE_TIME,
-                    eBACnetPropertyId.PROP_CHANGE_OF_STATE_COUNT,
-                    eBACnetPropertyId.PROP_TIME_OF_STATE_COUNT_RESET,
-                    eBACnetPropertyId.PROP_TIME_OF_ACTIVE_TIME_RESET,
-                    eBACnetPropertyId.PROP_ELAPSED_ACTIVE_TIME,
-                    eBACnetPropertyId.PROP_TIME_DELAY,
-                    eBACnetPropertyId.PROP_EVENT_ENABLE,
-                    eBACnetPropertyId.PROP_ACKED_TRANSITIONS,
-                    eBACnetPropertyId.PROP_NOTIFICATION_CLASS,
-                    eBACnetPropertyId.PROP_NOTIFY_TYPE,
-                    eBACnetPropertyId.PROP_EVENT_TIME_STAMPS,
-                    eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS,
-                    eBACnetPropertyId.PROP_ACTIVE_TEXT,
-                    eBACnetPropertyId.PROP_INACTIVE_TEXT,
-                    eBACnetPropertyId.PROP_ALARM_VALUE
+                    eBACnetPropertyId.PresentValue,
+                    eBACnetPropertyId.EventState,
+                    eBACnetPropertyId.OutOfService,
+                    eBACnetPropertyId.ChangeOfStateTime,
+                    eBACnetPropertyId.ChangeOfStateCount,
+                    eBACnetPropertyId.TimeOfStateCountReset,
+                    eBACnetPropertyId.TimeOfActiveTimeReset,
+                    eBACnetPropertyId.ElapsedActiveTime,
+                    eBACnetPropertyId.TimeDelay,
+                    eBACnetPropertyId.EventEnable,
+                    eBACnetPropertyId.AckedTransitions,
+                    eBACnetPropertyId.NotificationClass,
+                    eBACnetPropertyId.NotifyType,
+                    eBACnetPropertyId.EventTimeStamps,
+                    eBACnetPropertyId.EventMessageText,
+                    eBACnetPropertyId.ActiveText,
+                    eBACnetPropertyId.InactiveText,
+                    eBACnetPropertyId.AlarmValue
                 };
             }
         }
@@ -309,13 +309,13 @@ namespace SyveTor.Model.BACnet
 
             switch (id)
             {
-                case eBACnetPropertyId.PROP_ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     {
                         HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                         break;
                     }
 
-                case eBACnetPropertyId.PROP_ACTIVE_TEXT:
+                case eBACnetPropertyId.ActiveText:
                 {
                         ActiveText.SetProperties(prop, PropertyLabel.Active_Text, Obj, eListType.None, null);
                         ActiveText.Value = prop.DataToString;
@@ -330,7 +330,7 @@ namespace SyveTor.Model.BACnet
                         break;
                 }
 
-                case eBACnetPropertyId.PROP_CHANGE_OF_STATE_COUNT:
+                case eBACnetPropertyId.ChangeOfStateCount:
                 {
                     ChangeOfStateCount.SetProperties(prop, PropertyLabel.Change_Of_State_Count, Obj, eListType.None, null);
                     ChangeOfStateCount.Value = prop.DataToUint;
@@ -339,7 +339,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_CHANGE_OF_STATE_TIME:
+                case eBACnetPropertyId.ChangeOfStateTime:
                 {
                     ChangeOfStateTime.SetProperties(prop, PropertyLabel.Change_Of_State_Time, Obj, eListType.None, null);
                     ChangeOfStateTime.Value = prop.DataToBACnetDateTime;
@@ -348,7 +348,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_ELAPSED_ACTIVE_TIME:
+                case eBACnetPropertyId.ElapsedActiveTime:
                 {
                     ElapsedActiveTime.SetProperties(prop, PropertyLabel.Elapsed_Active_Time, Obj, eListType.None, null);
                     ElapsedActiveTime.Value = prop.DataToUint;
@@ -357,7 +357,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_ALARM_VALUE:
+                case eBACnetPropertyId.AlarmValue:
                 {
                     // The columns are assigned before SetProperties, which receives the new item
                     // source, so the grid has its headers in place when the list arrives.
@@ -401,7 +401,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                 {
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj, eListType.None, null);
                     EventEnable.Value = prop.DataToBitArray;
@@ -415,26 +415,26 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                 {
                     HandleEventStateIntProperty(prop, EventState, Obj);
 
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     {
                         HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                         break;
                     }
 
-                case eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     {
                         HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                         break;
                     }
 
-                case eBACnetPropertyId.PROP_INACTIVE_TEXT:
+                case eBACnetPropertyId.InactiveText:
                 {
                     InactiveText.SetProperties(prop, PropertyLabel.Inactive_Text, Obj, eListType.None, null);
                     InactiveText.Value = prop.DataToString;
@@ -448,7 +448,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                 {
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj, eListType.None, null);
                     NotificationClass.Value = prop.DataToUint;
@@ -457,7 +457,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                 {
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
                     {
@@ -482,7 +482,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                 {
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj, eListType.None, null);
                     OutOfService.Value = prop.DataToBoolean;
@@ -491,7 +491,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                 {
                     PresentValue.ItemsSourceColumns = new List<DataGridColumInfo>
                     {
@@ -521,7 +521,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                 {
                     TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj, eListType.None, null);
                     TimeDelay.Value = prop.DataToUint;
@@ -530,7 +530,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_TIME_OF_ACTIVE_TIME_RESET:
+                case eBACnetPropertyId.TimeOfActiveTimeReset:
                 {
                     TimeOfActiveTimeReset.SetProperties(prop, PropertyLabel.Time_Of_Active_Time_Reset, Obj, eListType.None, null);
                     TimeOfActiveTimeReset.Value = prop.DataToBACnetDateTime;
@@ -539,7 +539,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 }
 
-                case eBACnetPropertyId.PROP_TIME_OF_STATE_COUNT_RESET:
+                case eBACnetPropertyId.TimeOfStateCountReset:
                 {
                     TimeOfStateCountReset.SetProperties(prop, PropertyLabel.Time_Of_State_Count_Reset, Obj, eListType.None, null);
                     TimeOfStateCountReset.Value = prop.DataToBACnetDateTime;

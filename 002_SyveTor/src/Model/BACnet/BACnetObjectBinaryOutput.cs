@@ -30,13 +30,13 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>()
                 {
-                    eBACnetPropertyId.DEVICE_TYPE,
-                    eBACnetPropertyId.POLARITY,
-                    eBACnetPropertyId.FEEDBACK_VALUE,
-                    eBACnetPropertyId.MINIMUM_OFF_TIME,
-                    eBACnetPropertyId.MINIMUM_ON_TIME,
-                    eBACnetPropertyId.PRIORITY_ARRAY,
-                    eBACnetPropertyId.RELINQUISH_DEFAULT
+                    eBACnetPropertyId.DeviceType,
+                    eBACnetPropertyId.Polarity,
+                    eBACnetPropertyId.FeedbackValue,
+                    eBACnetPropertyId.MinimumOffTime,
+                    eBACnetPropertyId.MinimumOnTime,
+                    eBACnetPropertyId.PriorityArray,
+                    eBACnetPropertyId.RelinquishDefault
                 };
             }
         }
@@ -99,14 +99,14 @@ namespace SyveTor.Model.BACnet
             base.HandlePropCall(prop);
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.DEVICE_TYPE:
+                case eBACnetPropertyId.DeviceType:
                     // SetProperties is called before Value is assigned, so the property object is
                     // configured with its label and owner when the value arrives.
                     DeviceType.SetProperties(prop, StringTables.PropertyLabel.Device_Type, Obj, eListType.None, null);
                     DeviceType.Value = prop.DataToString;
                     NotifyPropertyChanged("DeviceType");
                     break;
-                case eBACnetPropertyId.POLARITY:
+                case eBACnetPropertyId.Polarity:
                     // Columns are set before SetProperties so the drop-down list is built with
                     // Key/Value headers.
                     Polarity.ItemsSourceColumns = new List<DataGridColumInfo>()
@@ -118,7 +118,7 @@ namespace SyveTor.Model.BACnet
                     Polarity.Value = prop.DataToUint;
                     NotifyPropertyChanged("Polarity");
                     break;
-                case eBACnetPropertyId.PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     // A priority array exists only on a commanded point, so receiving one marks
                     // PresentValue as commandable.
                     PresentValue.IsCommandable = true;
@@ -140,7 +140,7 @@ namespace SyveTor.Model.BACnet
                         };
                     NotifyPropertyChanged("PriorityArray");
                     break;
-                case eBACnetPropertyId.FEEDBACK_VALUE:
+                case eBACnetPropertyId.FeedbackValue:
                     FeedbackValue.ItemsSourceColumns = new List<DataGridColumInfo>()
                                                            {
                                                                new DataGridColumInfo { PropertyName = "Key", Header = StringTables.Resources.ID, IsReadOnly = true }, 
@@ -168,7 +168,7 @@ namespace SyveTor.Model.BACnet
                     FeedbackValue.Value = prop.DataToEnumerated;
                     NotifyPropertyChanged("FeedbackValue");
                     break;
-                case eBACnetPropertyId.RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.ItemsSourceColumns = new List<DataGridColumInfo>()
                                                            {
                                                                new DataGridColumInfo { PropertyName = "Key", Header = StringTables.Resources.ID, IsReadOnly = true }, 
@@ -192,12 +192,12 @@ namespace SyveTor.Model.BACnet
                     RelinquishDefault.Value = prop.DataToEnumerated;
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case eBACnetPropertyId.MINIMUM_OFF_TIME:
+                case eBACnetPropertyId.MinimumOffTime:
                     MinimumOffTime.SetProperties(prop, StringTables.PropertyLabel.Minimum_Off_Time, Obj, eListType.None, null);
                     MinimumOffTime.Value = prop.DataToUint;
                     NotifyPropertyChanged("MinimumOffTime");
                     break;
-                case eBACnetPropertyId.MINIMUM_ON_TIME:
+                case eBACnetPropertyId.MinimumOnTime:
                     MinimumOnTime.SetProperties(prop, StringTables.PropertyLabel.Minimum_On_Time, Obj, eListType.None, null);
                     MinimumOnTime.Value = prop.DataToUint;
                     NotifyPropertyChanged("MinimumOnTime");

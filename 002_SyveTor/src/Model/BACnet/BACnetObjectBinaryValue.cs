@@ -24,10 +24,10 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
 						   {
-							   eBACnetPropertyId.Minimum_Off_Time
-							   , eBACnetPropertyId.Minimum_On_Time
-							   , eBACnetPropertyId.Priority_Array
-							   , eBACnetPropertyId.Relinquish_Default
+							   eBACnetPropertyId.MinimumOffTime
+							   , eBACnetPropertyId.MinimumOnTime
+							   , eBACnetPropertyId.PriorityArray
+							   , eBACnetPropertyId.RelinquishDefault
 						   };
             }
         }
@@ -68,19 +68,19 @@ namespace SyveTor.Model.BACnet
             BACnetPropertyId pId = prop.PropertyId;
             switch (pId.EnumValue)
             {
-                case eBACnetPropertyId.Minimum_Off_Time:
+                case eBACnetPropertyId.MinimumOffTime:
                     MinimumOffTime.SetProperties(prop, SyveTor.StringTables.PropertyLabel.Minimum_Off_Time
                     , Obj, eListType.None, null);
                     MinimumOffTime.Value = prop.DataToUint;
                     NotifyPropertyChanged("MinimumOffTime");
                     break;
-                case eBACnetPropertyId.Minimum_On_Time:
+                case eBACnetPropertyId.MinimumOnTime:
                     MinimumOnTime.SetProperties(prop, SyveTor.StringTables.PropertyLabel.Minimum_On_Time
                     , Obj, eListType.None, null);
                     MinimumOnTime.Value = prop.DataToUint;
                     NotifyPropertyChanged("MinimumOnTime");
                     break;
-                case eBACnetPropertyId.Priority_Array:
+                case eBACnetPropertyId.PriorityArray:
                     PresentValue.IsCommandable = true;
                     List<object> data = prop.DataToPriorityArray;
                     List<KeyValueObject> itemSource = new List<KeyValueObject>();
@@ -96,7 +96,7 @@ namespace SyveTor.Model.BACnet
                     };
                     NotifyPropertyChanged("PriorityArray");
                     break;
-                case eBACnetPropertyId.Relinquish_Default:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.ItemsSourceColumns = new List<DataGridColumInfo>
                     {
                         new DataGridColumInfo{PropertyName = "Key", Header = StringTables.Resources.ID, IsReadOnly = true},

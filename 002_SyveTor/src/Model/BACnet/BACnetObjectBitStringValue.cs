@@ -56,22 +56,22 @@ namespace SyveTor.Model.BACnet
         /// </summary>
         private IEnumerable<eBACnetPropertyId> PropertyIds => new List<eBACnetPropertyId>
         {
-            eBACnetPropertyId.PRESENT_VALUE,
-            eBACnetPropertyId.ACKED_TRANSITIONS,
-            eBACnetPropertyId.EVENT_ENABLE,
-            eBACnetPropertyId.EVENT_TIME_STAMPS,
-            eBACnetPropertyId.EVENT_MESSAGE_TEXTS,
-            eBACnetPropertyId.EVENT_STATE,
-            eBACnetPropertyId.LIMIT_ENABLE,
-            eBACnetPropertyId.NOTIFICATION_CLASS,
-            eBACnetPropertyId.NOTIFY_TYPE,
-            eBACnetPropertyId.OUT_OF_SERVICE,
-            eBACnetPropertyId.PRIORITY_ARRAY,
-            eBACnetPropertyId.TIME_DELAY,
-            eBACnetPropertyId.RELINQUISH_DEFAULT,
-            eBACnetPropertyId.BIT_MASK,
-            eBACnetPropertyId.ALARM_VALUES,
-            eBACnetPropertyId.BIT_TEXT
+            eBACnetPropertyId.PresentValue,
+            eBACnetPropertyId.AckedTransitions,
+            eBACnetPropertyId.EventEnable,
+            eBACnetPropertyId.EventTimeStamps,
+            eBACnetPropertyId.EventMessageText,
+            eBACnetPropertyId.EventState,
+            eBACnetPropertyId.LimitEnable,
+            eBACnetPropertyId.NotificationClass,
+            eBACnetPropertyId.NotifyType,
+            eBACnetPropertyId.OutOfService,
+            eBACnetPropertyId.PriorityArray,
+            eBACnetPropertyId.TimeDelay,
+            eBACnetPropertyId.RelinquishDefault,
+            eBACnetPropertyId.BitMask,
+            eBACnetPropertyId.AlarmValues,
+            eBACnetPropertyId.BitText
         };
 
         #endregion
@@ -97,7 +97,7 @@ namespace SyveTor.Model.BACnet
                 // the project's APDU wait turns. A false result only reports an error to the user.
                 // The local field is not changed here; it is updated when the device's read
                 // response comes back through HandlePropCall.
-                if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.EVENT_ENABLE, value, CurrentProject.ApduWaitTurns))ReportWritePropertyValueUserError(nameof(EventEnable));
+                if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.EventEnable, value, CurrentProject.ApduWaitTurns))ReportWritePropertyValueUserError(nameof(EventEnable));
                 // This runs whether or not the write succeeded, so bound views re-read EventEnable
                 // and show the value actually held.
                 NotifyPropertyChanged(nameof(EventEnable));
@@ -230,10 +230,10 @@ namespace SyveTor.Model.BACnet
             // ReSharper disable once SwitchStatementMissingSomeCases
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
-                case eBACnetPropertyId.EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     // Metadata is set before the value so the property object is configured when
                     // its value changes.
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj, eListType.None, null);
@@ -245,10 +245,10 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToNormal");
                     NotifyPropertyChanged("EventEnableToFault");
                     break;
-                case eBACnetPropertyId.EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
-                case eBACnetPropertyId.ALARM_VALUES:
+                case eBACnetPropertyId.AlarmValues:
                     AlarmValues.SetProperties(prop, PropertyLabel.Alarm_Values, Obj, eListType.None, null);
                     // The raw response is turned into an EPICS-style string, limited to 8192, and
                     // that string is shown as the value instead of decoded data.
@@ -258,10 +258,10 @@ namespace SyveTor.Model.BACnet
                     AlarmValues.WriteEpicsString = true;
                     NotifyPropertyChanged(nameof(AlarmValues));
                     break;
-                case eBACnetPropertyId.EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
-                case eBACnetPropertyId.LIMIT_ENABLE:
+                case eBACnetPropertyId.LimitEnable:
                     LimitEnable.SetProperties(prop, PropertyLabel.Limit_Enable, Obj, eListType.None, null);
                     LimitEnable.Value = prop.DataToBitArray;
                     NotifyPropertyChanged(nameof(LimitEnable));
@@ -270,12 +270,12 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged(nameof(HighLimitEnable));
                     NotifyPropertyChanged(nameof(LowLimitEnable));
                     break;
-                case eBACnetPropertyId.NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj, eListType.None, null);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged(nameof(NotificationClass));
                     break;
-                case eBACnetPropertyId.NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     // The columns are set before SetProperties so the drop-down has its layout
                     // when the list of notify types is supplied.
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -287,12 +287,12 @@ namespace SyveTor.Model.BACnet
                     NotifyType.Value = prop.DataToInt;
                     NotifyPropertyChanged(nameof(NotifyType));
                     break;
-                case eBACnetPropertyId.OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj, eListType.None, null);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged(nameof(OutOfService));
                     break;
-                case eBACnetPropertyId.PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     // A Priority_Array response marks Present_Value as commandable. This is the
                     // only place in this class that sets the flag.
                     PresentValue.IsCommandable = true;
@@ -314,34 +314,34 @@ namespace SyveTor.Model.BACnet
                     };
                     NotifyPropertyChanged(nameof(PriorityArray));
                     break;
-                case eBACnetPropertyId.RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj, eListType.None, null);
                     RelinquishDefault.Value = prop.DataToBitArray;
                     NotifyPropertyChanged(nameof(RelinquishDefault));
                     break;
-                case eBACnetPropertyId.PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj, eListType.None, null);
                     PresentValue.Value = prop.DataToBitArray;
                     NotifyPropertyChanged(nameof(PresentValue));
                     break;
-                case eBACnetPropertyId.BIT_MASK:
+                case eBACnetPropertyId.BitMask:
                     BitMask.SetProperties(prop, PropertyLabel.Bit_Mask, Obj, eListType.None, null);
                     BitMask.Value = prop.DataToBitArray;
                     NotifyPropertyChanged(nameof(BitMask));
                     break;
                 // Priority is accepted and ignored here, so it falls neither to decoding nor to
                 // any other case.
-                case eBACnetPropertyId.PRIORITY:
+                case eBACnetPropertyId.Priority:
                     break;
-                case eBACnetPropertyId.TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj, eListType.None, null);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged(nameof(TimeDelay));
                     break;
-                case eBACnetPropertyId.EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
-                case eBACnetPropertyId.BIT_TEXT:
+                case eBACnetPropertyId.BitText:
                     var data = prop.DataToStringList;
                     // Stays null when the device returned no string list, so SetProperties gets no
                     // rows.

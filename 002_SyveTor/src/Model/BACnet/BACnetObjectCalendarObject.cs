@@ -31,7 +31,7 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>()
                        {
-                           eBACnetPropertyId.DateList,
+                           eBACnetPropertyId.Datelist,
                            eBACnetPropertyId.PresentValue,
                        };
             }
@@ -63,8 +63,8 @@ namespace SyveTor.Model.BACnet
                 //schrijf waarde weg
                 if (
                     !
-                     Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.DateList, newValue, -1, string.Empty, newValue.Count,
-                                       CurrentProject.ApduWaitTurns, eBACnetStringType.ANSI, 0))
+                     Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.Datelist, newValue, -1, string.Empty, newValue.Count,
+                                       CurrentProject.ApduWaitTurns, eBACnetStringType.Utf8, 0))
                 {
                     ReportWritePropertyValueUserError("Datelist");
                 }
@@ -72,8 +72,8 @@ namespace SyveTor.Model.BACnet
             else
             {
                 if(!
-                     Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.DateList, newValue, -1, string.Empty, 0,
-                                                     CurrentProject.ApduWaitTurns, eBACnetStringType.ANSI, 0))
+                     Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.Datelist, newValue, -1, string.Empty, 0,
+                                                     CurrentProject.ApduWaitTurns, eBACnetStringType.Utf8, 0))
                 {
                     ReportWritePropertyValueUserError("Datelist");
                 }
@@ -99,8 +99,8 @@ namespace SyveTor.Model.BACnet
 
             if (
                 !
-                 Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.DateList, newValue, -1, string.Empty, newValue.Count,
-                                                 CurrentProject.ApduWaitTurns, eBACnetStringType.ANSI, 0))
+                 Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.Datelist, newValue, -1, string.Empty, newValue.Count,
+                                                 CurrentProject.ApduWaitTurns, eBACnetStringType.Utf8, 0))
             {
                 ReportWritePropertyValueUserError("Datelist");
             }
@@ -115,8 +115,8 @@ namespace SyveTor.Model.BACnet
         {
             if (
                 !
-                 Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.DateList, ListOfCalendarEntries.Value, -1, string.Empty, ListOfCalendarEntries.Value.Count,
-                                                 CurrentProject.ApduWaitTurns, eBACnetStringType.ANSI, 0))
+                 Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.Datelist, ListOfCalendarEntries.Value, -1, string.Empty, ListOfCalendarEntries.Value.Count,
+                                                 CurrentProject.ApduWaitTurns, eBACnetStringType.Utf8, 0))
             {
                 ReportWritePropertyValueUserError("Datelist");
             }
@@ -145,7 +145,7 @@ namespace SyveTor.Model.BACnet
 
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.DateList:
+                case eBACnetPropertyId.Datelist:
 
                     // A null list from the device gives an empty display collection, but the raw
                     // value below is still stored as null.

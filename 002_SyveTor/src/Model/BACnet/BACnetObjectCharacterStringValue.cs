@@ -41,20 +41,20 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                            {
-                               eBACnetPropertyId.PRESENT_VALUE,
-                               eBACnetPropertyId.ACKED_TRANSITIONS,
-                               eBACnetPropertyId.EVENT_ENABLE,
-                               eBACnetPropertyId.EVENT_TIME_STAMPS,
-                               eBACnetPropertyId.EVENT_MESSAGE_TEXTS,
-                               eBACnetPropertyId.EVENT_STATE,
-                               eBACnetPropertyId.NOTIFICATION_CLASS,
-                               eBACnetPropertyId.NOTIFY_TYPE,
-                               eBACnetPropertyId.OUT_OF_SERVICE,
-                               eBACnetPropertyId.PRIORITY_ARRAY,
-                               eBACnetPropertyId.TIME_DELAY,
-                               eBACnetPropertyId.RELINQUISH_DEFAULT,
-                               eBACnetPropertyId.ALARM_VALUES,
-                               eBACnetPropertyId.FAULT_VALUES
+                               eBACnetPropertyId.PresentValue,
+                               eBACnetPropertyId.AckedTransitions,
+                               eBACnetPropertyId.EventEnable,
+                               eBACnetPropertyId.EventTimeStamps,
+                               eBACnetPropertyId.EventMessageText,
+                               eBACnetPropertyId.EventState,
+                               eBACnetPropertyId.NotificationClass,
+                               eBACnetPropertyId.NotifyType,
+                               eBACnetPropertyId.OutOfService,
+                               eBACnetPropertyId.PriorityArray,
+                               eBACnetPropertyId.TimeDelay,
+                               eBACnetPropertyId.RelinquishDefault,
+                               eBACnetPropertyId.AlarmValues,
+                               eBACnetPropertyId.FaultValues
                            };
             }
         }
@@ -248,10 +248,10 @@ namespace SyveTor.Model.BACnet
             base.HandlePropCall(prop);
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
-                case eBACnetPropertyId.EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     // SetProperties runs before Value is assigned in every case below, so the
                     // holder knows its property and object before the value is set.
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj, eListType.None, null);
@@ -263,15 +263,15 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToNormal");
                     NotifyPropertyChanged("EventEnableToFault");
                     break;
-                case eBACnetPropertyId.EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
-                case eBACnetPropertyId.NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj, eListType.None, null);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     break;
-                case eBACnetPropertyId.NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     // Columns are set before SetProperties so the drop-down already has its layout
                     // when it receives the notify-type list.
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>()
@@ -293,12 +293,12 @@ namespace SyveTor.Model.BACnet
                     NotifyType.Value = prop.DataToInt;
                     NotifyPropertyChanged("NotifyType");
                     break;
-                case eBACnetPropertyId.OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj, eListType.None, null);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
-                case eBACnetPropertyId.PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     // A priority array in the reply is what marks the present value as
                     // commandable. Without it, writes to the present value are not treated as
                     // prioritized.
@@ -330,17 +330,17 @@ namespace SyveTor.Model.BACnet
                                                         };
                     NotifyPropertyChanged("PriorityArray");
                     break;
-                case eBACnetPropertyId.RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj, eListType.None, null);
                     RelinquishDefault.Value = prop.DataToString;
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case eBACnetPropertyId.PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj, eListType.None, null);
                     PresentValue.Value = prop.DataToString;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.ALARM_VALUES:
+                case eBACnetPropertyId.AlarmValues:
                     AlarmValues.SetProperties(prop, PropertyLabel.Alarm_Values, Obj, eListType.None, null);
                     // The raw data is turned into its text form on the object, and the holder then
                     // stores that text rather than a decoded value. The 8192 passed along is the
@@ -351,7 +351,7 @@ namespace SyveTor.Model.BACnet
                     AlarmValues.WriteEpicsString = true;
                     NotifyPropertyChanged("AlarmValues");
                     break;
-                case eBACnetPropertyId.FAULT_VALUES:
+                case eBACnetPropertyId.FaultValues:
                     FaultValues.SetProperties(prop, PropertyLabel.Fault_Values, Obj, eListType.None, null);
                     // Same handling as alarm values: the text form is stored and written back.
                     Obj.CreateEpicString(Obj.ObjectId, prop, 8192u);
@@ -359,13 +359,13 @@ namespace SyveTor.Model.BACnet
                     FaultValues.WriteEpicsString = true;
                     NotifyPropertyChanged("FaultValues");
                     break;
-                case eBACnetPropertyId.EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
-                case eBACnetPropertyId.EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
-                case eBACnetPropertyId.TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj, eListType.None, null);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged("TimeDelay");

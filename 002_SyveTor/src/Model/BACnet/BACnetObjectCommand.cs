@@ -30,11 +30,11 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                            {
-                               eBACnetPropertyId.eBACNET_PROP_ID_PRESENT_VALUE,
-                               eBACnetPropertyId.eBACNET_PROP_ID_IN_PROCESS,
-                               eBACnetPropertyId.eBACNET_PROP_ID_ALL_WRITES_SUCCESSFUL,
-                               eBACnetPropertyId.eBACNET_PROP_ID_ACTION,
-                               eBACnetPropertyId.eBACNET_PROP_ID_ACTION_TEXT
+                               eBACnetPropertyId.PresentValue,
+                               eBACnetPropertyId.InProcess,
+                               eBACnetPropertyId.AllWritesSuccessful,
+                               eBACnetPropertyId.Action,
+                               eBACnetPropertyId.ActionText
                            };
             }
         }
@@ -107,22 +107,22 @@ namespace SyveTor.Model.BACnet
 
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.eBACNET_PROP_ID_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, StringTables.PropertyLabel.Present_Value, Obj);
                     PresentValue.Value = prop.DataToUint;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_IN_PROCESS:
+                case eBACnetPropertyId.InProcess:
                     InProcess.SetProperties(prop, StringTables.PropertyLabel.In_Process, Obj);
                     InProcess.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("InProcess");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_ALL_WRITES_SUCCESSFUL:
+                case eBACnetPropertyId.AllWritesSuccessful:
                     AllWritesSuccessful.SetProperties(prop, StringTables.PropertyLabel.All_Writes_Successful, Obj);
                     AllWritesSuccessful.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("AllWritesSuccessful");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_ACTION_TEXT:
+                case eBACnetPropertyId.ActionText:
                     var actionText = prop.DataToStringList;
                     // Stays null when the device returns no list, and SetProperties then receives
                     // null instead of an empty list.
@@ -156,7 +156,7 @@ namespace SyveTor.Model.BACnet
                     ActionText.Value = actionText;
                     NotifyPropertyChanged("ActionText");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_ACTION:
+                case eBACnetPropertyId.Action:
                     Action.SetProperties(prop, StringTables.PropertyLabel.Action, Obj);
                     // The action list is shown as EPICS text, so CreateEpicString must run before
                     // EpicsString is read.

@@ -32,9 +32,9 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                            {
-                               eBACnetPropertyId.PROP_PRESENT_VALUE, eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-                               eBACnetPropertyId.PROP_UPDATE_TIME, eBACnetPropertyId.PROP_SUPPORTED_FORMAT_CLASSES,
-                               eBACnetPropertyId.PROP_SUPPORTED_FORMATS
+                               eBACnetPropertyId.PresentValue, eBACnetPropertyId.OutOfService,
+                               eBACnetPropertyId.UpdateTime, eBACnetPropertyId.SupportedFormatClasses,
+                               eBACnetPropertyId.SupportedFormats
                            };
             }
         }
@@ -88,12 +88,12 @@ namespace SyveTor.Model.BACnet
             var propertyId = prop.PropertyId.EnumValue;
             switch (propertyId)
             {
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj);
                     // The EPICS text must be built on the property before EpicsString is read on
                     // the next lines; swapping the order would show stale or empty text.
@@ -104,21 +104,21 @@ namespace SyveTor.Model.BACnet
                     PresentValue.WriteEpicsString = true;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.PROP_UPDATE_TIME:
+                case eBACnetPropertyId.UpdateTime:
                     UpdateTime.SetProperties(prop, PropertyLabel.Update_Time, Obj);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     UpdateTime.Value = prop.EpicsString;
                     UpdateTime.WriteEpicsString = true;
                     NotifyPropertyChanged("UpdateTime");
                     break;
-                case eBACnetPropertyId.PROP_SUPPORTED_FORMAT_CLASSES:
+                case eBACnetPropertyId.SupportedFormatClasses:
                     SupportedFormatClasses.SetProperties(prop, PropertyLabel.Supported_Format_Classes, Obj);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     SupportedFormatClasses.Value = prop.EpicsString;
                     SupportedFormatClasses.WriteEpicsString = true;
                     NotifyPropertyChanged("SupportedFormatClasses");
                     break;
-                case eBACnetPropertyId.PROP_SUPPORTED_FORMATS:
+                case eBACnetPropertyId.SupportedFormats:
                     SupportedFormats.SetProperties(prop, PropertyLabel.Supported_Formats, Obj);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     SupportedFormats.Value = prop.EpicsString;

@@ -29,11 +29,11 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                            {
-                               eBACnetPropertyId.eBACNET_PROP_ID_PRESENT_VALUE,
-                               eBACnetPropertyId.eBACNET_PROP_ID_OUT_OF_SERVICE,
-                               eBACnetPropertyId.eBACNET_PROP_ID_EVENT_STATE,
-                               eBACnetPropertyId.eBACNET_PROP_ID_PRIORITY_ARRAY,
-                               eBACnetPropertyId.eBACNET_PROP_ID_RELINQUISH_DEFAULT
+                               eBACnetPropertyId.PresentValue,
+                               eBACnetPropertyId.OutOfService,
+                               eBACnetPropertyId.EventState,
+                               eBACnetPropertyId.PriorityArray,
+                               eBACnetPropertyId.RelinquishDefault
                            };
             }
         }
@@ -105,23 +105,23 @@ namespace SyveTor.Model.BACnet
             base.HandlePropCall(prop);
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.eBACNET_PROP_ID_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, StringTables.PropertyLabel.Out_Of_Service, Obj);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     // Event state uses the shared helper, so it gets the same labels and drop-down
                     // as other objects.
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
 
-                case eBACnetPropertyId.eBACNET_PROP_ID_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, StringTables.PropertyLabel.Present_Value, Obj);
                     PresentValue.Value = prop.DataToBACnetDate;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     // Receiving a priority array is what marks the present value as commandable.
                     // Until that property has been read, the present value is treated as not
                     // commandable.
@@ -155,7 +155,7 @@ namespace SyveTor.Model.BACnet
                                                           };
                     NotifyPropertyChanged("PriorityArray");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.SetProperties(prop, StringTables.PropertyLabel.Relinquish_Default, Obj);
                     RelinquishDefault.Value = prop.DataToBACnetDate;
                     NotifyPropertyChanged("RelinquishDefault");

@@ -40,12 +40,12 @@ namespace SyveTor.Model.BACnet
         // object.
         return new List<eBACnetPropertyId>
                  {
-                   eBACnetPropertyId.PROP_PRESENT_VALUE,
-                   eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-                   eBACnetPropertyId.PROP_EVENT_STATE,
-                   eBACnetPropertyId.PROP_PRIORITY_ARRAY,
-                   eBACnetPropertyId.PROP_RELINQUISH_DEFAULT,
-                   eBACnetPropertyId.PROP_IS_UTC
+                   eBACnetPropertyId.PresentValue,
+                   eBACnetPropertyId.OutOfService,
+                   eBACnetPropertyId.EventState,
+                   eBACnetPropertyId.PriorityArray,
+                   eBACnetPropertyId.RelinquishDefault,
+                   eBACnetPropertyId.IsUtc
                  };
       }
     }
@@ -103,7 +103,7 @@ namespace SyveTor.Model.BACnet
 
       switch (prop.PropertyId.EnumValue)
       {
-        case eBACnetPropertyId.PROP_PRESENT_VALUE:
+        case eBACnetPropertyId.PresentValue:
           // Metadata is applied before the value so the holder is set up when its value changes;
           // the notification follows so bindings read the finished state.
           PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj);
@@ -111,31 +111,31 @@ namespace SyveTor.Model.BACnet
           NotifyPropertyChanged("PresentValue");
           break;
 
-        case eBACnetPropertyId.PROP_RELINQUISH_DEFAULT:
+        case eBACnetPropertyId.RelinquishDefault:
           RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj);
           RelinquishDefault.Value = prop.DataToBACnetDateTime;
           NotifyPropertyChanged("RelinquishDefault");
           break;
 
-        case eBACnetPropertyId.PROP_IS_UTC:
+        case eBACnetPropertyId.IsUtc:
           IsUtc.SetProperties(prop, PropertyLabel.Is_UTC, Obj);
           IsUtc.Value = prop.DataToBoolean;
           NotifyPropertyChanged("IsUtc");
           break;
 
-        case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+        case eBACnetPropertyId.OutOfService:
           OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj);
           OutOfService.Value = prop.DataToBoolean;
           NotifyPropertyChanged("OutOfService");
           break;
 
-        case eBACnetPropertyId.PROP_EVENT_STATE:
+        case eBACnetPropertyId.EventState:
           // Event state goes through the shared helper instead of the inline pattern used by the
           // other cases.
           HandleEventStateIntProperty(prop, EventState, Obj);
           break;
 
-        case eBACnetPropertyId.PROP_PRIORITY_ARRAY:
+        case eBACnetPropertyId.PriorityArray:
           // Receiving a priority array marks the present value as commandable; an object that
           // never reports this property keeps whatever commandable state its present-value holder
           // starts with.

@@ -27,12 +27,12 @@ namespace SyveTor.Model.BACnet
         /// </summary>
         private IEnumerable<eBACnetPropertyId> PropertyIds { get { return new List<eBACnetPropertyId>
         {
-            eBACnetPropertyId.PROP_PRESENT_VALUE,
-            eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-            eBACnetPropertyId.PROP_EVENT_STATE,
-            eBACnetPropertyId.PROP_PRIORITY_ARRAY,
-            eBACnetPropertyId.PROP_RELINQUISH_DEFAULT,
-            eBACnetPropertyId.PROP_IS_UTC
+            eBACnetPropertyId.PresentValue,
+            eBACnetPropertyId.OutOfService,
+            eBACnetPropertyId.EventState,
+            eBACnetPropertyId.PriorityArray,
+            eBACnetPropertyId.RelinquishDefault,
+            eBACnetPropertyId.IsUtc
         };
         }}
 
@@ -106,32 +106,32 @@ namespace SyveTor.Model.BACnet
             // own fields.
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, StringTables.PropertyLabel.Present_Value, Obj);
                     PresentValue.Value = prop.DataToBACnetDateTime;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.PROP_RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.SetProperties(prop, StringTables.PropertyLabel.Relinquish_Default, Obj);
                     RelinquishDefault.Value = prop.DataToBACnetDateTime;
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case eBACnetPropertyId.PROP_IS_UTC:
+                case eBACnetPropertyId.IsUtc:
                     IsUtc.SetProperties(prop, StringTables.PropertyLabel.Is_UTC, Obj);
                     IsUtc.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("IsUtc");
                     break;
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, StringTables.PropertyLabel.Out_Of_Service, Obj);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
                 // Reading a priority array is what marks the date-time present value as
                 // commandable.
-                case eBACnetPropertyId.PROP_PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     if (PresentValue != null) PresentValue.IsCommandable = true;
                     var val = prop.DataToPriorityArray;
                     var items = new List<KeyValueObject>();

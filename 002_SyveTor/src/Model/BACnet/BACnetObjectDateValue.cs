@@ -25,11 +25,11 @@ namespace SyveTor.Model.BACnet
         /// </summary>
         private IEnumerable<eBACnetPropertyId> PropertyIds => new List<eBACnetPropertyId>
             {
-                eBACnetPropertyId.PRESENT_VALUE,
-                eBACnetPropertyId.OUT_OF_SERVICE,
-                eBACnetPropertyId.EVENT_STATE,
-                eBACnetPropertyId.PRIORITY_ARRAY,
-                eBACnetPropertyId.RELINQUISH_DEFAULT
+                eBACnetPropertyId.PresentValue,
+                eBACnetPropertyId.OutOfService,
+                eBACnetPropertyId.EventState,
+                eBACnetPropertyId.PriorityArray,
+                eBACnetPropertyId.RelinquishDefault
             };
 
         public BACnetPropertyObjectBACnetDate PresentValue => _presentValue;
@@ -65,23 +65,23 @@ namespace SyveTor.Model.BACnet
             base.HandlePropCall(prop);
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj, eListType.None);
                     PresentValue.Value = prop.DataToBACnetDate;
                     NotifyPropertyChanged("PresentValue");
                     break;
 
-                case eBACnetPropertyId.OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj, eListType.None);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
 
-                case eBACnetPropertyId.EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
 
-                case eBACnetPropertyId.PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     // Receiving a priority array is what marks the present value as commandable.
                     // If the device never returns this property, the present value stays
                     // non-commandable.
@@ -104,7 +104,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("PriorityArray");
                     break;
 
-                case eBACnetPropertyId.RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj, eListType.None);
                     RelinquishDefault.Value = prop.DataToBACnetDate;
                     NotifyPropertyChanged("RelinquishDefault");

@@ -67,24 +67,24 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                     {
-                        eBACnetPropertyId.PROP_START_TIME,
-                        eBACnetPropertyId.PROP_STOP_TIME,
-                        eBACnetPropertyId.PROP_BUFFER_SIZE,
-                        eBACnetPropertyId.PROP_EVENT_STATE,
-                        eBACnetPropertyId.PROP_ENABLE,
-                        eBACnetPropertyId.PROP_STOP_WHEN_FULL,
-                        eBACnetPropertyId.PROP_EVENT_ENABLE,
-                        eBACnetPropertyId.PROP_ACKED_TRANSITIONS,
-                        eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS,
-                        eBACnetPropertyId.PROP_EVENT_TIME_STAMPS,
-                        eBACnetPropertyId.PROP_RECORD_COUNT,
-                        eBACnetPropertyId.PROP_TOTAL_RECORD_COUNT,
-                        eBACnetPropertyId.PROP_RECORDS_SINCE_NOTIFICATION,
-                        eBACnetPropertyId.PROP_LAST_NOTIFY_RECORD,
-                        eBACnetPropertyId.PROP_NOTIFICATION_THRESHOLD,
-                        eBACnetPropertyId.PROP_Notification_Class,
-                        eBACnetPropertyId.PROP_NOTIFY_TYPE,
-                        eBACnetPropertyId.PROP_LOG_BUFFER
+                        eBACnetPropertyId.StartTime,
+                        eBACnetPropertyId.StopTime,
+                        eBACnetPropertyId.BufferSize,
+                        eBACnetPropertyId.EventState,
+                        eBACnetPropertyId.Enable,
+                        eBACnetPropertyId.StopWhenFull,
+                        eBACnetPropertyId.EventEnable,
+                        eBACnetPropertyId.AckedTransitions,
+                        eBACnetPropertyId.EventMessageText,
+                        eBACnetPropertyId.EventTimeStamps,
+                        eBACnetPropertyId.RecordCount,
+                        eBACnetPropertyId.TotalRecordCount,
+                        eBACnetPropertyId.RecordsSinceNotification,
+                        eBACnetPropertyId.LastNotifyRecord,
+                        eBACnetPropertyId.NotificationThreshold,
+                        eBACnetPropertyId.NotificationClass,
+                        eBACnetPropertyId.NotifyType,
+                        eBACnetPropertyId.LogBuffer
                     };
             }
         }
@@ -166,7 +166,7 @@ namespace SyveTor.Model.BACnet
                 // Writes to the device at the project's write priority. The local _eventEnable is
                 // not updated here, so the displayed bits change only when the property is read
                 // back through HandlePropCall.
-                if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.PROP_EVENT_ENABLE, value, CurrentProject.ApduWaitTurns))
+                if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.EventEnable, value, CurrentProject.ApduWaitTurns))
                 {
                     ReportWritePropertyValueUserError("EventEnable");
                 }
@@ -367,43 +367,43 @@ namespace SyveTor.Model.BACnet
             var propId = prop.PropertyId.EnumValue;
             switch (propId)
             {
-                case eBACnetPropertyId.PROP_EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     // Time stamps, event state, acked transitions and message texts go through
                     // shared helpers instead of the inline pattern used for the other properties.
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
 
-                case eBACnetPropertyId.PROP_RECORD_COUNT:
+                case eBACnetPropertyId.RecordCount:
                     RecordCount.SetProperties(prop, PropertyLabel.Record_Count, Obj);
                     RecordCount.Value = prop.DataToUint;
                     NotifyPropertyChanged("RecordCount");
                     break;
 
-                case eBACnetPropertyId.PROP_TOTAL_RECORD_COUNT:
+                case eBACnetPropertyId.TotalRecordCount:
                     TotalRecordCount.SetProperties(prop, PropertyLabel.Total_Record_Count, Obj);
                     TotalRecordCount.Value = prop.DataToUint;
                     NotifyPropertyChanged("TotalRecordCount");
                     break;
 
-                case eBACnetPropertyId.PROP_RECORDS_SINCE_NOTIFICATION:
+                case eBACnetPropertyId.RecordsSinceNotification:
                     RecordsSinceNotification.SetProperties(prop, PropertyLabel.Records_Since_Notification, Obj);
                     RecordsSinceNotification.Value = prop.DataToUint;
                     NotifyPropertyChanged("RecordsSinceNotification");
                     break;
 
-                case eBACnetPropertyId.PROP_NOTIFICATION_THRESHOLD:
+                case eBACnetPropertyId.NotificationThreshold:
                     NotificationThreshold.SetProperties(prop, PropertyLabel.Notification_Threshold, Obj);
                     NotificationThreshold.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationThreshold");
                     break;
 
-                case eBACnetPropertyId.PROP_Notification_Class:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     break;
 
-                case eBACnetPropertyId.PROP_NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     // The column layout for the notify-type drop-down is assigned before
                     // SetProperties is given the item list. Both columns are read-only, so the
                     // grid only displays the id/description pairs and the choice is made through
@@ -431,48 +431,48 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("NotifyType");
                     break;
 
-                case eBACnetPropertyId.PROP_LAST_NOTIFY_RECORD:
+                case eBACnetPropertyId.LastNotifyRecord:
                     LastNotifyRecord.SetProperties(prop, PropertyLabel.Last_Notify_Record, Obj);
                     LastNotifyRecord.Value = prop.DataToUint;
                     NotifyPropertyChanged("LastNotifyRecord");
                     break;
 
-                case eBACnetPropertyId.PROP_START_TIME:
+                case eBACnetPropertyId.StartTime:
                     StartTime.SetProperties(prop, PropertyLabel.Start_Time, Obj);
                     StartTime.Value = prop.DataToBACnetDateTime;
                     NotifyPropertyChanged("StartTime");
                     break;
 
-                case eBACnetPropertyId.PROP_STOP_TIME:
+                case eBACnetPropertyId.StopTime:
                     StopTime.SetProperties(prop, PropertyLabel.Stop_Time, Obj);
                     StopTime.Value = prop.DataToBACnetDateTime;
                     NotifyPropertyChanged("StopTime");
                     break;
 
-                case eBACnetPropertyId.PROP_BUFFER_SIZE:
+                case eBACnetPropertyId.BufferSize:
                     BufferSize.SetProperties(prop, PropertyLabel.Buffer_Size, Obj);
                     BufferSize.Value = prop.DataToUint;
                     NotifyPropertyChanged("BufferSize");
                     break;
 
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     // Event state is stored as an int rather than a dedicated enum property.
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
 
-                case eBACnetPropertyId.PROP_ENABLE:
+                case eBACnetPropertyId.Enable:
                     IsEnabled.SetProperties(prop, PropertyLabel.Enable, Obj);
                     IsEnabled.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("Enable");
                     break;
 
-                case eBACnetPropertyId.PROP_STOP_WHEN_FULL:
+                case eBACnetPropertyId.StopWhenFull:
                     StopWhenFull.SetProperties(prop, PropertyLabel.Stop_When_Full, Obj);
                     StopWhenFull.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("StopWhenFull");
                     break;
 
-                case eBACnetPropertyId.PROP_EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     // Besides EventEnable itself, the per-transition names are raised as well, so
                     // views bound to the individual to-normal, to-fault and to-off-normal flags
                     // refresh when the bit array changes.
@@ -484,11 +484,11 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToOffNormal");
                     break;
 
-                case eBACnetPropertyId.PROP_ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
 
-                case eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
 
@@ -506,7 +506,7 @@ namespace SyveTor.Model.BACnet
             // arrives quickly could be raised before anyone is listening.
             Obj.ReceivedReadRangeComplete += Obj_ReceivedReadRangeComplete;
             var rangeData = new BACnetReadRangeAllData();
-            var success = Obj.ReadRangeAsync(eBACnetPropertyId.PROP_LOG_BUFFER, -1, rangeData);
+            var success = Obj.ReadRangeAsync(eBACnetPropertyId.LogBuffer, -1, rangeData);
 
             if (!success)
             {

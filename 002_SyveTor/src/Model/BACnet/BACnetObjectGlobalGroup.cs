@@ -44,26 +44,26 @@ namespace SyveTor.Model.BACnet
         /// </summary>
         private IEnumerable<eBACnetPropertyId> PropertyIds => new List<eBACnetPropertyId>
             {
-                eBACnetPropertyId.EVENT_STATE,
-                eBACnetPropertyId.ACKED_TRANSITIONS,
-                eBACnetPropertyId.NOTIFICATION_CLASS,
-                eBACnetPropertyId.EVENT_MESSAGE_TEXTS,
-                eBACnetPropertyId.EVENT_TIME_STAMPS,
-                eBACnetPropertyId.OUT_OF_SERVICE,
-                eBACnetPropertyId.TIME_DELAY,
-                eBACnetPropertyId.NOTIFY_TYPE,
-                eBACnetPropertyId.EVENT_ENABLE,
+                eBACnetPropertyId.EventState,
+                eBACnetPropertyId.AckedTransitions,
+                eBACnetPropertyId.NotificationClass,
+                eBACnetPropertyId.EventMessageText,
+                eBACnetPropertyId.EventTimeStamps,
+                eBACnetPropertyId.OutOfService,
+                eBACnetPropertyId.TimeDelay,
+                eBACnetPropertyId.NotifyType,
+                eBACnetPropertyId.EventEnable,
                 
-                eBACnetPropertyId.MEMBER_STATUS_FLAGS,
-                eBACnetPropertyId.CLIENT_COV_INCREMENT,
-                eBACnetPropertyId.COVU_PERIOD,
-                eBACnetPropertyId.COVU_RECIPIENTS,
-                eBACnetPropertyId.UPDATE_INTERVAL,
-                eBACnetPropertyId.REQUESTED_UPDATE_INTERVAL,
-                eBACnetPropertyId.COV_RESUBSCRIPTION_INTERVAL,
-                eBACnetPropertyId.PRESENT_VALUE,
-                eBACnetPropertyId.GROUP_MEMBERS,
-                eBACnetPropertyId.GROUP_MEMBER_NAMES
+                eBACnetPropertyId.MemberStatusFlags,
+                eBACnetPropertyId.ClientCovIncrement,
+                eBACnetPropertyId.CovUPeriod,
+                eBACnetPropertyId.CovURecipients,
+                eBACnetPropertyId.UpdateInterval,
+                eBACnetPropertyId.RequestedUpdateInterval,
+                eBACnetPropertyId.CovResubscribeInterval,
+                eBACnetPropertyId.PresentValue,
+                eBACnetPropertyId.GroupMembers,
+                eBACnetPropertyId.GroupMemberNames
             };
 
         public BACnetPropertyObjectInt EventState => _eventState;
@@ -231,15 +231,15 @@ namespace SyveTor.Model.BACnet
             base.HandlePropCall(prop);
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
 
-                case eBACnetPropertyId.EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
 
-                case eBACnetPropertyId.EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     // One event-enable update raises change notifications for three derived names
                     // as well, so bindings on each transition flag refresh together.
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj, eListType.None);
@@ -250,27 +250,27 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToOffNormal");
                     break;
 
-                case eBACnetPropertyId.NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj, eListType.None);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     break;
 
-                case eBACnetPropertyId.EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
 
-                case eBACnetPropertyId.EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
 
-                case eBACnetPropertyId.TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj, eListType.None);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged("TimeDelay");
                     break;
 
-                case eBACnetPropertyId.NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     // Columns are set before SetProperties, which receives the full notify-type
                     // list as the drop-down source.
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -283,18 +283,18 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("NotifyType");
                     break;
 
-                case eBACnetPropertyId.OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj, eListType.None);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
 
-                case eBACnetPropertyId.MEMBER_STATUS_FLAGS:
+                case eBACnetPropertyId.MemberStatusFlags:
                     MemberStatusFlags.SetProperties(prop, PropertyLabel.Member_Status_Flags, Obj, eListType.None);
                     MemberStatusFlags.Value = prop.DataToBitArray;
                     NotifyPropertyChanged("MemberStatusFlags");
                     break;
-                case eBACnetPropertyId.CLIENT_COV_INCREMENT:
+                case eBACnetPropertyId.ClientCovIncrement:
                     // Client_COV_Increment is shown as its formatted EPICS string, built on Obj,
                     // rather than as a decoded value. WriteEpicsString marks it to be written back
                     // in that string form.
@@ -306,12 +306,12 @@ namespace SyveTor.Model.BACnet
                     ClientCovIncrement.WriteEpicsString = true;
                     NotifyPropertyChanged("ClientCovIncrement");
                     break;
-                case eBACnetPropertyId.COVU_PERIOD:
+                case eBACnetPropertyId.CovUPeriod:
                     CovuPeriod.SetProperties(prop, PropertyLabel.COVU_Period, Obj, eListType.None);
                     CovuPeriod.Value = prop.DataToUint;
                     NotifyPropertyChanged("CovuPeriod");
                     break;
-                case eBACnetPropertyId.COVU_RECIPIENTS:
+                case eBACnetPropertyId.CovURecipients:
                     // The recipient list may be null. The grid source then stays null, while Value
                     // still receives the raw list, null included.
                     var rc = prop.DataToBACnetRecipientList;
@@ -331,23 +331,23 @@ namespace SyveTor.Model.BACnet
                     CovuRecipients.Value = rc;
                     NotifyPropertyChanged("CovuRecipients");
                     break;
-                case eBACnetPropertyId.UPDATE_INTERVAL:
+                case eBACnetPropertyId.UpdateInterval:
                     UpdateInterval.SetProperties(prop, PropertyLabel.Update_Interval, Obj, eListType.None);
                     UpdateInterval.Value = prop.DataToUint;
                     NotifyPropertyChanged("UpdateInterval");
                     break;
-                case eBACnetPropertyId.REQUESTED_UPDATE_INTERVAL:
+                case eBACnetPropertyId.RequestedUpdateInterval:
                     RequestedUpdateInterval.SetProperties(prop, PropertyLabel.Requested_Update_Interval, Obj, eListType.None);
                     RequestedUpdateInterval.Value = prop.DataToUint;
                     NotifyPropertyChanged("RequestedUpdateInterval");
                     break;
-                case eBACnetPropertyId.COV_RESUBSCRIPTION_INTERVAL:
+                case eBACnetPropertyId.CovResubscribeInterval:
                     CovResubscriptionInterval.SetProperties(prop, PropertyLabel.COV_Resubscription_Interval, Obj, eListType.None);
                     CovResubscriptionInterval.Value = prop.DataToUint;
                     NotifyPropertyChanged("CovResubscriptionInterval");
                     break;
 
-                case eBACnetPropertyId.GROUP_MEMBER_NAMES:
+                case eBACnetPropertyId.GroupMemberNames:
                     // Member names are given 1-based keys for the ID column. For example, the
                     // names ["A", "B"] become the rows 1:"A" and 2:"B".
                     var gml = prop.DataToStringList;
@@ -367,7 +367,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 // Present value is shown as its EPICS string and locked read-only in this view,
                 // even though it is flagged for string writing.
-                case eBACnetPropertyId.PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj, eListType.None);
                     // Same order as Client_COV_Increment: create the string first, then read it.
                     Obj.CreateEpicString(Obj.ObjectId, prop, 8192u);
@@ -377,7 +377,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("PresentValue");
                     break;
 
-                case eBACnetPropertyId.GROUP_MEMBERS:
+                case eBACnetPropertyId.GroupMembers:
                     // A null member list gives an empty grid source rather than a null one, unlike
                     // the recipient and member-name cases.
                     var gm = prop.DataToDevObjectPropertyReferenceList;

@@ -35,8 +35,8 @@ namespace SyveTor.Model.BACnet {
         private IEnumerable<eBACnetPropertyId> PropertyIds {
             get {
                 return new List<eBACnetPropertyId> {
-                    eBACnetPropertyId.PROP_LIST_OF_GROUP_MEMBERS,
-                    eBACnetPropertyId.PROP_PRESENT_VALUE
+                    eBACnetPropertyId.GroupMembersList,
+                    eBACnetPropertyId.PresentValue
                 };
             }
         }
@@ -81,7 +81,7 @@ namespace SyveTor.Model.BACnet {
 
             switch (propId.EnumValue) {
                 #region List Of Group Members
-                case eBACnetPropertyId.PROP_LIST_OF_GROUP_MEMBERS:
+                case eBACnetPropertyId.GroupMembersList:
                     ListOfGroupMembers.SetProperties(prop, PropertyLabel.List_Of_Group_Members, Obj);
                     // The member list is turned into EPICS text of length 8192 before it is shown;
                     // WriteEpicsString marks that edits go back in that text form.
@@ -92,7 +92,7 @@ namespace SyveTor.Model.BACnet {
                     break;
                 #endregion 
                 #region Present Value
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj);
                     // The present value is converted to EPICS text the same way as the member
                     // list, but it is marked read-only so it is shown and not edited.

@@ -68,24 +68,24 @@ namespace SyveTor.Model.BACnet
                 // be flagged as present.
                 return new List<eBACnetPropertyId>
                 {
-                    eBACnetPropertyId.PROP_ACKED_TRANSITIONS,
-                    eBACnetPropertyId.PROP_EVENT_ENABLE,
-                    eBACnetPropertyId.PROP_EVENT_TIME_STAMPS,
-                    eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS,
-                    eBACnetPropertyId.PROP_EVENT_STATE,
-                    eBACnetPropertyId.PROP_LIMIT_ENABLE,
-                    eBACnetPropertyId.PROP_NOTIFICATION_CLASS,
-                    eBACnetPropertyId.PROP_NOTIFY_TYPE,
-                    eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-                    eBACnetPropertyId.PROP_PRIORITY_ARRAY,
-                    eBACnetPropertyId.PROP_TIME_DELAY,
-                    eBACnetPropertyId.PROP_RELINQUISH_DEFAULT,
-                    eBACnetPropertyId.PROP_PRESENT_VALUE,
-                    eBACnetPropertyId.PROP_UNITS,
-                    eBACnetPropertyId.PROP_HIGH_LIMIT,
-                    eBACnetPropertyId.PROP_LOW_LIMIT,
-                    eBACnetPropertyId.PROP_DEADBAND,
-                    eBACnetPropertyId.PROP_COV_INCREMENT
+                    eBACnetPropertyId.AckedTransitions,
+                    eBACnetPropertyId.EventEnable,
+                    eBACnetPropertyId.EventTimeStamps,
+                    eBACnetPropertyId.EventMessageText,
+                    eBACnetPropertyId.EventState,
+                    eBACnetPropertyId.LimitEnable,
+                    eBACnetPropertyId.NotificationClass,
+                    eBACnetPropertyId.NotifyType,
+                    eBACnetPropertyId.OutOfService,
+                    eBACnetPropertyId.PriorityArray,
+                    eBACnetPropertyId.TimeDelay,
+                    eBACnetPropertyId.RelinquishDefault,
+                    eBACnetPropertyId.PresentValue,
+                    eBACnetPropertyId.Units,
+                    eBACnetPropertyId.HighLimit,
+                    eBACnetPropertyId.LowLimit,
+                    eBACnetPropertyId.Deadband,
+                    eBACnetPropertyId.CovIncrement
                 };
             }
         }
@@ -480,10 +480,10 @@ namespace SyveTor.Model.BACnet
             // leaves this object unchanged.
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
-                case eBACnetPropertyId.PROP_EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     // Metadata is set before the value so the value is assigned to an already
                     // configured property object.
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj);
@@ -495,16 +495,16 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToNormal");
                     NotifyPropertyChanged("EventEnableToFault");
                     break;
-                case eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
-                case eBACnetPropertyId.PROP_EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
-                case eBACnetPropertyId.PROP_LIMIT_ENABLE:
+                case eBACnetPropertyId.LimitEnable:
                     LimitEnable.SetProperties(prop, PropertyLabel.Limit_Enable, Obj);
                     LimitEnable.Value = prop.DataToBitArray;
                     // HighLimitEnable and LowLimitEnable are computed from this bit array and
@@ -514,12 +514,12 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("HighLimitEnable");
                     NotifyPropertyChanged("LowLimitEnable");
                     break;
-                case eBACnetPropertyId.PROP_NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     break;
-                case eBACnetPropertyId.PROP_NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     // Columns are assigned before SetProperties so the drop-down list already has
                     // its layout when it receives the notify-type entries.
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -533,12 +533,12 @@ namespace SyveTor.Model.BACnet
                     NotifyType.Value = prop.DataToInt;
                     NotifyPropertyChanged("NotifyType");
                     break;
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
-                case eBACnetPropertyId.PROP_PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     // Receiving a priority array marks the present value as commandable; objects
                     // whose device never returns this property leave the flag unchanged.
                     PresentValue.IsCommandable = true;
@@ -562,39 +562,39 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("PriorityArray");
 
                     break;
-                case eBACnetPropertyId.PROP_RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj);
                     RelinquishDefault.Value = prop.DataToInt;
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj);
                     PresentValue.Value = prop.DataToInt;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.PROP_HIGH_LIMIT:
+                case eBACnetPropertyId.HighLimit:
                     HighLimit.SetProperties(prop, PropertyLabel.High_Limit, Obj);
                     HighLimit.Value = prop.DataToInt;
                     NotifyPropertyChanged("HighLimit");
                     break;
-                case eBACnetPropertyId.PROP_LOW_LIMIT:
+                case eBACnetPropertyId.LowLimit:
                     LowLimit.SetProperties(prop, PropertyLabel.Low_Limit, Obj);
                     LowLimit.Value = prop.DataToInt;
                     NotifyPropertyChanged("LowLimit");
                     break;
-                case eBACnetPropertyId.PROP_COV_INCREMENT:
+                case eBACnetPropertyId.CovIncrement:
                     CovIncrement.SetProperties(prop, PropertyLabel.COV_Increment, Obj);
                     // COV increment, deadband, notification class and time delay are decoded as
                     // unsigned integers, while the limits, units and values use signed integers.
                     CovIncrement.Value = prop.DataToUint;
                     NotifyPropertyChanged("CovIncrement");
                     break;
-                case eBACnetPropertyId.PROP_DEADBAND:
+                case eBACnetPropertyId.Deadband:
                     Deadband.SetProperties(prop, PropertyLabel.Deadband, Obj);
                     Deadband.Value = prop.DataToUint;
                     NotifyPropertyChanged("Deadband");
                     break;
-                case eBACnetPropertyId.PROP_UNITS:
+                case eBACnetPropertyId.Units:
                     // Unlike the notify type, the units drop-down gets its column layout after
                     // SetProperties; the column list is replaced each time the property arrives.
                     Unit.SetProperties(prop, PropertyLabel.Units, Obj, eListType.DropDownBox, GetAllUnits());
@@ -608,7 +608,7 @@ namespace SyveTor.Model.BACnet
                     Unit.Value = prop.DataToInt;
                     NotifyPropertyChanged("Unit");
                     break;
-                case eBACnetPropertyId.PROP_TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged("TimeDelay");

@@ -52,21 +52,21 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                 {
-                    eBACnetPropertyId.eBACnetPropertyId_EventState, // 36
-                    eBACnetPropertyId.eBACnetPropertyId_OutOfService, // 81
-                    eBACnetPropertyId.eBACnetPropertyId_Units, // 117
-                    eBACnetPropertyId.eBACnetPropertyId_COVIncrement, // 22
-                    eBACnetPropertyId.eBACnetPropertyId_TimeDelay, // 113
-                    eBACnetPropertyId.eBACnetPropertyId_HighLimit, // 45
-                    eBACnetPropertyId.eBACnetPropertyId_LowLimit, // 59
-                    eBACnetPropertyId.eBACnetPropertyId_DeadBand, // 25
-                    eBACnetPropertyId.eBACnetPropertyId_LimitEnable, // 52
-                    eBACnetPropertyId.eBACnetPropertyId_EventEnable, // 35
-                    eBACnetPropertyId.eBACnetPropertyId_AckedTransitions, // 0
-                    eBACnetPropertyId.eBACnetPropertyId_NotifyType, // 72
-                    eBACnetPropertyId.eBACnetPropertyId_EventMessageTexts, // 351
-                    eBACnetPropertyId.eBACnetPropertyId_EventTimeStamps, // 130
-                    eBACnetPropertyId.eBACnetPropertyId_NotificationClass // 17
+                    eBACnetPropertyId.EventState, // 36
+                    eBACnetPropertyId.OutOfService, // 81
+                    eBACnetPropertyId.Units, // 117
+                    eBACnetPropertyId.CovIncrement, // 22
+                    eBACnetPropertyId.TimeDelay, // 113
+                    eBACnetPropertyId.HighLimit, // 45
+                    eBACnetPropertyId.LowLimit, // 59
+                    eBACnetPropertyId.Deadband, // 25
+                    eBACnetPropertyId.LimitEnable, // 52
+                    eBACnetPropertyId.EventEnable, // 35
+                    eBACnetPropertyId.AckedTransitions, // 0
+                    eBACnetPropertyId.NotifyType, // 72
+                    eBACnetPropertyId.EventMessageText, // 351
+                    eBACnetPropertyId.EventTimeStamps, // 130
+                    eBACnetPropertyId.NotificationClass // 17
                 };
             }
         }
@@ -177,7 +177,7 @@ namespace SyveTor.Model.BACnet
                 // Until Units is recorded in ExistingProperties, a new placeholder marked as not
                 // existing, with value 0, is returned. It is built fresh on every call, so
                 // anything set on it is not kept.
-                if (_unit != null && ExistingProperties.ContainsKey(eBACnetPropertyId.eBACnetPropertyId_Units))
+                if (_unit != null && ExistingProperties.ContainsKey(eBACnetPropertyId.Units))
                 {
                     return _unit;
                 }
@@ -293,20 +293,20 @@ namespace SyveTor.Model.BACnet
             // then raises change notifications.
             switch (propertyId.EnumValue)
             {
-                case eBACnetPropertyId.eBACnetPropertyId_AckedTransitions:
+                case eBACnetPropertyId.AckedTransitions:
                     // Acked transitions, event message texts, event state and event timestamps are
                     // decoded by shared helpers that take the target property object and Obj.
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
-                case eBACnetPropertyId.eBACnetPropertyId_COVIncrement:
+                case eBACnetPropertyId.CovIncrement:
                     CovIncrement.SetProperties(prop, PropertyLabel.COV_Increment, Obj, eListType.None, null);
                     CovIncrement.Value = prop.DataToDouble;
                     NotifyPropertyChanged("CovIncrement");
                     return;
-                case eBACnetPropertyId.eBACnetPropertyId_EventMessageTexts:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
-                case eBACnetPropertyId.eBACnetPropertyId_EventEnable:
+                case eBACnetPropertyId.EventEnable:
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj, eListType.None, null);
                     EventEnable.Value = prop.DataToBitArray;
                     // Besides EventEnable, three per-transition names are raised, so bindings on
@@ -317,25 +317,25 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToFault");
                     NotifyPropertyChanged("EventEnableToNormal");
                     break;
-                case eBACnetPropertyId.eBACnetPropertyId_HighLimit:
+                case eBACnetPropertyId.HighLimit:
                     HighLimit.SetProperties(prop, PropertyLabel.High_Limit, Obj, eListType.None, null);
                     HighLimit.Value = prop.DataToDouble;
                     NotifyPropertyChanged("HighLimit");
                     return;
-                case eBACnetPropertyId.eBACnetPropertyId_DeadBand:
+                case eBACnetPropertyId.Deadband:
                     Deadband.SetProperties(prop, PropertyLabel.Deadband, Obj, eListType.None, null);
                     Deadband.Value = prop.DataToDouble;
                     NotifyPropertyChanged("Deadband");
                     return;
-                case eBACnetPropertyId.eBACnetPropertyId_EventState:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
-                case eBACnetPropertyId.eBACnetPropertyId_NotificationClass:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj, eListType.None, null);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     return;
-                case eBACnetPropertyId.eBACnetPropertyId_LimitEnable:
+                case eBACnetPropertyId.LimitEnable:
                     LimitEnable.SetProperties(prop, PropertyLabel.Limit_Enable, Obj, eListType.None, null);
                     LimitEnable.Value = prop.DataToBitArray;
                     // Both derived flags are raised along with LimitEnable, because LowLimitEnable
@@ -344,12 +344,12 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("HighLimitEnable");
                     NotifyPropertyChanged("LimitEnable");
                     return;
-                case eBACnetPropertyId.eBACnetPropertyId_LowLimit:
+                case eBACnetPropertyId.LowLimit:
                     LowLimit.SetProperties(prop, PropertyLabel.Low_Limit, Obj, eListType.None, null);
                     LowLimit.Value = prop.DataToDouble;
                     NotifyPropertyChanged("LowLimit");
                     return;
-                case eBACnetPropertyId.eBACnetPropertyId_NotifyType:
+                case eBACnetPropertyId.NotifyType:
                     // The columns are set before SetProperties, so they are already in place when
                     // the drop-down list of notify types is attached.
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -373,20 +373,20 @@ namespace SyveTor.Model.BACnet
                     NotifyType.Value = prop.DataToInt;
                     NotifyPropertyChanged("NotifyType");
                     return;
-                case eBACnetPropertyId.eBACnetPropertyId_OutOfService:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj, eListType.None, null);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     return;
-                case eBACnetPropertyId.eBACnetPropertyId_TimeDelay:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj, eListType.None, null);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged("TimeDelay");
                     return;
-                case eBACnetPropertyId.eBACnetPropertyId_EventTimeStamps:
+                case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
-                case eBACnetPropertyId.eBACnetPropertyId_Units:
+                case eBACnetPropertyId.Units:
                     // Units goes through the Unit getter, so it reaches _unit only if Units is
                     // already in ExistingProperties. Otherwise these assignments land on a
                     // throwaway placeholder.

@@ -26,8 +26,8 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId>
                     {
-                        SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.Present_Value, SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.Priority_Array,
-                        SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.Relinquish_Default
+                        SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.PresentValue, SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.PriorityArray,
+                        SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.RelinquishDefault
                     };
             }
         }
@@ -74,7 +74,7 @@ namespace SyveTor.Model.BACnet
             var id = prop.PropertyId;
             switch (id.EnumValue)
             {
-                case SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.Priority_Array:
+                case SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.PriorityArray:
                     // A device that answers with a priority array makes the present value
                     // commandable; if this property never arrives the flag stays as it was.
                     PresentValue.IsCommandable = true;
@@ -95,12 +95,12 @@ namespace SyveTor.Model.BACnet
                         };
                     NotifyPropertyChanged("PriorityArray");
                     break;
-                case SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.Relinquish_Default:
+                case SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj);
                     RelinquishDefault.Value = prop.DataToDouble;
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.Present_Value:
+                case SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj);
                     PresentValue.Value = prop.DataToDouble;
                     NotifyPropertyChanged("PresentValue");

@@ -39,28 +39,28 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                {
-                eBACnetPropertyId.Acked_Transitions,  // 0
-                eBACnetPropertyId.Event_Enable,  // 35
-                eBACnetPropertyId.Event_Time_Stamps,  // 130
-                eBACnetPropertyId.Event_Message_Texts,  // 351
-                eBACnetPropertyId.Event_State,  // 36
-                eBACnetPropertyId.Notification_Class,  // 17
-                eBACnetPropertyId.Notify_Type,  // 72
-                eBACnetPropertyId.Out_Of_Service,  // 81
-                eBACnetPropertyId.Time_Delay,  // 113
-                eBACnetPropertyId.Present_Value,  // 85
+                eBACnetPropertyId.AckedTransitions,  // 0
+                eBACnetPropertyId.EventEnable,  // 35
+                eBACnetPropertyId.EventTimeStamps,  // 130
+                eBACnetPropertyId.EventMessageText,  // 351
+                eBACnetPropertyId.EventState,  // 36
+                eBACnetPropertyId.NotificationClass,  // 17
+                eBACnetPropertyId.NotifyType,  // 72
+                eBACnetPropertyId.OutOfService,  // 81
+                eBACnetPropertyId.TimeDelay,  // 113
+                eBACnetPropertyId.PresentValue,  // 85
                 eBACnetPropertyId.Units,  // 117
-                eBACnetPropertyId.Tracking_Value,  // 164
-                eBACnetPropertyId.Device_Type,  // 31
+                eBACnetPropertyId.TrackingValue,  // 164
+                eBACnetPropertyId.DeviceType,  // 31
                 eBACnetPropertyId.Silenced,  // 163
-                eBACnetPropertyId.Operation_Expected,  // 161
-                eBACnetPropertyId.Maintenance_Required,  // 158
-                eBACnetPropertyId.Direct_Reading, // 156
-                eBACnetPropertyId.Accepted_Modes, // 175
-                eBACnetPropertyId.Member_Of, // 159
-                eBACnetPropertyId.Life_Safety_Alarm_Values, // 166
-                eBACnetPropertyId.Alarm_Values, // 7
-                eBACnetPropertyId.Fault_Values, // 39
+                eBACnetPropertyId.OperationExpected,  // 161
+                eBACnetPropertyId.MaintenanceRequired,  // 158
+                eBACnetPropertyId.DirectReading, // 156
+                eBACnetPropertyId.AcceptedModes, // 175
+                eBACnetPropertyId.MemberOf, // 159
+                eBACnetPropertyId.LifeSafetyAlarmValues, // 166
+                eBACnetPropertyId.AlarmValues, // 7
+                eBACnetPropertyId.FaultValues, // 39
                 };
             }
         }
@@ -554,10 +554,10 @@ namespace SyveTor.Model.BACnet
             var propId = prop.PropertyId;
             switch (propId.EnumValue)
             {
-                case eBACnetPropertyId.Acked_Transitions:
+                case eBACnetPropertyId.AckedTransitions:
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
-                case eBACnetPropertyId.Event_Enable:
+                case eBACnetPropertyId.EventEnable:
                     EventEnable.SetProperties(prop, StringTables.PropertyLabel.Event_Enable, Obj, eListType.None);
                     // The value is stored before the notifications, so bound views read the new
                     // bits. The three per-transition names are raised as well, because views bind
@@ -568,18 +568,18 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToNormal");
                     NotifyPropertyChanged("EventEnableToFault");
                     break;
-                case eBACnetPropertyId.Event_Time_Stamps:
+                case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
-                case eBACnetPropertyId.Event_State:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
-                case eBACnetPropertyId.Notification_Class:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, StringTables.PropertyLabel.Notification_Class, Obj, eListType.None);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     break;
-                case eBACnetPropertyId.Notify_Type:
+                case eBACnetPropertyId.NotifyType:
                     // The two read-only columns show the numeric key next to its readable name in
                     // the pick list.
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -594,17 +594,17 @@ namespace SyveTor.Model.BACnet
                     NotifyType.Value = prop.DataToInt;
                     NotifyPropertyChanged("NotifyType");
                     break;
-                case eBACnetPropertyId.Out_Of_Service:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, StringTables.PropertyLabel.Out_Of_Service, Obj, eListType.None);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
-                case eBACnetPropertyId.Time_Delay:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, StringTables.PropertyLabel.Time_Delay, Obj, eListType.None);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged("TimeDelay");
                     break;
-                case eBACnetPropertyId.Present_Value:
+                case eBACnetPropertyId.PresentValue:
                     // Present_Value and Tracking_Value share the life-safety state table, so both
                     // show the same labels for the same number.
                     PresentValue.SetProperties(prop, StringTables.PropertyLabel.Present_Value, Obj, eListType.DropDownBox, BACnetObject.GetAllLifeSafetyStates());
@@ -626,7 +626,7 @@ namespace SyveTor.Model.BACnet
                     Unit.Value = prop.DataToInt;
                     NotifyPropertyChanged("Unit");
                     break;
-                case eBACnetPropertyId.Tracking_Value:
+                case eBACnetPropertyId.TrackingValue:
                     // This uses the same state table as Present_Value.
                     TrackingValue.SetProperties(prop, StringTables.PropertyLabel.Tracking_Value, Obj, eListType.DropDownBox, BACnetObject.GetAllLifeSafetyStates());
                     TrackingValue.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -637,7 +637,7 @@ namespace SyveTor.Model.BACnet
                     TrackingValue.Value = prop.DataToInt;
                     NotifyPropertyChanged("TrackingValue");
                     break;
-                case eBACnetPropertyId.Device_Type:
+                case eBACnetPropertyId.DeviceType:
                     DeviceType.SetProperties(prop, StringTables.PropertyLabel.Device_Type, Obj, eListType.None);
                     // The value is kept as a single string.
                     DeviceType.Value = prop.DataToString;
@@ -666,7 +666,7 @@ namespace SyveTor.Model.BACnet
                     Silenced.Value = prop.DataToInt;
                     NotifyPropertyChanged("Silenced");
                     break;
-                case eBACnetPropertyId.Operation_Expected:
+                case eBACnetPropertyId.OperationExpected:
                     OperationExpected.SetProperties(prop, StringTables.PropertyLabel.Operation_Expected, Obj, eListType.DropDownBox, BACnetObject.GetAllLifeSafetyOperations());
                     OperationExpected.ItemsSourceColumns = new List<DataGridColumInfo>
                     {
@@ -676,7 +676,7 @@ namespace SyveTor.Model.BACnet
                     OperationExpected.Value = prop.DataToInt;
                     NotifyPropertyChanged("OperationExpected");
                     break;
-                case eBACnetPropertyId.Maintenance_Required:
+                case eBACnetPropertyId.MaintenanceRequired:
                     MaintenanceRequired.SetProperties(prop, StringTables.PropertyLabel.Maintenance_Required, Obj, eListType.DropDownBox, BACnetObject.GetAllMaintenances());
                     MaintenanceRequired.ItemsSourceColumns = new List<DataGridColumInfo>
                     {
@@ -693,13 +693,13 @@ namespace SyveTor.Model.BACnet
                     Setting.Value = (byte)prop.DataToUint;
                     NotifyPropertyChanged("Setting");
                     break;
-                case eBACnetPropertyId.Direct_Reading:
+                case eBACnetPropertyId.DirectReading:
                     DirectReading.SetProperties(prop, StringTables.PropertyLabel.Direct_Reading, Obj, eListType.None);
                     // The value is read as a single-precision float.
                     DirectReading.Value = prop.DataToFloat;
                     NotifyPropertyChanged("DirectReading");
                     break;
-                case eBACnetPropertyId.Member_Of:
+                case eBACnetPropertyId.MemberOf:
                     // The same list instance serves as both the pick-list source and the stored
                     // value, so a change through one is seen through the other.
                     var memberOf = prop.DataToDeviceObjectReferenceList;
@@ -714,7 +714,7 @@ namespace SyveTor.Model.BACnet
                     MemberOf.Value = memberOf;
                     NotifyPropertyChanged("MemberOf");
                     break;
-                case eBACnetPropertyId.Accepted_Modes:
+                case eBACnetPropertyId.AcceptedModes:
                     var modes = prop.DataToUintList;
                     // A fresh list replaces the previous read's entries, so repeated reads do not
                     // pile up duplicates.
@@ -752,7 +752,7 @@ namespace SyveTor.Model.BACnet
 
                     NotifyPropertyChanged("AcceptedModes");
                     break;
-                case eBACnetPropertyId.Life_Safety_Alarm_Values:
+                case eBACnetPropertyId.LifeSafetyAlarmValues:
                     var lifeSafetyAlarmValues = prop.DataToUintList;
                     var lifeSafetyAlarmValuesList = new List<KeyValueObjectUInt>();
                     // A null decode gives an empty display list, while Value itself is set to null
@@ -780,7 +780,7 @@ namespace SyveTor.Model.BACnet
                     LifeSafetyAlarmValues.Value = lifeSafetyAlarmValues;
                     NotifyPropertyChanged("LifeSafetyAlarmValues");
                     break;
-                case eBACnetPropertyId.Alarm_Values:
+                case eBACnetPropertyId.AlarmValues:
                     var alarmValues = prop.DataToUintList;
                     var alarmValuesList = new List<KeyValueObjectUInt>();
                     if (alarmValues != null)
@@ -803,7 +803,7 @@ namespace SyveTor.Model.BACnet
                     AlarmValues.Value = alarmValues;
                     NotifyPropertyChanged("AlarmValues");
                     break;
-                case eBACnetPropertyId.Fault_Values:
+                case eBACnetPropertyId.FaultValues:
                     var faultValues = prop.DataToUintList;
                     var faultValuesList = new List<KeyValueObjectUInt>();
                     if (faultValues != null)
@@ -826,7 +826,7 @@ namespace SyveTor.Model.BACnet
                     FaultValues.Value = faultValues;
                     NotifyPropertyChanged("FaultValues");
                     break;
-                case eBACnetPropertyId.Event_Message_Texts:
+                case eBACnetPropertyId.EventMessageText:
                     // Message texts are handled by the shared helper. The positional getters above
                     // then read index 0 to 2 from the list it stores.
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);

@@ -50,28 +50,28 @@ namespace SyveTor.Model.BACnet
             {
                 var properties = new List<eBACnetPropertyId>()
                 {
-                    eBACnetPropertyId.kZoneMembers,
-                    eBACnetPropertyId.kEventMessageTexts,
-                    eBACnetPropertyId.kPresentValue,
-                    eBACnetPropertyId.kEventTimeStamps,
-                    eBACnetPropertyId.kAckedTransitions,
-                    eBACnetPropertyId.kNotificationClass,
-                    eBACnetPropertyId.kTimeDelay,
-                    eBACnetPropertyId.kOutOfService,
-                    eBACnetPropertyId.kEventEnable,
-                    eBACnetPropertyId.kNotifyType,
-                    eBACnetPropertyId.kEventState,
-                    eBACnetPropertyId.kTrackingValue,
-                    eBACnetPropertyId.kDeviceType,
-                    eBACnetPropertyId.kMode,
-                    eBACnetPropertyId.kSilenced,
-                    eBACnetPropertyId.kOperationExpected,
-                    eBACnetPropertyId.kMaintenanceRequired,
-                    eBACnetPropertyId.kAcceptedModes,
-                    eBACnetPropertyId.kMemberOf,
-                    eBACnetPropertyId.kLifeSafetyAlarmValues,
-                    eBACnetPropertyId.kAlarmValues,
-                    eBACnetPropertyId.kFaultValues
+                    eBACnetPropertyId.ZoneMembers,
+                    eBACnetPropertyId.EventMessageText,
+                    eBACnetPropertyId.PresentValue,
+                    eBACnetPropertyId.EventTimeStamps,
+                    eBACnetPropertyId.AckedTransitions,
+                    eBACnetPropertyId.NotificationClass,
+                    eBACnetPropertyId.TimeDelay,
+                    eBACnetPropertyId.OutOfService,
+                    eBACnetPropertyId.EventEnable,
+                    eBACnetPropertyId.NotifyType,
+                    eBACnetPropertyId.EventState,
+                    eBACnetPropertyId.TrackingValue,
+                    eBACnetPropertyId.DeviceType,
+                    eBACnetPropertyId.Mode,
+                    eBACnetPropertyId.Silenced,
+                    eBACnetPropertyId.OperationExpected,
+                    eBACnetPropertyId.MaintenanceRequired,
+                    eBACnetPropertyId.AcceptedModes,
+                    eBACnetPropertyId.MemberOf,
+                    eBACnetPropertyId.LifeSafetyAlarmValues,
+                    eBACnetPropertyId.AlarmValues,
+                    eBACnetPropertyId.FaultValues
                 };
                 return properties;
             }
@@ -301,34 +301,34 @@ namespace SyveTor.Model.BACnet
             base.HandlePropCall(prop);
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.kOutOfService:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj, eListType.None, null);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
-                case eBACnetPropertyId.kNotificationClass:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj, eListType.None, null);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     break;
-                case eBACnetPropertyId.kTimeDelay:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj, eListType.None, null);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged("TimeDelay");
                     break;
-                case eBACnetPropertyId.kEventMessageTexts:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
-                case eBACnetPropertyId.kEventState:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
-                case eBACnetPropertyId.kAckedTransitions:
+                case eBACnetPropertyId.AckedTransitions:
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
-                case eBACnetPropertyId.kEventTimeStamps:
+                case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
-                case eBACnetPropertyId.kNotifyType:
+                case eBACnetPropertyId.NotifyType:
                     // Here the column layout is assigned before SetProperties, while in the cases
                     // below it comes after. Both orders appear in this method.
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>()
@@ -340,7 +340,7 @@ namespace SyveTor.Model.BACnet
                     NotifyType.Value = prop.DataToInt;
                     NotifyPropertyChanged("NotifyType");
                     break;
-                case eBACnetPropertyId.kEventEnable:
+                case eBACnetPropertyId.EventEnable:
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj, eListType.None, null);
                     EventEnable.Value = prop.DataToBitArray;
                     NotifyPropertyChanged("EventEnable");
@@ -350,7 +350,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToNormal");
                     NotifyPropertyChanged("EventEnableToFault");
                     break;
-                case eBACnetPropertyId.kOperationExpected:
+                case eBACnetPropertyId.OperationExpected:
                     OperationExpected.SetProperties(prop, PropertyLabel.Operation_Expected, Obj, eListType.DropDownBox, GetAllLifeSafetyOperations());
                     OperationExpected.ItemsSourceColumns = new List<DataGridColumInfo>()
                     {
@@ -360,7 +360,7 @@ namespace SyveTor.Model.BACnet
                     OperationExpected.Value = prop.DataToInt;
                     NotifyPropertyChanged("OperationExpected");
                     break;
-                case eBACnetPropertyId.kSilenced:
+                case eBACnetPropertyId.Silenced:
                     Silenced.SetProperties(prop, PropertyLabel.Silenced, Obj, eListType.DropDownBox, GetAllSilencedStates());
                     Silenced.ItemsSourceColumns = new List<DataGridColumInfo>()
                     {
@@ -370,7 +370,7 @@ namespace SyveTor.Model.BACnet
                     Silenced.Value = prop.DataToInt;
                     NotifyPropertyChanged("Silenced");
                     break;
-                case eBACnetPropertyId.kMode:
+                case eBACnetPropertyId.Mode:
                     Mode.SetProperties(prop, PropertyLabel.Mode, Obj, eListType.DropDownBox, GetAllLifeSafetyModes());
                     Mode.ItemsSourceColumns = new List<DataGridColumInfo>()
                     {
@@ -380,12 +380,12 @@ namespace SyveTor.Model.BACnet
                     Mode.Value = prop.DataToInt;
                     NotifyPropertyChanged("Mode");
                     break;
-                case eBACnetPropertyId.kDeviceType:
+                case eBACnetPropertyId.DeviceType:
                     DeviceType.SetProperties(prop, PropertyLabel.Device_Type, Obj, eListType.None, null);
                     DeviceType.Value = prop.DataToString;
                     NotifyPropertyChanged("DeviceType");
                     break;
-                case eBACnetPropertyId.kTrackingValue:
+                case eBACnetPropertyId.TrackingValue:
                     TrackingValue.SetProperties(prop, PropertyLabel.Tracking_Value, Obj, eListType.DropDownBox, GetAllLifeSafetyStates());
                     TrackingValue.ItemsSourceColumns = new List<DataGridColumInfo>()
                     {
@@ -395,7 +395,7 @@ namespace SyveTor.Model.BACnet
                     TrackingValue.Value = prop.DataToInt;
                     NotifyPropertyChanged("TrackingValue");
                     break;
-                case eBACnetPropertyId.kMaintenanceRequired:
+                case eBACnetPropertyId.MaintenanceRequired:
                     MaintenanceRequired.SetProperties(prop, PropertyLabel.Maintenance_Required, Obj, eListType.DropDownBox, GetAllMaintenances());
                     MaintenanceRequired.ItemsSourceColumns = new List<DataGridColumInfo>()
                     {
@@ -405,7 +405,7 @@ namespace SyveTor.Model.BACnet
                     MaintenanceRequired.Value = prop.DataToInt;
                     NotifyPropertyChanged("MaintenanceRequired");
                     break;
-                case eBACnetPropertyId.kPresentValue:
+                case eBACnetPropertyId.PresentValue:
                 {
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj, eListType.DropDownBox, GetAllLifeSafetyStates());
                     PresentValue.ItemsSourceColumns = new List<DataGridColumInfo>()
@@ -417,7 +417,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("PresentValue");
                     break;
                 }
-                case eBACnetPropertyId.kZoneMembers:
+                case eBACnetPropertyId.ZoneMembers:
                 {
                     // The same list object serves both as the editable list source and as Value,
                     // so a change through one is seen through the other.
@@ -433,7 +433,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("ZoneMembers");
                     break;
                 }
-                case eBACnetPropertyId.kMemberOf:
+                case eBACnetPropertyId.MemberOf:
                 {
                     var valueRef = prop.DataToDeviceObjectReferenceList;
                     var convRef = valueRef;
@@ -447,7 +447,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("MemberOf");
                     break;
                 }
-                case eBACnetPropertyId.kLifeSafetyAlarmValues:
+                case eBACnetPropertyId.LifeSafetyAlarmValues:
                 {
                     var value = prop.DataToUintList;
                     List<KeyValueObjectUInt> convValues =
@@ -473,7 +473,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("LifeSafetyAlarmValues");
                     break;
                 }
-                case eBACnetPropertyId.kAlarmValues:
+                case eBACnetPropertyId.AlarmValues:
                 {
                     var value = prop.DataToUintList;
                     List<KeyValueObjectUInt> convValues =
@@ -497,7 +497,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("AlarmValues");
                     break;
                 }
-                case eBACnetPropertyId.kFaultValues:
+                case eBACnetPropertyId.FaultValues:
                 {
                     var value = prop.DataToUintList;
                     List<KeyValueObjectUInt> convValues =
@@ -520,7 +520,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("FaultValues");
                     break;
                 }
-                case eBACnetPropertyId.kAcceptedModes:
+                case eBACnetPropertyId.AcceptedModes:
                 {
                     // Accepted modes arrive as numbers but are stored as their life-safety mode
                     // names. The numbers are kept only in the Key of each lookup entry.
@@ -571,7 +571,7 @@ namespace SyveTor.Model.BACnet
             // new entry.
             ZoneMembers.Value.Add(newEntry);
 
-            var linkListObject = (BACnetPropertyId)eBACnetPropertyId.kZoneMembers;
+            var linkListObject = (BACnetPropertyId)eBACnetPropertyId.ZoneMembers;
 
             // The write uses the project's priority and APDU wait setting. Null is passed as the
             // array index, so the whole property is written.
@@ -594,7 +594,7 @@ namespace SyveTor.Model.BACnet
             // nothing matches, the unchanged list is still written back.
             ZoneMembers.Value.Remove(entry);
 
-            var trendListObject = (BACnetPropertyId)eBACnetPropertyId.kZoneMembers;
+            var trendListObject = (BACnetPropertyId)eBACnetPropertyId.ZoneMembers;
 
             // The list is written back whole, the same way as when adding. A failed write leaves
             // the local list already changed.
@@ -637,7 +637,7 @@ namespace SyveTor.Model.BACnet
 
                     // Only two object types are written. Anything that is not a life-safety zone
                     // is emitted as a life-safety point, whatever its actual type.
-                    if (entry.ObjectId.type == (BACnetObjectType)eBACnetObjectType.kLifeSafetyZone)
+                    if (entry.ObjectId.type == (BACnetObjectType)eBACnetObjectType.LifeSafetyZone)
                     {
                         properties += "(life-safety-zone,";
                     }

@@ -57,26 +57,26 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                 {
-                    eBACnetPropertyId.PROP_ACKED_TRANSITIONS,
-                    eBACnetPropertyId.PROP_EVENT_ENABLE,
-                    eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS,
-                    eBACnetPropertyId.PROP_EVENT_TIME_STAMPS,
-                    eBACnetPropertyId.PROP_EVENT_STATE,
-                    eBACnetPropertyId.PROP_NOTIFICATION_CLASS,
-                    eBACnetPropertyId.PROP_NOTIFY_TYPE,
-                    eBACnetPropertyId.PROP_TIME_DELAY,
-                    eBACnetPropertyId.PROP_PRESENT_VALUE,
-                    eBACnetPropertyId.PROP_STATE_DESCRIPTION,
-                    eBACnetPropertyId.PROP_START_TIME,
-                    eBACnetPropertyId.PROP_SHED_DURATION,
-                    eBACnetPropertyId.PROP_ENABLE,
-                    eBACnetPropertyId.PROP_DUTY_WINDOW,
-                    eBACnetPropertyId.PROP_FULL_DUTY_BASELINE,
-                    eBACnetPropertyId.PROP_SHED_LEVELS,
-                    eBACnetPropertyId.PROP_SHED_LEVEL_DESCRIPTIONS,
-                    eBACnetPropertyId.PROP_REQUESTED_SHED_LEVEL,
-                    eBACnetPropertyId.PROP_EXPECTED_SHED_LEVEL,
-                    eBACnetPropertyId.PROP_ACTUAL_SHED_LEVEL
+                    eBACnetPropertyId.AckedTransitions,
+                    eBACnetPropertyId.EventEnable,
+                    eBACnetPropertyId.EventMessageText,
+                    eBACnetPropertyId.EventTimeStamps,
+                    eBACnetPropertyId.EventState,
+                    eBACnetPropertyId.NotificationClass,
+                    eBACnetPropertyId.NotifyType,
+                    eBACnetPropertyId.TimeDelay,
+                    eBACnetPropertyId.PresentValue,
+                    eBACnetPropertyId.StateDescription,
+                    eBACnetPropertyId.StartTime,
+                    eBACnetPropertyId.ShedDuration,
+                    eBACnetPropertyId.Enable,
+                    eBACnetPropertyId.DutyWindow,
+                    eBACnetPropertyId.FullDutyBaseline,
+                    eBACnetPropertyId.ShedLevels,
+                    eBACnetPropertyId.ShedLevelDescriptions,
+                    eBACnetPropertyId.RequestedShedLevel,
+                    eBACnetPropertyId.ExpectedShedLevel,
+                    eBACnetPropertyId.ActualShedLevel
                 };
             }
         }
@@ -338,10 +338,10 @@ namespace SyveTor.Model.BACnet
 
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
-                case eBACnetPropertyId.PROP_EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj,eListType.None,null);
                     EventEnable.Value = prop.DataToBitArray;
                     NotifyPropertyChanged("EventEnable");
@@ -351,15 +351,15 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToNormal");
                     NotifyPropertyChanged("EventEnableToFault");
                     break;
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
-                case eBACnetPropertyId.PROP_NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj, eListType.None, null);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     break;
-                case eBACnetPropertyId.PROP_NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     // Columns are assigned before SetProperties so the drop-down is built with its
                     // headers already set.
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -373,7 +373,7 @@ namespace SyveTor.Model.BACnet
                     NotifyType.Value = prop.DataToInt;
                     NotifyPropertyChanged("NotifyType");
                     break;
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     // The present value is shown as a drop-down of shed states. It is keyed by the
                     // integer read from the device.
                     PresentValue.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -385,18 +385,18 @@ namespace SyveTor.Model.BACnet
                     PresentValue.Value = prop.DataToInt;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.PROP_TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj,eListType.None,null);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged("TimeDelay");
                     break;
-                case eBACnetPropertyId.PROP_EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
-                case eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
-                case eBACnetPropertyId.PROP_SHED_LEVELS:
+                case eBACnetPropertyId.ShedLevels:
                     ShedLevels.ItemsSourceColumns = new List<DataGridColumInfo>
                                                                {
                                                                    new DataGridColumInfo { PropertyName = "Key", Header = Resources.Level, IsReadOnly = true },
@@ -422,7 +422,7 @@ namespace SyveTor.Model.BACnet
                     ShedLevels.Value = uitemp;
                     NotifyPropertyChanged("ShedLevels");
                     break;
-                case eBACnetPropertyId.PROP_SHED_LEVEL_DESCRIPTIONS:
+                case eBACnetPropertyId.ShedLevelDescriptions:
                     ShedLevelDescriptions.ItemsSourceColumns = new List<DataGridColumInfo>
                                                                {
                                                                    new DataGridColumInfo { PropertyName = "Key", Header = Resources.ID, IsReadOnly = true },
@@ -446,37 +446,37 @@ namespace SyveTor.Model.BACnet
                     ShedLevelDescriptions.Value = stemp;
                     NotifyPropertyChanged("ShedLevelDescriptions");
                     break;
-                case eBACnetPropertyId.PROP_STATE_DESCRIPTION:
+                case eBACnetPropertyId.StateDescription:
                     StateDescription.SetProperties(prop, PropertyLabel.State_Description, Obj,eListType.None,null);
                     StateDescription.Value = prop.DataToString;
                     NotifyPropertyChanged("StateDescription");
                     break;
-                case eBACnetPropertyId.PROP_START_TIME:
+                case eBACnetPropertyId.StartTime:
                     StartTime.SetProperties(prop, PropertyLabel.Start_Time, Obj,eListType.None,null);
                     StartTime.Value = prop.DataToBACnetDateTime;
                     NotifyPropertyChanged("StartTime");
                     break;
-                case eBACnetPropertyId.PROP_SHED_DURATION:
+                case eBACnetPropertyId.ShedDuration:
                     ShedDuration.SetProperties(prop, PropertyLabel.Shed_Duration, Obj,eListType.None,null);
                     ShedDuration.Value = prop.DataToUint;
                     NotifyPropertyChanged("ShedDuration");
                     break;
-                case eBACnetPropertyId.PROP_ENABLE:
+                case eBACnetPropertyId.Enable:
                     IsEnabled.SetProperties(prop, PropertyLabel.Enable, Obj,eListType.None,null);
                     IsEnabled.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("IsEnabled");
                     break;
-                case eBACnetPropertyId.PROP_DUTY_WINDOW:
+                case eBACnetPropertyId.DutyWindow:
                     DutyWindow.SetProperties(prop, PropertyLabel.Duty_Window, Obj,eListType.None,null);
                     DutyWindow.Value = prop.DataToUint;
                     NotifyPropertyChanged("DutyWindow");
                     break;
-                case eBACnetPropertyId.PROP_FULL_DUTY_BASELINE:
+                case eBACnetPropertyId.FullDutyBaseline:
                     FullDutyBaseLine.SetProperties(prop, PropertyLabel.Full_Duty_Baseline, Obj,eListType.None,null);
                     FullDutyBaseLine.Value = prop.DataToFloat;
                     NotifyPropertyChanged("FullDutyBaseLine");
                     break;
-                case eBACnetPropertyId.PROP_REQUESTED_SHED_LEVEL:
+                case eBACnetPropertyId.RequestedShedLevel:
                     RequestedShedLevel.SetProperties(prop, PropertyLabel.Requested_Shed_Level, Obj,eListType.None,null);
                     // Shed levels are a choice type, so they are shown and written back as EPICS
                     // text rather than as a typed value. CreateEpicString must precede the read of
@@ -486,7 +486,7 @@ namespace SyveTor.Model.BACnet
                     RequestedShedLevel.WriteEpicsString = true;
                     NotifyPropertyChanged("RequestedShedLevel");
                     break;
-                case eBACnetPropertyId.PROP_EXPECTED_SHED_LEVEL:
+                case eBACnetPropertyId.ExpectedShedLevel:
                     ExpectedShedLevel.SetProperties(prop, PropertyLabel.Expected_Shed_Level, Obj,eListType.None,null);
                     // Same EPICS-string handling as the requested shed level.
                     Obj.CreateEpicString(Obj.ObjectId, prop);
@@ -494,7 +494,7 @@ namespace SyveTor.Model.BACnet
                     ExpectedShedLevel.WriteEpicsString = true;
                     NotifyPropertyChanged("ExpectedShedLevel");
                     break;
-                case eBACnetPropertyId.PROP_ACTUAL_SHED_LEVEL:
+                case eBACnetPropertyId.ActualShedLevel:
                     ActualShedLevel.SetProperties(prop, PropertyLabel.Actual_Shed_Level, Obj,eListType.None,null);
                     // Same EPICS-string handling. WriteEpicsString is set even though this level
                     // reports the device's actual response.

@@ -23,38 +23,38 @@ namespace SyveTor.Model.BACnet
    {
     return new List<eBACnetPropertyId>
            {
-            eBACnetPropertyId.ACKED_TRANSITIONS,
-            eBACnetPropertyId.EVENT_ENABLE,
-            eBACnetPropertyId.EVENT_TIME_STAMPS,
-            eBACnetPropertyId.EVENT_MESSAGE_TEXT,
-            eBACnetPropertyId.EVENT_STATE,
-            eBACnetPropertyId.NOTIFICATION_CLASS,
-            eBACnetPropertyId.NOTIFY_TYPE,
-            eBACnetPropertyId.TIME_DELAY,
-            eBACnetPropertyId.PRESENT_VALUE,
-            eBACnetPropertyId.UNITS,
-            eBACnetPropertyId.CONTROLLED_VARIABLE_UNITS,
-            eBACnetPropertyId.PROPORTIONAL_CONSTANT_UNITS,
-            eBACnetPropertyId.INTEGRAL_CONSTANT_UNITS,
-            eBACnetPropertyId.DERIVATIVE_CONSTANT_UNITS,
-            eBACnetPropertyId.OUT_OF_SERVICE,
-            eBACnetPropertyId.UPDATE_INTERVAL,
-            eBACnetPropertyId.PRIORITY_FOR_WRITING,
-            eBACnetPropertyId.DEADBAND,
-            eBACnetPropertyId.CONTROLLED_VARIABLE_VALUE,
-            eBACnetPropertyId.SETPOINT,
-            eBACnetPropertyId.PROPORTIONAL_CONSTANT,
-            eBACnetPropertyId.INTEGRAL_CONSTANT,
-            eBACnetPropertyId.DERIVATIVE_CONSTANT,
-            eBACnetPropertyId.BIAS,
-            eBACnetPropertyId.MAXIMUM_OUTPUT,
-            eBACnetPropertyId.MINIMUM_OUTPUT,
-            eBACnetPropertyId.COV_INCREMENT,
-            eBACnetPropertyId.ERROR_LIMIT,
-            eBACnetPropertyId.ACTION,
-            eBACnetPropertyId.MANIPULATED_VARIABLE_REFERENCE,
-            eBACnetPropertyId.CONTROLLED_VARIABLE_REFERENCE,
-            eBACnetPropertyId.SETPOINT_REFERENCE
+            eBACnetPropertyId.AckedTransitions,
+            eBACnetPropertyId.EventEnable,
+            eBACnetPropertyId.EventTimeStamps,
+            eBACnetPropertyId.EventMessageText,
+            eBACnetPropertyId.EventState,
+            eBACnetPropertyId.NotificationClass,
+            eBACnetPropertyId.NotifyType,
+            eBACnetPropertyId.TimeDelay,
+            eBACnetPropertyId.PresentValue,
+            eBACnetPropertyId.Units,
+            eBACnetPropertyId.ControlledVariableUnits,
+            eBACnetPropertyId.ProportionalConstantUnits,
+            eBACnetPropertyId.IntegralConstantUnits,
+            eBACnetPropertyId.DerivativeConstantUnits,
+            eBACnetPropertyId.OutOfService,
+            eBACnetPropertyId.UpdateInterval,
+            eBACnetPropertyId.PriorityForWriting,
+            eBACnetPropertyId.Deadband,
+            eBACnetPropertyId.ControlledVariableValue,
+            eBACnetPropertyId.Setpoint,
+            eBACnetPropertyId.ProportionalConstant,
+            eBACnetPropertyId.IntegralConstant,
+            eBACnetPropertyId.DerivativeConstant,
+            eBACnetPropertyId.Bias,
+            eBACnetPropertyId.MaximumOutput,
+            eBACnetPropertyId.MinimumOutput,
+            eBACnetPropertyId.CovIncrement,
+            eBACnetPropertyId.ErrorLimit,
+            eBACnetPropertyId.Action,
+            eBACnetPropertyId.ManipulatedVariableReference,
+            eBACnetPropertyId.ControlledVariableReference,
+            eBACnetPropertyId.SetpointReference
            };
    }
   }
@@ -111,7 +111,7 @@ namespace SyveTor.Model.BACnet
    // through HandlePropCall.
    set
    {
-    if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.EVENT_ENABLE, value, CurrentProject.ApduWaitTurns))
+    if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.EventEnable, value, CurrentProject.ApduWaitTurns))
            {
             // A failed write is reported to the user, but change notification is still raised
             // below so the view reloads its bound value.
@@ -383,10 +383,10 @@ namespace SyveTor.Model.BACnet
    base.HandlePropCall(prop);
    switch (prop.PropertyId.EnumValue)
    {
-    case eBACnetPropertyId.ACKED_TRANSITIONS:
+    case eBACnetPropertyId.AckedTransitions:
      HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
      break;
-    case eBACnetPropertyId.EVENT_ENABLE:
+    case eBACnetPropertyId.EventEnable:
      // Each case runs in the same order: set the metadata with SetProperties, then assign the
      // converted value, then notify. The value is assigned after the metadata is set.
      EventEnable.SetProperties(prop, StringTables.PropertyLabel.Event_Enable, Obj, eListType.None);
@@ -398,15 +398,15 @@ namespace SyveTor.Model.BACnet
      NotifyPropertyChanged("EventEnableToNormal");
      NotifyPropertyChanged("EventEnableToFault");
      break;
-    case eBACnetPropertyId.EVENT_STATE:
+    case eBACnetPropertyId.EventState:
      HandleEventStateIntProperty(prop, EventState, Obj);
      break;
-    case eBACnetPropertyId.NOTIFICATION_CLASS:
+    case eBACnetPropertyId.NotificationClass:
      NotificationClass.SetProperties(prop, StringTables.PropertyLabel.Notification_Class, Obj, eListType.None);
      NotificationClass.Value = prop.DataToUint;
      NotifyPropertyChanged("NotificationClass");
      break;
-    case eBACnetPropertyId.NOTIFY_TYPE:
+    case eBACnetPropertyId.NotifyType:
      // The key and value columns for the drop-down list are set up before SetProperties is called
      // with the notify type list.
      NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -428,12 +428,12 @@ namespace SyveTor.Model.BACnet
      NotifyType.Value = prop.DataToInt;
      NotifyPropertyChanged("NotifyType");
      break;
-    case eBACnetPropertyId.PRESENT_VALUE:
+    case eBACnetPropertyId.PresentValue:
      PresentValue.SetProperties(prop, StringTables.PropertyLabel.Present_Value, Obj, eListType.None);
      PresentValue.Value = prop.DataToFloat;
      NotifyPropertyChanged("PresentValue");
      break;
-    case eBACnetPropertyId.OUTPUT_UNITS:
+    case eBACnetPropertyId.OutputUnits:
      // Every units property uses the full units list as its drop-down source, with key and value
      // columns. Here the columns are assigned after SetProperties.
      OutputUnits.SetProperties(prop, StringTables.PropertyLabel.Output_Units, Obj, eListType.DropDownBox, GetAllUnits());
@@ -443,7 +443,7 @@ namespace SyveTor.Model.BACnet
      OutputUnits.Value = prop.DataToInt;
      NotifyPropertyChanged("OutputUnits");
      break;
-    case eBACnetPropertyId.CONTROLLED_VARIABLE_UNITS:
+    case eBACnetPropertyId.ControlledVariableUnits:
      ControlledVariableUnits.SetProperties(prop, StringTables.PropertyLabel.Controlled_Variable_Units, Obj, eListType.DropDownBox, GetAllUnits());
      ControlledVariableUnits.ItemsSourceColumns = new List<DataGridColumInfo>();
      ControlledVariableUnits.ItemsSourceColumns.Add(new DataGridColumInfo { PropertyName = "Key", Header = StringTables.Resources.ID, IsReadOnly = true });
@@ -451,7 +451,7 @@ namespace SyveTor.Model.BACnet
      ControlledVariableUnits.Value = prop.DataToInt;
      NotifyPropertyChanged("ControlledVariableUnits");
      break;
-    case eBACnetPropertyId.PROPORTIONAL_CONSTANT_UNITS:
+    case eBACnetPropertyId.ProportionalConstantUnits:
      ProportionalConstantUnits.SetProperties(prop, StringTables.PropertyLabel.Proportional_Constant_Units, Obj, eListType.DropDownBox, GetAllUnits());
      ProportionalConstantUnits.ItemsSourceColumns = new List<DataGridColumInfo>();
      ProportionalConstantUnits.ItemsSourceColumns.Add(new DataGridColumInfo { PropertyName = "Key", Header = StringTables.Resources.ID, IsReadOnly = true });
@@ -459,7 +459,7 @@ namespace SyveTor.Model.BACnet
      ProportionalConstantUnits.Value = prop.DataToInt;
      NotifyPropertyChanged("ProportionalConstantUnits");
      break;
-    case eBACnetPropertyId.INTEGRAL_CONSTANT_UNITS:
+    case eBACnetPropertyId.IntegralConstantUnits:
      IntegralConstantUnits.SetProperties(prop, StringTables.PropertyLabel.Integral_Constant_Units, Obj, eListType.DropDownBox, GetAllUnits());
      IntegralConstantUnits.ItemsSourceColumns = new List<DataGridColumInfo>();
      IntegralConstantUnits.ItemsSourceColumns.Add(new DataGridColumInfo { PropertyName = "Key", Header = StringTables.Resources.ID, IsReadOnly = true });
@@ -467,7 +467,7 @@ namespace SyveTor.Model.BACnet
      IntegralConstantUnits.Value = prop.DataToInt;
      NotifyPropertyChanged("IntegralConstantUnits");
      break;
-    case eBACnetPropertyId.DERIVATIVE_CONSTANT_UNITS:
+    case eBACnetPropertyId.DerivativeConstantUnits:
      DerivativeConstantUnits.SetProperties(prop, StringTables.PropertyLabel.Derivative_Constant_Units, Obj, eListType.DropDownBox, GetAllUnits());
      DerivativeConstantUnits.ItemsSourceColumns = new List<DataGridColumInfo>();
      DerivativeConstantUnits.ItemsSourceColumns.Add(new DataGridColumInfo { PropertyName = "Key", Header = StringTables.Resources.ID, IsReadOnly = true });
@@ -475,73 +475,73 @@ namespace SyveTor.Model.BACnet
      DerivativeConstantUnits.Value = prop.DataToInt;
      NotifyPropertyChanged("DerivativeConstantUnits");
      break;
-    case eBACnetPropertyId.OUT_OF_SERVICE:
+    case eBACnetPropertyId.OutOfService:
      OutOfService.SetProperties(prop, StringTables.PropertyLabel.Out_Of_Service, Obj, eListType.None);
      OutOfService.Value = prop.DataToBoolean;
      NotifyPropertyChanged("OutOfService");
      break;
 
-    case eBACnetPropertyId.PRIORITY_FOR_WRITING:
+    case eBACnetPropertyId.PriorityForWriting:
      PriorityForWriting.SetProperties(prop, StringTables.PropertyLabel.Priority_For_Writing, Obj, eListType.None);
      PriorityForWriting.Value = prop.DataToUint;
      NotifyPropertyChanged("PriorityForWriting");
      break;
-    case eBACnetPropertyId.DEADBAND:
+    case eBACnetPropertyId.Deadband:
      Deadband.SetProperties(prop, StringTables.PropertyLabel.Deadband, Obj, eListType.None);
      Deadband.Value = prop.DataToFloat;
      NotifyPropertyChanged("Deadband");
      break;
-    case eBACnetPropertyId.CONTROLLED_VARIABLE_VALUE:
+    case eBACnetPropertyId.ControlledVariableValue:
      ControlledVariableValue.SetProperties(prop, StringTables.PropertyLabel.Controlled_Variable_Value, Obj, eListType.None);
      ControlledVariableValue.Value = prop.DataToFloat;
      NotifyPropertyChanged("ControlledVariableValue");
      break;
-    case eBACnetPropertyId.SETPOINT:
+    case eBACnetPropertyId.Setpoint:
      Setpoint.SetProperties(prop, StringTables.PropertyLabel.Setpoint, Obj, eListType.None);
      Setpoint.Value = prop.DataToFloat;
      NotifyPropertyChanged("Setpoint");
      break;
-    case eBACnetPropertyId.PROPORTIONAL_CONSTANT:
+    case eBACnetPropertyId.ProportionalConstant:
      ProportionalConstant.SetProperties(prop, StringTables.PropertyLabel.Proportional_Constant, Obj, eListType.None);
      ProportionalConstant.Value = prop.DataToFloat;
      NotifyPropertyChanged("ProportionalConstant");
      break;
-    case eBACnetPropertyId.INTEGRAL_CONSTANT:
+    case eBACnetPropertyId.IntegralConstant:
      IntegralConstant.SetProperties(prop, StringTables.PropertyLabel.Integral_Constant, Obj, eListType.None);
      IntegralConstant.Value = prop.DataToFloat;
      NotifyPropertyChanged("IntegralConstant");
      break;
-    case eBACnetPropertyId.DERIVATIVE_CONSTANT:
+    case eBACnetPropertyId.DerivativeConstant:
      DerivativeConstant.SetProperties(prop, StringTables.PropertyLabel.Derivative_Constant, Obj, eListType.None);
      DerivativeConstant.Value = prop.DataToFloat;
      NotifyPropertyChanged("DerivativeConstant");
      break;
-    case eBACnetPropertyId.BIAS:
+    case eBACnetPropertyId.Bias:
      Bias.SetProperties(prop, StringTables.PropertyLabel.Bias, Obj, eListType.None);
      Bias.Value = prop.DataToFloat;
      NotifyPropertyChanged("Bias");
      break;
-    case eBACnetPropertyId.MAXIMUM_OUTPUT:
+    case eBACnetPropertyId.MaximumOutput:
      MaximumOutput.SetProperties(prop, StringTables.PropertyLabel.Maximum_Output, Obj, eListType.None);
      MaximumOutput.Value = prop.DataToFloat;
      NotifyPropertyChanged("MaximumOutput");
      break;
-    case eBACnetPropertyId.MINIMUM_OUTPUT:
+    case eBACnetPropertyId.MinimumOutput:
      MinimumOutput.SetProperties(prop, StringTables.PropertyLabel.Minimum_Output, Obj, eListType.None);
      MinimumOutput.Value = prop.DataToFloat;
      NotifyPropertyChanged("MinimumOutput");
      break;
-    case eBACnetPropertyId.COV_INCREMENT:
+    case eBACnetPropertyId.CovIncrement:
      CovIncrement.SetProperties(prop, StringTables.PropertyLabel.COV_Increment, Obj, eListType.None);
      CovIncrement.Value = prop.DataToFloat;
      NotifyPropertyChanged("CovIncrement");
      break;
-    case eBACnetPropertyId.ERROR_LIMIT:
+    case eBACnetPropertyId.ErrorLimit:
      ErrorLimit.SetProperties(prop, StringTables.PropertyLabel.Error_Limit, Obj, eListType.None);
      ErrorLimit.Value = prop.DataToFloat;
      NotifyPropertyChanged("ErrorLimit");
      break;
-    case eBACnetPropertyId.ACTION:
+    case eBACnetPropertyId.Action:
      // The action drop-down gets its columns before SetProperties, the same as NotifyType. The
      // value is read as an unsigned number.
      Action.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -563,25 +563,25 @@ namespace SyveTor.Model.BACnet
      Action.Value = prop.DataToUint;
      NotifyPropertyChanged("Action");
      break;
-    case eBACnetPropertyId.TIME_DELAY:
+    case eBACnetPropertyId.TimeDelay:
      // The list source is passed explicitly as null because time delay is a plain number.
      TimeDelay.SetProperties(prop, StringTables.PropertyLabel.Time_Delay, Obj, eListType.None, null);
      TimeDelay.Value = prop.DataToUint;
      NotifyPropertyChanged("TimeDelay");
      break;
-    case eBACnetPropertyId.EVENT_TIME_STAMPS:
+    case eBACnetPropertyId.EventTimeStamps:
      HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
      break;
-    case eBACnetPropertyId.EVENT_MESSAGE_TEXT:
+    case eBACnetPropertyId.EventMessageText:
      HandleEventMessageTextProperty(prop, EventMessageText, Obj);
      break;
-    case eBACnetPropertyId.UPDATE_INTERVAL:
+    case eBACnetPropertyId.UpdateInterval:
      // No list source, as with time delay.
      UpdateInterval.SetProperties(prop, StringTables.PropertyLabel.Update_Interval, Obj, eListType.None, null);
      UpdateInterval.Value = prop.DataToUint;
      NotifyPropertyChanged("UpdateInterval");
      break;
-    case eBACnetPropertyId.MANIPULATED_VARIABLE_REFERENCE:
+    case eBACnetPropertyId.ManipulatedVariableReference:
      ManipulatedVariableReference.SetProperties(prop, StringTables.PropertyLabel.Manipulated_Variable_Reference, Obj);
      // CreateEpicString has to run before EpicsString is read on the next line, because the
      // caption is taken from that text.
@@ -589,7 +589,7 @@ namespace SyveTor.Model.BACnet
      ManipulatedVariableReference.Value = GetReferenceCaptionFromEpicString(prop.EpicsString);
      NotifyPropertyChanged("ManipulatedVariableReference");
      break;
-    case eBACnetPropertyId.CONTROLLED_VARIABLE_REFERENCE:
+    case eBACnetPropertyId.ControlledVariableReference:
      ControlledVariableReference.SetProperties(prop, StringTables.PropertyLabel.Controlled_Variable_Reference, Obj);
      // CreateEpicString has to run before EpicsString is read, as in the manipulated variable
      // case.
@@ -597,7 +597,7 @@ namespace SyveTor.Model.BACnet
      ControlledVariableReference.Value = GetReferenceCaptionFromEpicString(prop.EpicsString);
      NotifyPropertyChanged("ControlledVariableReference");
      break;
-    case eBACnetPropertyId.SETPOINT_REFERENCE:
+    case eBACnetPropertyId.SetpointReference:
      SetpointReference.SetProperties(prop, StringTables.PropertyLabel.Setpoint_Reference, Obj);
      // CreateEpicString has to run before EpicsString is read, as in the manipulated variable
      // case.

@@ -35,18 +35,18 @@ namespace SyveTor.Model.BACnet
         /// </summary>
         private IEnumerable<eBACnetPropertyId> PropertyIds { get { return new List<eBACnetPropertyId>
         {
-            eBACnetPropertyId.PROP_PRESENT_VALUE,
-            eBACnetPropertyId.PROP_EVENT_STATE,
-            eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-            eBACnetPropertyId.PROP_NUMBER_OF_STATES,
-            eBACnetPropertyId.PROP_TIME_DELAY,
-            eBACnetPropertyId.PROP_NOTIFICATION_CLASS,
-            eBACnetPropertyId.PROP_EVENT_ENABLE,
-            eBACnetPropertyId.PROP_ACKED_TRANSITIONS,
-            eBACnetPropertyId.PROP_NOTIFY_TYPE,
-            eBACnetPropertyId.PROP_EVENT_TIME_STAMPS,
-            eBACnetPropertyId.PROP_STATE_TEXT,
-            eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS
+            eBACnetPropertyId.PresentValue,
+            eBACnetPropertyId.EventState,
+            eBACnetPropertyId.OutOfService,
+            eBACnetPropertyId.NumberOfStates,
+            eBACnetPropertyId.TimeDelay,
+            eBACnetPropertyId.NotificationClass,
+            eBACnetPropertyId.EventEnable,
+            eBACnetPropertyId.AckedTransitions,
+            eBACnetPropertyId.NotifyType,
+            eBACnetPropertyId.EventTimeStamps,
+            eBACnetPropertyId.StateText,
+            eBACnetPropertyId.EventMessageText
         };
         }}
 
@@ -220,30 +220,30 @@ namespace SyveTor.Model.BACnet
             // multistate-specific handling.
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, StringTables.PropertyLabel.Out_Of_Service, Obj);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
-                case eBACnetPropertyId.PROP_NUMBER_OF_STATES:
+                case eBACnetPropertyId.NumberOfStates:
                     NumberOfStates.SetProperties(prop, StringTables.PropertyLabel.Number_Of_States, Obj);
                     NumberOfStates.Value = prop.DataToUint;
                     NotifyPropertyChanged("NumberOfStates");
                     break;
-                case eBACnetPropertyId.PROP_TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, StringTables.PropertyLabel.Time_Delay, Obj, eListType.None);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged("TimeDelay");
                     break;
-                case eBACnetPropertyId.PROP_NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, StringTables.PropertyLabel.Notification_Class, Obj, eListType.None);
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     break;
-                case eBACnetPropertyId.PROP_EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     EventEnable.SetProperties(prop, StringTables.PropertyLabel.Event_Enable, Obj, eListType.None);
                     EventEnable.Value = prop.DataToBitArray;
                     // Several derived per-transition names are raised together because they all
@@ -253,24 +253,24 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("EventEnableToFault");
                     NotifyPropertyChanged("EventEnableToNormal");
                     break;
-                case eBACnetPropertyId.PROP_ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
-                case eBACnetPropertyId.PROP_NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo> { new DataGridColumInfo { PropertyName = "Key", Header = StringTables.Resources.ID, IsReadOnly = true }, new DataGridColumInfo { PropertyName = "Value", Header = StringTables.Resources.Description1, IsReadOnly = true } };
                     NotifyType.SetProperties(prop, StringTables.PropertyLabel.Notify_Type, Obj, eListType.DropDownBox, GetAllNotifyTypes());
                     NotifyType.Value = prop.DataToInt;
                     NotifyPropertyChanged("NotifyType");
                     break;
-                case eBACnetPropertyId.PROP_EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
-                case eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
                 // State text also feeds the present-value drop-down labels, so PresentValue is
                 // notified as well.
-                case eBACnetPropertyId.PROP_STATE_TEXT:
+                case eBACnetPropertyId.StateText:
 
                     var list = prop.DataToStringList;
                     IEnumerable<KeyValueObject> items = null;
@@ -287,7 +287,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("StateText");
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.ItemsSourceColumns = new List<DataGridColumInfo> { new DataGridColumInfo { PropertyName = "Key", Header = StringTables.Resources.ID, IsReadOnly = true }, new DataGridColumInfo { PropertyName = "Value", Header = StringTables.Resources.Description1, IsReadOnly = true } };
 
                     // Drop-down entries pair each state number with its text: texts "Off","On"
@@ -320,7 +320,7 @@ namespace SyveTor.Model.BACnet
             {
                 // Array reads arrive element by element: index 0 carries the size and resets the
                 // lists, later indices append.
-                case eBACnetPropertyId.PROP_STATE_TEXT:
+                case eBACnetPropertyId.StateText:
                     if (arrayIndex == 0)
                     {
                         StateText.SetProperties(prop, StringTables.PropertyLabel.State_Text, Obj, eListType.EditableList, new List<KeyValueObject>(sizeOfArray));

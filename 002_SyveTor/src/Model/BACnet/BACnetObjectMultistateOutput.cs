@@ -22,10 +22,10 @@ namespace SyveTor.Model.BACnet
         /// </summary>
         private IEnumerable<eBACnetPropertyId> PropertyIds { get { return new List<eBACnetPropertyId>
         {
-            eBACnetPropertyId.PROP_DEVICE_TYPE,
-            eBACnetPropertyId.PROP_PRIORITY_ARRAY,
-            eBACnetPropertyId.PROP_RELINQUISH_DEFAULT,
-            eBACnetPropertyId.PROP_FEEDBACK_VALUE
+            eBACnetPropertyId.DeviceType,
+            eBACnetPropertyId.PriorityArray,
+            eBACnetPropertyId.RelinquishDefault,
+            eBACnetPropertyId.FeedbackValue
         };
         }}
 
@@ -73,14 +73,14 @@ namespace SyveTor.Model.BACnet
 
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_DEVICE_TYPE:
+                case eBACnetPropertyId.DeviceType:
                     DeviceType.SetProperties(prop, StringTables.PropertyLabel.Device_Type, Obj, eListType.None);
                     DeviceType.Value = prop.DataToString;
                     NotifyPropertyChanged("DeviceType");
                     break;
                 // A priority array marks the present value as commandable, so the flag is set only
                 // once this property is read.
-                case eBACnetPropertyId.PROP_PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     if (PresentValue != null) PresentValue.IsCommandable = true;
                     var val = prop.DataToPriorityArray;
                     var items = new List<KeyValueObject>();
@@ -99,12 +99,12 @@ namespace SyveTor.Model.BACnet
 						};
                     NotifyPropertyChanged("PriorityArray");
                     break;
-                case eBACnetPropertyId.PROP_RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     RelinquishDefault.SetProperties(prop, StringTables.PropertyLabel.Relinquish_Default, Obj, eListType.None);
                     RelinquishDefault.Value = prop.DataToUint;
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case eBACnetPropertyId.PROP_FEEDBACK_VALUE:
+                case eBACnetPropertyId.FeedbackValue:
                     FeedbackValue.SetProperties(prop, StringTables.PropertyLabel.Feedback_Value, Obj, eListType.None);
                     FeedbackValue.Value = prop.DataToUint;
                     NotifyPropertyChanged("FeedbackValue");

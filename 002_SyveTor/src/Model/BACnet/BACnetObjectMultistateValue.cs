@@ -40,7 +40,7 @@ namespace SyveTor.Model.BACnet
         {
             get
             {
-                var returnValue = new List<eBACnetPropertyId> { eBACnetPropertyId.PROP_PRIORITY_ARRAY, eBACnetPropertyId.PROP_RELINQUISH_DEFAULT, eBACnetPropertyId.PROP_ALARM_VALUES, eBACnetPropertyId.PROP_FAULT_VALUES };
+                var returnValue = new List<eBACnetPropertyId> { eBACnetPropertyId.PriorityArray, eBACnetPropertyId.RelinquishDefault, eBACnetPropertyId.AlarmValues, eBACnetPropertyId.FaultValues };
                 return returnValue;
             }
         }
@@ -92,7 +92,7 @@ namespace SyveTor.Model.BACnet
             switch (prop.PropertyId.EnumValue)
             {
                 //Prio-Array
-                case eBACnetPropertyId.PROP_PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     // Only a point that reports a priority array is treated as commandable, so the
                     // present value becomes editable once this property has been read.
                     PresentValue.IsCommandable = true;
@@ -117,7 +117,7 @@ namespace SyveTor.Model.BACnet
                     break;
 
                 //Relinquish_Default
-                case eBACnetPropertyId.PROP_RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     // Relinquish default is a single value, so it gets no list type and no items
                     // source.
                     RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default,Obj, eListType.None, null);
@@ -125,7 +125,7 @@ namespace SyveTor.Model.BACnet
 
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case eBACnetPropertyId.PROP_ALARM_VALUES:
+                case eBACnetPropertyId.AlarmValues:
                     var v = prop.DataToUintList;
                     AlarmValues.Value = v;
                     AlarmValues.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -142,7 +142,7 @@ namespace SyveTor.Model.BACnet
 
                     NotifyPropertyChanged("AlarmValues");
                     break;
-                case eBACnetPropertyId.PROP_FAULT_VALUES:
+                case eBACnetPropertyId.FaultValues:
                     var v2 = prop.DataToUintList;
                     FaultValues.Value = v2;
                     FaultValues.ItemsSourceColumns = new List<DataGridColumInfo>

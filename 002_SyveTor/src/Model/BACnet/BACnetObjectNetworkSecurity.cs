@@ -36,17 +36,17 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                            {
-                               eBACnetPropertyId.eBACNET_PROP_ID_SECURITY_TIME_WINDOW,
-                               eBACnetPropertyId.eBACNET_PROP_ID_PACKET_REORDER_TIME,
-                               eBACnetPropertyId.eBACNET_PROP_ID_DISTRIBUTION_KEY_REVISION,
-                               eBACnetPropertyId.eBACNET_PROP_ID_KEY_SETS,
-                               eBACnetPropertyId.eBACNET_PROP_ID_LAST_KEY_SERVER,
-                               eBACnetPropertyId.eBACNET_PROP_ID_UPDATE_KEY_SET_TIMEOUT,
-                               eBACnetPropertyId.eBACNET_PROP_ID_SECURITY_PDU_TIMEOUT,
-                               eBACnetPropertyId.eBACNET_PROP_ID_SUPPORTED_SECURITY_ALGORITHMS,
-                               eBACnetPropertyId.eBACNET_PROP_ID_DO_NOT_HIDE,
-                               eBACnetPropertyId.eBACNET_PROP_ID_NETWORK_ACCESS_SECURITY_POLICIES,
-                               eBACnetPropertyId.eBACNET_PROP_ID_BASE_DEVICE_SECURITY_POLICY
+                               eBACnetPropertyId.SecurityTimeWindow,
+                               eBACnetPropertyId.PacketReorderTime,
+                               eBACnetPropertyId.DistributionKeyRevision,
+                               eBACnetPropertyId.KeySets,
+                               eBACnetPropertyId.LastKeyServer,
+                               eBACnetPropertyId.UpdateKeySetTimeout,
+                               eBACnetPropertyId.SecurityPduTimeout,
+                               eBACnetPropertyId.SupportedSecurityAlgorithms,
+                               eBACnetPropertyId.DoNotHide,
+                               eBACnetPropertyId.NetworkAccessSecurityPolicies,
+                               eBACnetPropertyId.BaseDeviceSecurityPolicy
                            };
             }
         }
@@ -154,17 +154,17 @@ namespace SyveTor.Model.BACnet
 
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.eBACNET_PROP_ID_SECURITY_TIME_WINDOW:
+                case eBACnetPropertyId.SecurityTimeWindow:
                     SecurityTimeWindow.SetProperties(prop, StringTables.PropertyLabel.Security_Time_Window, Obj);
                     SecurityTimeWindow.Value = prop.DataToUint;
                     NotifyPropertyChanged("SecurityTimeWindow");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_PACKET_REORDER_TIME:
+                case eBACnetPropertyId.PacketReorderTime:
                     PacketReorderTime.SetProperties(prop, StringTables.PropertyLabel.Packet_Reorder_Time, Obj);
                     PacketReorderTime.Value = prop.DataToUint;
                     NotifyPropertyChanged("PacketReorderTime");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_DISTRIBUTION_KEY_REVISION:
+                case eBACnetPropertyId.DistributionKeyRevision:
                     DistributionKeyRevision.SetProperties(prop, StringTables.PropertyLabel.Distribution_Key_Revision, Obj);
                     DistributionKeyRevision.Value = prop.DataToUint;
                     // The device's key revision is shown but cannot be edited here. This is set
@@ -173,22 +173,22 @@ namespace SyveTor.Model.BACnet
                     DistributionKeyRevision.IsReadOnly = true;
                     NotifyPropertyChanged("DistributionKeyRevision");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_UPDATE_KEY_SET_TIMEOUT:
+                case eBACnetPropertyId.UpdateKeySetTimeout:
                     UpdateKeySetTimeout.SetProperties(prop, StringTables.PropertyLabel.Update_Key_Set_Timeout, Obj);
                     UpdateKeySetTimeout.Value = prop.DataToUShort;
                     NotifyPropertyChanged("UpdateKeySetTimeout");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_SECURITY_PDU_TIMEOUT:
+                case eBACnetPropertyId.SecurityPduTimeout:
                     SecurityPduTimeout.SetProperties(prop, StringTables.PropertyLabel.Security_PDU_Timeout, Obj);
                     SecurityPduTimeout.Value = prop.DataToUShort;
                     NotifyPropertyChanged("SecurityPduTimeout");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_DO_NOT_HIDE:
+                case eBACnetPropertyId.DoNotHide:
                     DoNotHide.SetProperties(prop, StringTables.PropertyLabel.Do_Not_Hide, Obj);
                     DoNotHide.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("DoNotHide");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_BASE_DEVICE_SECURITY_POLICY:
+                case eBACnetPropertyId.BaseDeviceSecurityPolicy:
                     // Both columns are read-only, so the drop-down only offers a choice of level;
                     // neither the id nor the text can be edited.
                     BaseDeviceSecurityPolicy.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -220,7 +220,7 @@ namespace SyveTor.Model.BACnet
 
                 // Structured values are shown as their EPICS text. CreateEpicString must run
                 // before EpicsString is read, or the previous or empty text is shown.
-                case eBACnetPropertyId.eBACNET_PROP_ID_KEY_SETS:
+                case eBACnetPropertyId.KeySets:
                     KeySets.SetProperties(prop, StringTables.PropertyLabel.Key_Sets, Obj);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     KeySets.Value = prop.EpicsString;
@@ -231,7 +231,7 @@ namespace SyveTor.Model.BACnet
 
                     NotifyPropertyChanged("KeySets");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_SUPPORTED_SECURITY_ALGORITHMS:
+                case eBACnetPropertyId.SupportedSecurityAlgorithms:
                     SupportedSecurityAlgorithms.SetProperties(prop, StringTables.PropertyLabel.Supported_Security_Algorithms, Obj);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     SupportedSecurityAlgorithms.Value = prop.EpicsString;
@@ -240,7 +240,7 @@ namespace SyveTor.Model.BACnet
 
                     NotifyPropertyChanged("SupportedSecurityAlgorithms");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_NETWORK_ACCESS_SECURITY_POLICIES:
+                case eBACnetPropertyId.NetworkAccessSecurityPolicies:
                     NetworkAccessSecurityPolicies.SetProperties(prop, StringTables.PropertyLabel.Network_Access_Security_Policies, Obj);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     NetworkAccessSecurityPolicies.Value = prop.EpicsString;
@@ -248,7 +248,7 @@ namespace SyveTor.Model.BACnet
 
                     NotifyPropertyChanged("NetworkAccessSecurityPolicies");
                     break;
-                case eBACnetPropertyId.eBACNET_PROP_ID_LAST_KEY_SERVER:
+                case eBACnetPropertyId.LastKeyServer:
                     LastKeyServer.SetProperties(prop, StringTables.PropertyLabel.Last_Key_Server, Obj);
                     Obj.CreateEpicString(Obj.ObjectId, prop);
                     LastKeyServer.Value = prop.EpicsString;

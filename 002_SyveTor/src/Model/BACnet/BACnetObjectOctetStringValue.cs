@@ -34,11 +34,11 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                 {
-                    eBACnetPropertyId.PROP_PRESENT_VALUE,
-                    eBACnetPropertyId.PROP_PRIORITY_ARRAY,
-                    eBACnetPropertyId.PROP_EVENT_STATE,
-                    eBACnetPropertyId.PROP_RELINQUISH_DEFAULT,
-                    eBACnetPropertyId.PROP_OUT_OF_SERVICE
+                    eBACnetPropertyId.PresentValue,
+                    eBACnetPropertyId.PriorityArray,
+                    eBACnetPropertyId.EventState,
+                    eBACnetPropertyId.RelinquishDefault,
+                    eBACnetPropertyId.OutOfService
                 };
             }
         }
@@ -95,7 +95,7 @@ namespace SyveTor.Model.BACnet
 
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     // Octet strings are shown as their EPICS text form, not as raw data.
                     // CreateEpicString must run before EpicsString is read, or the value is stale
                     // or empty.
@@ -106,7 +106,7 @@ namespace SyveTor.Model.BACnet
                     PresentValue.WriteEpicsString = true;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.PROP_PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
                     // A priority array being present is what makes the present value commandable.
                     // Before this id arrives, the present value is treated as plain.
                     PresentValue.IsCommandable = true;
@@ -128,10 +128,10 @@ namespace SyveTor.Model.BACnet
                                                                   };
                     NotifyPropertyChanged("PriorityArray");
                     break;
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
-                case eBACnetPropertyId.PROP_RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     // Same EPICS-string handling as the present value, because the relinquish
                     // default has the same octet-string type.
                     RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj,eListType.None,null);
@@ -140,7 +140,7 @@ namespace SyveTor.Model.BACnet
                     RelinquishDefault.WriteEpicsString = true;
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj,eListType.None,null);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");

@@ -41,24 +41,24 @@ namespace SyveTor.Model.BACnet {
 			get {
 				return new List<eBACnetPropertyId>
 				       	{
-				       		eBACnetPropertyId.ACKED_TRANSITIONS,
-				       		eBACnetPropertyId.EVENT_ENABLE,
-				       		eBACnetPropertyId.EVENT_TIME_STAMPS,
-				       		eBACnetPropertyId.EVENT_MESSAGE_TEXTS,
-				       		eBACnetPropertyId.EVENT_STATE,
-				       		eBACnetPropertyId.LIMIT_ENABLE,
-				       		eBACnetPropertyId.NOTIFICATION_CLASS,
-				       		eBACnetPropertyId.NOTIFY_TYPE,
-				       		eBACnetPropertyId.OUT_OF_SERVICE,
-				       		eBACnetPropertyId.PRIORITY_ARRAY,
-				       		eBACnetPropertyId.TIME_DELAY,
-				       		eBACnetPropertyId.RELINQUISH_DEFAULT,
-				       		eBACnetPropertyId.PRESENT_VALUE,
-				       		eBACnetPropertyId.UNITS,
-				       		eBACnetPropertyId.HIGH_LIMIT,
-				       		eBACnetPropertyId.LOW_LIMIT,
-				       		eBACnetPropertyId.DEADBAND,
-				       		eBACnetPropertyId.COV_INCREMENT
+				       		eBACnetPropertyId.AckedTransitions,
+				       		eBACnetPropertyId.EventEnable,
+				       		eBACnetPropertyId.EventTimeStamps,
+				       		eBACnetPropertyId.EventMessageText,
+				       		eBACnetPropertyId.EventState,
+				       		eBACnetPropertyId.LimitEnable,
+				       		eBACnetPropertyId.NotificationClass,
+				       		eBACnetPropertyId.NotifyType,
+				       		eBACnetPropertyId.OutOfService,
+				       		eBACnetPropertyId.PriorityArray,
+				       		eBACnetPropertyId.TimeDelay,
+				       		eBACnetPropertyId.RelinquishDefault,
+				       		eBACnetPropertyId.PresentValue,
+				       		eBACnetPropertyId.Units,
+				       		eBACnetPropertyId.HighLimit,
+				       		eBACnetPropertyId.LowLimit,
+				       		eBACnetPropertyId.Deadband,
+				       		eBACnetPropertyId.CovIncrement
 				       	};
 			}
 		}
@@ -94,7 +94,7 @@ namespace SyveTor.Model.BACnet {
 				// wait setting. The backing field is not updated here; a failed write is reported
 				// to the user, and the change notification is raised either way so the view
 				// re-reads the property.
-				if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, (BACnetPropertyId)eBACnetPropertyId.EVENT_ENABLE, value, CurrentProject.ApduWaitTurns)) {
+				if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, (BACnetPropertyId)eBACnetPropertyId.EventEnable, value, CurrentProject.ApduWaitTurns)) {
 					ReportWritePropertyValueUserError("EventEnable");
 				}
 				NotifyPropertyChanged("EventEnable");
@@ -214,10 +214,10 @@ namespace SyveTor.Model.BACnet {
 			// field's value type, and then raises change notifications so the view updates.
 			// Unknown property ids fall through after the base handling.
 			switch (prop.PropertyId.EnumValue) {
-				case eBACnetPropertyId.ACKED_TRANSITIONS:
+				case eBACnetPropertyId.AckedTransitions:
 					HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
 					break;
-				case eBACnetPropertyId.EVENT_ENABLE:
+				case eBACnetPropertyId.EventEnable:
 					EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj);
 					EventEnable.Value = prop.DataToBitArray;
 					NotifyPropertyChanged("EventEnable");
@@ -227,16 +227,16 @@ namespace SyveTor.Model.BACnet {
 					NotifyPropertyChanged("EventEnableToNormal");
 					NotifyPropertyChanged("EventEnableToFault");
 					break;
-				case eBACnetPropertyId.EVENT_TIME_STAMPS:
+				case eBACnetPropertyId.EventTimeStamps:
 					HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
 					break;
-				case eBACnetPropertyId.EVENT_MESSAGE_TEXTS:
+				case eBACnetPropertyId.EventMessageText:
 					HandleEventMessageTextProperty(prop, EventMessageText, Obj);
 					break;
-				case eBACnetPropertyId.EVENT_STATE:
+				case eBACnetPropertyId.EventState:
 					HandleEventStateUIntProperty(prop, EventState, Obj);
 					break;
-				case eBACnetPropertyId.LIMIT_ENABLE:
+				case eBACnetPropertyId.LimitEnable:
 					LimitEnable.SetProperties(prop, PropertyLabel.Limit_Enable, Obj);
 					LimitEnable.Value = prop.DataToBitArray;
 					NotifyPropertyChanged("LimitEnable");
@@ -245,12 +245,12 @@ namespace SyveTor.Model.BACnet {
 					NotifyPropertyChanged("HighLimitEnable");
 					NotifyPropertyChanged("LowLimitEnable");
 					break;
-				case eBACnetPropertyId.NOTIFICATION_CLASS:
+				case eBACnetPropertyId.NotificationClass:
 					NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj);
 					NotificationClass.Value = prop.DataToUint;
 					NotifyPropertyChanged("NotificationClass");
 					break;
-				case eBACnetPropertyId.NOTIFY_TYPE:
+				case eBACnetPropertyId.NotifyType:
 					// Columns are assigned before SetProperties so the drop-down list is built
 					// with its Key and Value headers already in place.
 					NotifyType.ItemsSourceColumns = new List<DataGridColumInfo> {
@@ -261,12 +261,12 @@ namespace SyveTor.Model.BACnet {
 					NotifyType.Value = prop.DataToInt;
 					NotifyPropertyChanged("NotifyType");
 					break;
-				case eBACnetPropertyId.OUT_OF_SERVICE:
+				case eBACnetPropertyId.OutOfService:
 					OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj);
 					OutOfService.Value = prop.DataToBoolean;
 					NotifyPropertyChanged("OutOfService");
 					break;
-				case eBACnetPropertyId.PRIORITY_ARRAY:
+				case eBACnetPropertyId.PriorityArray:
 					// Receiving a priority array at all is what marks the present value as
 					// commandable; a device that never reports PRIORITY_ARRAY leaves IsCommandable
 					// at its prior value.
@@ -286,42 +286,42 @@ namespace SyveTor.Model.BACnet {
 					};
 					NotifyPropertyChanged("PriorityArray");
 					break;
-				case eBACnetPropertyId.RELINQUISH_DEFAULT:
+				case eBACnetPropertyId.RelinquishDefault:
 					RelinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj);
 					RelinquishDefault.Value = prop.DataToUint;
 					NotifyPropertyChanged("RelinquishDefault");
 					break;
-				case eBACnetPropertyId.PRESENT_VALUE:
+				case eBACnetPropertyId.PresentValue:
 					PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj);
 					PresentValue.Value = prop.DataToUint;
 					NotifyPropertyChanged("PresentValue");
 					break;
-				case eBACnetPropertyId.HIGH_LIMIT:
+				case eBACnetPropertyId.HighLimit:
 					HighLimit.SetProperties(prop, PropertyLabel.High_Limit, Obj);
 					HighLimit.Value = prop.DataToInt;
 					NotifyPropertyChanged("HighLimit");
 					break;
-				case eBACnetPropertyId.LOW_LIMIT:
+				case eBACnetPropertyId.LowLimit:
 					LowLimit.SetProperties(prop, PropertyLabel.Low_Limit, Obj);
 					LowLimit.Value = prop.DataToInt;
 					NotifyPropertyChanged("LowLimit");
 					break;
-				case eBACnetPropertyId.DEADBAND:
+				case eBACnetPropertyId.Deadband:
 					Deadband.SetProperties(prop, PropertyLabel.Deadband, Obj);
 					Deadband.Value = prop.DataToUint;
 					NotifyPropertyChanged("Deadband");
 					break;
-				case eBACnetPropertyId.COV_INCREMENT:
+				case eBACnetPropertyId.CovIncrement:
 					CovIncrement.SetProperties(prop, PropertyLabel.COV_Increment, Obj);
 					CovIncrement.Value = prop.DataToUint;
 					NotifyPropertyChanged("CovIncrement");
 					break;
-				case eBACnetPropertyId.UNITS:
+				case eBACnetPropertyId.Units:
 					Unit.SetProperties(prop, PropertyLabel.Units, Obj);
 					Unit.Value = prop.DataToInt;
 					NotifyPropertyChanged("Unit");
 					break;
-				case eBACnetPropertyId.TIME_DELAY:
+				case eBACnetPropertyId.TimeDelay:
 					TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj);
 					TimeDelay.Value = prop.DataToUint;
 					NotifyPropertyChanged("TimeDelay");

@@ -34,13 +34,13 @@ namespace SyveTor.Model.BACnet
 			{
 				return new List<eBACnetPropertyId>
 				{
-					eBACnetPropertyId.REASON_FOR_HALT,
-					eBACnetPropertyId.DESCRIPTION_OF_HALT,
-					eBACnetPropertyId.PROGRAM_LOCATION,
-					eBACnetPropertyId.INSTANCE_OF,
-					eBACnetPropertyId.OUT_OF_SERVICE,
-					eBACnetPropertyId.PROGRAM_STATE,
-					eBACnetPropertyId.PROGRAM_CHANGE
+					eBACnetPropertyId.ReasonForHalt,
+					eBACnetPropertyId.DescriptionOfHalt,
+					eBACnetPropertyId.ProgramLocation,
+					eBACnetPropertyId.InstanceOf,
+					eBACnetPropertyId.OutOfService,
+					eBACnetPropertyId.ProgramState,
+					eBACnetPropertyId.ProgramChange
 				};
 			}
 		}
@@ -105,34 +105,34 @@ namespace SyveTor.Model.BACnet
 			var propertyID = prop.PropertyId;
 			switch(propertyID.EnumValue)
 			{
-				case eBACnetPropertyId.REASON_FOR_HALT:
+				case eBACnetPropertyId.ReasonForHalt:
 					// SetProperties runs before Value is assigned, so the label and metadata are
 					// in place when the new value is set.
 					ReasonForHalt.SetProperties( prop, PropertyLabel.Reason_For_Halt, Obj );
 					ReasonForHalt.Value = prop.DataToUint;
 					NotifyPropertyChanged( "ReasonForHalt" );
 					break;
-				case eBACnetPropertyId.DESCRIPTION_OF_HALT:
+				case eBACnetPropertyId.DescriptionOfHalt:
 					DescriptionOfHalt.SetProperties( prop, PropertyLabel.Description_Of_Halt, Obj );
 					DescriptionOfHalt.Value = prop.DataToString;
 					NotifyPropertyChanged( "DescriptionOfHalt" );
 					break;
-				case eBACnetPropertyId.PROGRAM_LOCATION:
+				case eBACnetPropertyId.ProgramLocation:
 					ProgramLocation.SetProperties( prop, PropertyLabel.Program_Location, Obj );
 					ProgramLocation.Value = prop.DataToString;
 					NotifyPropertyChanged( "ProgramLocation" );
 					break;
-				case eBACnetPropertyId.INSTANCE_OF:
+				case eBACnetPropertyId.InstanceOf:
 					InstanceOf.SetProperties( prop, PropertyLabel.Instance_Of, Obj );
 					InstanceOf.Value = prop.DataToString;
 					NotifyPropertyChanged( "InstanceOf" );
 					break;
-				case eBACnetPropertyId.OUT_OF_SERVICE:
+				case eBACnetPropertyId.OutOfService:
 					OutOfService.SetProperties( prop, PropertyLabel.Out_Of_Service, Obj );
 					OutOfService.Value = prop.DataToBoolean;
 					NotifyPropertyChanged( "OutOfService" );
 					break;
-				case eBACnetPropertyId.PROGRAM_STATE:
+				case eBACnetPropertyId.ProgramState:
 					// The columns are assigned before SetProperties, so the drop-down is built
 					// with the Key/Value layout over the state list.
 					ProgramState.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -148,7 +148,7 @@ namespace SyveTor.Model.BACnet
 					ProgramState.IsReadOnly = true;
 					NotifyPropertyChanged( "ProgramState" );
 					break;
-				case eBACnetPropertyId.PROGRAM_CHANGE:
+				case eBACnetPropertyId.ProgramChange:
 					ProgramChange.ItemsSourceColumns = new List<DataGridColumInfo>
 					{
 						new DataGridColumInfo { PropertyName = "Key", Header = Resources.ID, IsReadOnly = true },

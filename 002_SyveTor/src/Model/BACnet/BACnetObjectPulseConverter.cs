@@ -60,30 +60,30 @@ namespace SyveTor.Model.BACnet {
         private IEnumerable<eBACnetPropertyId> PropertyIds {            
             get {
                 return new List<eBACnetPropertyId> {
-                    eBACnetPropertyId.PROP_HIGH_LIMIT,
-                    eBACnetPropertyId.PROP_LOW_LIMIT,
-                    eBACnetPropertyId.PROP_DEADBAND,
-                    eBACnetPropertyId.PROP_UNITS,
-                    eBACnetPropertyId.PROP_COV_INCREMENT,
-                    eBACnetPropertyId.PROP_ACKED_TRANSITIONS,
-                    eBACnetPropertyId.PROP_EVENT_ENABLE,
-                    eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS,                    
-                    eBACnetPropertyId.PROP_EVENT_TIME_STAMPS,
-                    eBACnetPropertyId.PROP_EVENT_STATE,
-                    eBACnetPropertyId.PROP_LIMIT_ENABLE,
-                    eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-                    eBACnetPropertyId.PROP_NOTIFICATION_CLASS,
-                    eBACnetPropertyId.PROP_NOTIFY_TYPE,
-                    eBACnetPropertyId.PROP_PRESENT_VALUE,
-                    eBACnetPropertyId.PROP_COV_PERIOD,
-                    eBACnetPropertyId.PROP_COUNT_BEFORE_CHANGE,
-                    eBACnetPropertyId.PROP_COUNT,
-                    eBACnetPropertyId.PROP_ADJUST_VALUE,
-                    eBACnetPropertyId.PROP_SCALE_FACTOR,
-                    eBACnetPropertyId.PROP_UPDATE_TIME,
-                    eBACnetPropertyId.PROP_COUNT_CHANGE_TIME,
-                    eBACnetPropertyId.PROP_INPUT_REFERENCE,
-                    eBACnetPropertyId.PROP_TIME_DELAY
+                    eBACnetPropertyId.HighLimit,
+                    eBACnetPropertyId.LowLimit,
+                    eBACnetPropertyId.Deadband,
+                    eBACnetPropertyId.Units,
+                    eBACnetPropertyId.CovIncrement,
+                    eBACnetPropertyId.AckedTransitions,
+                    eBACnetPropertyId.EventEnable,
+                    eBACnetPropertyId.EventMessageText,                    
+                    eBACnetPropertyId.EventTimeStamps,
+                    eBACnetPropertyId.EventState,
+                    eBACnetPropertyId.LimitEnable,
+                    eBACnetPropertyId.OutOfService,
+                    eBACnetPropertyId.NotificationClass,
+                    eBACnetPropertyId.NotifyType,
+                    eBACnetPropertyId.PresentValue,
+                    eBACnetPropertyId.CovPeriod,
+                    eBACnetPropertyId.CountBeforeChange,
+                    eBACnetPropertyId.Count,
+                    eBACnetPropertyId.AdjustValue,
+                    eBACnetPropertyId.ScaleFactor,
+                    eBACnetPropertyId.UpdateTime,
+                    eBACnetPropertyId.CountChangeTime,
+                    eBACnetPropertyId.InputReference,
+                    eBACnetPropertyId.TimeDelay
                 };
             } 
         }
@@ -146,7 +146,7 @@ namespace SyveTor.Model.BACnet {
             set {
                 // The user error is reported when WriteProperty returns true, and the change
                 // notification is raised on both outcomes so bindings re-read the value.
-                if (Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.PROP_EVENT_ENABLE, value, CurrentProject.ApduWaitTurns)) {
+                if (Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.EventEnable, value, CurrentProject.ApduWaitTurns)) {
                     ReportWritePropertyValueUserError("EventEnable");
                 }
                 NotifyPropertyChanged("EventEnable");
@@ -411,12 +411,12 @@ namespace SyveTor.Model.BACnet {
             var id = prop.PropertyId;
             switch (id.EnumValue) {
                 #region Acked Transitions
-                case eBACnetPropertyId.PROP_ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
                 #endregion
                 #region Event Enable
-                case eBACnetPropertyId.PROP_EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
                     // Besides EventEnable, the three per-transition flag names are notified so
                     // views bound to them refresh from the new bit array.
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj);  
@@ -428,22 +428,22 @@ namespace SyveTor.Model.BACnet {
                     break;
                 #endregion
                 #region Event Message Text
-                case eBACnetPropertyId.PROP_EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
                 #endregion
                 #region Event State
-                case eBACnetPropertyId.PROP_EVENT_STATE:
+                case eBACnetPropertyId.EventState:
                     HandleEventStateUIntProperty(prop, EventState, Obj);
                     break;
                 #endregion
                 #region Event Time Stamps
-                case eBACnetPropertyId.PROP_EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
                 #endregion
                 #region Limit Enable
-                case eBACnetPropertyId.PROP_LIMIT_ENABLE:
+                case eBACnetPropertyId.LimitEnable:
                     LimitEnable.SetProperties(prop, PropertyLabel.Limit_Enable, Obj);  
                     // The derived HighLimitEnable and LowLimitEnable getters read this bit array,
                     // so they are notified along with LimitEnable.
@@ -454,14 +454,14 @@ namespace SyveTor.Model.BACnet {
                     break;
                 #endregion
                 #region Notification Class
-                case eBACnetPropertyId.PROP_NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj);  
                     NotificationClass.Value = prop.DataToUint;
                     NotifyPropertyChanged("NotificationClass");
                     break;
                 #endregion
                 #region Notify Type
-                case eBACnetPropertyId.PROP_NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
                     // The ID and description columns are set before SetProperties, which receives
                     // the drop-down list of all notify types.
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -475,35 +475,35 @@ namespace SyveTor.Model.BACnet {
                     break;
                 #endregion
                 #region High Limit
-                case eBACnetPropertyId.PROP_HIGH_LIMIT:
+                case eBACnetPropertyId.HighLimit:
                     HighLimit.SetProperties(prop, PropertyLabel.High_Limit, Obj);  
                     HighLimit.Value = prop.DataToFloat;
                     NotifyPropertyChanged("HighLimit");
                     break;
                 #endregion
                 #region Low Limit
-                case eBACnetPropertyId.PROP_LOW_LIMIT:
+                case eBACnetPropertyId.LowLimit:
                     LowLimit.SetProperties(prop, PropertyLabel.Low_Limit, Obj);  
                     LowLimit.Value = prop.DataToFloat;
                     NotifyPropertyChanged("LowLimit");
                     break;
                 #endregion
                 #region Out Of Service
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj);  
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
                 #endregion
                 #region Present Value
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj);  
                     PresentValue.Value = prop.DataToFloat;
                     NotifyPropertyChanged("PresentValue");
                     break;
                 #endregion
                 #region Units
-                case eBACnetPropertyId.PROP_UNITS:
+                case eBACnetPropertyId.Units:
                     // Units are shown as a drop-down of all units with read-only ID and
                     // description columns, like the notify type.
                     Unit.SetProperties(prop, PropertyLabel.Units, Obj, eListType.DropDownBox, GetAllUnits());  
@@ -515,35 +515,35 @@ namespace SyveTor.Model.BACnet {
                     break;
                 #endregion
                 #region Deadband
-                case eBACnetPropertyId.PROP_DEADBAND:
+                case eBACnetPropertyId.Deadband:
                     Deadband.SetProperties(prop, PropertyLabel.Deadband, Obj);  
                     Deadband.Value = prop.DataToFloat;
                     NotifyPropertyChanged("Deadband");
                     break;
                 #endregion
                 #region COV Increment
-                case eBACnetPropertyId.PROP_COV_INCREMENT:
+                case eBACnetPropertyId.CovIncrement:
                     CovIncrement.SetProperties(prop, PropertyLabel.COV_Increment, Obj);
                     CovIncrement.Value = prop.DataToFloat;
                     NotifyPropertyChanged("CovIncrement");
                     break;
                 #endregion
                 #region COV Period
-                case eBACnetPropertyId.PROP_COV_PERIOD:
+                case eBACnetPropertyId.CovPeriod:
                     CovPeriod.SetProperties(prop, PropertyLabel.COV_Period, Obj);  
                     CovPeriod.Value = prop.DataToUint;
                     NotifyPropertyChanged("CovPeriod");
                     break;
                 #endregion
                 #region Count Before Change
-                case eBACnetPropertyId.PROP_COUNT_BEFORE_CHANGE:
+                case eBACnetPropertyId.CountBeforeChange:
                     CountBeforeChange.SetProperties(prop, PropertyLabel.Count_Before_Change, Obj);  
                     CountBeforeChange.Value = prop.DataToUint;
                     NotifyPropertyChanged("CountBeforeChange");
                     break;
                 #endregion
                 #region Count
-                case eBACnetPropertyId.PROP_COUNT:
+                case eBACnetPropertyId.Count:
                     Count.SetProperties(prop, PropertyLabel.Count, Obj);
                     Count.Value = prop.DataToUint;
                     // Count, UpdateTime and CountChangeTime are marked read-only after their
@@ -553,21 +553,21 @@ namespace SyveTor.Model.BACnet {
                     break;
                 #endregion
                 #region Adjust Value
-                case eBACnetPropertyId.PROP_ADJUST_VALUE:
+                case eBACnetPropertyId.AdjustValue:
                     AdjustValue.SetProperties(prop, PropertyLabel.Adjust_Value, Obj);  
                     AdjustValue.Value = prop.DataToFloat;
                     NotifyPropertyChanged("AdjustValue");
                     break;
                 #endregion
                 #region Scale Factor
-                case eBACnetPropertyId.PROP_SCALE_FACTOR:
+                case eBACnetPropertyId.ScaleFactor:
                     ScaleFactor.SetProperties(prop, PropertyLabel.Scale_Factor, Obj);  
                     ScaleFactor.Value = prop.DataToFloat;
                     NotifyPropertyChanged("ScaleFactor");
                     break;
                 #endregion
                 #region Update Time
-                case eBACnetPropertyId.PROP_UPDATE_TIME:
+                case eBACnetPropertyId.UpdateTime:
                     UpdateTime.SetProperties(prop, PropertyLabel.Update_Time, Obj);  
                     UpdateTime.Value = prop.DataToBACnetDateTime;
                     UpdateTime.IsReadOnly = true;
@@ -575,7 +575,7 @@ namespace SyveTor.Model.BACnet {
                     break;
                 #endregion
                 #region Count Change Time
-                case eBACnetPropertyId.PROP_COUNT_CHANGE_TIME:
+                case eBACnetPropertyId.CountChangeTime:
                     CountChangeTime.SetProperties(prop, PropertyLabel.Count_Change_Time, Obj);  
                     CountChangeTime.Value = prop.DataToBACnetDateTime;
                     CountChangeTime.IsReadOnly = true;
@@ -583,7 +583,7 @@ namespace SyveTor.Model.BACnet {
                     break;
                 #endregion
                 #region Input Reference
-                case eBACnetPropertyId.PROP_INPUT_REFERENCE:
+                case eBACnetPropertyId.InputReference:
                     InputReference.SetProperties(prop, PropertyLabel.Input_Reference, Obj);  
                     // Input reference is shown as its EPICS text, built with a length of 8192, and
                     // WriteEpicsString marks that edits are written back as that text.
@@ -594,7 +594,7 @@ namespace SyveTor.Model.BACnet {
                     break;
                 #endregion
                 #region Time Delay
-                case eBACnetPropertyId.PROP_TIME_DELAY:
+                case eBACnetPropertyId.TimeDelay:
                     TimeDelay.SetProperties(prop, PropertyLabel.Time_Delay, Obj);
                     TimeDelay.Value = prop.DataToUint;
                     NotifyPropertyChanged("TimeDelay");

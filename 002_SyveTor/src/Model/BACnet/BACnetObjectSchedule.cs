@@ -45,14 +45,14 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                 {
-                    eBACnetPropertyId.PROP_PRESENT_VALUE,
-                    eBACnetPropertyId.PROP_EFFECTIVE_PERIOD,
-                    eBACnetPropertyId.PROP_WEEKLY_SCHEDULE,
-                    eBACnetPropertyId.PROP_SCHEDULE_DEFAULT,
-                    eBACnetPropertyId.PROP_LIST_OF_OBJECT_PROPERTY_REFERENCES,
-                    eBACnetPropertyId.PROP_PRIORITY_FOR_WRITING,
-                    eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-                    eBACnetPropertyId.PROP_EXCEPTION_SCHEDULE
+                    eBACnetPropertyId.PresentValue,
+                    eBACnetPropertyId.EffectivePeriod,
+                    eBACnetPropertyId.WeeklySchedule,
+                    eBACnetPropertyId.ScheduleDefault,
+                    eBACnetPropertyId.ObjPropReferencesList,
+                    eBACnetPropertyId.PriorityForWriting,
+                    eBACnetPropertyId.OutOfService,
+                    eBACnetPropertyId.ExceptionSchedule
                 };                                                         
             }
         }
@@ -231,7 +231,7 @@ namespace SyveTor.Model.BACnet
             base.HandlePropCall(prop);
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     PresentValue.SetProperties(prop, StringTables.PropertyLabel.Present_Value, Obj,
                         eListType.None, null);
                     // Present value and schedule default are shown through their text-encoded
@@ -241,7 +241,7 @@ namespace SyveTor.Model.BACnet
                     PresentValue.WriteEpicsString = true;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.PROP_SCHEDULE_DEFAULT:
+                case eBACnetPropertyId.ScheduleDefault:
                     ScheduleDefault.SetProperties(prop, StringTables.PropertyLabel.Schedule_Default, Obj,
                         eListType.None, null);
                     Obj.CreateEpicString(Obj.ObjectId, prop, 8192u);
@@ -250,7 +250,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("ScheduleDefault");
                     break;
 
-                case eBACnetPropertyId.PROP_EFFECTIVE_PERIOD:
+                case eBACnetPropertyId.EffectivePeriod:
                     EffectivePeriod.SetProperties(prop, StringTables.PropertyLabel.Effective_Period, Obj, eListType.None,
                         null);
                     var bacnetDateRange = prop.DataToBACnetDateRange;
@@ -277,7 +277,7 @@ namespace SyveTor.Model.BACnet
                     EffectivePeriod.Value = bacnetDateRange;
                     NotifyPropertyChanged("EffectivePeriod");
                     break;
-                case eBACnetPropertyId.PROP_WEEKLY_SCHEDULE:
+                case eBACnetPropertyId.WeeklySchedule:
                     var bacnetWeeklySchedule = prop.DataToWeeklySchedule;
                     // SetProperties receives a separate copy of the schedule, while Value holds
                     // the decoded one that the GUI edits and the save methods serialize.
@@ -286,14 +286,14 @@ namespace SyveTor.Model.BACnet
                     WeeklySchedule.Value = bacnetWeeklySchedule;
                     NotifyPropertyChanged("WeeklySchedule");
                     break;
-                case eBACnetPropertyId.PROP_EXCEPTION_SCHEDULE:
+                case eBACnetPropertyId.ExceptionSchedule:
                     var bacnetExceptionSchedule = prop.DataToExceptionSchedule;
                     ExceptionSchedule.SetProperties(prop, StringTables.PropertyLabel.Exception_Schedule, Obj,
                         eListType.None, CopyBacNetExceptionSchedule(bacnetExceptionSchedule));
                     ExceptionSchedule.Value = bacnetExceptionSchedule;
                     NotifyPropertyChanged("ExceptionSchedule");
                     break;
-                case eBACnetPropertyId.PROP_LIST_OF_OBJECT_PROPERTY_REFERENCES:
+                case eBACnetPropertyId.ObjPropReferencesList:
                     var references = prop.DataToDevObjectPropertyReferenceList;
                     var itemSource = GetListOfObjectPropertyRefItemsSource(references);
                     ListOfObjectPropertyReferences.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -313,13 +313,13 @@ namespace SyveTor.Model.BACnet
                     ListOfObjectPropertyReferences.EditDialogWidth = 400;
                     NotifyPropertyChanged("ListOfObjectPropertyReferences");
                     break;
-                case eBACnetPropertyId.PROP_PRIORITY_FOR_WRITING:
+                case eBACnetPropertyId.PriorityForWriting:
                     PriorityForWriting.SetProperties(prop, StringTables.PropertyLabel.Priority_For_Writing, Obj,
                         eListType.None, null);
                     PriorityForWriting.Value = prop.DataToUint;
                     NotifyPropertyChanged("PriorityForWriting");
                     break;
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     OutOfService.SetProperties(prop, StringTables.PropertyLabel.Out_Of_Service, Obj, eListType.None, null);
                     OutOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
@@ -376,7 +376,7 @@ namespace SyveTor.Model.BACnet
                     // A calendar reference is written as "[1] (calendar,N)," using only the
                     // instance number of the object id. Every other period type goes under "[0]"
                     // with its own sub-tag.
-                    if (specialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.BACNET_PERIOD_CALENDAR_REFERENCE)  
+                    if (specialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference)  
                     {
                         // calendar reference
                         sb.Append("[1] (calendar,");
@@ -681,7 +681,7 @@ namespace SyveTor.Model.BACnet
             // The local list is changed first and then written whole. A failed write leaves the
             // GUI list out of step with the device until it is read again.
             ListOfObjectPropertyReferences.Value.Remove(entry);
-            const eBACnetPropertyId PROPERTY_ID = eBACnetPropertyId.PROP_LIST_OF_OBJECT_PROPERTY_REFERENCES;
+            const eBACnetPropertyId PROPERTY_ID = eBACnetPropertyId.ObjPropReferencesList;
             if (!Obj.WriteProperty(CurrentProject
                                     .WritePropertyPriority,
                                    PROPERTY_ID,
@@ -700,7 +700,7 @@ namespace SyveTor.Model.BACnet
         /// <param name="newEntry">new bacnet object property reference</param>
         public void AddNewDevObjPropReference(BACnetDevObjPropReference newEntry)
         {
-            const eBACnetPropertyId PROPERTY_ID = eBACnetPropertyId.PROP_LIST_OF_OBJECT_PROPERTY_REFERENCES;
+            const eBACnetPropertyId PROPERTY_ID = eBACnetPropertyId.ObjPropReferencesList;
             if (ListOfObjectPropertyReferences.Value == null)
             {
                 ListOfObjectPropertyReferences.Value = new List<BACnetDevObjPropReference>();
@@ -740,7 +740,7 @@ namespace SyveTor.Model.BACnet
                 }
             }
 
-            const eBACnetPropertyId PROPERTY_ID = eBACnetPropertyId.PROP_LIST_OF_OBJECT_PROPERTY_REFERENCES;
+            const eBACnetPropertyId PROPERTY_ID = eBACnetPropertyId.ObjPropReferencesList;
             if (!Obj.WriteProperty(CurrentProject
                                     .WritePropertyPriority,
                                    PROPERTY_ID,
@@ -757,7 +757,7 @@ namespace SyveTor.Model.BACnet
         /// </summary>
         public void SaveExceptionScheduleToDevice()
         {
-            const eBACnetPropertyId PROPERTY_ID = eBACnetPropertyId.PROP_EXCEPTION_SCHEDULE;
+            const eBACnetPropertyId PROPERTY_ID = eBACnetPropertyId.ExceptionSchedule;
 
             // The whole exception schedule is rebuilt from the GUI model and sent as a
             // text-encoded value, not as the typed object.
@@ -779,7 +779,7 @@ namespace SyveTor.Model.BACnet
         /// </summary>
         public void SaveWeeklyScheduleEntriesToDevice()
         {
-            const eBACnetPropertyId PROPERTY_ID = eBACnetPropertyId.PROP_WEEKLY_SCHEDULE;
+            const eBACnetPropertyId PROPERTY_ID = eBACnetPropertyId.WeeklySchedule;
 
             if (!Obj.WriteProperty(CurrentProject
                                     .WritePropertyPriority,

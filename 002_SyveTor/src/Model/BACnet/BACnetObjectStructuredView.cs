@@ -21,10 +21,10 @@ namespace SyveTor.Model.BACnet
                 // the base class lists.
                 return new List<eBACnetPropertyId>
                            {
-                               eBACnetPropertyId.PROP_Node_Subtype,
-                               eBACnetPropertyId.PROP_Node_Type,
-                               eBACnetPropertyId.PROP_Subordinate_List,
-                               eBACnetPropertyId.PROP_Subordinate_Annotations
+                               eBACnetPropertyId.NodeSubtype,
+                               eBACnetPropertyId.NodeType,
+                               eBACnetPropertyId.SubordinateList,
+                               eBACnetPropertyId.SubordinateAnnotations
                            };
             }
         }
@@ -95,12 +95,12 @@ namespace SyveTor.Model.BACnet
 
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_Node_Subtype:
+                case eBACnetPropertyId.NodeSubtype:
                     NodeSubtype.SetProperties(prop, PropertyLabel.Node_Subtype, Obj);
                     NodeSubtype.Value = prop.DataToString;
                     NotifyPropertyChanged("NodeSubtype");
                     break;
-                case eBACnetPropertyId.PROP_Node_Type:
+                case eBACnetPropertyId.NodeType:
                     // Create items source
                     _nodeType.ItemsSourceColumns = new List<DataGridColumInfo>
                         {
@@ -111,7 +111,7 @@ namespace SyveTor.Model.BACnet
                     NodeType.Value = prop.DataToUint;
                     NotifyPropertyChanged("NodeType");
                     break;
-                case eBACnetPropertyId.PROP_Subordinate_List:
+                case eBACnetPropertyId.SubordinateList:
                     var deviceObjectPropertyReferenceList = prop.DataToDeviceObjectReferenceList;
                     var propItemsSourceDevObjRef = GetListOfObjectRefItemsSource(deviceObjectPropertyReferenceList);
                     SubordinateList.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -123,7 +123,7 @@ namespace SyveTor.Model.BACnet
                     SubordinateList.Value = deviceObjectPropertyReferenceList;
                     NotifyPropertyChanged("SubordinateList");
                     break;
-                case eBACnetPropertyId.PROP_Subordinate_Annotations:
+                case eBACnetPropertyId.SubordinateAnnotations:
                     var subordinateAnnotationsValue = prop.DataToStringList;
 
                     var propItemsSource = new List<KeyValueObject>();
@@ -177,7 +177,7 @@ namespace SyveTor.Model.BACnet
         {
             // Writes the annotation list as it stands at the project's write priority and waits
             // the project's number of APDU turns for an answer.
-            if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.PROP_Subordinate_Annotations, _subordinateAnnotations, CurrentProject.ApduWaitTurns))
+            if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.SubordinateAnnotations, _subordinateAnnotations, CurrentProject.ApduWaitTurns))
             {
                 // A failed write is reported to the user, and the change notice still goes out so
                 // the view reads the property again either way.

@@ -22,11 +22,11 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>
                            {
-                               eBACnetPropertyId.PROP_PRESENT_VALUE,
-                               eBACnetPropertyId.PROP_OUT_OF_SERVICE,
-                               eBACnetPropertyId.PROP_EVENT_STATE,
-                               eBACnetPropertyId.PROP_PRIORITY_ARRAY,
-                               eBACnetPropertyId.PROP_RELINQUISH_DEFAULT
+                               eBACnetPropertyId.PresentValue,
+                               eBACnetPropertyId.OutOfService,
+                               eBACnetPropertyId.EventState,
+                               eBACnetPropertyId.PriorityArray,
+                               eBACnetPropertyId.RelinquishDefault
                            };
             }
         }
@@ -129,29 +129,29 @@ namespace SyveTor.Model.BACnet
 
             // Event_State is handled ahead of the switch by the shared helper, so the switch below
             // needs no case for it.
-            if (prop.PropertyId.EnumValue == eBACnetPropertyId.PROP_EVENT_STATE)
+            if (prop.PropertyId.EnumValue == eBACnetPropertyId.EventState)
             {
                 HandleEventStateIntProperty(prop, _eventState, Obj);
             }
 
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.PROP_OUT_OF_SERVICE:
+                case eBACnetPropertyId.OutOfService:
                     _outOfService.SetProperties(prop, PropertyLabel.Out_Of_Service, Obj);
                     _outOfService.Value = prop.DataToBoolean;
                     NotifyPropertyChanged("OutOfService");
                     break;
-                case eBACnetPropertyId.PROP_PRESENT_VALUE:
+                case eBACnetPropertyId.PresentValue:
                     _presentValue.SetProperties(prop, PropertyLabel.Present_Value, Obj);
                     _presentValue.Value = prop.DataToBACnetTime;
                     NotifyPropertyChanged("PresentValue");
                     break;
-                case eBACnetPropertyId.PROP_RELINQUISH_DEFAULT:
+                case eBACnetPropertyId.RelinquishDefault:
                     _relinquishDefault.SetProperties(prop, PropertyLabel.Relinquish_Default, Obj);
                     _relinquishDefault.Value = prop.DataToBACnetTime;
                     NotifyPropertyChanged("RelinquishDefault");
                     break;
-                case eBACnetPropertyId.PROP_PRIORITY_ARRAY:
+                case eBACnetPropertyId.PriorityArray:
 
                     // Set Commandable and value-dependant writable
                     _presentValue.IsCommandable = true;

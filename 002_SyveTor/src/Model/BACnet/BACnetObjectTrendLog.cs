@@ -130,7 +130,7 @@ namespace SyveTor.Model.BACnet
                     eBACnetPropertyId.StopWhenFull,
                     eBACnetPropertyId.EventEnable,
                     eBACnetPropertyId.AckedTransitions,
-                    eBACnetPropertyId.EventMessageTexts,
+                    eBACnetPropertyId.EventMessageText,
                     eBACnetPropertyId.EventTimeStamps,
                     eBACnetPropertyId.RecordCount,
                     eBACnetPropertyId.RecordsSinceNotification,
@@ -141,9 +141,9 @@ namespace SyveTor.Model.BACnet
                     eBACnetPropertyId.IntervalOffset,
                     eBACnetPropertyId.AlignIntervals,
                     eBACnetPropertyId.Trigger,
-                    eBACnetPropertyId.LogDeviceObjectProperty,
+                    eBACnetPropertyId.LogDeviceObjProp,
                     eBACnetPropertyId.LogInterval,
-                    eBACnetPropertyId.CovResubscriptionInterval,
+                    eBACnetPropertyId.CovResubscribeInterval,
                     eBACnetPropertyId.ClientCovIncrement,
                     eBACnetPropertyId.LastNotifyRecord,
                     eBACnetPropertyId.LoggingType
@@ -369,7 +369,7 @@ namespace SyveTor.Model.BACnet
                     break;
                 #endregion notification_class
                 #region event_message_texts
-                case eBACnetPropertyId.EventMessageTexts:
+                case eBACnetPropertyId.EventMessageText:
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
                 #endregion event_message_texts
@@ -463,7 +463,7 @@ namespace SyveTor.Model.BACnet
                 #endregion trigger
 
                 #region log_device_object_property
-                case eBACnetPropertyId.LogDeviceObjectProperty:
+                case eBACnetPropertyId.LogDeviceObjProp:
                     LogDeviceObjectProperty.SetProperties(prop, PropertyLabel.Log_DeviceObjectProperty, Obj);
                     // This property has no simple scalar form, so it is rendered as an EPICS text
                     // string with a buffer limit of 8192, and WriteEpicsString marks that edits
@@ -484,7 +484,7 @@ namespace SyveTor.Model.BACnet
                 #endregion log_interval
 
                 #region cov_resubcription_interval
-                case eBACnetPropertyId.CovResubscriptionInterval:
+                case eBACnetPropertyId.CovResubscribeInterval:
                     CovResubscriptionInterval.SetProperties(prop, PropertyLabel.COV_Resubscription_Interval, Obj);
                     CovResubscriptionInterval.Value = prop.DataToUint;
                     NotifyPropertyChanged("CovResubscriptionInterval");

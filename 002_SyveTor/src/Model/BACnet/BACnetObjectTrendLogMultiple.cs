@@ -65,30 +65,30 @@ namespace SyveTor.Model.BACnet
             {
                 return new List<eBACnetPropertyId>()
                 {
-                    eBACnetPropertyId.START_TIME,
-                    eBACnetPropertyId.STOP_TIME,
-                    eBACnetPropertyId.BUFFER_SIZE,
-                    eBACnetPropertyId.EVENT_STATE,
-                    eBACnetPropertyId.ENABLE,
-                    eBACnetPropertyId.STOP_WHEN_FULL,
-                    eBACnetPropertyId.EVENT_ENABLE,
-                    eBACnetPropertyId.ACKED_TRANSITIONS,
-                    eBACnetPropertyId.EVENT_MESSAGE_TEXTS,
-                    eBACnetPropertyId.EVENT_TIME_STAMPS,
-                    eBACnetPropertyId.RECORD_COUNT,
-                    eBACnetPropertyId.TOTAL_RECORD_COUNT,
-                    eBACnetPropertyId.RECORDS_SINCE_NOTIFICATION,
-                    eBACnetPropertyId.LAST_NOTIFY_RECORD,
-                    eBACnetPropertyId.NOTIFICATION_THRESHOLD,
-                    eBACnetPropertyId.NOTIFICATION_CLASS,
-                    eBACnetPropertyId.NOTIFY_TYPE,
-                    eBACnetPropertyId.INTERVAL_OFFSET,
-                    eBACnetPropertyId.ALIGN_INTERVALS,
-                    eBACnetPropertyId.TRIGGER,
-                    eBACnetPropertyId.LOG_DEVICE_OBJECT_PROPERTY,
-                    eBACnetPropertyId.LOG_INTERVAL,
-                    eBACnetPropertyId.LOGGING_TYPE,
-                    eBACnetPropertyId.LOG_BUFFER,
+                    eBACnetPropertyId.StartTime,
+                    eBACnetPropertyId.StopTime,
+                    eBACnetPropertyId.BufferSize,
+                    eBACnetPropertyId.EventState,
+                    eBACnetPropertyId.Enable,
+                    eBACnetPropertyId.StopWhenFull,
+                    eBACnetPropertyId.EventEnable,
+                    eBACnetPropertyId.AckedTransitions,
+                    eBACnetPropertyId.EventMessageText,
+                    eBACnetPropertyId.EventTimeStamps,
+                    eBACnetPropertyId.RecordCount,
+                    eBACnetPropertyId.TotalRecordCount,
+                    eBACnetPropertyId.RecordsSinceNotification,
+                    eBACnetPropertyId.LastNotifyRecord,
+                    eBACnetPropertyId.NotificationThreshold,
+                    eBACnetPropertyId.NotificationClass,
+                    eBACnetPropertyId.NotifyType,
+                    eBACnetPropertyId.IntervalOffset,
+                    eBACnetPropertyId.AlignIntervals,
+                    eBACnetPropertyId.Trigger,
+                    eBACnetPropertyId.LogDeviceObjProp,
+                    eBACnetPropertyId.LogInterval,
+                    eBACnetPropertyId.LoggingType,
+                    eBACnetPropertyId.LogBuffer,
                 };
             }
         }
@@ -149,7 +149,7 @@ namespace SyveTor.Model.BACnet
             // the stored value again.
             set
             {
-                if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.EVENT_ENABLE, value, CurrentProject.ApduWaitTurns))
+                if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.EventEnable, value, CurrentProject.ApduWaitTurns))
                 {
                     ReportWritePropertyValueUserError("EventEnable");
                 }
@@ -360,8 +360,8 @@ namespace SyveTor.Model.BACnet
             // The write sends the full remaining list with its current count. For example,
             // removing one of three references writes two. If the device rejects the write, the
             // local list still no longer holds the entry.
-            if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.LOG_DEVICE_OBJECT_PROPERTY, LogDeviceObjectPropertyReferences.Value, -1, string.Empty,
-                LogDeviceObjectPropertyReferences.Value.Count, CurrentProject.ApduWaitTurns, eBACnetStringType.ANSI_X34, 0))
+            if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.LogDeviceObjProp, LogDeviceObjectPropertyReferences.Value, -1, string.Empty,
+                LogDeviceObjectPropertyReferences.Value.Count, CurrentProject.ApduWaitTurns, eBACnetStringType.Utf8, 0))
             {
                 ReportWritePropertyValueUserError("LogDeviceObjectPropertyReferences");
             }
@@ -384,8 +384,8 @@ namespace SyveTor.Model.BACnet
 
             // The count passed is the count after the add, so three existing references plus the
             // new one writes four.
-            if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.LOG_DEVICE_OBJECT_PROPERTY, LogDeviceObjectPropertyReferences.Value, -1, string.Empty,
-                    LogDeviceObjectPropertyReferences.Value.Count, CurrentProject.ApduWaitTurns, eBACnetStringType.ANSI_X34, 0))
+            if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.LogDeviceObjProp, LogDeviceObjectPropertyReferences.Value, -1, string.Empty,
+                    LogDeviceObjectPropertyReferences.Value.Count, CurrentProject.ApduWaitTurns, eBACnetStringType.Utf8, 0))
             {
                 ReportWritePropertyValueUserError("LogDeviceObjectPropertyReferences");
             }
@@ -421,8 +421,8 @@ namespace SyveTor.Model.BACnet
             // LOG_DEVICE_OBJECT_PROPERTY is always written as the complete list, never as one
             // element. The element count is passed with it. A failed write is reported, but the
             // local list keeps the change.
-            if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.LOG_DEVICE_OBJECT_PROPERTY, LogDeviceObjectPropertyReferences.Value, -1, string.Empty,
-                 LogDeviceObjectPropertyReferences.Value.Count, CurrentProject.ApduWaitTurns, eBACnetStringType.ANSI_X34, 0))
+            if (!Obj.WriteProperty(CurrentProject.WritePropertyPriority, eBACnetPropertyId.LogDeviceObjProp, LogDeviceObjectPropertyReferences.Value, -1, string.Empty,
+                 LogDeviceObjectPropertyReferences.Value.Count, CurrentProject.ApduWaitTurns, eBACnetStringType.Utf8, 0))
             {
                 ReportWritePropertyValueUserError("LogDeviceObjectPropertyReferences");
             }
@@ -439,7 +439,7 @@ namespace SyveTor.Model.BACnet
         {
             Obj.ReceivedReadRangeComplete += Obj_ReceivedReadRangeComplete;
             var readRangeAllData = new BACnetReadRangeAllData();
-            var result = Obj.ReadRangeAsync(eBACnetPropertyId.LOG_BUFFER, -1, readRangeAllData);
+            var result = Obj.ReadRangeAsync(eBACnetPropertyId.LogBuffer, -1, readRangeAllData);
             // A request that fails to start never raises ReceivedReadRangeComplete. The handler is
             // detached here and LogBufferCompleted is raised so the caller does not wait for a
             // reply that will not come.
@@ -487,7 +487,7 @@ namespace SyveTor.Model.BACnet
             // This object property values
             switch (prop.PropertyId.EnumValue)
             {
-                case eBACnetPropertyId.EVENT_STATE:
+                case eBACnetPropertyId.EventState:
 
                     HandleEventStateIntProperty(prop, EventState, Obj);
                     break;
@@ -495,7 +495,7 @@ namespace SyveTor.Model.BACnet
                 // Event_Enable is a bit array. The three per-transition names are notified as
                 // well, so anything bound to a single transition bit refreshes along with the
                 // whole array.
-                case eBACnetPropertyId.EVENT_ENABLE:
+                case eBACnetPropertyId.EventEnable:
 
                     EventEnable.SetProperties(prop, PropertyLabel.Event_Enable, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -507,12 +507,12 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.ACKED_TRANSITIONS:
+                case eBACnetPropertyId.AckedTransitions:
 
                     HandleAckedTransitionsProperty(prop, AckedTransitions, Obj);
                     break;
 
-                case eBACnetPropertyId.NOTIFICATION_CLASS:
+                case eBACnetPropertyId.NotificationClass:
 
                     NotificationClass.SetProperties(prop, PropertyLabel.Notification_Class, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -523,7 +523,7 @@ namespace SyveTor.Model.BACnet
 
                 // The column layout has to be set before SetProperties, which receives the
                 // notify-type list shown as a drop-down.
-                case eBACnetPropertyId.NOTIFY_TYPE:
+                case eBACnetPropertyId.NotifyType:
 
                     // Set Notify Type
                     NotifyType.ItemsSourceColumns = new List<DataGridColumInfo>
@@ -538,17 +538,17 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.EVENT_MESSAGE_TEXTS:
+                case eBACnetPropertyId.EventMessageText:
 
                     HandleEventMessageTextProperty(prop, EventMessageText, Obj);
                     break;
 
-                case eBACnetPropertyId.EVENT_TIME_STAMPS:
+                case eBACnetPropertyId.EventTimeStamps:
 
                     HandleEventTimeStampProperty(prop, EventTimeStamps, Obj);
                     break;
 
-                case eBACnetPropertyId.START_TIME:
+                case eBACnetPropertyId.StartTime:
 
                     StartTime.SetProperties(prop, PropertyLabel.Start_Time, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -557,7 +557,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.STOP_WHEN_FULL:
+                case eBACnetPropertyId.StopWhenFull:
 
                     StopWhenFull.SetProperties(prop, PropertyLabel.Stop_When_Full, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -566,7 +566,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.STOP_TIME:
+                case eBACnetPropertyId.StopTime:
 
                     StopTime.SetProperties(prop, PropertyLabel.Stop_Time, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -575,7 +575,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.BUFFER_SIZE:
+                case eBACnetPropertyId.BufferSize:
 
                     BufferSize.SetProperties(prop, PropertyLabel.Buffer_Size, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -584,7 +584,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.INTERVAL_OFFSET:
+                case eBACnetPropertyId.IntervalOffset:
 
                     IntervalOffset.SetProperties(prop, PropertyLabel.Interval_Offset, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -593,7 +593,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.RECORDS_SINCE_NOTIFICATION:
+                case eBACnetPropertyId.RecordsSinceNotification:
 
                     RecordsSinceNotification.SetProperties(prop, PropertyLabel.Records_Since_Notification, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -602,7 +602,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.LAST_NOTIFY_RECORD:
+                case eBACnetPropertyId.LastNotifyRecord:
 
                     LastNotifyRecord.SetProperties(prop, PropertyLabel.Last_Notify_Record, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -611,7 +611,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.NOTIFICATION_THRESHOLD:
+                case eBACnetPropertyId.NotificationThreshold:
 
                     NotificationThreshold.SetProperties(prop, PropertyLabel.Notification_Threshold, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -620,7 +620,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.RECORD_COUNT:
+                case eBACnetPropertyId.RecordCount:
 
                     RecordCount.SetProperties(prop, PropertyLabel.Record_Count, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -629,7 +629,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.TOTAL_RECORD_COUNT:
+                case eBACnetPropertyId.TotalRecordCount:
 
                     TotalRecordCount.SetProperties(prop, PropertyLabel.Total_Record_Count, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -638,7 +638,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.ALIGN_INTERVALS:
+                case eBACnetPropertyId.AlignIntervals:
 
                     AlignIntervals.SetProperties(prop, PropertyLabel.Align_Intervals, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -647,7 +647,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.TRIGGER:
+                case eBACnetPropertyId.Trigger:
 
                     Trigger.SetProperties(prop, PropertyLabel.Trigger, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -659,7 +659,7 @@ namespace SyveTor.Model.BACnet
                 // This property is shown as an EPICS-formatted string and not as the reference
                 // list. CreateEpicString fills prop.EpicsString with a limit of 8192, and
                 // WriteEpicsString marks the value to be edited in that text form.
-                case eBACnetPropertyId.LOG_DEVICE_OBJECT_PROPERTY:
+                case eBACnetPropertyId.LogDeviceObjProp:
 
                     LogDeviceObjectProperty.SetProperties(prop, PropertyLabel.Log_DeviceObjectProperty, Obj, eListType.None);
                     Obj.CreateEpicString(Obj.ObjectId, prop, 8192u);
@@ -668,7 +668,7 @@ namespace SyveTor.Model.BACnet
                     NotifyPropertyChanged("LogDeviceObjectProperty");
                     break;
 
-                case eBACnetPropertyId.ENABLE:
+                case eBACnetPropertyId.Enable:
 
                     Enable.SetProperties(prop, PropertyLabel.Enable, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -677,7 +677,7 @@ namespace SyveTor.Model.BACnet
                     // ReSharper restore PossibleInvalidOperationException
                     break;
 
-                case eBACnetPropertyId.LOG_INTERVAL:
+                case eBACnetPropertyId.LogInterval:
 
                     LogInterval.SetProperties(prop, PropertyLabel.Log_Interval, Obj, eListType.None);
                     // ReSharper disable PossibleInvalidOperationException
@@ -688,7 +688,7 @@ namespace SyveTor.Model.BACnet
 
                 // The same pattern as Notify_Type applies: columns first, then the drop-down
                 // filled with all logging types.
-                case eBACnetPropertyId.LOGGING_TYPE:
+                case eBACnetPropertyId.LoggingType:
 
                     LoggingType.ItemsSourceColumns = new List<DataGridColumInfo>
                     {
@@ -702,7 +702,7 @@ namespace SyveTor.Model.BACnet
 
                 // LOG_BUFFER is fetched only through ReadLogBuffer with ReadRange, so a plain
                 // property response for it is ignored here.
-                case eBACnetPropertyId.LOG_BUFFER:
+                case eBACnetPropertyId.LogBuffer:
 
                     break;
 

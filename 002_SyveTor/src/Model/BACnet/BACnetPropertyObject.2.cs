@@ -1172,7 +1172,7 @@ namespace SyveTor.Model.BACnet
 			// other DeviceId type is treated as having no device part, and only object and
 			// property are shown. Value must be set before ToString is called, because a null
 			// Value or DeviceId throws here.
-			if (Value.DeviceId.type == (BACnetObjectType)eBACnetObjectType.OBJECT_DEVICE)
+			if (Value.DeviceId.type == (BACnetObjectType)eBACnetObjectType.Device)
 			{
 
 				// The object instance is formatted invariantly, but the device instance goes

@@ -18,7 +18,7 @@ namespace SyveTor.Model.BACnet
 		public BACnetQuickViewItem(uint deviceInstanceNumber, string deviceName, string deviceDescription, string deviceLocation, string modelName, eBACnetObjectType objectType, uint objectInstanceNumber, BACnetObject bacNetObject = null)
 		{
 			// The device id always uses the device object type with the given instance number.
-			_deviceId = new BACnetObjectId(eBACnetObjectType.OBJECT_DEVICE, deviceInstanceNumber);
+			_deviceId = new BACnetObjectId(eBACnetObjectType.Device, deviceInstanceNumber);
 			_objectId = new BACnetObjectId(objectType, objectInstanceNumber);
 			DeviceName = deviceName;
 			DeviceDescription = deviceDescription;
@@ -141,7 +141,7 @@ namespace SyveTor.Model.BACnet
 
 			// Register only the properties this object has. If it has neither, the list is empty
 			// and registration is still attempted.
-			var propertyIds = new eBACnetPropertyId[] { eBACnetPropertyId.PROP_PRESENT_VALUE, eBACnetPropertyId.PROP_STATUS_FLAGS }.Where(
+			var propertyIds = new eBACnetPropertyId[] { eBACnetPropertyId.PresentValue, eBACnetPropertyId.StatusFlags }.Where(
 					id => BacNetObject.IsExistingProperty(id)).ToList();
 
 			// Attach before registering so notifications raised during registration are not
@@ -167,7 +167,7 @@ namespace SyveTor.Model.BACnet
 			// Unsubscribed to Subscribed after it is set below.
 			BacNetObject.PropertyChanged -= OnBacObjPropertyChanged;
 
-			var propertyIds = new eBACnetPropertyId[] { eBACnetPropertyId.PROP_PRESENT_VALUE, eBACnetPropertyId.PROP_STATUS_FLAGS }.Where(
+			var propertyIds = new eBACnetPropertyId[] { eBACnetPropertyId.PresentValue, eBACnetPropertyId.StatusFlags }.Where(
 					id => BacNetObject.IsExistingProperty(id)).ToList();
 
 			BacNetObject.UnregisterDatapoints(propertyIds);

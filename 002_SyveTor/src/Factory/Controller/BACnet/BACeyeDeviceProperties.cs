@@ -113,7 +113,7 @@ namespace SyveTor.Factory.Controller.BACnet {
         /// Fixed to the device type; there is no setter.
         /// </summary>
         public eBACnetObjectType ObjectType {
-            get { return eBACnetObjectType.OBJECT_DEVICE; }
+            get { return eBACnetObjectType.Device; }
         }
 
         public string ProfileName {
@@ -204,7 +204,7 @@ namespace SyveTor.Factory.Controller.BACnet {
                     // Created on first read from the current SegmentationSupported. Later changes
                     // reach it through the SegmentationSupported setter.
                     _propertySegmentationSupported = new BACnetPropertyObjectUInt(PropertyLabel.Segmentation_Supported) {
-                        PropertyId = eBACnetPropertyId.PROP_SEGMENTATION_SUPPORTED,
+                        PropertyId = eBACnetPropertyId.SegmentationSupported,
                         Value = SegmentationSupported,
                         ItemsSourceColumns = new System.Collections.Generic.List<DataGridColumInfo>() {
                             new DataGridColumInfo() {PropertyName = "Key", Header = Resources.ID, IsReadOnly = true},

@@ -60,7 +60,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 // A calendar reference has no start date of its own, so it shows the Description
                 // built in the constructor.
-                if (this.SpecialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.CalendarReference)
+                if (this.SpecialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference)
                 {
                         if (this.SpecialEvent.Period is BACnetObjectId)
                         {
@@ -123,7 +123,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 // Only a date range has an end date. A single date, a WeekNDay or a calendar
                 // reference gives an empty string.
-                if (this.SpecialEvent.Tag != BACnetSpecialEvent.eBACnetPeriodType.CalendarReference)
+                if (this.SpecialEvent.Tag != BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference)
                 {
                     if (this.SpecialEvent.Period is BACnetDateRange)
                     {
@@ -200,7 +200,7 @@ namespace SyveTor.Factory.Controller.BACnet
             this.ScheduleDefault = scheduleDefault;
 
             // Periode bestimmen
-            if (SpecialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.CalendarReference)
+            if (SpecialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference)
             {
                 if (bacnetObject != null)
                 {
@@ -268,7 +268,7 @@ namespace SyveTor.Factory.Controller.BACnet
         {
             List<DateTime> result = new List<DateTime>();
             string description;
-            if (this.SpecialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.CalendarReference)
+            if (this.SpecialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference)
             {
                 // Without a resolved calendar object there are no entries to expand, so the list
                 // stays empty.

@@ -302,13 +302,13 @@ namespace SyveTor.Factory.Controller.BACnet
             // written straight into WeekOfMonth in SaveData.
             WndWeekItems = new Dictionary<int, string>
                 {
-                    {(int)eBACnetWeekOfMonth.Any,        "*"},
-                    {(int)eBACnetWeekOfMonth.One,        StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry__1____7_},
-                    {(int)eBACnetWeekOfMonth.Two,        StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry__8____14_},
-                    {(int)eBACnetWeekOfMonth.Three,      StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry__15____21_},
-                    {(int)eBACnetWeekOfMonth.Four,       StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry__22____28_},
-                    {(int)eBACnetWeekOfMonth.Five,       StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry__29____31_},
-                    {(int)eBACnetWeekOfMonth.Last7Days,  StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry_letzte_7_Tage}
+                    {(int)eBACnetWeekOfMonth.WeekUnspecified,        "*"},
+                    {(int)eBACnetWeekOfMonth.Week1to7,        StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry__1____7_},
+                    {(int)eBACnetWeekOfMonth.Week8to14,        StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry__8____14_},
+                    {(int)eBACnetWeekOfMonth.Week15to21,      StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry__15____21_},
+                    {(int)eBACnetWeekOfMonth.Week22to28,       StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry__22____28_},
+                    {(int)eBACnetWeekOfMonth.Week29to31,       StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry__29____31_},
+                    {(int)eBACnetWeekOfMonth.WeekLast7,  StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_DetailViewControllerBACnetEditCalendarEntry_letzte_7_Tage}
                 };
             WeekDays = new Dictionary<int, string>
                 {
@@ -334,7 +334,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
             WndDow = (int)eBACnetUnusedDate.UnspecifiedDayOfWeek;
             WndMonth = (int)eBACnetUnusedDate.UnspecifiedMonth;
-            WndWeek = (int)eBACnetWeekOfMonth.Any;
+            WndWeek = (int)eBACnetWeekOfMonth.WeekUnspecified;
 
             switch (entry.Tag)
             {
@@ -375,7 +375,7 @@ namespace SyveTor.Factory.Controller.BACnet
                         WndDow = BACnetDate.IsDateValueUnspecified((int)wnd.DayOfWeek) ? (int)eBACnetUnusedDate.UnspecifiedDayOfWeek : (int)wnd.DayOfWeek;
                         WndMonth = BACnetDate.IsDateValueUnspecified((int)wnd.Month) ? (int)eBACnetUnusedDate.UnspecifiedMonth : (int)wnd.Month;
                         // An unspecified week falls back to the day-of-week marker, not to
-                        // eBACnetWeekOfMonth.Any, which is the default used above.
+                        // eBACnetWeekOfMonth.WeekUnspecified, which is the default used above.
                         WndWeek = BACnetDate.IsDateValueUnspecified(wnd.WeekOfMonth) ? (int)eBACnetUnusedDate.UnspecifiedDayOfWeek : wnd.WeekOfMonth;
                     }
                     break;

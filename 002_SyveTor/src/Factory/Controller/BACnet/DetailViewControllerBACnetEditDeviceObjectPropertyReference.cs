@@ -9,7 +9,7 @@ private readonly SolreZo.BACnet.BACnetObjectLibrary.BACnetDeviceInstance _curren
 public DetailViewControllerBACnetEditDeviceObjectPropertyReference(SolreZo.BACnet.BACnetBaseLibrary.BACnetDevObjPropReference reference, SolreZo.BACnet.BACnetObjectLibrary.BACnetDeviceInstance currentDevice, System.Collections.Generic.IEnumerable<SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectId> objectList) {
 BACnetDevObjPropReferenceInstance = reference;
 // A reference whose device id is not of device type counts as pointing at the local device.
-_deviceId = reference.DeviceId.type != SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.OBJECT_DEVICE ? currentDevice.DeviceObjectId : reference.DeviceId;
+_deviceId = reference.DeviceId.type != SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.Device ? currentDevice.DeviceObjectId : reference.DeviceId;
 
 ObjectList = new System.Collections.Generic.Dictionary<SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectId, string>();
 int i = 0;
@@ -60,7 +60,7 @@ return _deviceId.instNumber;
 set {
 // Entering a device number always builds a device-type id, so the local device test below compares
 // like with like.
-SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectId bacnetObjectId = new SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectId {instNumber = value, type = SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.OBJECT_DEVICE};
+SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectId bacnetObjectId = new SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectId {instNumber = value, type = SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.Device};
 _deviceId = bacnetObjectId;
 IsCurrentDeviceSelected = (bacnetObjectId == _currentDevice.DeviceObjectId);
 NotifyPropertyChanged("DeviceId");

@@ -53,7 +53,7 @@ namespace SyveTor.Factory.Controller.BACnet
             for (int i2 = 0; i2 < 1024; i2++)
             {
                 var type = (eBACnetObjectType)i2;
-                if (type == eBACnetObjectType.ObjectLifeSafetyZone)
+                if (type == eBACnetObjectType.LifeSafetyZone)
                 {
                     ObjectTypes.Add(type, type.ToString());
                     if (reference.ObjectId.type == (BACnetObjectType)type)
@@ -90,7 +90,7 @@ namespace SyveTor.Factory.Controller.BACnet
             for (int i2 = 0; i2 < 1024; i2++)
             {
                 var type = (eBACnetObjectType)i2;
-                if (type == eBACnetObjectType.ObjectLifeSafetyZone)
+                if (type == eBACnetObjectType.LifeSafetyZone)
                 {
                     ObjectTypes.Add(type, type.ToString());
                     if (reference.ObjectId.type == (BACnetObjectType)type)
@@ -120,7 +120,7 @@ namespace SyveTor.Factory.Controller.BACnet
             {
                 // The device identifier always gets the device object type; only the instance
                 // number comes from the view.
-                var devid = new BACnetObjectId { instNumber = value, type = (BACnetObjectType)eBACnetObjectType.ObjectDevice };
+                var devid = new BACnetObjectId { instNumber = value, type = (BACnetObjectType)eBACnetObjectType.Device };
                 _deviceId = devid;
                 // Entering the current device's own number switches the view back to picking from
                 // the object list.

@@ -84,7 +84,7 @@ namespace SyveTor.Factory.Controller.BACnet
             // For the date tag the period object is probed in turn as a date, a date range and a
             // week-and-day. If none of them matches, DateType stays at its default, Date, and all
             // fields stay unspecified.
-            if (entry.Tag == BACnetSpecialEvent.eBACnetPeriodType.date)
+            if (entry.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarEntry)
             {
                 // Stops the later probes once one kind has matched.
                 var isSet = false;
@@ -239,8 +239,8 @@ namespace SyveTor.Factory.Controller.BACnet
                 // Only the tag is switched here. The Period object and the date fields are rebuilt
                 // only in SaveData.
                 BACnetSpecialEventInstance.Tag = value < (int)eDateType.Reference
-                                                     ? BACnetSpecialEvent.eBACnetPeriodType.date
-                                                     : BACnetSpecialEvent.eBACnetPeriodType.calendarReference;
+                                                     ? BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarEntry
+                                                     : BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference;
                 DateType = (eDateType)value;
                 HasChanged = true;
                 NotifyPropertyChanged("EntryType");
@@ -637,7 +637,7 @@ namespace SyveTor.Factory.Controller.BACnet
                                    DayOfWeek = StartDoW
                                };
 
-                BACnetSpecialEventInstance.Tag = BACnetSpecialEvent.eBACnetPeriodType.date;
+                BACnetSpecialEventInstance.Tag = BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarEntry;
                 BACnetSpecialEventInstance.Period = date;
             }
             else if (EntryType == (int)eDateType.DateRange)
@@ -652,7 +652,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 dateRange.End.Year = EndYear;
                 dateRange.End.DayOfWeek = EndDoW;
 
-                BACnetSpecialEventInstance.Tag = BACnetSpecialEvent.eBACnetPeriodType.date;
+                BACnetSpecialEventInstance.Tag = BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarEntry;
                 BACnetSpecialEventInstance.Period = dateRange;
             }
             else if (EntryType == (int)eDateType.Weeknday)
@@ -672,13 +672,13 @@ namespace SyveTor.Factory.Controller.BACnet
                 // Saved as it stands, with no wildcard mapping, because WndWeek has none.
                 weeknDay.WeekOfMonth = WndWeek;
 
-                BACnetSpecialEventInstance.Tag = BACnetSpecialEvent.eBACnetPeriodType.date;
+                BACnetSpecialEventInstance.Tag = BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarEntry;
                 BACnetSpecialEventInstance.Period = weeknDay;
             }
             else
             {
                 // calendar reference
-                BACnetSpecialEventInstance.Tag = BACnetSpecialEvent.eBACnetPeriodType.calendarReference;
+                BACnetSpecialEventInstance.Tag = BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference;
                 // Maps SelectedCalendar back to an id by enumeration order. If the index is beyond
                 // the dictionary, Period keeps its previous value while the tag is set to
                 // calendarReference.

@@ -861,24 +861,24 @@ namespace SyveTor.Factory.Controller.BACnet
             this.AbortError = null;
             switch (ReadRangeFilter.FilterRangeType)
             {
-                case eBACnetRangeType.eTypeByPosition:
+                case eBACnetRangeType.byPosition:
                     // By position: a record count relative to a reference index in the buffer.
                     newRange = new BACnetReadRangeByPosition(ReadRangeFilter.FilterCount, ReadRangeFilter.FilterByPositionRefIdx);
                     break;
-                case eBACnetRangeType.eTypeBySeqNr:
+                case eBACnetRangeType.bySequenceNum:
                     // By sequence number: a record count relative to a reference sequence number.
                     newRange = new BACnetReadRangeBySequenceNum(ReadRangeFilter.FilterCount, ReadRangeFilter.FilterBySeqNrRefIdx);
                     break;
-                case eBACnetRangeType.eTypeByTime:
+                case eBACnetRangeType.byTime:
                     // By time: a record count starting from the begin reference time. The end time
                     // is not used in this mode.
                     newRange = new BACnetReadRangeByTime(ReadRangeFilter.FilterCount, ReadRangeFilter.FilterByTimeBeginRefTime);
                     break;
-                case eBACnetRangeType.eTypeByTimeRange:
+                case eBACnetRangeType.byTimeRange:
                     // By time range: both the begin and end times are used, with no count.
                     newRange = new BACnetReadRangeByTimeRange(ReadRangeFilter.FilterByTimeBeginRefTime, ReadRangeFilter.FilterByTimeEndRefTime);
                     break;
-                case eBACnetRangeType.eTypeAll:
+                case eBACnetRangeType.allData:
                 // Any filter type not listed above falls back to reading the whole buffer.
                 default:
                     newRange = new BACnetReadRangeAllData();

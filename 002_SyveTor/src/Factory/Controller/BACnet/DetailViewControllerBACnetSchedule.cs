@@ -121,7 +121,7 @@ namespace SyveTor.Factory.Controller.BACnet
                     BACnetObject calendarObj = null;
                     // Only calendar-type events carry an object id in Period. For other tags the
                     // cast below would not apply, so the lookup is skipped.
-                    if (se.Tag == BACnetSpecialEvent.eBACnetPeriodType.Calendar)
+                    if (se.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference)
                     {
                         List<BACnetObject> listOfObjs = ItemsStore.ObjectPool.Values.ToList();
                         foreach (var obj in listOfObjs)

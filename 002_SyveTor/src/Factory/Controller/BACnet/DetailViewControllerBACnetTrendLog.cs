@@ -1313,25 +1313,25 @@ namespace SyveTor.Factory.Controller.BACnet
             AbortError = null;
             switch (ReadRangeFilter.FilterRangeType)
             {
-                case eBACnetRangeType.RANGE_BYPOSITION:
+                case eBACnetRangeType.byPosition:
                     readRangeFilter = new BACnetReadRangeByPosition(
                         ReadRangeFilter.FilterCount,
                         ReadRangeFilter.FilterByPositionRefIdx);
                     break;
-                case eBACnetRangeType.RANGE_BYSEQNUM:
+                case eBACnetRangeType.bySequenceNum:
                     readRangeFilter = new BACnetReadRangeBySequenceNum(
                         ReadRangeFilter.FilterCount,
                         ReadRangeFilter.FilterBySeqNrRefIdx);
                     break;
                 // By-time takes a count and the begin time only. The end time is used solely by
                 // the time-range case.
-                case eBACnetRangeType.RANGE_BYTIME:
+                case eBACnetRangeType.byTime:
                     readRangeFilter = new BACnetReadRangeByTime(
                         ReadRangeFilter.FilterCount,
                         ReadRangeFilter.FilterByTimeBeginRefTime);
                     break;
                 // A time range takes the begin and end times and no count.
-                case eBACnetRangeType.RANGE_BYTIMERANGE:
+                case eBACnetRangeType.byTimeRange:
                     readRangeFilter = new BACnetReadRangeByTimeRange(
                         ReadRangeFilter.FilterByTimeBeginRefTime,
                         ReadRangeFilter.FilterByTimeEndRefTime);

@@ -1004,21 +1004,21 @@ namespace SyveTor.Factory.Controller.BACnet
                 // Position and sequence-number filters take a count plus a reference index. Time
                 // filters take either a count plus a begin time, or a begin and an end time, but
                 // not a count.
-                case eBACnetRangeType.BY_POSITION:
+                case eBACnetRangeType.byPosition:
                     rangeFilter = new BACnetReadRangeByPosition(ReadRangeFilter.FilterCount, ReadRangeFilter.FilterByPositionRefIdx);
                     break;
-                case eBACnetRangeType.BY_SEQUENCE_NUMBER:
+                case eBACnetRangeType.bySequenceNum:
                     rangeFilter = new BACnetReadRangeBySequenceNum(ReadRangeFilter.FilterCount, ReadRangeFilter.FilterBySeqNrRefIdx);
                     break;
-                case eBACnetRangeType.BY_TIME_POSITION:
+                case eBACnetRangeType.byTime:
                     rangeFilter = new BACnetReadRangeByTime(ReadRangeFilter.FilterCount, ReadRangeFilter.FilterByTimeBeginRefTime);
                     break;
-                case eBACnetRangeType.BY_TIME_RANGE:
+                case eBACnetRangeType.byTimeRange:
                     rangeFilter = new BACnetReadRangeByTimeRange(ReadRangeFilter.FilterByTimeBeginRefTime, ReadRangeFilter.FilterByTimeEndRefTime);
                     break;
                 // An explicit "all" request and any unrecognised range type both fall back to
                 // reading the whole buffer, so rangeFilter is never null when it is passed on.
-                case eBACnetRangeType.RR_ALL:
+                case eBACnetRangeType.allData:
                     rangeFilter = new BACnetReadRangeAllData();
                     break;
                 default:

@@ -119,11 +119,11 @@ namespace SyveTor.Factory.Controller.BACnet
         toOffNormal = destination.ToOffNormal;
 
         ItemsSourceRecType = new List<KeyValueObject>();
-        ItemsSourceRecType.Add(new KeyValueObject {Key = 0, Value = eBACnetRecipientType.RECIPIENT_TYPE_DEVICE.ToString()});
+        ItemsSourceRecType.Add(new KeyValueObject {Key = 0, Value = eBACnetRecipientType.RecipientDevice.ToString()});
         ItemsSourceRecType.Add(new KeyValueObject
                                  {
                                    Key = 1,
-                                   Value = eBACnetRecipientType.RECIPIENT_TYPE_ADDRESS.ToString()
+                                   Value = eBACnetRecipientType.RecipientAddress.ToString()
                                  });
 
         // An unknown recipient type falls back to the first entry, so RecType is never null once a
@@ -135,7 +135,7 @@ namespace SyveTor.Factory.Controller.BACnet
           recType = ItemsSourceRecType[0];
 
 
-        if (destination.RecipientType == eBACnetRecipientType.RECIPIENT_TYPE_DEVICE)
+        if (destination.RecipientType == eBACnetRecipientType.RecipientDevice)
         {
           // Recipient data of another type leaves the instance number at 0; the address branch
           // likewise leaves net 0 and address null.
@@ -145,7 +145,7 @@ namespace SyveTor.Factory.Controller.BACnet
             instNo = onj.instNumber;
           }
         }
-        else if (destination.RecipientType == eBACnetRecipientType.RECIPIENT_TYPE_ADDRESS)
+        else if (destination.RecipientType == eBACnetRecipientType.RecipientAddress)
         {
           if (destination.RecipientData is BACnetAddress)
           {
@@ -522,15 +522,15 @@ namespace SyveTor.Factory.Controller.BACnet
         // as the lookup in the constructor also assumes.
         Destination.RecipientType = (eBACnetRecipientType)System.Enum.ToObject(typeof(eBACnetRecipientType), RecType.Key);
 
-        if (Destination.RecipientType == eBACnetRecipientType.RECIPIENT_TYPE_DEVICE)
+        if (Destination.RecipientType == eBACnetRecipientType.RecipientDevice)
         {
           var obj = new BACnetObjectId();
           obj.instNumber = InstanceNo;
           // Only the instance number is edited; the object type is always device.
-          obj.type = (BACnetObjectType) eBACnetObjectType.OBJECT_DEVICE;
+          obj.type = (BACnetObjectType) eBACnetObjectType.Device;
           Destination.RecipientData = obj;
         }
-        else if (Destination.RecipientType == eBACnetRecipientType.RECIPIENT_TYPE_ADDRESS)
+        else if (Destination.RecipientType == eBACnetRecipientType.RecipientAddress)
         {
           var ad = new BACnetAddress();
           ad.net = NetNo;

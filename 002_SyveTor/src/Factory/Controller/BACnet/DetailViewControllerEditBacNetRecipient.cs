@@ -24,13 +24,13 @@ namespace SyveTor.Factory.Controller.BACnet
             {
                 new KeyValueObject
                 {
-                    Key = (int)eBACnetRecipientType.BACNET_RECIPIENT_TYPE_DEVICE,
-                    Value = eBACnetRecipientType.BACNET_RECIPIENT_TYPE_DEVICE.ToString()
+                    Key = (int)eBACnetRecipientType.RecipientDevice,
+                    Value = eBACnetRecipientType.RecipientDevice.ToString()
                 },
                 new KeyValueObject
                 {
-                    Key = (int)eBACnetRecipientType.BACNET_RECIPIENT_TYPE_ADDRESS,
-                    Value = eBACnetRecipientType.BACNET_RECIPIENT_TYPE_ADDRESS.ToString()
+                    Key = (int)eBACnetRecipientType.RecipientAddress,
+                    Value = eBACnetRecipientType.RecipientAddress.ToString()
                 }
             };
             // Falls back to the device entry when the stored recipient type matches neither list
@@ -38,7 +38,7 @@ namespace SyveTor.Factory.Controller.BACnet
             _recType = ItemsSourceRecType.FirstOrDefault(p => p.Key == (int) _lvcNotificationClassRecipient.RecipientType) ??
                        ItemsSourceRecType[0];
 
-            if ((_lvcNotificationClassRecipient.RecipientType == eBACnetRecipientType.BACNET_RECIPIENT_TYPE_DEVICE) &&
+            if ((_lvcNotificationClassRecipient.RecipientType == eBACnetRecipientType.RecipientDevice) &&
                 (_lvcNotificationClassRecipient.RecipientData is BACnetObjectId))
             {
                 var bInstNo = (BACnetObjectId) _lvcNotificationClassRecipient.RecipientData;
@@ -48,7 +48,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 return;
             }
 
-            if ((_lvcNotificationClassRecipient.RecipientType == eBACnetRecipientType.BACNET_RECIPIENT_TYPE_ADDRESS) &&
+            if ((_lvcNotificationClassRecipient.RecipientType == eBACnetRecipientType.RecipientAddress) &&
                 (_lvcNotificationClassRecipient.RecipientData is BACnetAddress))
             {
                 var bAdr = (BACnetAddress) _lvcNotificationClassRecipient.RecipientData;
@@ -119,7 +119,7 @@ namespace SyveTor.Factory.Controller.BACnet
             {
                 // Hidden rather than Collapsed keeps the panel's layout space, so switching types
                 // does not shift the form.
-                return RecType.Key == (int) eBACnetRecipientType.BACNET_RECIPIENT_TYPE_DEVICE
+                return RecType.Key == (int) eBACnetRecipientType.RecipientDevice
                     ? System.Windows.Visibility.Visible
                     : System.Windows.Visibility.Hidden;
             }
@@ -129,7 +129,7 @@ namespace SyveTor.Factory.Controller.BACnet
         {
             get
             {
-                return RecType.Key == (int) eBACnetRecipientType.BACNET_RECIPIENT_TYPE_ADDRESS
+                return RecType.Key == (int) eBACnetRecipientType.RecipientAddress
                     ? System.Windows.Visibility.Visible
                     : System.Windows.Visibility.Hidden;
             }
@@ -150,12 +150,12 @@ namespace SyveTor.Factory.Controller.BACnet
             _lvcNotificationClassRecipient.RecipientType =
                 (eBACnetRecipientType) Enum.ToObject(typeof (eBACnetRecipientType), RecType.Key);
 
-            if (_lvcNotificationClassRecipient.RecipientType == eBACnetRecipientType.BACNET_RECIPIENT_TYPE_DEVICE)
+            if (_lvcNotificationClassRecipient.RecipientType == eBACnetRecipientType.RecipientDevice)
             {
                 var bacObjectId = new BACnetObjectId
                 {
                     instNumber = InstanceNo,
-                    type = (BACnetObjectType) eBACnetObjectType.OBJECT_DEVICE
+                    type = (BACnetObjectType) eBACnetObjectType.Device
                 };
 
                 _lvcNotificationClassRecipient.RecipientData = bacObjectId;
@@ -163,7 +163,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 return;
             }
 
-            if (_lvcNotificationClassRecipient.RecipientType == eBACnetRecipientType.BACNET_RECIPIENT_TYPE_ADDRESS)
+            if (_lvcNotificationClassRecipient.RecipientType == eBACnetRecipientType.RecipientAddress)
             {
                 var bacAdr = new BACnetAddress
                 {

@@ -124,7 +124,7 @@ namespace SyveTor.Factory.Controller.BACnet
 						// The parse result is ignored; text that does not parse gives device
 						// instance 0.
 						UInt32.TryParse(DeviceId, out deviceVal);
-						var devId	= new BACnetObjectId((BACnetObjectType)eBACnetObjectType.objectDevice, deviceVal);
+						var devId	= new BACnetObjectId((BACnetObjectType)eBACnetObjectType.Device, deviceVal);
 						DevObjPropRef.DevObjPropRef = new BACnetDevObjPropReference(devId, objId, (BACnetPropertyId)propertyID);
 					}
 					else
@@ -138,7 +138,7 @@ namespace SyveTor.Factory.Controller.BACnet
 					{
 						UInt32 deviceVal;
 						UInt32.TryParse(DeviceId, out deviceVal);
-						var devId	= new BACnetObjectId((BACnetObjectType)eBACnetObjectType.objectDevice, deviceVal);
+						var devId	= new BACnetObjectId((BACnetObjectType)eBACnetObjectType.Device, deviceVal);
 						DevObjPropRef.DevObjPropRef = new BACnetDevObjPropReference(devId, objId, (BACnetPropertyId)propertyID, ArrayIndex.Value, true);
 					}
 					else

@@ -635,7 +635,7 @@ public class DeviceTreeControllerBACnet : INotifyPropertyChanged
         float statusStepSize = 100F / sumAllObj;
 
         // device objects first
-        foreach (ObjectListDisplayValues objectListDisplayValue in objectListController.ObjectList.Where(objectListDisplayValue => objectListDisplayValue.ObjectType == (SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectType)SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.OBJECT_DEVICE))
+        foreach (ObjectListDisplayValues objectListDisplayValue in objectListController.ObjectList.Where(objectListDisplayValue => objectListDisplayValue.ObjectType == (SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectType)SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.Device))
         {
             var objects = this.LoadDisplayObjectForList(deviceViewController, objectListDisplayValue);
             foreach (var item in objects)
@@ -645,7 +645,7 @@ public class DeviceTreeControllerBACnet : INotifyPropertyChanged
             objCounter = this.RefreshProgressBar(objectListDisplayValue, objCounter, sumAllObj, statusStepSize);
         }
 
-        foreach (ObjectListDisplayValues objectListDisplayValue in objectListController.ObjectList.Where(objectListDisplayValue => objectListDisplayValue.ObjectType != (SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectType)SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.OBJECT_SCHEDULE && objectListDisplayValue.ObjectType != (SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectType)SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.OBJECT_DEVICE))
+        foreach (ObjectListDisplayValues objectListDisplayValue in objectListController.ObjectList.Where(objectListDisplayValue => objectListDisplayValue.ObjectType != (SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectType)SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.Schedule && objectListDisplayValue.ObjectType != (SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectType)SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.Device))
         {
             var objects = this.LoadDisplayObjectForList(deviceViewController, objectListDisplayValue);
             foreach (var item in objects)
@@ -655,7 +655,7 @@ public class DeviceTreeControllerBACnet : INotifyPropertyChanged
             objCounter = this.RefreshProgressBar(objectListDisplayValue, objCounter, sumAllObj, statusStepSize);
         }
 
-        foreach (ObjectListDisplayValues objectListDisplayValue in objectListController.ObjectList.Where(objectListDisplayValue => objectListDisplayValue.ObjectType == (SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectType)SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.OBJECT_SCHEDULE))
+        foreach (ObjectListDisplayValues objectListDisplayValue in objectListController.ObjectList.Where(objectListDisplayValue => objectListDisplayValue.ObjectType == (SolreZo.BACnet.BACnetBaseLibrary.BACnetObjectType)SolreZo.BACnet.BACnetBaseLibrary.eBACnetObjectType.Schedule))
         {
             var objects = this.LoadDisplayObjectForList(deviceViewController, objectListDisplayValue);
             foreach (var item in objects)

@@ -210,18 +210,18 @@ namespace SyveTor.Factory.Controller.BACnet {
             if (destination != null) {
                 // init device/address dialog
                 ItemsSourceRecType = new List<KeyValueObject> {
-                    new KeyValueObject {Key = (int)eBACnetRecipientType.DEVICE, Value = eBACnetRecipientType.DEVICE.ToString()},
-                    new KeyValueObject {Key = (int)eBACnetRecipientType.ADDRESS, Value = eBACnetRecipientType.ADDRESS.ToString()}
+                    new KeyValueObject {Key = (int)eBACnetRecipientType.RecipientDevice, Value = eBACnetRecipientType.RecipientDevice.ToString()},
+                    new KeyValueObject {Key = (int)eBACnetRecipientType.RecipientAddress, Value = eBACnetRecipientType.RecipientAddress.ToString()}
                 };
                 // If the destination's recipient type is not in the list, the first entry (DEVICE)
                 // is used.
                 _recType = ItemsSourceRecType.FirstOrDefault(p => p.Key == (int)destination.RecipientType) ?? ItemsSourceRecType[0];
 
-                if (destination.RecipientType == eBACnetRecipientType.DEVICE && destination.RecipientData is BACnetObjectId) {
+                if (destination.RecipientType == eBACnetRecipientType.RecipientDevice && destination.RecipientData is BACnetObjectId) {
                     BACnetObjectId recipientData = (BACnetObjectId)destination.RecipientData;
                     _instNo = recipientData.instNumber;
                 }
-                if (destination.RecipientType == eBACnetRecipientType.ADDRESS && destination.RecipientData is BACnetAddress) {
+                if (destination.RecipientType == eBACnetRecipientType.RecipientAddress && destination.RecipientData is BACnetAddress) {
                     BACnetAddress recipientData = (BACnetAddress)destination.RecipientData;
                     _netNo = recipientData.net;
                     // Only the first len bytes are used, because adr can be longer than the valid
@@ -272,10 +272,10 @@ namespace SyveTor.Factory.Controller.BACnet {
             }
         }
         public Visibility DeviceVisibility {
-            get { return RecType.Key == (int) eBACnetRecipientType.DEVICE ? Visibility.Visible : Visibility.Collapsed; }
+            get { return RecType.Key == (int) eBACnetRecipientType.RecipientDevice ? Visibility.Visible : Visibility.Collapsed; }
         }
         public Visibility AddressVisibility {
-            get { return RecType.Key == (int) eBACnetRecipientType.ADDRESS ? Visibility.Visible : Visibility.Collapsed; }
+            get { return RecType.Key == (int) eBACnetRecipientType.RecipientAddress ? Visibility.Visible : Visibility.Collapsed; }
         }
 
         public object RecipientData { get; set; }
@@ -655,10 +655,10 @@ namespace SyveTor.Factory.Controller.BACnet {
                         // Progress events are matched to this device so events from other devices
                         // do not move the object progress bar.
                         _bwLoadingDevice = bacnetDevice; // used in ItemsStoreLoadingStatus
-                        ItemsStore.SharedInstance.LoadObjectsForDevice(bacNetObjectsFilter, bacnetDevice, eBACnetObjectType.OBJECT_NOTIFICATION_CLASS);
+                        ItemsStore.SharedInstance.LoadObjectsForDevice(bacNetObjectsFilter, bacnetDevice, eBACnetObjectType.NotificationClass);
                         if (bwLoading.CancellationPending) break;
                         List<BACnetObjectNotificationClass> notificationClasses = new List<BACnetObjectNotificationClass>();
-                        List<BACnetObjectBase> deviceObjects = bacnetDevice.Objects.Where(o => o.ObjectType == eBACnetObjectType.OBJECT_NOTIFICATION_CLASS).ToList();
+                        List<BACnetObjectBase> deviceObjects = bacnetDevice.Objects.Where(o => o.ObjectType == eBACnetObjectType.NotificationClass).ToList();
 
                         foreach (BACnetObjectBase obj in deviceObjects) {
                             BACnetObject bacNetObjectNc;
@@ -779,9 +779,9 @@ namespace SyveTor.Factory.Controller.BACnet {
             // the dialog values RecType, InstanceNo, NetNo and Address.
             if (UseBacEyeData) {
             if (useDeviceIdBacEye) {
-                BACnetObjectId deviceData = new BACnetObjectId(eBACnetObjectType.OBJECT_DEVICE, (uint)CurrentProject.DeviceObjectInstance);
+                BACnetObjectId deviceData = new BACnetObjectId(eBACnetObjectType.Device, (uint)CurrentProject.DeviceObjectInstance);
                 recipientData = deviceData;
-                recipientType = eBACnetRecipientType.DEVICE;
+                recipientType = eBACnetRecipientType.RecipientDevice;
             } else {
                 BACnetProtocol protocol = CurrentProject.CurrentDeviceTreeController.Protocol;
                 BACnetAddress addressData = protocol.BACnetAddress;
@@ -791,14 +791,14 @@ namespace SyveTor.Factory.Controller.BACnet {
                     addressData.net = (ushort) networkNumber;
                 }
                 recipientData = addressData;
-                recipientType = eBACnetRecipientType.ADDRESS;
+                recipientType = eBACnetRecipientType.RecipientAddress;
             }
             } else {
                 // The choice is made by comparing the displayed value text, not the key.
                 if (RecType.Value == "RecipientDevice") {
-                    BACnetObjectId deviceData = new BACnetObjectId { instNumber = InstanceNo, type = eBACnetObjectType.OBJECT_DEVICE };
+                    BACnetObjectId deviceData = new BACnetObjectId { instNumber = InstanceNo, type = eBACnetObjectType.Device };
                     recipientData = deviceData;
-                    recipientType = eBACnetRecipientType.DEVICE;
+                    recipientType = eBACnetRecipientType.RecipientDevice;
                 }
                 else {
                     // An address string that cannot be parsed gives an empty byte array, so len
@@ -806,7 +806,7 @@ namespace SyveTor.Factory.Controller.BACnet {
                     BACnetAddress addressData = new BACnetAddress { net = NetNo, adr = StringToByteArray(Address) };
                     addressData.len = (byte)addressData.adr.Length;
                     recipientData = addressData;
-                    recipientType = eBACnetRecipientType.ADDRESS;
+                    recipientType = eBACnetRecipientType.RecipientAddress;
                 }
             }
             // The destination is valid all day on every weekday, for all three event transitions,
@@ -862,7 +862,7 @@ namespace SyveTor.Factory.Controller.BACnet {
                 // A device on network 0 is treated as local; sending it an ADDRESS recipient that
                 // carries a remote network number is replaced by this workstation's address with
                 // network 0. The replacement is built once and reused for all such items.
-                if (address.net == 0 && destination.RecipientType == eBACnetRecipientType.ADDRESS) {
+                if (address.net == 0 && destination.RecipientType == eBACnetRecipientType.RecipientAddress) {
                     BACnetAddress addr = destination.RecipientData as BACnetAddress;
                     if (addr != null && addr.net != 0) {
                         // GetBacEyeDestination(false, 0) always returns this workstation's own
@@ -896,7 +896,7 @@ namespace SyveTor.Factory.Controller.BACnet {
             // DEVICE destination the ADDRESS form is taken out, with network 0 when the target
             // device is local. This keeps at most one form of this workstation in the list after
             // the write.
-            BACnetDestination removeRecipient = (destination.RecipientType == eBACnetRecipientType.ADDRESS)
+            BACnetDestination removeRecipient = (destination.RecipientType == eBACnetRecipientType.RecipientAddress)
                                                            ? GetBacEyeDestination(true)
                                                            : (ncObject.Obj.Device.Addr.net == 0)
                                                                  ? GetBacEyeDestination(false, 0)
@@ -951,8 +951,8 @@ namespace SyveTor.Factory.Controller.BACnet {
                                                 ? ncObject.RecipientList.Priority != -1
                                                       ? (eBACnetPriorityLevel)ncObject.RecipientList.Priority
                                                       : (eBACnetPriorityLevel)CurrentProject.WritePropertyPriority
-                                                : eBACnetPriorityLevel.PROP_NO_PRIORITY;
-            BACnetPropertyId propertyId = ncObject.RecipientList.PropertyId ?? eBACnetPropertyId.PROP_RECIPIENT_LIST;
+                                                : eBACnetPriorityLevel.Undefined;
+            BACnetPropertyId propertyId = ncObject.RecipientList.PropertyId ?? eBACnetPropertyId.RecipientList;
             // The whole recipient list is written in one request, so entries not in newValue are
             // dropped from the device; newValue.Count is passed as the element count.
             bool bSuccess = ncObject.Obj.WriteProperty(priority, propertyId, newValue, -1, null, newValue.Count, CurrentProject.ApduWaitTurns);

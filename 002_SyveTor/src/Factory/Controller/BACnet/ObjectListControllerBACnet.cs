@@ -593,49 +593,49 @@ namespace SyveTor.Factory.Controller.BACnet
                 // context menu item.
                 var types = new List<eBACnetObjectType>
                     {
-                        eBACnetObjectType.ACCUMULATOR,
-                        eBACnetObjectType.ANALOG_INPUT,
-                        eBACnetObjectType.ANALOG_OUTPUT,
-                        eBACnetObjectType.ANALOG_VALUE,
-                        eBACnetObjectType.BINARY_INPUT,
-                        eBACnetObjectType.BINARY_OUTPUT,
-                        eBACnetObjectType.BINARY_VALUE,
-                        eBACnetObjectType.CALENDAR,
-                        eBACnetObjectType.COMMAND,
-                        eBACnetObjectType.GROUP,
-                        eBACnetObjectType.LIFE_SAFETY_POINT,
-                        eBACnetObjectType.LIFE_SAFETY_ZONE,
-                        eBACnetObjectType.LOOP,
-                        eBACnetObjectType.MULTI_STATE_INPUT,
-                        eBACnetObjectType.MULTI_STATE_OUTPUT,
-                        eBACnetObjectType.MULTI_STATE_VALUE,
-                        eBACnetObjectType.PROGRAM,
-                        eBACnetObjectType.PULSE_CONVERTER,
-                        eBACnetObjectType.SCHEDULE,
-                        eBACnetObjectType.TREND_LOG,
-                        eBACnetObjectType.ACCESS_DOOR,
-                        eBACnetObjectType.EVENT_LOG,
-                        eBACnetObjectType.LOAD_CONTROL,
-                        eBACnetObjectType.TREND_LOG_MULTIPLE,
-                        eBACnetObjectType.ACCESS_POINT,
-                        eBACnetObjectType.ACCESS_ZONE,
-                        eBACnetObjectType.ACCESS_USER,
-                        eBACnetObjectType.ACCESS_RIGHTS,
-                        eBACnetObjectType.ACCESS_CREDENTIAL,
-                        eBACnetObjectType.CREDENTIAL_DATA_INPUT,
-                        eBACnetObjectType.CHARACTERSTRING_VALUE,
-                        eBACnetObjectType.LARGE_ANALOG_VALUE,
-                        eBACnetObjectType.DATETIME_VALUE,
-                        eBACnetObjectType.BITSTRING_VALUE,
-                        eBACnetObjectType.OCTETSTRING_VALUE,
-                        eBACnetObjectType.TIME_VALUE,
-                        eBACnetObjectType.INTEGER_VALUE,
-                        eBACnetObjectType.POSITIVE_INTEGER_VALUE,
-                        eBACnetObjectType.DATE_VALUE,
-                        eBACnetObjectType.DATETIMEPATTERN_VALUE,
-                        eBACnetObjectType.TIMEPATTERN_VALUE,
-                        eBACnetObjectType.DATEPATTERN_VALUE,
-                        eBACnetObjectType.GLOBAL_GROUP
+                        eBACnetObjectType.Accumulator,
+                        eBACnetObjectType.AnalogInput,
+                        eBACnetObjectType.AnalogOutput,
+                        eBACnetObjectType.AnalogValue,
+                        eBACnetObjectType.BinaryInput,
+                        eBACnetObjectType.BinaryOutput,
+                        eBACnetObjectType.BinaryValue,
+                        eBACnetObjectType.Calendar,
+                        eBACnetObjectType.Command,
+                        eBACnetObjectType.Group,
+                        eBACnetObjectType.LifeSafetyPoint,
+                        eBACnetObjectType.LifeSafetyZone,
+                        eBACnetObjectType.Loop,
+                        eBACnetObjectType.MultistateInput,
+                        eBACnetObjectType.MultistateOutput,
+                        eBACnetObjectType.MultistateValue,
+                        eBACnetObjectType.Program,
+                        eBACnetObjectType.PulseConverter,
+                        eBACnetObjectType.Schedule,
+                        eBACnetObjectType.Trendlog,
+                        eBACnetObjectType.AccessDoor,
+                        eBACnetObjectType.Eventlog,
+                        eBACnetObjectType.LoadControl,
+                        eBACnetObjectType.TrendlogMultiple,
+                        eBACnetObjectType.AccessPoint,
+                        eBACnetObjectType.AccessZone,
+                        eBACnetObjectType.AccessUser,
+                        eBACnetObjectType.AccessRights,
+                        eBACnetObjectType.AccessCredential,
+                        eBACnetObjectType.CredentialDataInput,
+                        eBACnetObjectType.CharacterstringValue,
+                        eBACnetObjectType.LargeAnalogValue,
+                        eBACnetObjectType.DatetimeValue,
+                        eBACnetObjectType.BitstringValue,
+                        eBACnetObjectType.OctetstringValue,
+                        eBACnetObjectType.TimeValue,
+                        eBACnetObjectType.IntegerValue,
+                        eBACnetObjectType.PositiveIntegerValue,
+                        eBACnetObjectType.DateValue,
+                        eBACnetObjectType.DatetimePatternValue,
+                        eBACnetObjectType.TimePatternValue,
+                        eBACnetObjectType.DatePatternValue,
+                        eBACnetObjectType.GlobalGroup
                     };
                 return types;
             }
@@ -936,7 +936,7 @@ namespace SyveTor.Factory.Controller.BACnet
             System.Windows.Controls.UserControl view;
             switch (newSelectedObject.ObjectType.EnumValue)
             {
-                case eBACnetObjectType.DEVICE:
+                case eBACnetObjectType.Device:
                 // The device view is built from the device controller, so without one the
                 // selection is refused.
                 if (_selectedDevice == null)
@@ -950,7 +950,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.ANALOG_INPUT:
+                case eBACnetObjectType.AnalogInput:
                 #region AnalogInput
 
                 var analogInput = newSelectedObject.BACnetObject as BACnetObjectAnalogInput;
@@ -958,7 +958,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 view = new DetailViewBACnetAnalogInput(analogInputVm);
                 #endregion
                 break;
-                case eBACnetObjectType.ANALOG_OUTPUT:
+                case eBACnetObjectType.AnalogOutput:
                 #region AnalogOutput
 
                 var analogOutput = newSelectedObject.BACnetObject as BACnetObjectAnalogOutput;
@@ -967,7 +967,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.ANALOG_VALUE:
+                case eBACnetObjectType.AnalogValue:
                 #region AnalogValue
 
                 var analogValue = newSelectedObject.BACnetObject as BACnetObjectAnalogValue;
@@ -975,7 +975,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 view = new DetailViewBACnetAnalogValue(analogValueVm);
                 #endregion
                 break;
-                case eBACnetObjectType.BINARY_INPUT:
+                case eBACnetObjectType.BinaryInput:
                 #region BinaryInput
 
                 var binaryInput = newSelectedObject.BACnetObject as BACnetObjectBinaryInput;
@@ -984,7 +984,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.BINARY_OUTPUT:
+                case eBACnetObjectType.BinaryOutput:
                 #region BinaryOutput
 
                 var binaryOutput = newSelectedObject.BACnetObject as BACnetObjectBinaryOutput;
@@ -993,7 +993,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.BINARY_VALUE:
+                case eBACnetObjectType.BinaryValue:
                 #region BinaryValue
 
 
@@ -1002,7 +1002,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 view = new DetailViewBACnetBinaryValue(binaryValueVm);
                 #endregion
                 break;
-                case eBACnetObjectType.MULTI_STATE_INPUT:
+                case eBACnetObjectType.MultistateInput:
                 #region MultiStateInput
 
                 var multiStateInput = newSelectedObject.BACnetObject as BACnetObjectMultistateInput;
@@ -1011,7 +1011,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.MULTI_STATE_OUTPUT:
+                case eBACnetObjectType.MultistateOutput:
                 #region MultiStateOutput
 
                 var multiStateOutput = newSelectedObject.BACnetObject as BACnetObjectMultistateOutput;
@@ -1019,7 +1019,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 view = new DetailViewBACnetMultistateOutput(multiStateOutputVm);
                 #endregion
                 break;
-                case eBACnetObjectType.MULTI_STATE_VALUE:
+                case eBACnetObjectType.MultistateValue:
                 #region MultiStateValue
 
 
@@ -1029,7 +1029,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.SCHEDULE:
+                case eBACnetObjectType.Schedule:
                 #region Schedule
 
                 var schedule = newSelectedObject.BACnetObject as BACnetObjectSchedule;
@@ -1040,7 +1040,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.COMMAND:
+                case eBACnetObjectType.Command:
                 #region Command
 
                 var command = newSelectedObject.BACnetObject as BACnetObjectCommand;
@@ -1048,7 +1048,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 view = new DetailViewBACnetCommand(commandVm);
                 #endregion
                 break;
-                case eBACnetObjectType.FILE:
+                case eBACnetObjectType.File:
                 #region File
 
                 var file = newSelectedObject.BACnetObject as BACnetObjectFile;
@@ -1057,7 +1057,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.TREND_LOG:
+                case eBACnetObjectType.Trendlog:
                 #region Trendlog
 
                 var trendlog = newSelectedObject.BACnetObject as BACnetObjectTrendLog;
@@ -1066,7 +1066,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.TREND_LOG_MULTIPLE:
+                case eBACnetObjectType.TrendlogMultiple:
                 #region TrendlogMultiple
 
                 var trendlogMultiple = newSelectedObject.BACnetObject as BACnetObjectTrendLogMultiple;
@@ -1075,7 +1075,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.CALENDAR:
+                case eBACnetObjectType.Calendar:
                 #region Calendar
 
                 var calendar = newSelectedObject.BACnetObject as BACnetObjectCalendarObject;
@@ -1084,7 +1084,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.LOOP:
+                case eBACnetObjectType.Loop:
                 #region Loop
 
                 var loop = newSelectedObject.BACnetObject as BACnetObjectLoop;
@@ -1093,7 +1093,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.EVENT_ENROLLMENT:
+                case eBACnetObjectType.Event_Enrollment:
                 #region EventEnrollment
 
                 var eventEnrollment = newSelectedObject.BACnetObject as BACnetObjectEventEnrollment;
@@ -1102,7 +1102,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.NOTIFICATIONCLASS:
+                case eBACnetObjectType.NotificationClass:
                 #region Notificationclass
 
                 var nClass = newSelectedObject.BACnetObject as BACnetObjectNotificationClass;
@@ -1111,7 +1111,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.AVERAGING:
+                case eBACnetObjectType.Averaging:
                 #region Averaging
 
                 var averaging = newSelectedObject.BACnetObject as BACnetObjectAveraging;
@@ -1119,7 +1119,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 view = new DetailViewBACnetAveraging(averagingVm);
                 #endregion
                 break;
-                case eBACnetObjectType.DATEPATTERN_VALUE:
+                case eBACnetObjectType.DatePatternValue:
                 #region DatePatternValue
 
                 var objectDatePatternValue = newSelectedObject.BACnetObject as BACnetObjectDatePatternValue;
@@ -1128,7 +1128,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.TIMEPATTERN_VALUE:
+                case eBACnetObjectType.TimePatternValue:
                 #region TimePatternValue
 
                 var objectTimePatternValue = newSelectedObject.BACnetObject as BACnetObjectTimePatternValue;
@@ -1137,7 +1137,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.DATETIMEPATTERN_VALUE:
+                case eBACnetObjectType.DatetimePatternValue:
                 #region DateTimePatternValue
 
                 var objectDateTimePatternValue = newSelectedObject.BACnetObject as BACnetObjectDateTimePatternValue;
@@ -1146,7 +1146,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.DATE_VALUE:
+                case eBACnetObjectType.DateValue:
                 #region DateValue
 
                 var objectDateValue = newSelectedObject.BACnetObject as BACnetObjectDateValue;
@@ -1155,7 +1155,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.POSITIVE_INTEGER_VALUE:
+                case eBACnetObjectType.PositiveIntegerValue:
                 #region PositiveIntegerValue
 
                 var intValue = newSelectedObject.BACnetObject as BACnetObjectPositiveIntegerValue;
@@ -1164,7 +1164,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.INTEGER_VALUE:
+                case eBACnetObjectType.IntegerValue:
                 #region IntegerValue
 
                 var integerValue = newSelectedObject.BACnetObject as BACnetObjectIntegerValue;
@@ -1173,7 +1173,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.TIME_VALUE:
+                case eBACnetObjectType.TimeValue:
                 #region TimeValue
 
                 var timeValue = newSelectedObject.BACnetObject as BACnetObjectTimeValue;
@@ -1182,7 +1182,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.OCTETSTRING_VALUE:
+                case eBACnetObjectType.OctetstringValue:
                 #region OctetStringValue
 
                 var octetStringValue = newSelectedObject.BACnetObject as BACnetObjectOctetStringValue;
@@ -1191,7 +1191,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.DATETIME_VALUE:
+                case eBACnetObjectType.DatetimeValue:
                 #region DateTimeValue
 
                 var dateTimeValue = newSelectedObject.BACnetObject as BACnetObjectDateTimeValue;
@@ -1200,7 +1200,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.LARGE_ANALOG_VALUE:
+                case eBACnetObjectType.LargeAnalogValue:
                 #region LargeAnalogValue
 
                 var largeAnalogValue = newSelectedObject.BACnetObject as BACnetObjectLargeAnalogValue;
@@ -1209,7 +1209,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.BITSTRING_VALUE:
+                case eBACnetObjectType.BitstringValue:
                 #region BitStringValue
 
                 var objectBitStringValue = newSelectedObject.BACnetObject as BACnetObjectBitStringValue;
@@ -1218,7 +1218,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.NETWORK_SECURITY:
+                case eBACnetObjectType.NetworkSecurity:
                 #region NetworkSecurity
 
                 var objectNetworkSecurity = newSelectedObject.BACnetObject as BACnetObjectNetworkSecurity;
@@ -1227,7 +1227,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.CHARACTERSTRING_VALUE:
+                case eBACnetObjectType.CharacterstringValue:
                 #region CharacterStringValue
 
                 var characterStringValue = newSelectedObject.BACnetObject as BACnetObjectCharacterStringValue;
@@ -1236,7 +1236,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.CREDENTIAL_DATA_INPUT:
+                case eBACnetObjectType.CredentialDataInput:
                 #region CredentialDataInput
 
                 var objectCredentialDataInput = newSelectedObject.BACnetObject as BACnetObjectCredentialDataInput;
@@ -1245,7 +1245,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.PROGRAM://BACnetObjectProgram
+                case eBACnetObjectType.Program://BACnetObjectProgram
                 #region Program
 
                 var program = newSelectedObject.BACnetObject as BACnetObjectProgram;
@@ -1254,7 +1254,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.STRUCTURED_VIEW://BACnetObjectStructuredView
+                case eBACnetObjectType.StructuredView://BACnetObjectStructuredView
                 #region StructuredView
 
                 var structuredView = newSelectedObject.BACnetObject as BACnetObjectStructuredView;
@@ -1263,7 +1263,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.EVENT_LOG://BACnetObjectEventLog
+                case eBACnetObjectType.Eventlog://BACnetObjectEventLog
                 #region EventLog
                 
                 var eventLog = newSelectedObject.BACnetObject as BACnetObjectEventLog;
@@ -1272,7 +1272,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 
                 #endregion
                 break;
-                case eBACnetObjectType.GROUP://BACnetObjectGroup
+                case eBACnetObjectType.Group://BACnetObjectGroup
                 #region Group
                 
                 var group = newSelectedObject.BACnetObject as BACnetObjectGroup;
@@ -1281,7 +1281,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 
                 #endregion
                 break;
-                case eBACnetObjectType.ACCESS_USER://BACnetObjectAccessUser
+                case eBACnetObjectType.AccessUser://BACnetObjectAccessUser
                 #region AccessUser
                 
                 var accessUser = newSelectedObject.BACnetObject as BACnetObjectAccessUser;
@@ -1290,7 +1290,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 
                 #endregion
                 break;
-                case eBACnetObjectType.ACCESS_RIGHTS://BACnetObjectAccessRights
+                case eBACnetObjectType.AccessRights://BACnetObjectAccessRights
                 #region AccessRights
 
                 var accessRights = newSelectedObject.BACnetObject as BACnetObjectAccessRights;
@@ -1299,7 +1299,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.ACCUMULATOR://BACnetObjectAccumulator
+                case eBACnetObjectType.Accumulator://BACnetObjectAccumulator
                 #region Accumulator
                 
                 var accumulator = newSelectedObject.BACnetObject as BACnetObjectAccumulator;
@@ -1308,7 +1308,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 
                 #endregion
                 break;
-                case eBACnetObjectType.LIFE_SAFETY_POINT://BACnetObjectLifeSafetyPoint
+                case eBACnetObjectType.LifeSafetyPoint://BACnetObjectLifeSafetyPoint
                 #region LifeSafetyPoint
 
                 var lifeSafetyPoint = newSelectedObject.BACnetObject as BACnetObjectLifeSafetyPoint;
@@ -1317,7 +1317,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.LIFE_SAFETY_ZONE://BACnetObjectLifeSafetyZone
+                case eBACnetObjectType.LifeSafetyZone://BACnetObjectLifeSafetyZone
                 #region LifeSafetyZone
 
                 var lifeSafetyZone = newSelectedObject.BACnetObject as BACnetObjectLifeSafetyZone;
@@ -1326,7 +1326,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.PULSE_CONVERTER://BACnetObjectPulseConverter
+                case eBACnetObjectType.PulseConverter://BACnetObjectPulseConverter
                 #region PulseConverter
 
                 var objectPulseConverter = newSelectedObject.BACnetObject as BACnetObjectPulseConverter;
@@ -1335,7 +1335,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.ACCESS_DOOR://BACnetObjectAccessDoor
+                case eBACnetObjectType.AccessDoor://BACnetObjectAccessDoor
                 #region AccessDoor
 
                 var objectAccessDoor = newSelectedObject.BACnetObject as BACnetObjectAccessDoor;
@@ -1344,7 +1344,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.LOAD_CONTROL://BACnetObjectLoadControl
+                case eBACnetObjectType.LoadControl://BACnetObjectLoadControl
                 #region LoadControl
 
                 var objectLoadControl = newSelectedObject.BACnetObject as BACnetObjectLoadControl;
@@ -1353,7 +1353,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.ACCESS_CREDENTIAL://BACnetObjectAccessCredentials
+                case eBACnetObjectType.AccessCredential://BACnetObjectAccessCredentials
                 #region AccessCredential
 
                 var accessCredential = newSelectedObject.BACnetObject as BACnetObjectAccessCredentials;
@@ -1362,7 +1362,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.GLOBAL_GROUP://BACnetObjectGlobalGroup
+                case eBACnetObjectType.GlobalGroup://BACnetObjectGlobalGroup
                 #region GlobalGroup
 
                 var globalGroup = newSelectedObject.BACnetObject as BACnetObjectGlobalGroup;
@@ -1371,7 +1371,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.ACCESS_ZONE://BACnetObjectAccessZone
+                case eBACnetObjectType.AccessZone://BACnetObjectAccessZone
                 #region AccessZone
 
                 var accessZone = newSelectedObject.BACnetObject as BACnetObjectAccessZone;
@@ -1380,7 +1380,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 #endregion
                 break;
-                case eBACnetObjectType.ACCESS_POINT://BACnetObjectAccessPoint
+                case eBACnetObjectType.AccessPoint://BACnetObjectAccessPoint
                 #region AccessPoint
 
                 var accessPoint = newSelectedObject.BACnetObject as BACnetObjectAccessPoint;
@@ -1543,7 +1543,7 @@ namespace SyveTor.Factory.Controller.BACnet
             // a filter keeps its old name, id and description.
             foreach (var value in ObjectList)
             {
-                if (value.ObjectType == eBACnetObjectType.DEVICE)
+                if (value.ObjectType == eBACnetObjectType.Device)
                 {
                     value.ObjectName = _selectedDevice.DeviceName;
                     // The device row takes the device's instance number as an unsigned id.

@@ -95,21 +95,21 @@ namespace SyveTor.Factory.Controller.BACnet
                 // A new dictionary is built on each read; priority 6 has no entry.
                 var comboBoxItems = new Dictionary<int, string>()
                         {
-                            {(int) eBACnetPriorityLevel.prio1, Resources.Prio1},
-                            {(int) eBACnetPriorityLevel.prio2, Resources.Prio2},
-                            {(int) eBACnetPriorityLevel.prio3, Resources.Prio3},
-                            {(int) eBACnetPriorityLevel.prio4, Resources.Prio4},
-                            {(int) eBACnetPriorityLevel.prio5, Resources.Prio5},
-                            {(int) eBACnetPriorityLevel.prio7, Resources.Prio7},
-                            {(int) eBACnetPriorityLevel.prio8, Resources.Prio8},
-                            {(int) eBACnetPriorityLevel.prio9, Resources.Prio9},
-                            {(int) eBACnetPriorityLevel.prio10, Resources.Prio10},
-                            {(int) eBACnetPriorityLevel.prio11, Resources.Prio11},
-                            {(int) eBACnetPriorityLevel.prio12, Resources.Prio12},
-                            {(int) eBACnetPriorityLevel.prio13, Resources.Prio13},
-                            {(int) eBACnetPriorityLevel.prio14, Resources.Prio14},
-                            {(int) eBACnetPriorityLevel.prio15, Resources.Prio15},
-                            {(int) eBACnetPriorityLevel.prio16, Resources.Prio16},
+                            {(int) eBACnetPriorityLevel.ManualLifeSafety, Resources.Prio1},
+                            {(int) eBACnetPriorityLevel.AutoLifeSafety, Resources.Prio2},
+                            {(int) eBACnetPriorityLevel.Available_03, Resources.Prio3},
+                            {(int) eBACnetPriorityLevel.Available_04, Resources.Prio4},
+                            {(int) eBACnetPriorityLevel.CriticalEquipCtrl, Resources.Prio5},
+                            {(int) eBACnetPriorityLevel.Available_07, Resources.Prio7},
+                            {(int) eBACnetPriorityLevel.ManualOperator, Resources.Prio8},
+                            {(int) eBACnetPriorityLevel.Available_09, Resources.Prio9},
+                            {(int) eBACnetPriorityLevel.Available_10, Resources.Prio10},
+                            {(int) eBACnetPriorityLevel.Available_11, Resources.Prio11},
+                            {(int) eBACnetPriorityLevel.Available_12, Resources.Prio12},
+                            {(int) eBACnetPriorityLevel.Available_13, Resources.Prio13},
+                            {(int) eBACnetPriorityLevel.Available_14, Resources.Prio14},
+                            {(int) eBACnetPriorityLevel.Available_15, Resources.Prio15},
+                            {(int) eBACnetPriorityLevel.Default, Resources.Prio16},
                         };
                 return comboBoxItems;
             }
