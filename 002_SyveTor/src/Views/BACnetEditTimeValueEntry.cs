@@ -148,18 +148,18 @@ namespace SyveTor.Views
                     // Boolean starts at false and the numeric types at 0; other types stay null.
                     if (this.DataSource.Value == null)
                     {
-                        if (dataType != eBACnetDataType.BACNET_APPLICATION_TAG_NULL)
+                        if (dataType != eBACnetDataType.Null)
                         {
                             switch (dataType)
                             {
-                                case eBACnetDataType.BACNET_APPLICATION_TAG_BOOLEAN:
+                                case eBACnetDataType.Boolean:
                                     this.DataSource.Value = false;
                                     break;                                                          
-                                case eBACnetDataType.BACNET_APPLICATION_TAG_ENUMERATED:
-                                case eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT:
-                                case eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT:
-                                case eBACnetDataType.BACNET_APPLICATION_TAG_REAL:
-                                case eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE:
+                                case eBACnetDataType.Enumerated:
+                                case eBACnetDataType.Signed:
+                                case eBACnetDataType.Unsigned:
+                                case eBACnetDataType.Real:
+                                case eBACnetDataType.Double:
                                     this.DataSource.Value = 0;
                                     break;                                
                                 default:
@@ -177,7 +177,7 @@ namespace SyveTor.Views
 
                         this.textBlockValue.Visibility = Visibility.Visible;
                         this.valuePanel.Visibility = Visibility.Visible;
-                        if (dataType == eBACnetDataType.BACNET_APPLICATION_TAG_BOOLEAN)
+                        if (dataType == eBACnetDataType.Boolean)
                         {
                             this.valuePanel.ContentTemplate = this.gridElement.Resources["templateComboBox"] as DataTemplate;
                         }
@@ -188,12 +188,12 @@ namespace SyveTor.Views
                             this.DataSource.Value = DateTime.Now;
                             this.valuePanel.ContentTemplate = this.gridElement.Resources["templateDatePicker"] as DataTemplate;
                         }
-                        else if (dataType == eBACnetDataType.BACNET_APPLICATION_TAG_NULL)
+                        else if (dataType == eBACnetDataType.Null)
                         {
                             this.textBlockValue.Visibility = Visibility.Hidden;
                             this.valuePanel.Visibility = Visibility.Hidden;
                         }
-                        else if (dataType == eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE || dataType == eBACnetDataType.BACNET_APPLICATION_TAG_REAL )
+                        else if (dataType == eBACnetDataType.Double || dataType == eBACnetDataType.Real )
                         {
                             this.valuePanel.ContentTemplate = this.gridElement.Resources["templateTextBoxDouble"] as DataTemplate;
                         }                     

@@ -213,7 +213,7 @@ namespace SyveTor.Views
                             {
                                 // Only Any records carrying a double are charted, so the cast to
                                 // double applies only to that tag.
-                                if (anyValueLogRecord.DataType.EnumValue == eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE)
+                                if (anyValueLogRecord.DataType.EnumValue == eBACnetDataType.Double)
                                 {
                                     DateTime dateTime = new DateTime();
                                     if (BacnetDateTimeToDateTime(anyValueLogRecord.TimeStamp, ref dateTime))

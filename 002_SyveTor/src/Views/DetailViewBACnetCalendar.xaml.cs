@@ -369,15 +369,15 @@ namespace SyveTor.Views
                 {
                     switch (entry.CalendarEntryType)
                     {
-                        case eBACnetCalenderEntryType.ceDate:
+                        case eBACnetCalenderEntryType.CalenderEntryDate:
                             // Each entry adds its days that fall in the shown year only; days from
                             // several entries may repeat in the list.
                             days.AddRange(Tools.DateLists.DayListForDate(_calendar.SelectedYear, entry.CalendarEntry.Entry as BACnetDate, null));
                             break;
-                        case eBACnetCalenderEntryType.ceDateRange:
+                        case eBACnetCalenderEntryType.CalenderEntryDateRange:
                             days.AddRange(Tools.DateLists.DayListForRange(_calendar.SelectedYear, entry.CalendarEntry.Entry as BACnetDateRange, null));
                             break;
-                        case eBACnetCalenderEntryType.ceWeekNDay:
+                        case eBACnetCalenderEntryType.WeekNDay:
                             days.AddRange(Tools.DateLists.DayListForWeekNDay(_calendar.SelectedYear, entry.CalendarEntry.Entry as BACnetWeekNDay, null));
                             break;
                     }

@@ -591,14 +591,14 @@ namespace SyveTor.Views
             tv.Value.Tag = (BACnetDataType)valueType;
             switch (valueType)
             {
-                case eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT:
-                case eBACnetDataType.BACNET_APPLICATION_TAG_INTEGER:
-                case eBACnetDataType.BACNET_APPLICATION_TAG_REAL:
-                case eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE:
-                case eBACnetDataType.BACNET_APPLICATION_TAG_ENUMERATED:
+                case eBACnetDataType.Unsigned:
+                case eBACnetDataType.Signed:
+                case eBACnetDataType.Real:
+                case eBACnetDataType.Double:
+                case eBACnetDataType.Enumerated:
                     tv.Value.Buffer = 0;
                     break;
-                case eBACnetDataType.BACNET_APPLICATION_TAG_BOOLEAN:
+                case eBACnetDataType.Boolean:
                     tv.Value.Buffer = false;
                     break;
             }
@@ -672,14 +672,14 @@ namespace SyveTor.Views
             tv.Value.Tag = (BACnetDataType)valueType;
             switch (valueType)
             {
-                case eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT:
-                case eBACnetDataType.BACNET_APPLICATION_TAG_INTEGER:
-                case eBACnetDataType.BACNET_APPLICATION_TAG_REAL:
-                case eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE:
-                case eBACnetDataType.BACNET_APPLICATION_TAG_ENUMERATED:
+                case eBACnetDataType.Unsigned:
+                case eBACnetDataType.Signed:
+                case eBACnetDataType.Real:
+                case eBACnetDataType.Double:
+                case eBACnetDataType.Enumerated:
                     tv.Value.Buffer = 0;
                     break;
-                case eBACnetDataType.BACNET_APPLICATION_TAG_BOOLEAN:
+                case eBACnetDataType.Boolean:
                     tv.Value.Buffer = false;
                     break;
             }

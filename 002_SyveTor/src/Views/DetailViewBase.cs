@@ -218,7 +218,7 @@ namespace SyveTor.Views
             }
 
             var el = e.BACnetError as BACnetError;
-            if (el != null && el.ErrorCode == eBACnetErrorCode.ErrorCodeAbort)
+            if (el != null && el.ErrorCode == eBACnetErrorCode.AbortTsmTimeout)
             {
                 string header = StringTables.Resources.MessageHeaderRefreshingData;
                 string message =

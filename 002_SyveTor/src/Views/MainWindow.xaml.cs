@@ -542,7 +542,7 @@ namespace SyveTor.Views
                                 EnumDescriptions.ResourceManager.GetString("eBACnetErrorReply_" + abortPdu.Status, EnumDescriptions.Culture));
       }
       var error = eventArgs.BACnetError as BACnetError;
-      if (error != null && error.ErrorCode == eBACnetErrorCode.TIMEOUT)
+      if (error != null && error.ErrorCode == eBACnetErrorCode.Timeout)
       {
         message = string.Format(StringTables.Resources.AbortBecauseOf,
                                 EnumDescriptions.ResourceManager.GetString("eBACnetErrorCode_" + error.ErrorCode, EnumDescriptions.Culture));

@@ -164,7 +164,7 @@ public class BACnetDevice : Device, IBacNetWritable
             var error = Obj.LastError as BACnetError;
             if (error != null &&
                 error.ErrorCode ==
-                eBACnetErrorCode.ERROR_CODE_UNKNOWN_PROPERTY)
+                eBACnetErrorCode.UnknownProperty)
             {
                 if (e.PropertyReceived != null &&
                     ExistingProperties.TryGetValue((eBACnetPropertyId)e.PropertyReceived.PropertyId,
@@ -1259,7 +1259,7 @@ public class BACnetDevice : Device, IBacNetWritable
                     var error = result.Error as BACnetError;
                     if (error != null &&
                         error.ErrorCode ==
-                        eBACnetErrorCode.ERROR_CODE_UNKNOWN_PROPERTY)
+                        eBACnetErrorCode.UnknownProperty)
                     {
                         if (ExistingProperties.TryGetValue((eBACnetPropertyId)result.PropertyId,
                             out var isExisting))
@@ -1298,7 +1298,7 @@ public class BACnetDevice : Device, IBacNetWritable
             var error = ((BACnetBase)dev).LastError as BACnetError;
             if (error != null &&
                 error.ErrorCode ==
-                eBACnetErrorCode.ERROR_CODE_ABORT_TSM_TIMEOUT)
+                eBACnetErrorCode.AbortTsmTimeout)
             {
                 worker.CancelAsync();
             }
@@ -1346,7 +1346,7 @@ public class BACnetDevice : Device, IBacNetWritable
             var error = ((BACnetBase)dev).LastError as BACnetError;
             if (error != null &&
                 error.ErrorCode ==
-                eBACnetErrorCode.ERROR_CODE_ABORT_TSM_TIMEOUT)
+                eBACnetErrorCode.AbortTsmTimeout)
             {
                 worker.CancelAsync();
             }
@@ -1397,7 +1397,7 @@ public class BACnetDevice : Device, IBacNetWritable
             if (error2 != null)
             {
                 if (error2.ErrorCode ==
-                    eBACnetErrorCode.ERROR_CODE_UNKNOWN_PROPERTY)
+                    eBACnetErrorCode.UnknownProperty)
                 {
                     if (ExistingProperties.TryGetValue((eBACnetPropertyId)propId, out var isExisting))
                     {
@@ -1406,7 +1406,7 @@ public class BACnetDevice : Device, IBacNetWritable
                     }
                 }
                 else if (error2.ErrorCode ==
-                         eBACnetErrorCode.ERROR_CODE_ABORT_TSM_TIMEOUT)
+                         eBACnetErrorCode.AbortTsmTimeout)
                 {
                     worker.CancelAsync();
                 }

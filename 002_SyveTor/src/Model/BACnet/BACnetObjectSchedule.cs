@@ -89,10 +89,10 @@ namespace SyveTor.Model.BACnet
                     case (eBACnetDataType)(-1):
                         value = prop.DataToString;
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_BOOLEAN:
+                    case eBACnetDataType.Boolean:
                         value = prop.DataToBoolean;
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT:
+                    case eBACnetDataType.Unsigned:
                         // A DataToInt of -1 is treated as no value and shown as an empty string.
                         if (prop.DataToInt == -1)
                         {
@@ -103,10 +103,10 @@ namespace SyveTor.Model.BACnet
                             value = prop.DataToUint;
                         }
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT:
+                    case eBACnetDataType.Signed:
                         value = prop.DataToInt;
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_REAL:
+                    case eBACnetDataType.Real:
                         if (prop.DataToInt == -1)
                         {
                             value = string.Empty;
@@ -117,7 +117,7 @@ namespace SyveTor.Model.BACnet
                             value = prop.DataToFloat;
                         }
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE:
+                    case eBACnetDataType.Double:
                         if (prop.DataToInt == -1)
                         {
                             
@@ -129,16 +129,16 @@ namespace SyveTor.Model.BACnet
                         }
                         
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_OCTET_STRING:
+                    case eBACnetDataType.OctetString:
                         value = prop.DataToString;
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_CHARACTER_STRING:
+                    case eBACnetDataType.CharString:
                         value = prop.DataToString;
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_BIT_STRING:
+                    case eBACnetDataType.BitString:
                         value = prop.DataToString;
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_ENUMERATED:
+                    case eBACnetDataType.Enumerated:
                         if (prop.DataToInt == -1)
                         {
                             value = string.Empty;
@@ -148,14 +148,14 @@ namespace SyveTor.Model.BACnet
                             value = prop.DataToEnumerated;
                         }
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_DATE:
+                    case eBACnetDataType.Date:
                         value = prop.DataToBACnetDate;
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_TIME:
+                    case eBACnetDataType.Time:
                         value = prop.DataToBACnetTime;
                         
                         break;
-                    case eBACnetDataType.BACNET_APPLICATION_TAG_OBJECT_ID:
+                    case eBACnetDataType.ObjectIdentifier:
                         value = prop.DataToString;
                         break;
                     // Unlisted types leave the value as an empty string.
@@ -217,7 +217,7 @@ namespace SyveTor.Model.BACnet
         public eBACnetDataType GetDataType()
         {
             // The schedule object always reports the NULL application tag as its data type.
-            return eBACnetDataType.BACNET_APPLICATION_TAG_NULL;
+            return eBACnetDataType.Null;
         }
 
         /// <summary>

@@ -436,11 +436,11 @@ namespace SyveTor.Factory.Controller.BACnet
                         {
                             switch (calEntry.CalendarEntryType)
                             {
-                                case eBACnetCalenderEntryType.Date:
+                                case eBACnetCalenderEntryType.CalenderEntryDate:
                                     result.AddRange(SyveTor.Tools.DateLists.DayListForDate(currentYear, calEntry.CalendarEntry.Entry as BACnetDate, this.EffectivePeriod));
                                     break;
 
-                                case eBACnetCalenderEntryType.DateRange:
+                                case eBACnetCalenderEntryType.CalenderEntryDateRange:
                                     result.AddRange(SyveTor.Tools.DateLists.DayListForRange(currentYear, calEntry.CalendarEntry.Entry as BACnetDateRange, this.EffectivePeriod));
                                     break;
 

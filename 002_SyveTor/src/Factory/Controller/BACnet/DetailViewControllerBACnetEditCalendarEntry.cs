@@ -45,7 +45,7 @@ namespace SyveTor.Factory.Controller.BACnet
         {
             get
             {
-                if (EntryType == BACnetCalendarEntry.C_TAG_DATE)
+                if (EntryType == (int)eBACnetCalenderEntryType.CalenderEntryDate)
                 {
                     return StringTables.Resources.DetailViewControllerBACnetEditCalendarEntry_StartDateCaption_Datum_;
                 }
@@ -57,9 +57,9 @@ namespace SyveTor.Factory.Controller.BACnet
         /// range, assuming those tags sort below the week-and-day tag; it drives the start-date
         /// controls shared by both.
         /// </summary>
-        public bool IsDate { get { return CalenderEntryInstance.Tag < BACnetCalendarEntry.C_TAG_WNYEEK_NDAY; } }
-        public bool IsDateRange { get { return CalenderEntryInstance.Tag == BACnetCalendarEntry.C_TAG_DATE_RANGE; } }
-        public bool IsWeekNDay { get { return CalenderEntryInstance.Tag == BACnetCalendarEntry.C_TAG_WNYEEK_NDAY; } }
+        public bool IsDate { get { return CalenderEntryInstance.Tag < (int)eBACnetCalenderEntryType.WeekNDay; } }
+        public bool IsDateRange { get { return CalenderEntryInstance.Tag == (int)eBACnetCalenderEntryType.CalenderEntryDateRange; } }
+        public bool IsWeekNDay { get { return CalenderEntryInstance.Tag == (int)eBACnetCalenderEntryType.WeekNDay; } }
 
         /// <summary>
         /// Any value the library reports as unspecified is normalised to the single UnspecifiedDay
@@ -294,9 +294,9 @@ namespace SyveTor.Factory.Controller.BACnet
             CalenderEntryInstance = entry;
             EntryTypes = new Dictionary<eBACnetCalenderEntryType, string>
                 {
-                    {eBACnetCalenderEntryType.Date,   StringTables.Resources.BACnetEditCalendarEntry_InitControls_Datum},
-                    {eBACnetCalenderEntryType.Period, StringTables.Resources.BACnetEditCalendarEntry_InitControls_Datumsbereich},
-                    {eBACnetCalenderEntryType.Rule,   StringTables.Resources.BACnetEditCalendarEntry_InitControls_Woche_Tag}
+                    {eBACnetCalenderEntryType.CalenderEntryDate,   StringTables.Resources.BACnetEditCalendarEntry_InitControls_Datum},
+                    {eBACnetCalenderEntryType.CalenderEntryDateRange, StringTables.Resources.BACnetEditCalendarEntry_InitControls_Datumsbereich},
+                    {eBACnetCalenderEntryType.WeekNDay,   StringTables.Resources.BACnetEditCalendarEntry_InitControls_Woche_Tag}
                 };
             // The keys must match the values of the week-of-month enum, because the selection is
             // written straight into WeekOfMonth in SaveData.
@@ -338,7 +338,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
             switch (entry.Tag)
             {
-                case BACnetCalendarEntry.C_TAG_DATE:
+                case (int)eBACnetCalenderEntryType.CalenderEntryDate:
                     // An Entry whose type does not match its Tag leaves the fields at their
                     // unspecified defaults without raising an error.
                     var dat = CalenderEntryInstance.Entry as BACnetDate;
@@ -351,7 +351,7 @@ namespace SyveTor.Factory.Controller.BACnet
                     }
                     break;
 
-                case BACnetCalendarEntry.C_TAG_DATE_RANGE:
+                case (int)eBACnetCalenderEntryType.CalenderEntryDateRange:
                     var dateRange= CalenderEntryInstance.Entry as BACnetDateRange;
                     if (dateRange != null)
                     {
@@ -414,7 +414,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// </summary>
         public void SaveData()
         {
-            if (EntryType == BACnetCalendarEntry.C_TAG_DATE)
+            if (EntryType == (int)eBACnetCalenderEntryType.CalenderEntryDate)
             {
                 var dat = new BACnetDate
                     {
@@ -423,12 +423,12 @@ namespace SyveTor.Factory.Controller.BACnet
                         Year = StartYear,
                         DayOfWeek = StartDoW
                     };
-                CalenderEntryInstance.Tag = BACnetCalendarEntry.C_TAG_DATE;
+                CalenderEntryInstance.Tag = (int)eBACnetCalenderEntryType.CalenderEntryDate;
                 CalenderEntryInstance.Entry = dat;
                 return;
             }
 
-            if (EntryType == BACnetCalendarEntry.C_TAG_DATE_RANGE)
+            if (EntryType == (int)eBACnetCalenderEntryType.CalenderEntryDateRange)
             {
                 var dateRange = new BACnetDateRange();
                 dateRange.Start.DayOfMonth = StartDay;
@@ -441,7 +441,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 dateRange.End.Year = EndYear;
                 dateRange.End.DayOfWeek = EndDoW;
 
-                CalenderEntryInstance.Tag = BACnetCalendarEntry.C_TAG_DATE_RANGE;
+                CalenderEntryInstance.Tag = (int)eBACnetCalenderEntryType.CalenderEntryDateRange;
                 CalenderEntryInstance.Entry = dateRange;
                 return;
             }
@@ -461,7 +461,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 wnd.Month = (eBACnetMonth) WndMonth;
             }
             wnd.WeekOfMonth = WndWeek;
-            CalenderEntryInstance.Tag = BACnetCalendarEntry.C_TAG_WNYEEK_NDAY;
+            CalenderEntryInstance.Tag = (int)eBACnetCalenderEntryType.WeekNDay;
             CalenderEntryInstance.Entry = wnd;
 
         }

@@ -52,20 +52,20 @@ namespace SyveTor.Factory.Controller.BACnet
             // buffer.
             DataTypes = new List<eBACnetDataType>()
             {
-              eBACnetDataType.BACNET_APPLICATION_TAG_NULL
+              eBACnetDataType.Null
 
-              , eBACnetDataType.BACNET_APPLICATION_TAG_BOOLEAN
-              , eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT
-              , eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT
-              , eBACnetDataType.BACNET_APPLICATION_TAG_REAL
-              , eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE
-              , eBACnetDataType.BACNET_APPLICATION_TAG_CHARACTER_STRING
-              , eBACnetDataType.BACNET_APPLICATION_TAG_OCTET_STRING
-              , eBACnetDataType.BACNET_APPLICATION_TAG_BIT_STRING
-              , eBACnetDataType.BACNET_APPLICATION_TAG_ENUMERATED
-              , eBACnetDataType.BACNET_APPLICATION_TAG_DATE
-              , eBACnetDataType.BACNET_APPLICATION_TAG_TIME
-              , eBACnetDataType.BACNET_APPLICATION_TAG_OBJECT_ID
+              , eBACnetDataType.Boolean
+              , eBACnetDataType.Unsigned
+              , eBACnetDataType.Signed
+              , eBACnetDataType.Real
+              , eBACnetDataType.Double
+              , eBACnetDataType.CharString
+              , eBACnetDataType.OctetString
+              , eBACnetDataType.BitString
+              , eBACnetDataType.Enumerated
+              , eBACnetDataType.Date
+              , eBACnetDataType.Time
+              , eBACnetDataType.ObjectIdentifier
             };
 
             NotifyPropertyChanged("Weekdays");
@@ -132,20 +132,20 @@ namespace SyveTor.Factory.Controller.BACnet
 
             DataTypes = new List<eBACnetDataType>()
             {
-              eBACnetDataType.BACNET_APPLICATION_TAG_NULL
+              eBACnetDataType.Null
               
-              , eBACnetDataType.BACNET_APPLICATION_TAG_BOOLEAN
-              , eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT
-              , eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT
-              , eBACnetDataType.BACNET_APPLICATION_TAG_REAL
-              , eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE
-              , eBACnetDataType.BACNET_APPLICATION_TAG_CHARACTER_STRING
-              , eBACnetDataType.BACNET_APPLICATION_TAG_OCTET_STRING
-              , eBACnetDataType.BACNET_APPLICATION_TAG_BIT_STRING
-              , eBACnetDataType.BACNET_APPLICATION_TAG_ENUMERATED
-              , eBACnetDataType.BACNET_APPLICATION_TAG_DATE
-              , eBACnetDataType.BACNET_APPLICATION_TAG_TIME
-              , eBACnetDataType.BACNET_APPLICATION_TAG_OBJECT_ID
+              , eBACnetDataType.Boolean
+              , eBACnetDataType.Unsigned
+              , eBACnetDataType.Signed
+              , eBACnetDataType.Real
+              , eBACnetDataType.Double
+              , eBACnetDataType.CharString
+              , eBACnetDataType.OctetString
+              , eBACnetDataType.BitString
+              , eBACnetDataType.Enumerated
+              , eBACnetDataType.Date
+              , eBACnetDataType.Time
+              , eBACnetDataType.ObjectIdentifier
             };
 
             InitTimeValueEntryValues();
@@ -191,7 +191,7 @@ namespace SyveTor.Factory.Controller.BACnet
         {
           get
           {
-            if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_NULL )
+            if ( SelectedDataType == eBACnetDataType.Null )
               return false;
             else
               return true;
@@ -255,7 +255,7 @@ namespace SyveTor.Factory.Controller.BACnet
           if ( Value == null )
           {
             // An empty value is valid only for the NULL type.
-            if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_NULL )
+            if ( SelectedDataType == eBACnetDataType.Null )
             {
               return true;
             }
@@ -265,7 +265,7 @@ namespace SyveTor.Factory.Controller.BACnet
             }
           }
           //Unsigned Int
-          else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT )
+          else if ( SelectedDataType == eBACnetDataType.Unsigned )
           {
             // Digits only, no sign; size is not checked here, so an overlong number passes and
             // conversion decides.
@@ -276,7 +276,7 @@ namespace SyveTor.Factory.Controller.BACnet
             }
           }
           //Signed Int / Int
-          else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT )
+          else if ( SelectedDataType == eBACnetDataType.Signed )
           {
             Regex regex = new Regex( @"^(\+|-)?\d+$" );
             if ( !regex.IsMatch( Value.ToString() ) )
@@ -285,7 +285,7 @@ namespace SyveTor.Factory.Controller.BACnet
             }
           }
           //OctetString
-          else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_OCTET_STRING )
+          else if ( SelectedDataType == eBACnetDataType.OctetString )
           {
             Regex regex = new Regex( @"^[A-Fa-f0-9]+$" );
             if ( !regex.IsMatch( Value.ToString() ) )
@@ -294,8 +294,8 @@ namespace SyveTor.Factory.Controller.BACnet
             }
           }
           //Float / Double
-          else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_REAL
-            || SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE )
+          else if ( SelectedDataType == eBACnetDataType.Real
+            || SelectedDataType == eBACnetDataType.Double )
           {
             // Both point and comma count as the decimal separator, as in "12.45" or "12,45"; the
             // write step turns a comma into a point.
@@ -306,7 +306,7 @@ namespace SyveTor.Factory.Controller.BACnet
             }
           }
           //Time
-          else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_TIME )
+          else if ( SelectedDataType == eBACnetDataType.Time )
           {
             // Three forms are accepted, longest first: 07:30:22.23, 07:30:22 and 07:30. Hour 0 to
             // 23, minutes and seconds 0 to 59, one- or two-digit hour.
@@ -349,7 +349,7 @@ namespace SyveTor.Factory.Controller.BACnet
             // text the same on every user locale.
             System.Globalization.CultureInfo Info = new System.Globalization.CultureInfo( "en-US" );
             //Boolean
-            if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_BOOLEAN )
+            if ( SelectedDataType == eBACnetDataType.Boolean )
             {
               bool out_value;
               if ( bool.TryParse( Value.ToString(), out out_value ) )
@@ -359,8 +359,8 @@ namespace SyveTor.Factory.Controller.BACnet
               }
             }
             //Unsigned Int
-            else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT
-              || SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_ENUMERATED )
+            else if ( SelectedDataType == eBACnetDataType.Unsigned
+              || SelectedDataType == eBACnetDataType.Enumerated )
             {
               // Tried from widest-fitting to larger: uint, then ulong for values above uint range.
               // Since any number that fits ushort already fits uint, the ushort step never
@@ -391,7 +391,7 @@ namespace SyveTor.Factory.Controller.BACnet
               }
             }
             //Signed Int / Int
-            else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT )
+            else if ( SelectedDataType == eBACnetDataType.Signed )
             {
               // int first, then Int64 for values outside int range; the Int16 step cannot succeed
               // after both fail.
@@ -421,7 +421,7 @@ namespace SyveTor.Factory.Controller.BACnet
               }
             }
             //Float
-            else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_REAL )
+            else if ( SelectedDataType == eBACnetDataType.Real )
             {
               string valueString = Value.ToString();
               // Turns "12,45" into "12.45" so the en-US parse accepts a comma.
@@ -435,7 +435,7 @@ namespace SyveTor.Factory.Controller.BACnet
               }
             }
             //Double
-            else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE )
+            else if ( SelectedDataType == eBACnetDataType.Double )
             {
               string valueString = Value.ToString();
               valueString = valueString.Replace( ',', '.' );
@@ -448,14 +448,14 @@ namespace SyveTor.Factory.Controller.BACnet
               }
             }
             //Characterstring, Objektidentifier
-            else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_CHARACTER_STRING
-              || SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_OBJECT_ID )
+            else if ( SelectedDataType == eBACnetDataType.CharString
+              || SelectedDataType == eBACnetDataType.ObjectIdentifier )
             {
               BACnetTimeValueObjectInstance.Value.Buffer = Value.ToString();
               valueSetted = true;
             }
             //Time
-            else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_TIME )
+            else if ( SelectedDataType == eBACnetDataType.Time )
             {
               // Time is stored as text in HH:mm:ss.ff, so "8:45" becomes "08:45:00.00".
               DateTime timeValue = DateTime.Parse( Value.ToString() );
@@ -463,8 +463,8 @@ namespace SyveTor.Factory.Controller.BACnet
               valueSetted = true;
             }
             //OctetString, BitString
-            else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_OCTET_STRING
-              || SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_BIT_STRING )
+            else if ( SelectedDataType == eBACnetDataType.OctetString
+              || SelectedDataType == eBACnetDataType.BitString )
             {
               // Octet and bit strings are stored upper-cased, so "ab" becomes "AB" and "t,f"
               // becomes "T,F".
@@ -472,7 +472,7 @@ namespace SyveTor.Factory.Controller.BACnet
               valueSetted = true;
             }
             //Date
-            else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_DATE )
+            else if ( SelectedDataType == eBACnetDataType.Date )
             {
               // Date expects the bound value to be a DateTime already, not text.
               DateTime date = (DateTime)Value;
@@ -482,7 +482,7 @@ namespace SyveTor.Factory.Controller.BACnet
               valueSetted = true;
             }
           }
-          else if ( SelectedDataType == eBACnetDataType.BACNET_APPLICATION_TAG_NULL )
+          else if ( SelectedDataType == eBACnetDataType.Null )
           {
             // With no value only NULL is written; a missing value for any other type leaves
             // valueSetted false and restores the backup.
@@ -519,27 +519,27 @@ namespace SyveTor.Factory.Controller.BACnet
           Regex regex = null;
           switch ( SelectedDataType )
           {
-            case eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT:
-            case eBACnetDataType.BACNET_APPLICATION_TAG_ENUMERATED:
+            case eBACnetDataType.Unsigned:
+            case eBACnetDataType.Enumerated:
               regex = new Regex( @"[0-9]" );
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT:
+            case eBACnetDataType.Signed:
               regex = new Regex( @"[+\-0-9]" );
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_TIME:
+            case eBACnetDataType.Time:
               regex = new Regex( @"[\.:0-9]" );
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_REAL:
-            case eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE:
+            case eBACnetDataType.Real:
+            case eBACnetDataType.Double:
               regex = new Regex( @"[\-+\.,0-9]" );
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_BIT_STRING:
+            case eBACnetDataType.BitString:
               regex = new Regex( @"[tTfF,]" );
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_OCTET_STRING:
+            case eBACnetDataType.OctetString:
               regex = new Regex( @"[A-Fa-f0-9]" );
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_OBJECT_ID:
+            case eBACnetDataType.ObjectIdentifier:
               regex = new Regex( @"[A-Za-z0-9,\-]" );
               break;
           }
@@ -555,32 +555,32 @@ namespace SyveTor.Factory.Controller.BACnet
           string value = string.Empty;
           switch ( SelectedDataType )
           {
-            case eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT:
+            case eBACnetDataType.Signed:
               value = "-1234";
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT:
+            case eBACnetDataType.Unsigned:
               value = "1234";
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_ENUMERATED:
+            case eBACnetDataType.Enumerated:
               value = "9";
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_BIT_STRING:
+            case eBACnetDataType.BitString:
               value = "T,F,T,F,F";
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_CHARACTER_STRING:
+            case eBACnetDataType.CharString:
               value = "myString";
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_OCTET_STRING:
+            case eBACnetDataType.OctetString:
               value = "0123ABC89";
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_OBJECT_ID:
+            case eBACnetDataType.ObjectIdentifier:
               value = "analog-input,12";
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_TIME:
+            case eBACnetDataType.Time:
               value = "8:45 / 08:45:34 / 08:45:23.02";
               break;
-            case eBACnetDataType.BACNET_APPLICATION_TAG_REAL:
-            case eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE:
+            case eBACnetDataType.Real:
+            case eBACnetDataType.Double:
               value = "12.45";
               break;
           }
@@ -594,63 +594,63 @@ namespace SyveTor.Factory.Controller.BACnet
           // example a uint under UNSIGNED_INT; any other pairing, including string buffers, gives
           // null.
           byte[] value = null;
-          if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_BOOLEAN
+          if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.Boolean
               && this.BACnetTimeValueObjectInstance.Value.Buffer is bool )
           {
             value = BitConverter.GetBytes( (bool)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.Unsigned
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is uint )
           {
             value = BitConverter.GetBytes( (uint)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.Unsigned
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is ulong )
           {
             value = BitConverter.GetBytes( (ulong)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_UNSIGNED_INT
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.Unsigned
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is ushort )
           {
             value = BitConverter.GetBytes( (ushort)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.Signed
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is int )
           {
             value = BitConverter.GetBytes( (int)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.Signed
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is Int64 )
           {
             value = BitConverter.GetBytes( (Int64)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_SIGNED_INT
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.Signed
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is Int16 )
           {
             value = BitConverter.GetBytes( (Int16)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_REAL
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.Real
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is float )
           {
             value = BitConverter.GetBytes( (float)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_DOUBLE
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.Double
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is double )
           {
 
             value = BitConverter.GetBytes( (double)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_CHARACTER_STRING
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.CharString
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is char )
           {
             value = BitConverter.GetBytes( (char)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_BIT_STRING
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BitString
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is char )
           {
             value = BitConverter.GetBytes( (char)this.BACnetTimeValueObjectInstance.Value.Buffer );
           }
-          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.BACNET_APPLICATION_TAG_ENUMERATED
+          else if ( this.BACnetTimeValueObjectInstance.Value.Tag == eBACnetDataType.Enumerated
                    && this.BACnetTimeValueObjectInstance.Value.Buffer is uint )
           {
             value = BitConverter.GetBytes( (uint)this.BACnetTimeValueObjectInstance.Value.Buffer );

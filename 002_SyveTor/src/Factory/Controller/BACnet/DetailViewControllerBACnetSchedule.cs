@@ -880,7 +880,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// </summary>
         public eBACnetDataType GetSelectedDataTypeForDailySchedule()
         {
-            eBACnetDataType type = eBACnetDataType.NULL;
+            eBACnetDataType type = eBACnetDataType.Null;
             BACnetWeeklySchedule itemSource;
             if (!TryGetChangedValueBACnetWeeklySchedule(PropertyWeeklySchedule, out itemSource)
                 && PropertyWeeklySchedule != null && PropertyWeeklySchedule.ItemsSource != null)
@@ -902,7 +902,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// </summary>
         public eBACnetDataType GetSelectedDataTypeForSpecialEvent()
         {
-            eBACnetDataType type = eBACnetDataType.NULL;
+            eBACnetDataType type = eBACnetDataType.Null;
             BACnetExceptionSchedule itemSource;
             if (!TryGetChangedValueBACnetExceptionSchedule(PropertyExceptionSchedule, out itemSource)
                 && PropertyExceptionSchedule != null && PropertyExceptionSchedule.ItemsSource != null)

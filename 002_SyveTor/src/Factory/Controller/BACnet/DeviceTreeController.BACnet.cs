@@ -701,7 +701,7 @@ public class DeviceTreeControllerBACnet : INotifyPropertyChanged
 
         if (e.BACnetError is SolreZo.BACnet.BACnetBaseLibrary.BACnetError bacnetError)
         {
-            if (bacnetError.ErrorCode == SolreZo.BACnet.BACnetBaseLibrary.eBACnetErrorCode.ERR_TIMEOUT)
+            if (bacnetError.ErrorCode == SolreZo.BACnet.BACnetBaseLibrary.eBACnetErrorCode.Timeout)
             {
                 // abort loading
                 this.IsAbortPending = true;
