@@ -1,8 +1,6 @@
 using System;
 using System.Net.NetworkInformation;
 using System.Text;
-using SolreZo.BACnet.BACnetMessageLibrary;
-using SolreZo.BACnet.BACnetMessageLibrary.BACnetObjects;
 using System.Linq.Expressions;
 
 namespace SolreZo.BACnet.BACnetBaseLibrary
