@@ -29,7 +29,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         {
             // Every instance of this class reports the Device type, whichever constructor created
             // it.
-            base.ObjectType = eBACnetObjectType.OBJECT_DEVICE;
+            base.ObjectType = eBACnetObjectType.Device;
         }
     }
 }

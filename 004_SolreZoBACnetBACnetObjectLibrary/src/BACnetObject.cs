@@ -56,7 +56,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         {
             if (!BACnetObjectFactory.IsConnected) return false;
 
-            if (propId == BACnetPropertyId.Undefined)
+            if ((BACnetPropertyId) propId == BACnetPropertyId.Undefined)
                 throw new ArgumentException("PropId: Undefined not valid for this operation!", "propId");
 
             if (Device == null) throw new BACnetObjectLibraryException("Object's Device not found");
@@ -199,7 +199,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
             if (!BACnetObjectFactory.IsConnected)
                 return false;
 
-            if (propId == BACnetPropertyId.Undefined)
+            if ((BACnetPropertyId) propId == BACnetPropertyId.Undefined)
                 throw new ArgumentException("PropId: Undefined not valid for this operation!", "propId");
 
             if (Device == null) throw new BACnetObjectLibraryException("Object's Device not found");
@@ -286,7 +286,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         private bool TryReadPropertyArrayOnError(int propId, BACnetErrorReply error, int waitTurns)
         {
             // if no property arrays, no further clue...
-            if (propId == (int) eBACnetPropertyId.object_list || propId == (int) eBACnetPropertyId.configuration_files ||
+            if (propId == (int) eBACnetPropertyId.ObjectList || propId == (int) eBACnetPropertyId.ConfigurationFiles ||
                 !BACnetObjectFactory.IsPropertyArray(ObjectId, (BACnetPropertyId) propId)) return false;
 
             var doRetry = false;
@@ -369,7 +369,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         {
             return ReadPropertyMultiple(new List<ReadPropertyCall>
                                             {
-                                                new ReadPropertyCall(this, (BACnetPropertyId)(eBACnetPropertyId.all))
+                                                new ReadPropertyCall(this, (BACnetPropertyId)(eBACnetPropertyId.All))
                                             }, waitTurns);
         }
 
@@ -397,7 +397,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
                                     invokeRPMultiple.FailedPropertyCalls.Add(
                                         new ReadPropertyCall(this, t.PropertyId) { Error = t.Error });
                                 }
-                                if (t.Error != null && t.Error.Failure == eBACnetFailureType.AbortReplay )
+                                if (t.Error != null && t.Error.Failure == eBACnetFailureType.Abort )
                                 {
                                     var err4 = t.Error as BACnetError;
                                     if (err4 != null)
@@ -447,7 +447,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         public bool WriteProperty(eBACnetPriorityLevel priority, BACnetPropertyDescription descr, 
                                   object newVal, int arrayIndex, string epicsString, 
                                   int numberOfElements, int waitTurns, 
-                                  eBACnetStringType encoding=eBACnetStringType.ANSI_X34, int codepage=0)
+                                  eBACnetStringType encoding=eBACnetStringType.Utf8, int codepage=0)
         {
             if (!BACnetObjectFactory.IsConnected) return false;
 
@@ -553,7 +553,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         public bool WriteProperty(eBACnetPriorityLevel priority, BACnetPropertyId id,
                                   object newVal, int arrayIndex, string epicsString,
                                   int numberOfElements, int waitTurns,
-                                  eBACnetStringType encoding = eBACnetStringType.ANSI_X34, int codepage = 0)
+                                  eBACnetStringType encoding = eBACnetStringType.Utf8, int codepage = 0)
         {
             // Undefined ids are rejected unless proprietary, since a description must be looked up
             // for the write.
@@ -633,7 +633,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         {
             if (!BACnetObjectFactory.IsConnected) return false;
 
-            if (propId == BACnetPropertyId.Undefined)
+            if ((BACnetPropertyId) propId == BACnetPropertyId.Undefined)
                 throw new ArgumentException("PropId: Undefined not valid for this operation", "propId");
 
             if (range == null)
@@ -782,7 +782,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
                 LastError = err;
                 // Non-success status is reported even without an error object, so a status-only
                 // failure is still visible.
-                if (status != eBACnetStatus.Success)
+                if (status != eBACnetStatus.Ok)
                 {
                     if (err != null)
                     {
@@ -997,7 +997,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
             {
                 LastError = err;
 
-                if (status != eBACnetStatus.Success)
+                if (status != eBACnetStatus.Ok)
                 {
                     if (err != null)
                     {
@@ -1179,7 +1179,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
             try
             {
                 LastError = err;
-                if (status != eBACnetStatus.Success)
+                if (status != eBACnetStatus.Ok)
                 {
                     if (err != null)
                     {

@@ -48,7 +48,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
     /// ------------------------------------------------------------------
     protected override void SetObjectType()
     {
-      ObjectType = (BACnetObjectType)eBACnetObjectType.OBJECTTYPE_SCHEDULE;
+      ObjectType = (BACnetObjectType)eBACnetObjectType.Schedule;
     }
     #region Properties
     /// ------------------------------------------------------------------
@@ -61,7 +61,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         // Null or failed reads yield an empty string rather than null, so callers never need a
         // null check on this getter.
         string value = string.Empty;
-        BACnetProperty pty1 = GetPropertyObject(eBACnetPropertyId.PROP_DESCRIPTION);
+        BACnetProperty pty1 = GetPropertyObject(eBACnetPropertyId.Description);
         if (pty1 != null) value = pty1.DataToString;
 
         return value;
@@ -71,7 +71,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         // Writes go out at normal priority and wait BACnetObjectFactory.WaitTurns turns; the
         // getter re-reads the device, so a read right after a set reflects whatever the device
         // accepted.
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL, (BACnetPropertyId)eBACnetPropertyId.PROP_DESCRIPTION,
+        WriteProperty(eBACnetPriorityLevel.Undefined, (BACnetPropertyId)eBACnetPropertyId.Description,
           value, BACnetObjectFactory.WaitTurns
         );
       }
@@ -86,14 +86,14 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       get
       {
         string value = string.Empty;
-        BACnetProperty pty1 = GetPropertyObject(eBACnetPropertyId.PROP_PROFILE_NAME);
+        BACnetProperty pty1 = GetPropertyObject(eBACnetPropertyId.ProfileName);
         if (pty1 != null) value = pty1.DataToString;
 
         return value;
       }
       set
       {
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL, (BACnetPropertyId)eBACnetPropertyId.PROP_PROFILE_NAME,
+        WriteProperty(eBACnetPriorityLevel.Undefined, (BACnetPropertyId)eBACnetPropertyId.ProfileName,
           value, BACnetObjectFactory.WaitTurns);
       }
     }
@@ -109,14 +109,14 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         // Zero is returned when the property is absent or the read fails, so zero cannot be told
         // apart from "not readable" here.
         uint value = 0;
-        BACnetProperty pty1 = GetPropertyObject(eBACnetPropertyId.PROP_PRIORITY_FOR_WRITING);
+        BACnetProperty pty1 = GetPropertyObject(eBACnetPropertyId.PriorityForWriting);
         if (pty1 != null) value = pty1.DataToUint;
 
         return value;
       }
       set
       {
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL, (BACnetPropertyId)eBACnetPropertyId.PROP_PRIORITY_FOR_WRITING,
+        WriteProperty(eBACnetPriorityLevel.Undefined, (BACnetPropertyId)eBACnetPropertyId.PriorityForWriting,
           value, BACnetObjectFactory.WaitTurns);
       }
     }
@@ -163,7 +163,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       }
       set
       {
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL, (BACnetPropertyId)eBACnetPropertyId.PROP_OUT_OF_SERVICE,
+        WriteProperty(eBACnetPriorityLevel.Undefined, (BACnetPropertyId)eBACnetPropertyId.OutOfService,
          value, BACnetObjectFactory.WaitTurns); 
       }
     }
@@ -177,10 +177,10 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         // Starts as four false flags, so a failed read reports every flag as clear instead of
         // throwing.
         bool[] statusFlags = new bool[4];
-        if (ReadProperty((int)eBACnetPropertyId.PROP_STATUS_FLAGS))
+        if (ReadProperty((int)eBACnetPropertyId.StatusFlags))
         {
           BACnetProperty bacProp =
-             base[(BACnetPropertyId)eBACnetPropertyId.PROP_STATUS_FLAGS] as BACnetProperty;
+             base[(BACnetPropertyId)eBACnetPropertyId.StatusFlags] as BACnetProperty;
           if (bacProp != null)
           {
             BitArray value = bacProp.DataToBitArray;
@@ -210,7 +210,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         // read behind the normal value.
         eBacnetReliability value = eBacnetReliability.NoFaultDetected;
 
-        BACnetProperty pty1 = GetPropertyObject(eBACnetPropertyId.PROP_RELIABILITY);
+        BACnetProperty pty1 = GetPropertyObject(eBACnetPropertyId.Reliability);
         // The raw unsigned value is cast straight to the enum, so codes the enum does not name
         // (for example 64 or above) come back as unnamed enum values rather than failing.
         if (pty1 != null) value = (eBacnetReliability)pty1.DataToUint;
@@ -219,7 +219,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       }
       set
       {
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL, (BACnetPropertyId)eBACnetPropertyId.PROP_RELIABILITY,
+        WriteProperty(eBACnetPriorityLevel.Undefined, (BACnetPropertyId)eBACnetPropertyId.Reliability,
           value, BACnetObjectFactory.WaitTurns);
       }
     }
@@ -236,14 +236,14 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         // An unreadable Effective_Period returns a default date range instead of null.
         BACnetDateRange value = new BACnetDateRange();
 
-        BACnetProperty pty1 =GetPropertyObject(eBACnetPropertyId.PROP_EFFECTIVE_PERIOD);
+        BACnetProperty pty1 =GetPropertyObject(eBACnetPropertyId.EffectivePeriod);
         if (pty1 != null) value = pty1.DataToBACnetDateRange;
 
         return value;
       }
       set
       {
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL, (BACnetPropertyId)eBACnetPropertyId.PROP_EFFECTIVE_PERIOD,
+        WriteProperty(eBACnetPriorityLevel.Undefined, (BACnetPropertyId)eBACnetPropertyId.EffectivePeriod,
           value, BACnetObjectFactory.WaitTurns);
       }
     }
@@ -259,7 +259,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         // Returns an empty list rather than null when the references cannot be read.
         List<BACnetDevObjPropReference> objRefList = new List<BACnetDevObjPropReference>();
 
-        BACnetProperty bacProp = GetPropertyObject(eBACnetPropertyId.PROP_LIST_OF_OBJECT_PROPERTY_REFERENCES);
+        BACnetProperty bacProp = GetPropertyObject(eBACnetPropertyId.ObjPropReferencesList);
 
         if (bacProp != null) objRefList = bacProp.DataToDevObjectPropertyReferenceList;
 
@@ -267,8 +267,8 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       }
       set
       {
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL,
-        (BACnetPropertyId)eBACnetPropertyId.PROP_LIST_OF_OBJECT_PROPERTY_REFERENCES,
+        WriteProperty(eBACnetPriorityLevel.Undefined,
+        (BACnetPropertyId)eBACnetPropertyId.ObjPropReferencesList,
         value, BACnetObjectFactory.WaitTurns);
       }
     }
@@ -279,7 +279,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
     {
       get
       {
-        return GetValue(eBACnetPropertyId.PROP_PRESENT_VALUE);
+        return GetValue(eBACnetPropertyId.PresentValue);
       }
       set
       {
@@ -287,7 +287,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         // silently dropped, and OutOfService itself triggers a status-flag read on every set.
         if (OutOfService == false) return;
 
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL, (BACnetPropertyId)eBACnetPropertyId.PROP_PRESENT_VALUE,
+        WriteProperty(eBACnetPriorityLevel.Undefined, (BACnetPropertyId)eBACnetPropertyId.PresentValue,
           value, BACnetObjectFactory.WaitTurns);
       }
     }
@@ -304,11 +304,11 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       {
         // Schedule_Default is decoded with the data type of the first referenced target property,
         // the same as Present_Value.
-        return GetValue(eBACnetPropertyId.PROP_SCHEDULE_DEFAULT);
+        return GetValue(eBACnetPropertyId.ScheduleDefault);
       }
       set
       {
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL, (BACnetPropertyId)eBACnetPropertyId.PROP_SCHEDULE_DEFAULT,
+        WriteProperty(eBACnetPriorityLevel.Undefined, (BACnetPropertyId)eBACnetPropertyId.ScheduleDefault,
           value, BACnetObjectFactory.WaitTurns);
       }
     }
@@ -322,9 +322,9 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         // A failed read returns an empty weekly schedule, never null.
         BACnetWeeklySchedule weeklySchedule = new BACnetWeeklySchedule();
 
-        if (ReadProperty((int)eBACnetPropertyId.PROP_WEEKLY_SCHEDULE))
+        if (ReadProperty((int)eBACnetPropertyId.WeeklySchedule))
         {
-          BACnetProperty bacProp = base[(BACnetPropertyId)eBACnetPropertyId.PROP_WEEKLY_SCHEDULE] as BACnetProperty;
+          BACnetProperty bacProp = base[(BACnetPropertyId)eBACnetPropertyId.WeeklySchedule] as BACnetProperty;
 
           if (bacProp != null) weeklySchedule = bacProp.DataToWeeklySchedule;
         }
@@ -333,7 +333,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       }
       set
       {
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL, (BACnetPropertyId)eBACnetPropertyId.PROP_WEEKLY_SCHEDULE,
+        WriteProperty(eBACnetPriorityLevel.Undefined, (BACnetPropertyId)eBACnetPropertyId.WeeklySchedule,
           value, BACnetObjectFactory.WaitTurns);
       }
     }
@@ -347,9 +347,9 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         // A failed read returns an empty exception schedule, never null.
         BACnetExceptionSchedule exceptionSchedule = new BACnetExceptionSchedule();
 
-        if (ReadProperty((int)eBACnetPropertyId.PROP_EXCEPTION_SCHEDULE))
+        if (ReadProperty((int)eBACnetPropertyId.ExceptionSchedule))
         {
-          BACnetProperty bacProp = base[(BACnetPropertyId)eBACnetPropertyId.PROP_EXCEPTION_SCHEDULE] as BACnetProperty;
+          BACnetProperty bacProp = base[(BACnetPropertyId)eBACnetPropertyId.ExceptionSchedule] as BACnetProperty;
 
           if (bacProp != null) exceptionSchedule = bacProp.DataToExceptionSchedule;
         }
@@ -358,7 +358,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       }
       set
       {
-        WriteProperty(eBACnetPriorityLevel.LEVEL_NORMAL, (BACnetPropertyId)eBACnetPropertyId.PROP_EXCEPTION_SCHEDULE,
+        WriteProperty(eBACnetPriorityLevel.Undefined, (BACnetPropertyId)eBACnetPropertyId.ExceptionSchedule,
           value, BACnetObjectFactory.WaitTurns);
       }
     }
@@ -389,7 +389,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       // With no object-property references there is no target type to decode by, and NULL tells
       // GetValue to give up.
       if (objRefList == null || !objRefList.Any())
-        return eBACnetDataType.BACNET_DATATYPE_NULL;
+        return eBACnetDataType.Null;
 
       // Only the first reference decides the data type; the remaining references are assumed to
       // share it.
@@ -409,13 +409,13 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
     private object GetValue(eBACnetPropertyId propertyId)
     {
       //'PRESENT VALUE' only supports these two properties.
-      if (propertyId != eBACnetPropertyId.PROP_PRESENT_VALUE && 
-          propertyId != eBACnetPropertyId.PROP_SCHEDULE_DEFAULT)
+      if (propertyId != eBACnetPropertyId.PresentValue && 
+          propertyId != eBACnetPropertyId.ScheduleDefault)
           return null;
 
       eBACnetDataType writingDataType = GetPresentValueDataType();
       // Without a known target data type the raw value is never read, so null is returned.
-      if (writingDataType == eBACnetDataType.BACNET_DATATYPE_NULL) return null;
+      if (writingDataType == eBACnetDataType.Null) return null;
 
       // A failed read or missing property returns this bare object, not null, so callers must not
       // treat non-null as "value present".
@@ -427,44 +427,43 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         {
           switch (writingDataType)
           {
-            case eBACnetDataType.BACNET_DATATYPE_BOOLEAN:
+            case eBACnetDataType.Boolean:
               value = bacProp.DataToBoolean;
               break;
-            case eBACnetDataType.BACNET_DATATYPE_UNSIGNED_INTEGER:
+            case eBACnetDataType.Unsigned:
               value = bacProp.DataToUint;
               break;
-            // REAL is decoded through the double accessor, so it returns a double just like DOUBLE
-            // does.
-            case eBACnetDataType.BACNET_DATATYPE_REAL:
-              value = bacProp.DataToDouble;
+            // Data type 3 (EPICS tag [3]) is a signed integer.
+            case eBACnetDataType.Signed:
+              value = bacProp.DataToInt;
               break;
-            case eBACnetDataType.BACNET_DATATYPE_FLOAT:
+            case eBACnetDataType.Real:
               value = bacProp.DataToFloat;
               break;
-            case eBACnetDataType.BACNET_DATATYPE_DOUBLE:
+            case eBACnetDataType.Double:
               value = bacProp.DataToDouble;
               break;
-            case eBACnetDataType.BACNET_DATATYPE_CHARACTER_STRING:
-            case eBACnetDataType.BACNET_DATATYPE_BIT_STRING:
+            case eBACnetDataType.CharString:
+            case eBACnetDataType.BitString:
               value = bacProp.DataToString;
               break;
-            case eBACnetDataType.BACNET_DATATYPE_ENUMERATED:
+            case eBACnetDataType.Enumerated:
               value = bacProp.DataToEnumerated;
               break;
-            case eBACnetDataType.BACNET_DATATYPE_ARRAY_CHARACTER_STRING:
+            case eBACnetDataType.ArrayCharString:
               List<object> priorityArray = bacProp.DataToPriorityArray;
               // For array types only the first element is returned, or null when the array is
               // empty.
               value = (priorityArray.Any()) ? priorityArray.FirstOrDefault() : null;
               break;
-            case eBACnetDataType.BACNET_DATATYPE_DATERANGE:
+            case eBACnetDataType.DateRange:
               value = bacProp.DataToBACnetDateRange;
               break;
-            case eBACnetDataType.BACNET_DATATYPE_ARRAY_TIMESTAMP:
+            case eBACnetDataType.ArrayTimeStamp:
               BACnetTimeStamp[] timeStampArray = bacProp.DataToTimeStampArray;
               value = (timeStampArray.Any()) ? timeStampArray.FirstOrDefault() : null;
               break;
-            case eBACnetDataType.BACNET_DATATYPE_ARRAY_LOG_RECORD:
+            case eBACnetDataType.ArrayLogRecord:
               value = bacProp.DataToLogRecords;
               break;
             // Any unlisted data type falls back to the raw bytes of the property.
@@ -578,69 +577,69 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       // empty string.
       switch (dataType.EnumValue)
       {
-        case eBACnetDataType.BACNET_DATATYPE_NULL:
+        case eBACnetDataType.Null:
           {
             timeValueString = string.Format(culture, "{0}NULL", "[0]");
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_BOOLEAN:
+        case eBACnetDataType.Boolean:
           {
             timeValueString = string.Format(culture, "{0}{1}", "[1]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_UNSIGNED_INTEGER:
+        case eBACnetDataType.Unsigned:
           {
             timeValueString = string.Format(culture, "{0}{1}", "[2]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_REAL:
+        case eBACnetDataType.Signed:
       {
         timeValueString = string.Format(culture, "{0}{1}", "[3]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_FLOAT:
+        case eBACnetDataType.Real:
           {
             timeValueString = string.Format(culture, "{0}{1}", "[4]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_DOUBLE:
+        case eBACnetDataType.Double:
           {
             timeValueString = string.Format(culture, "{0}{1}", "[5]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_OCTET_STRING:
+        case eBACnetDataType.OctetString:
           {
             // Octet strings are written as X'...' hex literals, character strings in double
             // quotes, and bit strings, dates and object IDs in parentheses.
             timeValueString = string.Format(culture, "{0}X'{1}'", "[6]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_CHARACTER_STRING:
+        case eBACnetDataType.CharString:
           {
             timeValueString = string.Format(culture, "{0}\"{1}\"", "[7]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_BIT_STRING:
+        case eBACnetDataType.BitString:
           {
             timeValueString = string.Format(culture, "{0}({1})", "[8]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_ENUMERATED:
+        case eBACnetDataType.Enumerated:
           {
             timeValueString = string.Format(culture, "{0}{1}", "[9]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_DATE:
+        case eBACnetDataType.Date:
           {
             timeValueString = string.Format(culture, "{0}({1})", "[10]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_TIME:
+        case eBACnetDataType.Time:
           {
             timeValueString = string.Format(culture, "{0}{1}", "[11]", timeValueObject.Value.Buffer);
           }
           break;
-        case eBACnetDataType.BACNET_DATATYPE_OBJECT_ID:
+        case eBACnetDataType.ObjectIdentifier:
           {
             timeValueString = string.Format(culture, "{0}({1})", "[12]", timeValueObject.Value.Buffer);
           }
@@ -661,25 +660,25 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       {
         // Calendar entries are told apart by the runtime type of Period; a calendar entry of any
         // other type writes nothing but still gets its separating comma.
-        if (specialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PERIOD_CALENDAR_ENTRY
+        if (specialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarEntry
           && specialEvent.Period is BACnetDateRange)
         {
           string dateRangeEpicsString = BuildSpecialEventDateRangeEpicsString(specialEvent);
           epics.Append(dateRangeEpicsString);
         }
-        else if (specialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PERIOD_CALENDAR_ENTRY
+        else if (specialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarEntry
           && specialEvent.Period is BACnetDate)
         {
           string dateEpicsString = BuildSpecialEventDateEpicsString(specialEvent);
           epics.Append(dateEpicsString);
         }
-        else if (specialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PERIOD_CALENDAR_ENTRY
+        else if (specialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarEntry
           && specialEvent.Period is BACnetWeekNDay)
         {
           string weekNDayEpicsString = BuildSpecialEventWeekNDayEpicsString(specialEvent);
           epics.Append(weekNDayEpicsString);
         }
-        else if (specialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PERIOD_CALENDAR_REFERENCE)
+        else if (specialEvent.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference)
         {
           string calendarReferenceString = BuildSpecialEventCalendarReferenceEpicsString(specialEvent);
           epics.Append(calendarReferenceString);
@@ -755,8 +754,8 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
       string epics = string.Empty;
       if (weekNDay != null)
       {
-        string monthEpics = BACnetDate.GetMonthEnglishExpression(weekNDay.Month);
-        string dayOfWeekEpics = BACnetDate.GetDayOfWeekEnglishExpression(weekNDay.DayOfWeek);
+        string monthEpics = BACnetDate.GetMonthEnglishExpression((int) weekNDay.Month);
+        string dayOfWeekEpics = BACnetDate.GetDayOfWeekEnglishExpression((int) weekNDay.DayOfWeek);
         // An unspecified week of month prints "*"; otherwise two digits, e.g. 3 becomes "03".
         string weekOfMonth = (BACnetDate.IsDateValueUnspecified(weekNDay.WeekOfMonth)) ? "*"
           : weekNDay.WeekOfMonth.ToString("D2", CultureInfo.InvariantCulture);
