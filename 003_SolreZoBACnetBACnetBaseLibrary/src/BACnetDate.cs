@@ -38,12 +38,12 @@ namespace SolreZo.BACnet.BACnetBaseLibrary
         }
 
         /// <summary>
-        /// True for a year below 1, for 255 and 2155 (1900 + 255, the encoded 255 as a full year) and
-        /// for the stack's own unspecified year.
+        /// True for a year below 1 (the stack's 65535 read as a 16-bit signed number is -1), for 255
+        /// and for the stack's own unspecified year, BACnetConstants.UnspecifiedYear.
         /// </summary>
         public static bool IsYearValueUnspecified(int year)
         {
-            return year < 1 || year == 255 || year == 1900 + 255 || year == BACnetConstants.UnspecifiedYear;
+            return year < 1 || year == 255 || year == BACnetConstants.UnspecifiedYear;
         }
 
         /// <summary>

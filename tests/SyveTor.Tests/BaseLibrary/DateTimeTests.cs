@@ -24,7 +24,7 @@ namespace SyveTor.Tests.BaseLibrary
             var entry = new BACnetCalendarEntry();
             entry.FromByteArray(Record(0, 255, 255, 255, 255), 0);
             Assert.Equal("[0] *,*-*-*", entry.BuildEpicsString());
-            entry.FromByteArray(Record(0, 2155, 3, 1, 5), 0);
+            entry.FromByteArray(Record(0, 65535, 3, 1, 5), 0);
             Assert.Equal("[0] Friday,1-March-*", entry.BuildEpicsString());
             Assert.Equal("*,*-*-*", BACnetDate.UnspecifiedDate.CreateEPICSWithoutType());
         }
