@@ -1,0 +1,29 @@
+// Stand-in for a BACnet device on the network: its address, I-Am data and objects.
+using System;
+using System.Collections.Generic;
+
+internal class SimDevice
+{
+    public uint Instance;
+    public ushort Net;
+    public byte[] Mac;
+    public uint VendorId;
+    public uint MaxApdu;
+    public int Segmentation;
+    public string Password;
+    public List<SimObject> Objects = new List<SimObject>();
+    /// <summary>
+    /// Until this time the device answers nothing (DeviceCommunicationControl disable).
+    /// </summary>
+    public DateTime SilentUntil = DateTime.MinValue;
+
+    public bool IsSilent
+    {
+        get { return DateTime.UtcNow < SilentUntil; }
+    }
+
+    public SimObject Find(int type, uint instance)
+    {
+        return Objects.Find(o => o.Type == type && o.Instance == instance);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the native BACnet stack's tagBACNET_OBJECT_TYPE: object types (values as the BACnet standard)
+
+public enum tagBACNET_OBJECT_TYPE
+{
+    OBJECT_DEVICE = 8,
+    OBJECT_TRENDLOG = 20,
+    OBJECT_EVENT_LOG = 25,
+}
