@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SolreZo.BACnet.BACnetBaseLibrary;
+using SyveTor.Factory.Controller.BACnet;
+using SyveTor.Model;
+using SyveTor.Model.BACnet;
+using SyveTor.Tools;
+using SyveTor.Tools.ObservableCollectionMt;
+using Xunit;
+
+namespace SyveTor.Tests.App
+{
+    public class ModelToolsTests
+    {
+        /// <summary>
+        /// Only a 6-byte MAC address on the local network (0) holds an IP address and port.
+        /// </summary>
+        [Theory]
+        [InlineData(0, "7F000001BAC0", "127.0.0.1:47808")]
+        [InlineData(5, "7F000001BAC0", "")]
+        public void StaticBindingIpAddressFromMac(ushort net, string mac, string expected)
+        {
+            Assert.Equal(expected, new BacNetStaticDeviceAddressBinding().GetIpAddress(net, mac));
+        }
+
+        [Fact]
+        public void StaticBindingIpAddressRejectsNonHexMac()
+        {
+            Assert.Throws<FormatException>(() => new BacNetStaticDeviceAddressBinding().GetIpAddress(0, "7F000001BAXX"));
+        }
+
+        [Fact]
+        public void WeeklyEntriesSortByDayThenTime()
+        {
+            var entries = new List<BacNetTimeValueObjectDisplay> { Entry(WeekDay.Tuesday, 8), Entry(WeekDay.Monday, 17), Entry(WeekDay.Monday, 9) };
+            entries.Sort(Sorting.CompareBACnetDailyScheduleData);
+            Assert.Equal(new[] { "Monday 9", "Monday 17", "Tuesday 8" }, entries.Select(e => e.Weekday + " " + e.Time.Hour));
+        }
+
+        /// <summary>
+        /// Enumeration runs over a copy, so the list may change inside the loop.
+        /// </summary>
+        [Fact]
+        public void ListMtMayChangeWhileEnumerated()
+        {
+            var list = new ListMt<int>(new[] { 1, 2, 3 });
+            foreach (int i in list)
+                list.Remove(i);
+            Assert.Empty(list);
+        }
+
+        private static BacNetTimeValueObjectDisplay Entry(WeekDay day, int hour)
+        {
+            return new BacNetTimeValueObjectDisplay(day, new BACnetTime { Hour = hour }, null, null);
+        }
+    }
+}
