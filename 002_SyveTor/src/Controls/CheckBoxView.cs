@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace SyveTor.Controls
+{
+    /// <summary>
+    /// Check box of the settings views.
+    /// </summary>
+    public class CheckBoxView : CheckBox
+    {
+    }
+}

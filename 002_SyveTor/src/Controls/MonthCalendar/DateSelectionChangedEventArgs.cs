@@ -1,0 +1,11 @@
+using System;
+
+namespace SyveTor.Controls.MonthCalendar
+{
+    /// <summary>
+    /// Arguments of DateSelectionChangedEventHandler (BooleanBoxes.cs).
+    /// </summary>
+    public class DateSelectionChangedEventArgs : EventArgs
+    {
+    }
+}
