@@ -4,6 +4,6 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 public struct tagBACNET_DAILY_SCHEDULE
 {
-    public int valueCount;
+    public uint valueCount;
     public int time;
 }

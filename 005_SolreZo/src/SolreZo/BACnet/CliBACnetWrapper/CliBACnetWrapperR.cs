@@ -119,7 +119,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
 
             // Ids from 512 to 4194303 inclusive get the fixed data type 513 instead of staying
             // undefined.
-            if ((UInt32)propId >= ProprietaryPropertyMin && (UInt32)propId <= ProprietaryPropertyMax)
+            if (propId.Value >= ProprietaryPropertyMin && propId.Value <= ProprietaryPropertyMax)
                res.dataType = (BACnetBaseLibrary.BACnetDataType)EncodingAndCharStrDataType;
          }
 
@@ -316,8 +316,8 @@ namespace SolreZo.BACnet.CliBACnetWrapper
          // Writes only when a record buffer exists, the property is a trend log's log buffer and
          // the item count is above zero.
          if (*((Int32*)pContents + 2) != 0 &&
-            objType.EnumValue == BACnetBaseLibrary.eBACnetObjectType.OBJECT_TRENDLOG &&
-            propId.EnumValue == BACnetBaseLibrary.eBACnetPropertyId.PROP_LOG_BUFFER &&
+            objType.EnumValue == BACnetBaseLibrary.eBACnetObjectType.Trendlog &&
+            propId.EnumValue == BACnetBaseLibrary.eBACnetPropertyId.LogBuffer &&
             *((UInt32*)pContents + 1) > 0)
          {
             tagBACNET_LOG_RECORD* tempRecord = (tagBACNET_LOG_RECORD*)(*((Int32*)pContents + 2));
@@ -504,19 +504,19 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             switch (*((Int32*)pErr))
             {
                case 0:
-                  ret = new BACnetBaseLibrary.BACnetAbortError(func, status, (BACnetBaseLibrary.eBACnetAbortReason)(*((Int32*)pErr + 1)));
+                  ret = new BACnetBaseLibrary.BACnetAbortError(func, (BACnetBaseLibrary.eBACnetStatus)status, (BACnetBaseLibrary.eBACnetAbortReason)(*((Int32*)pErr + 1)));
                   break;
                case 1:
-                  ret = new BACnetBaseLibrary.BACnetRejectError(func, status, (BACnetBaseLibrary.eBACnetRejectReason)(*((Int32*)pErr + 1)));
+                  ret = new BACnetBaseLibrary.BACnetRejectError(func, (BACnetBaseLibrary.eBACnetStatus)status, (BACnetBaseLibrary.eBACnetRejectReason)(*((Int32*)pErr + 1)));
                   break;
                case 2:
                   // For errors the class comes before the code in the native block.
-                  ret = new BACnetBaseLibrary.BACnetError(func, status, (BACnetBaseLibrary.eBACnetErrorCode)(*((Int32*)pErr + 2)), (BACnetBaseLibrary.eBACnetErrorClass)(*((Int32*)pErr + 1)));
+                  ret = new BACnetBaseLibrary.BACnetError(func, (BACnetBaseLibrary.eBACnetStatus)status, (BACnetBaseLibrary.eBACnetErrorCode)(*((Int32*)pErr + 2)), (BACnetBaseLibrary.eBACnetErrorClass)(*((Int32*)pErr + 1)));
                   break;
             }
          }
          else
-            ret = new BACnetBaseLibrary.BACnetErrorReply(func, status);
+            ret = new BACnetBaseLibrary.BACnetErrorReply(func, (BACnetBaseLibrary.eBACnetStatus)status);
 
          return ret;
       }

@@ -1,0 +1,217 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace SolreZo.BACnet.CliBACnetWrapper
+{
+   public static partial class BACnetConverter
+   {
+      /// <summary>
+      /// Builds the managed property from native contents. Numbers and booleans become bytes in
+      /// machine order (REAL 4, DOUBLE 8, UNSIGNED/SIGNED/ENUMERATED 4, BOOLEAN 1); strings
+      /// become UTF-8 bytes with the string as property data; other single values and every
+      /// array become property data (an array as a list of its elements, NULL as null). The EPICS
+      /// text comes from the stack.
+      /// </summary>
+      /// <param name="objType">Object type</param>
+      /// <param name="propId">Property ID</param>
+      /// <param name="pContents">Property contents</param>
+      /// <param name="arrayIndex">Array index that was read, -1 for the whole property</param>
+      /// <returns>Managed counterpart of the native contents</returns>
+      internal static unsafe BACnetBaseLibrary.BACnetPropertyBase InitializeBACnetPropertyBase(
+         BACnetBaseLibrary.BACnetObjectType objType,
+         BACnetBaseLibrary.BACnetPropertyId propId,
+         tagBACNET_PROPERTY_CONTENTS* pContents,
+         Int32 arrayIndex)
+      {
+         BACnetBaseLibrary.BACnetPropertyDescription descr = GetPropertyDescription(objType, propId);
+         List<Object> elements = ElementsOf(pContents);
+         Boolean isList = elements.Count != 1 || (descr.IsArray && arrayIndex == -1);
+         Byte[] data = null;
+         Object propertyData = isList ? elements : elements[0];
+         Object single = elements.Count == 1 ? elements[0] : null;
+         if (single is String)
+            data = Encoding.UTF8.GetBytes((String)single);
+         else if (single is Boolean)
+            data = BitConverter.GetBytes((Boolean)single);
+         else if (single is Single || single is Double || single is UInt32 || single is Int32 || single is BACnetBaseLibrary.BACnetObjectId)
+            data = ElementBytes(single);
+         if (isList)
+            data = elements.SelectMany(e => ElementBytes(e) ?? new Byte[0]).ToArray();
+
+         var res = new BACnetBaseLibrary.BACnetPropertyBase(descr, data, objType, elements.Count, arrayIndex, propertyData);
+         res.EpicsString = PrintContents(pContents);
+         return res;
+      }
+
+      /// <summary>
+      /// Converts a native string to a managed one (UTF-8 text).
+      /// </summary>
+      public static unsafe String PrintBACnetString(tagBACNET_STRING str)
+      {
+         if (str.length <= 0 || str.pData == 0)
+            return String.Empty;
+         return new String((sbyte*)str.pData, 0, str.length, Encoding.UTF8);
+      }
+
+      internal static unsafe String PrintContents(tagBACNET_PROPERTY_CONTENTS* pContents)
+      {
+         const Int32 bufferLength = 8192;
+         sbyte* buffer = (sbyte*)Module1.malloc(bufferLength);
+         Module1.BACnetSPrintPropertyContents(buffer, bufferLength, pContents);
+         String ret = new String(buffer, 0, StrLen(buffer), Encoding.UTF8);
+         Module1.free(buffer);
+         return ret;
+      }
+
+      static unsafe Int32 StrLen(sbyte* s)
+      {
+         Int32 n = 0;
+         while (s[n] != 0)
+            n++;
+         return n;
+      }
+
+      /// <summary>
+      /// The elements of native contents as managed values.
+      /// </summary>
+      internal static unsafe List<Object> ElementsOf(tagBACNET_PROPERTY_CONTENTS* c)
+      {
+         var ret = new List<Object>();
+         Int32 size = c->contentsCount > 0 ? (c->bufferLength - c->contentsCount) / c->contentsCount : 0;
+         for (Int32 i = 0; i < c->contentsCount; i++)
+         {
+            if (c->pNullMask != 0 && ((Byte*)c->pNullMask)[i] != 0)
+               ret.Add(null);
+            else
+               ret.Add(ElementOf(c->dataType, (Byte*)c->pData + i * ElementSize(c->dataType)));
+         }
+         return ret;
+      }
+
+      static unsafe Int32 ElementSize(Int32 dataType)
+      {
+         switch ((tagBACNET_DATA_TYPE)dataType)
+         {
+            case tagBACNET_DATA_TYPE.BACNET_DOUBLE:
+            case tagBACNET_DATA_TYPE.BACNET_OBJECT_ID:
+               return 8;
+            case tagBACNET_DATA_TYPE.BACNET_CHARACTER_STRING:
+               return sizeof(tagBACNET_STRING);
+            case tagBACNET_DATA_TYPE.BACNET_BIT_STRING:
+               return sizeof(tagBACNET_BIT_STRING);
+            default:
+               return 4;
+         }
+      }
+
+      static unsafe Object ElementOf(Int32 dataType, Byte* e)
+      {
+         switch ((tagBACNET_DATA_TYPE)dataType)
+         {
+            case tagBACNET_DATA_TYPE.BACNET_BOOLEAN:
+               return *(UInt32*)e != 0;
+            case tagBACNET_DATA_TYPE.BACNET_UNSIGNED:
+            case tagBACNET_DATA_TYPE.BACNET_ENUMERATED:
+               return *(UInt32*)e;
+            case tagBACNET_DATA_TYPE.BACNET_SIGNED:
+               return *(Int32*)e;
+            case tagBACNET_DATA_TYPE.BACNET_REAL:
+               return *(Single*)e;
+            case tagBACNET_DATA_TYPE.BACNET_DOUBLE:
+               return *(Double*)e;
+            case tagBACNET_DATA_TYPE.BACNET_CHARACTER_STRING:
+               return PrintBACnetString(*(tagBACNET_STRING*)e);
+            case tagBACNET_DATA_TYPE.BACNET_BIT_STRING:
+               var bs = (tagBACNET_BIT_STRING*)e;
+               var bits = new BitArray(bs->bitCount);
+               for (Int32 i = 0; i < bs->bitCount; i++)
+                  bits[i] = (bs->bits[i / 8] & (0x80 >> (i % 8))) != 0;
+               return bits;
+            case tagBACNET_DATA_TYPE.BACNET_DATE:
+               var d = (tagBACNET_DATE*)e;
+               return new BACnetBaseLibrary.BACnetDate { Year = d->year == 255 ? BACnetBaseLibrary.BACnetConstants.UnspecifiedYear : 1900 + d->year, Month = d->month, DayOfMonth = d->day, DayOfWeek = d->dayOfWeek };
+            case tagBACNET_DATA_TYPE.BACNET_TIME:
+               var t = (tagBACNET_TIME*)e;
+               return new BACnetBaseLibrary.BACnetTime { Hour = t->hour, Minute = t->minute, Second = t->second, Hundredths = t->hundredths };
+            case tagBACNET_DATA_TYPE.BACNET_OBJECT_ID:
+               var o = (tagBACNET_OBJECT_ID*)e;
+               return new BACnetBaseLibrary.BACnetObjectId((BACnetBaseLibrary.BACnetObjectType)(Int32)o->type, o->instance);
+         }
+         return null;
+      }
+
+      static Byte[] ElementBytes(Object e)
+      {
+         if (e is BACnetBaseLibrary.BACnetObjectId)
+         {
+            var id = (BACnetBaseLibrary.BACnetObjectId)e;
+            return BitConverter.GetBytes(id.type.Value).Concat(BitConverter.GetBytes(id.instNumber)).ToArray();
+         }
+         if (e is Single) return BitConverter.GetBytes((Single)e);
+         if (e is Double) return BitConverter.GetBytes((Double)e);
+         if (e is UInt32) return BitConverter.GetBytes((UInt32)e);
+         if (e is Int32) return BitConverter.GetBytes((Int32)e);
+         if (e is Boolean) return BitConverter.GetBytes((Boolean)e);
+         return null;
+      }
+
+      /// <summary>
+      /// The EPICS text of a managed property's value, for the stack to read: its property data
+      /// if it has some, else its bytes read as its data type.
+      /// </summary>
+      internal static String ToEpics(BACnetBaseLibrary.BACnetPropertyBase prop)
+      {
+         Object value = prop.ProperyData ?? prop.WritePropertyData;
+         var list = value as IList;
+         if (list != null && !(value is Byte[]))
+            return "{" + String.Join(", ", list.Cast<Object>().Select(ElementEpics)) + "}";
+         if (value != null && !(value is Byte[]))
+            return ElementEpics(value);
+         Byte[] data = prop.DataToByteArray;
+         if (data == null)
+            return "NULL";
+         switch (prop.DataType.EnumValue)
+         {
+            case BACnetBaseLibrary.eBACnetDataType.Real:
+               return ElementEpics(data.Length >= 8 ? (Single)BitConverter.ToDouble(data, 0) : BitConverter.ToSingle(data, 0));
+            case BACnetBaseLibrary.eBACnetDataType.Double:
+               return ElementEpics(data.Length >= 8 ? BitConverter.ToDouble(data, 0) : BitConverter.ToSingle(data, 0));
+            case BACnetBaseLibrary.eBACnetDataType.Signed:
+               return ElementEpics(data.Length >= 8 ? BitConverter.ToInt64(data, 0) : BitConverter.ToInt32(data, 0));
+            case BACnetBaseLibrary.eBACnetDataType.Boolean:
+               return ElementEpics(data.Any(b => b != 0));
+            case BACnetBaseLibrary.eBACnetDataType.CharString:
+               return ElementEpics(Encoding.UTF8.GetString(data));
+            default:
+               return ElementEpics(data.Length >= 8 ? BitConverter.ToUInt64(data, 0) : data.Length >= 4 ? BitConverter.ToUInt32(data, 0) : data[0]);
+         }
+      }
+
+      static String ElementEpics(Object e)
+      {
+         var inv = CultureInfo.InvariantCulture;
+         if (e == null) return "NULL";
+         if (e is String) return "\"" + e + "\"";
+         if (e is Boolean) return (Boolean)e ? "TRUE" : "FALSE";
+         if (e is BitArray) return "{" + String.Join(",", ((BitArray)e).Cast<Boolean>().Select(b => b ? "T" : "F")) + "}";
+         if (e is BACnetBaseLibrary.BACnetObjectId)
+            return String.Format(inv, "({0}, {1})", ((BACnetBaseLibrary.BACnetObjectId)e).type.Value, ((BACnetBaseLibrary.BACnetObjectId)e).instNumber);
+         if (e is BACnetBaseLibrary.BACnetTime)
+         {
+            var t = (BACnetBaseLibrary.BACnetTime)e;
+            return String.Format(inv, "{0:00}:{1:00}:{2:00}.{3:00}", t.Hour, t.Minute, t.Second, t.Hundredths);
+         }
+         if (e is BACnetBaseLibrary.BACnetDate)
+         {
+            var d = (BACnetBaseLibrary.BACnetDate)e;
+            return String.Format(inv, "{0}-{1}-{2}", d.DayOfMonth, inv.DateTimeFormat.GetAbbreviatedMonthName(d.Month), d.Year);
+         }
+         return Convert.ToString(e, inv);
+      }
+   }
+}
