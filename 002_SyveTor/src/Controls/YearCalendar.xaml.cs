@@ -135,7 +135,8 @@ namespace SyveTor.Controls
             foreach (MonthCalendarItem item in _months.SelectMany(m => m.Items.OfType<MonthCalendarItem>()).Where(i => i.Tag is DateTime))
             {
                 var date = (DateTime)item.Tag;
-                Brush background = null;
+                // Transparent rather than none, so the whole day cell takes clicks.
+                Brush background = Brushes.Transparent;
                 foreach (Tuple<Brush, HashSet<DateTime>> marking in _markings.Values)
                 {
                     if (marking.Item2.Contains(date))
