@@ -47,13 +47,12 @@ public static unsafe partial class Module1
         if (File.Exists(configFile))
             file = File.ReadAllLines(configFile).Select(l => l.Split(new[] { '=' }, 2))
                        .Where(kv => kv.Length == 2 && kv[0].Trim() == "network_file").Select(kv => kv[1].Trim()).FirstOrDefault();
-        if (file == null)
-            file = Path.Combine(dir, "BACnetNetwork.xml");
+        file = Path.Combine(dir, file ?? "BACnetNetwork.xml");
         if (!File.Exists(file))
             file = Path.Combine(Path.GetDirectoryName(typeof(Module1).Assembly.Location), "SampleNetwork.xml");
         try
         {
-            _network = SimNetwork.Load(Path.Combine(dir, file));
+            _network = SimNetwork.Load(file);
         }
         catch (Exception)
         {

@@ -36,10 +36,13 @@ namespace SolreZo.BACnet.CliBACnetWrapper
          Object single = elements.Count == 1 ? elements[0] : null;
          if (single is String)
             data = Encoding.UTF8.GetBytes((String)single);
-         else if (single is Boolean)
-            data = BitConverter.GetBytes((Boolean)single);
-         else if (single is Single || single is Double || single is UInt32 || single is Int32 || single is BACnetBaseLibrary.BACnetObjectId)
+         else if (single is BACnetBaseLibrary.BACnetObjectId)
             data = ElementBytes(single);
+         else if (single != null && ElementBytes(single) != null)
+         {
+            data = ElementBytes(single);
+            propertyData = null;
+         }
          if (isList)
             data = elements.SelectMany(e => ElementBytes(e) ?? new Byte[0]).ToArray();
 
@@ -82,7 +85,6 @@ namespace SolreZo.BACnet.CliBACnetWrapper
       internal static unsafe List<Object> ElementsOf(tagBACNET_PROPERTY_CONTENTS* c)
       {
          var ret = new List<Object>();
-         Int32 size = c->contentsCount > 0 ? (c->bufferLength - c->contentsCount) / c->contentsCount : 0;
          for (Int32 i = 0; i < c->contentsCount; i++)
          {
             if (c->pNullMask != 0 && ((Byte*)c->pNullMask)[i] != 0)
