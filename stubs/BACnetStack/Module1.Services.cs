@@ -313,7 +313,8 @@ public static unsafe partial class Module1
     }
 
     /// <summary>
-    /// Reads several properties of several objects; 'all' reads every property of an object.
+    /// Reads several properties of several objects; 'all' (and 'required', 'optional': the
+    /// simulation does not tell them apart) reads every property of an object.
     /// The result holds one result list per object, in the order the objects are first named.
     /// </summary>
     public static tagBACNET_STATUS BACnetReadPropertyMultiple(void* customer, void* hTransaction, uint deviceInstance, int count, tagBACNET_OBJECT_ID* objectIds, tagBACNET_PROPERTY_ID* propertyIds, int* arrayIndexes, BACnetReadPropertyMultipleComplete callback)
@@ -333,7 +334,7 @@ public static unsafe partial class Module1
                 SimObject obj = dev.Find((int)objects[k].type, objects[k].instance);
                 var items = new List<Tuple<int, int>>();
                 foreach (var r in requests.Where(r => r.Item1.Equals(objects[k])))
-                    if (r.Item2 == (int)tagBACNET_PROPERTY_ID.PROP_ALL && obj != null)
+                    if ((r.Item2 == (int)tagBACNET_PROPERTY_ID.PROP_ALL || r.Item2 == (int)tagBACNET_PROPERTY_ID.PROP_REQUIRED || r.Item2 == (int)tagBACNET_PROPERTY_ID.PROP_OPTIONAL) && obj != null)
                         items.AddRange(SimNetwork.PropertyIds(obj).Select(id => Tuple.Create(id, -1)));
                     else
                         items.Add(Tuple.Create(r.Item2, r.Item3));
@@ -521,11 +522,15 @@ public static unsafe partial class Module1
         rec->eventType = (int?)r.Attribute("eventType") ?? 0;
         rec->priority = (int?)r.Attribute("priority") ?? 0;
         rec->notificationClass = (uint?)r.Attribute("notificationClass") ?? 0;
-        byte[] text = System.Text.Encoding.UTF8.GetBytes(r.Value);
-        byte* p = (byte*)StackAlloc(memory, (uint)text.Length + 1);
-        Marshal.Copy(text, 0, (IntPtr)p, text.Length);
-        rec->message.length = text.Length;
-        rec->message.pData = (int)p;
+        rec->message = StringOf(r.Value, memory);
+    }
+
+    static tagBACNET_STRING StringOf(string text, List<IntPtr> memory)
+    {
+        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
+        byte* p = (byte*)StackAlloc(memory, (uint)bytes.Length + 1);
+        Marshal.Copy(bytes, 0, (IntPtr)p, bytes.Length);
+        return new tagBACNET_STRING { length = bytes.Length, pData = (int)p };
     }
 
     static tagBACNET_DATE_TIME DateTimeOf(DateTime t)

@@ -18,7 +18,8 @@ internal class SimNetwork
     /// <summary>
     /// Reads the network file: &lt;network&gt; with &lt;device instance net mac vendor maxApdu
     /// segmentation password&gt;, each with &lt;object type instance&gt;, each with &lt;property id
-    /// type array&gt;EPICS text&lt;/property&gt; and &lt;record .../&gt; log records.
+    /// type array&gt;EPICS text&lt;/property&gt;, &lt;record .../&gt; log records and, for a file,
+    /// &lt;data&gt;hex&lt;/data&gt;.
     /// </summary>
     public static SimNetwork Load(string path)
     {
@@ -45,6 +46,8 @@ internal class SimNetwork
                     obj.Properties[(int)p.Attribute("id")] = prop;
                 }
                 obj.Records.AddRange(o.Elements("record"));
+                if (o.Element("data") != null)
+                    obj.FileData = ParseHex(o.Element("data").Value.Trim());
                 dev.Objects.Add(obj);
             }
             net.Devices.Add(dev);

@@ -1,5 +1,5 @@
 // Stand-in for an object of a simulated BACnet device: its properties and, for trend logs and
-// event logs, its log records.
+// event logs, its log records; for files, their contents.
 using System.Collections.Generic;
 using System.Xml.Linq;
 
@@ -9,4 +9,5 @@ internal class SimObject
     public uint Instance;
     public SortedDictionary<int, SimProperty> Properties = new SortedDictionary<int, SimProperty>();
     public List<XElement> Records = new List<XElement>();
+    public byte[] FileData = new byte[0];
 }

@@ -3,6 +3,7 @@
 public enum tagBACNET_OBJECT_TYPE
 {
     OBJECT_DEVICE = 8,
+    OBJECT_FILE = 10,
     OBJECT_TRENDLOG = 20,
     OBJECT_EVENT_LOG = 25,
 }

@@ -17,7 +17,8 @@ namespace SyveTor.Tests.Wrapper
     {
         const string Network = @"<network>
   <device instance='10' net='5' mac='0A000001BAC0'><object type='8' instance='10'/></device>
-  <device instance='20' mac='0A000002BAC0'>
+  <device instance='20' mac='0A000002BAC0' password='pw'>
+    <object type='10' instance='1'><property id='77' type='7'>""cfg.bin""</property><data>0102</data></object>
     <object type='2' instance='1'><property id='85' type='4'>61.5</property><property id='77' type='7'>""Setpoint""</property></object>
     <object type='20' instance='1'>
       <record seq='1' time='2026-12-14T10:00:00' type='2'>60.5</record>
@@ -35,6 +36,12 @@ namespace SyveTor.Tests.Wrapper
             public override void ReceiveReadPropertyAnswer(IntPtr invokeId, BACnetPropertyBase prop, BACnetErrorReply err) { Replies.Add((object)err ?? prop); }
             public override void ReceiveWritePropertyAnswer(IntPtr invokeId, BACnetErrorReply err) { Replies.Add((object)err ?? "ack"); }
             public override void ReceiveReadRangeComplete(IntPtr invokeId, BACnetPropertyId id, BACnetPropertyBase records, List<object> recordList, int firstSequenceNum, BACnetErrorReply err) { Replies.Add(recordList); }
+            public override bool ReceiveBackupRestoreProgress(IntPtr invokeId, BACnetObjectId devId, string fileObj, string fileObjDescription, BACnetObjectId fileId, uint totalFileNumber, uint actualFileNumber, uint totalFileSize, uint actualFileSize, BACnetErrorReply err, bool finished)
+            {
+                if (finished)
+                    Replies.Add((object)err ?? "done");
+                return true;
+            }
             public override void ReceiveEpicsStringConversionAnswer(BACnetPropertyBase prop, string epicsString) { Replies.Add(epicsString); }
 
             public T Next<T>(int timeout = 5000)
@@ -136,6 +143,18 @@ namespace SyveTor.Tests.Wrapper
             prop.SetData(21.25f);
             BACnetClient.CreateEpicString(_caller, prop, 256);
             Assert.Equal("21.25", _caller.Next<string>(0));
+        }
+
+        [Fact]
+        public void BackupCopiesTheDevicesFilesWhenThePasswordMatches()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "wrapper-backup");
+            Directory.CreateDirectory(dir);
+            BACnetClient.BackupDevice(BACnetClient.GetInvokeId(), _caller, _device, "wrong", dir);
+            Assert.Equal(eBACnetErrorClass.Security, _caller.Next<BACnetError>().ErrorClass);
+            BACnetClient.BackupDevice(BACnetClient.GetInvokeId(), _caller, _device, "pw", dir);
+            Assert.Equal("done", _caller.Next<string>());
+            Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(Path.Combine(dir, "cfg.bin")));
         }
     }
 }

@@ -345,8 +345,8 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         }
 
         /// <summary>
-        /// The stack has no file transfer: file reads and writes, and the backup and restore built
-        /// on them, are not sent (LastDirectError NotSupported).
+        /// The stack has no file transfer service: file reads and writes are not sent
+        /// (LastDirectError NotSupported).
         /// </summary>
         public static IntPtr ReadFile(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, BACnetObjectId fileId, uint fileSize, string outFile, eBACnetFileAccessMethod accessMethod)
         {
@@ -358,14 +358,44 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             return Send(invokeId, caller, "WriteFile", id => tagBACNET_STATUS.BACNET_STATUS_NOT_SUPPORTED);
         }
 
+        /// <summary>
+        /// Backs the device's configuration files up into backupPath; the caller gets the progress
+        /// of each file and a last call with finished set (with the error, if one ended it).
+        /// </summary>
         public static IntPtr BackupDevice(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, string password, string backupPath)
         {
-            return Send(invokeId, caller, "BackupDevice", id => tagBACNET_STATUS.BACNET_STATUS_NOT_SUPPORTED);
+            return Send(invokeId, caller, "BackupDevice", id => Module1.BACnetBackupDevice(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, password, backupPath, _procBackupRestoreProgress));
         }
 
         public static IntPtr RestoreDevice(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, string password, string backupPath)
         {
-            return Send(invokeId, caller, "RestoreDevice", id => tagBACNET_STATUS.BACNET_STATUS_NOT_SUPPORTED);
+            return Send(invokeId, caller, "RestoreDevice", id => Module1.BACnetRestoreDevice(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, password, backupPath, _procBackupRestoreProgress));
+        }
+
+        static readonly BACnetBackupRestoreProgress _procBackupRestoreProgress = ProcBackupRestoreProgress;
+
+        /// <summary>
+        /// Returns 0 to stop the procedure, when the caller answers false or is gone.
+        /// </summary>
+        static byte ProcBackupRestoreProgress(void* hTransaction, uint deviceInstance, tagBACNET_STRING* pFileObjectName, tagBACNET_STRING* pFileObjectDescription, uint fileInstance, uint totalFileCount, uint actualFileNumber, uint totalFileSize, uint actualFileSize, tagBACNET_STATUS status, tagBACNET_ERROR* pError, byte bProcedureFinished)
+        {
+            IntPtr invokeId = new IntPtr(hTransaction);
+            IBACnetClientCaller caller = bProcedureFinished != 0 ? TakeCaller(invokeId) : (TheClient == null ? null : TheClient.GetCaller(invokeId));
+            if (caller == null)
+                return 0;
+            BACnetErrorReply err = status == tagBACNET_STATUS.BACNET_STATUS_OK ? null : ErrorReply("BackupRestore", status, pError);
+            try
+            {
+                return (byte)(caller.ReceiveBackupRestoreProgress(invokeId, new BACnetObjectId(eBACnetObjectType.Device, deviceInstance),
+                                                                   pFileObjectName == null ? null : BACnetConverter.PrintBACnetString(*pFileObjectName),
+                                                                   pFileObjectDescription == null ? null : BACnetConverter.PrintBACnetString(*pFileObjectDescription),
+                                                                   new BACnetObjectId(eBACnetObjectType.File, fileInstance), totalFileCount, actualFileNumber,
+                                                                   totalFileSize, actualFileSize, err, bProcedureFinished != 0) ? 1 : 0);
+            }
+            catch (System.Exception)
+            {
+                return 0;
+            }
         }
 
         static bool ContinueWriteStreamFile(InvokeHelper* hlp)
