@@ -308,7 +308,12 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             {
                 Monitor.Exit(client._lockObjectRegisteredDatapoints);
             }
-            if (callbacks == null || callbacks.Item1 == null)
+            if (callbacks == null)
+                return;
+            // A device that does not answer is reported as disconnected, an answer as connected.
+            if (callbacks.Item2 != null)
+                callbacks.Item2(pDataPoint->deviceInstance, status != tagBACNET_STATUS.BACNET_STATUS_TIMEOUT);
+            if (callbacks.Item1 == null)
                 return;
             var propId = (BACnetPropertyId)(int)pDataPoint->propertyId;
             BACnetPropertyBase prop = status != tagBACNET_STATUS.BACNET_STATUS_OK ? null :
