@@ -100,9 +100,20 @@ public static unsafe partial class Module1
         return 0;
     }
 
-    public static FileStream FileOf(void* file)
+    public static uint fread(void* buffer, uint size, uint count, void* file)
     {
-        return (FileStream)GCHandle.FromIntPtr(new IntPtr(file)).Target;
+        var bytes = new byte[size * count];
+        int n = ((FileStream)GCHandle.FromIntPtr(new IntPtr(file)).Target).Read(bytes, 0, bytes.Length);
+        Marshal.Copy(bytes, 0, (IntPtr)buffer, n);
+        return size == 0 ? 0 : (uint)n / size;
+    }
+
+    public static uint fwrite(void* buffer, uint size, uint count, void* file)
+    {
+        var bytes = new byte[size * count];
+        Marshal.Copy((IntPtr)buffer, bytes, 0, bytes.Length);
+        ((FileStream)GCHandle.FromIntPtr(new IntPtr(file)).Target).Write(bytes, 0, bytes.Length);
+        return count;
     }
     #endregion
 

@@ -19,7 +19,7 @@ internal class SimNetwork
     /// Reads the network file: &lt;network&gt; with &lt;device instance net mac vendor maxApdu
     /// segmentation password&gt;, each with &lt;object type instance&gt;, each with &lt;property id
     /// type array&gt;EPICS text&lt;/property&gt;, &lt;record .../&gt; log records and, for a file,
-    /// &lt;data&gt;hex&lt;/data&gt;.
+    /// one &lt;data&gt;hex&lt;/data&gt; per record.
     /// </summary>
     public static SimNetwork Load(string path)
     {
@@ -46,8 +46,7 @@ internal class SimNetwork
                     obj.Properties[(int)p.Attribute("id")] = prop;
                 }
                 obj.Records.AddRange(o.Elements("record"));
-                if (o.Element("data") != null)
-                    obj.FileData = ParseHex(o.Element("data").Value.Trim());
+                obj.FileRecords.AddRange(o.Elements("data").Select(e => ParseHex(e.Value.Trim())));
                 dev.Objects.Add(obj);
             }
             net.Devices.Add(dev);

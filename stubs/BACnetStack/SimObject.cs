@@ -1,6 +1,7 @@
 // Stand-in for an object of a simulated BACnet device: its properties and, for trend logs and
-// event logs, its log records; for files, their contents.
+// event logs, its log records; for files, their records (a stream file is one record).
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Linq;
 
 internal class SimObject
@@ -9,5 +10,14 @@ internal class SimObject
     public uint Instance;
     public SortedDictionary<int, SimProperty> Properties = new SortedDictionary<int, SimProperty>();
     public List<XElement> Records = new List<XElement>();
-    public byte[] FileData = new byte[0];
+    public List<byte[]> FileRecords = new List<byte[]>();
+
+    /// <summary>
+    /// The file's contents as a stream: its records one after the other.
+    /// </summary>
+    public byte[] FileData
+    {
+        get { return FileRecords.SelectMany(r => r).ToArray(); }
+        set { FileRecords = new List<byte[]> { value }; }
+    }
 }

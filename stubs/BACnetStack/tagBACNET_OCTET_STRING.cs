@@ -1,4 +1,5 @@
-// Stand-in for the native BACnet stack's tagBACNET_OCTET_STRING: an octet string
+// Stand-in for the native BACnet stack's octet string: length bytes at pData (the wrapper keeps
+// them in the same block, right after the struct).
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential)]

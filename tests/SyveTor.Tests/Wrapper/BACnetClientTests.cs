@@ -42,6 +42,8 @@ namespace SyveTor.Tests.Wrapper
                     Replies.Add((object)err ?? "done");
                 return true;
             }
+            public override void ReceiveReadFileAnswer(IntPtr invokeId, bool complete, uint pos, BACnetErrorReply err) { if (complete) Replies.Add((object)err ?? pos); }
+            public override void ReceiveWriteFileAnswer(IntPtr invokeId, bool complete, uint pos, BACnetErrorReply err) { if (complete) Replies.Add((object)err ?? pos); }
             public override void ReceiveEpicsStringConversionAnswer(BACnetPropertyBase prop, string epicsString) { Replies.Add(epicsString); }
 
             public T Next<T>(int timeout = 5000)
@@ -155,6 +157,21 @@ namespace SyveTor.Tests.Wrapper
             BACnetClient.BackupDevice(BACnetClient.GetInvokeId(), _caller, _device, "pw", dir);
             Assert.Equal("done", _caller.Next<string>());
             Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(Path.Combine(dir, "cfg.bin")));
+        }
+
+        [Fact]
+        public void FileWrittenByRecordsReadsBackAsOneStream()
+        {
+            string local = Path.Combine(Path.GetTempPath(), "wrapper-file.txt");
+            File.WriteAllLines(local, new[] { "0A0B", "ff" });
+            var file = new BACnetObjectId(eBACnetObjectType.File, 1);
+            IntPtr id = BACnetClient.WriteFile(BACnetClient.GetInvokeId(), _caller, _device, file, local, eBACnetFileAccessMethod.RecordAccess);
+            Assert.Equal(2u, _caller.Next<uint>());
+            BACnetClient.ReleaseFileIOInvokeId(id, false);
+            id = BACnetClient.ReadFile(BACnetClient.GetInvokeId(), _caller, _device, file, 0, local, eBACnetFileAccessMethod.StreamAccess);
+            Assert.Equal(3u, _caller.Next<uint>());
+            BACnetClient.ReleaseFileIOInvokeId(id, true);
+            Assert.Equal(new byte[] { 10, 11, 255 }, File.ReadAllBytes(local));
         }
     }
 }

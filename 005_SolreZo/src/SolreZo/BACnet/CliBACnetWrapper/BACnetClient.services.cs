@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 using SolreZo.BACnet.BACnetBaseLibrary;
 
@@ -350,17 +351,158 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         }
 
         /// <summary>
-        /// The stack has no file transfer service: file reads and writes are not sent
-        /// (LastDirectError NotSupported).
+        /// Reads a file of the device into outFile: by stream in chunks, or record by record, each
+        /// record as a line of hex digits. The caller gets ReceiveReadFileAnswer after each step,
+        /// the last one complete, and frees the id with ReleaseFileIOInvokeId.
         /// </summary>
         public static IntPtr ReadFile(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, BACnetObjectId fileId, uint fileSize, string outFile, eBACnetFileAccessMethod accessMethod)
         {
-            return Send(invokeId, caller, "ReadFile", id => tagBACNET_STATUS.BACNET_STATUS_NOT_SUPPORTED);
+            InvokeHelper* hlp = FileHelper(ref invokeId, device, fileId, accessMethod);
+            hlp->hFile = Module1.fopen(outFile, "w");
+            if (hlp->hFile == null)
+            {
+                LastDirectError = new BACnetErrorReply("ReadFile", eBACnetStatus.InvalidParam);
+                return new IntPtr(-1);
+            }
+            IntPtr ret = Send(invokeId, caller, "ReadFile", id => ContinueReadFile(hlp));
+            if (ret != invokeId)
+            {
+                Module1.fclose(hlp->hFile);
+                hlp->hFile = null;
+            }
+            return ret;
         }
 
+        /// <summary>
+        /// Writes a local file into a file of the device: by stream in chunks, or record by record
+        /// from lines of hex digits. The caller gets ReceiveWriteFileAnswer after each step, the
+        /// last one complete, and frees the id with ReleaseFileIOInvokeId.
+        /// </summary>
         public static IntPtr WriteFile(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, BACnetObjectId fileId, string file, eBACnetFileAccessMethod accessMethod)
         {
-            return Send(invokeId, caller, "WriteFile", id => tagBACNET_STATUS.BACNET_STATUS_NOT_SUPPORTED);
+            InvokeHelper* hlp = FileHelper(ref invokeId, device, fileId, accessMethod);
+            hlp->hFile = Module1.fopen(file, "r");
+            if (hlp->hFile == null)
+            {
+                LastDirectError = new BACnetErrorReply("WriteFile", eBACnetStatus.InvalidParam);
+                return new IntPtr(-1);
+            }
+            if (hlp->fileAccessMode == 0)
+            {
+                hlp->bufferLength = (int)new System.IO.FileInfo(file).Length;
+                hlp->pReadFileBuffer = Module1.malloc((uint)hlp->bufferLength);
+                Module1.fread(hlp->pReadFileBuffer, 1, (uint)hlp->bufferLength, hlp->hFile);
+            }
+            else
+            {
+                string[] lines = System.IO.File.ReadAllLines(file);
+                if (lines.Length == 0)
+                {
+                    LastDirectError = new BACnetErrorReply("WriteFile", eBACnetStatus.InvalidParam);
+                    return new IntPtr(-1);
+                }
+                tagBACNET_OCTET_STRING** records = (tagBACNET_OCTET_STRING**)Module1.malloc((uint)(lines.Length * sizeof(tagBACNET_OCTET_STRING*)));
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    byte[] hex = Encoding.ASCII.GetBytes(lines[i].Trim());
+                    records[i] = (tagBACNET_OCTET_STRING*)Module1.malloc((uint)(sizeof(tagBACNET_OCTET_STRING) + hex.Length / 2));
+                    records[i]->length = hex.Length / 2;
+                    records[i]->pData = (int)(records[i] + 1);
+                    fixed (byte* pHex = hex)
+                        for (int j = 0; j < records[i]->length; j++)
+                            ((byte*)records[i]->pData)[j] = ReadRecordFileByte((sbyte*)pHex + 2 * j);
+                }
+                hlp->ppRecData = records;
+                hlp->numberOfRecords = lines.Length;
+            }
+            return Send(invokeId, caller, "WriteFile", id => ContinueWriteFile(hlp) ? tagBACNET_STATUS.BACNET_STATUS_OK : (tagBACNET_STATUS)LastDirectError.Status);
+        }
+
+        const int FileChunkSize = 480;
+
+        /// <summary>
+        /// The invoke id's helper (a new id for -1), set up for a transfer of the file.
+        /// </summary>
+        static InvokeHelper* FileHelper(ref IntPtr invokeId, BACnetDeviceInstanceBase device, BACnetObjectId fileId, eBACnetFileAccessMethod accessMethod)
+        {
+            if (invokeId.ToInt64() == -1)
+                invokeId = GetInvokeId();
+            InvokeHelper* hlp = (InvokeHelper*)invokeId.ToPointer();
+            hlp->fileAccessMode = accessMethod == eBACnetFileAccessMethod.StreamAccess ? 0 : 1;
+            hlp->deviceInstance = device.InstNumber;
+            hlp->fileId = NativeId(fileId);
+            hlp->filePosition = 0;
+            return hlp;
+        }
+
+        static tagBACNET_STATUS ContinueReadFile(InvokeHelper* hlp)
+        {
+            return Module1.BACnetAtomicReadFile(TheClient._customerHandle.ToPointer(), hlp, hlp->deviceInstance, hlp->fileId, (byte)hlp->fileAccessMode, hlp->filePosition, hlp->fileAccessMode == 0 ? (uint)FileChunkSize : 1u, _procReadFileComplete);
+        }
+
+        static readonly BACnetAtomicReadFileComplete _procReadFileComplete = ProcReadFileComplete;
+
+        static void ProcReadFileComplete(void* hTransaction, tagBACNET_STATUS status, byte bEndOfFile, int start, tagBACNET_OCTET_STRING* pData, tagBACNET_ERROR* pError)
+        {
+            IntPtr invokeId = new IntPtr(hTransaction);
+            InvokeHelper* hlp = (InvokeHelper*)hTransaction;
+            IBACnetClientCaller caller = TheClient == null ? null : TheClient.GetCaller(invokeId);
+            if (caller == null)
+                return;
+            BACnetErrorReply err = null;
+            if (status == tagBACNET_STATUS.BACNET_STATUS_OK)
+            {
+                if (hlp->fileAccessMode == 0)
+                {
+                    Module1.fwrite((void*)pData->pData, 1, (uint)pData->length, hlp->hFile);
+                    hlp->filePosition += pData->length;
+                }
+                else
+                {
+                    byte[] line = Encoding.ASCII.GetBytes(BitConverter.ToString(Enumerable.Range(0, pData->length).Select(i => ((byte*)pData->pData)[i]).ToArray()).Replace("-", "") + Environment.NewLine);
+                    fixed (byte* pLine = line)
+                        Module1.fwrite(pLine, 1, (uint)line.Length, hlp->hFile);
+                    hlp->filePosition++;
+                }
+                if (bEndOfFile == 0)
+                {
+                    caller.ReceiveReadFileAnswer(invokeId, false, (uint)hlp->filePosition, null);
+                    status = ContinueReadFile(hlp);
+                    if (status == tagBACNET_STATUS.BACNET_STATUS_OK)
+                        return;
+                }
+            }
+            if (status != tagBACNET_STATUS.BACNET_STATUS_OK)
+                err = ErrorReply("ReadFile", status, pError);
+            TakeCaller(invokeId);
+            caller.ReceiveReadFileAnswer(invokeId, true, (uint)hlp->filePosition, err);
+        }
+
+        static readonly BACnetSimpleAckComplete _procWriteFileComplete = ProcWriteFileComplete;
+
+        static void ProcWriteFileComplete(void* hTransaction, tagBACNET_STATUS status, tagBACNET_ERROR* pError)
+        {
+            IntPtr invokeId = new IntPtr(hTransaction);
+            InvokeHelper* hlp = (InvokeHelper*)hTransaction;
+            IBACnetClientCaller caller = TheClient == null ? null : TheClient.GetCaller(invokeId);
+            if (caller == null)
+                return;
+            BACnetErrorReply err = null;
+            if (status == tagBACNET_STATUS.BACNET_STATUS_OK)
+            {
+                hlp->filePosition = hlp->fileAccessMode == 0 ? Math.Min(hlp->filePosition + FileChunkSize, hlp->bufferLength) : hlp->filePosition + 1;
+                if (hlp->filePosition < (hlp->fileAccessMode == 0 ? hlp->bufferLength : hlp->numberOfRecords))
+                {
+                    caller.ReceiveWriteFileAnswer(invokeId, false, (uint)hlp->filePosition, null);
+                    if (ContinueWriteFile(hlp))
+                        return;
+                    err = LastDirectError;
+                }
+            }
+            else
+                err = ErrorReply("WriteFile", status, pError);
+            TakeCaller(invokeId);
+            caller.ReceiveWriteFileAnswer(invokeId, true, (uint)hlp->filePosition, err);
         }
 
         /// <summary>
@@ -403,16 +545,31 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             }
         }
 
+        /// <summary>
+        /// Sends the next chunk of the buffer, from the helper's position.
+        /// </summary>
         static bool ContinueWriteStreamFile(InvokeHelper* hlp)
         {
-            LastDirectError = new BACnetErrorReply("WriteFile", eBACnetStatus.NotSupported);
-            return false;
+            tagBACNET_OCTET_STRING chunk;
+            chunk.length = Math.Min(FileChunkSize, hlp->bufferLength - hlp->filePosition);
+            chunk.pData = (int)((byte*)hlp->pReadFileBuffer + hlp->filePosition);
+            return SentFileData(Module1.BACnetAtomicWriteFile(TheClient._customerHandle.ToPointer(), hlp, hlp->deviceInstance, hlp->fileId, 0, hlp->filePosition, &chunk, _procWriteFileComplete));
         }
 
+        /// <summary>
+        /// Sends the record at the helper's position.
+        /// </summary>
         static bool ContinueWriteRecordFile(InvokeHelper* hlp)
         {
-            LastDirectError = new BACnetErrorReply("WriteFile", eBACnetStatus.NotSupported);
-            return false;
+            tagBACNET_OCTET_STRING** records = (tagBACNET_OCTET_STRING**)hlp->ppRecData;
+            return SentFileData(Module1.BACnetAtomicWriteFile(TheClient._customerHandle.ToPointer(), hlp, hlp->deviceInstance, hlp->fileId, 1, hlp->filePosition, records[hlp->filePosition], _procWriteFileComplete));
+        }
+
+        static bool SentFileData(tagBACNET_STATUS status)
+        {
+            if (status != tagBACNET_STATUS.BACNET_STATUS_OK)
+                LastDirectError = new BACnetErrorReply("WriteFile", (eBACnetStatus)status);
+            return status == tagBACNET_STATUS.BACNET_STATUS_OK;
         }
         #endregion
 
