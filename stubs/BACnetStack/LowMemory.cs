@@ -1,6 +1,7 @@
 // Stand-in for the C runtime heap of the native stack: the wrapper keeps native addresses in
 // Int32 (it was written for a 32-bit process), so every block handed out lies below 2 GB, in an
-// arena mapped with MAP_32BIT on x86-64 and at a low fixed address on other 64-bit machines.
+// arena mapped with MAP_32BIT on x86-64 Linux, at a low fixed address on other 64-bit Linux
+// machines (Arm64), and at a low address with VirtualAlloc on Windows.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -12,6 +13,9 @@ internal static unsafe class LowMemory
 
     [DllImport("libc")]
     static extern int munmap(IntPtr addr, UIntPtr length);
+
+    [DllImport("kernel32")]
+    static extern IntPtr VirtualAlloc(IntPtr addr, UIntPtr size, int allocationType, int protect);
 
     const int ProtReadWrite = 0x3;
     const int MapPrivateAnonymous = 0x02 | 0x20;
@@ -40,6 +44,17 @@ internal static unsafe class LowMemory
     {
         if (IntPtr.Size == 4)
             return (byte*)Marshal.AllocHGlobal((IntPtr)ArenaSize);
+        if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+        {
+            // Windows: reserve and commit at the first free low address.
+            for (long hint = 0x10000000; hint + ArenaSize < 0x80000000; hint += 0x10000000)
+            {
+                IntPtr p = VirtualAlloc(new IntPtr(hint), (UIntPtr)(ulong)ArenaSize, 0x3000, 0x04);
+                if (p != IntPtr.Zero)
+                    return (byte*)p;
+            }
+            throw new OutOfMemoryException("No address space below 2 GB for the BACnet stack.");
+        }
         IntPtr failed = new IntPtr(-1);
         if (RuntimeInformation.ProcessArchitecture == Architecture.X64)
         {

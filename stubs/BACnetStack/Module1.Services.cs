@@ -135,6 +135,10 @@ public static unsafe partial class Module1
             return _pending.Remove((IntPtr)hTransaction) ? tagBACNET_STATUS.BACNET_STATUS_OK : tagBACNET_STATUS.BACNET_STATUS_INVALID_PARAM;
     }
 
+    /// <summary>
+    /// Ends the handling of a confirmed service request from a device. The simulated devices send
+    /// their event notifications unconfirmed, so no request waits for this.
+    /// </summary>
     public static void BACnetSrvcResponseCbCompletion(void* hTransaction)
     {
     }
@@ -417,10 +421,11 @@ public static unsafe partial class Module1
     #region Logs
     /// <summary>
     /// Reads log records of a trend log or an event log: rangeType as 003's eBACnetRangeType
-    /// (1 by position, 2 by time, 4 by sequence number; else all); reference is the position or
-    /// sequence number, referenceTime (OLE date) the time; count &lt; 0 reads backwards.
+    /// (1 by position, 2 by time, 3 by time range, 4 by sequence number; else all); reference is
+    /// the position or sequence number, referenceTime and endTime (OLE dates) the times; count
+    /// &lt; 0 reads backwards.
     /// </summary>
-    public static tagBACNET_STATUS BACnetReadRange(void* customer, void* hTransaction, uint deviceInstance, tagBACNET_OBJECT_ID objectId, tagBACNET_PROPERTY_ID propertyId, int arrayIndex, int rangeType, uint reference, double referenceTime, int count, BACnetReadRangeComplete callback)
+    public static tagBACNET_STATUS BACnetReadRange(void* customer, void* hTransaction, uint deviceInstance, tagBACNET_OBJECT_ID objectId, tagBACNET_PROPERTY_ID propertyId, int arrayIndex, int rangeType, uint reference, double referenceTime, double endTime, int count, BACnetReadRangeComplete callback)
     {
         return Request(hTransaction, deviceInstance, (dev, m) =>
         {
@@ -434,8 +439,13 @@ public static unsafe partial class Module1
             }
             var records = obj.Records;
             int first = 0, n = records.Count;
-            Func<int, bool> inRange = i => true;
-            if (rangeType == 1 || rangeType == 4)
+            if (rangeType == 3)
+            {
+                DateTime begin = DateTime.FromOADate(referenceTime), end = DateTime.FromOADate(endTime);
+                first = records.FindIndex(r => (DateTime)r.Attribute("time") >= begin);
+                n = first < 0 ? 0 : records.Skip(first).TakeWhile(r => (DateTime)r.Attribute("time") <= end).Count();
+            }
+            else if (rangeType == 1 || rangeType == 4)
                 first = rangeType == 1 ? (int)reference - 1 : records.FindIndex(r => (uint)r.Attribute("seq") == reference);
             else if (rangeType == 2)
             {

@@ -348,7 +348,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         {
             int count = 0;
             uint reference = 0;
-            double referenceTime = 0;
+            double referenceTime = 0, endTime = 0;
             if (range is BACnetReadRangeByPosition)
             {
                 count = ((BACnetReadRangeByPosition)range).Count;
@@ -361,11 +361,30 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             }
             else if (range is BACnetReadRangeByTime)
             {
-                BACnetDateTime t = ((BACnetReadRangeByTime)range).Time;
                 count = ((BACnetReadRangeByTime)range).Count;
-                referenceTime = new DateTime(t.Date.Year, t.Date.Month, t.Date.DayOfMonth, t.Time.Hour, t.Time.Minute, t.Time.Second, t.Time.Hundredths * 10).ToOADate();
+                referenceTime = OADateOf(((BACnetReadRangeByTime)range).Time, DateTime.MinValue);
             }
-            return Send(invokeId, caller, "ReadRange", id => Module1.BACnetReadRange(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, NativeId(objId), (tagBACNET_PROPERTY_ID)(int)propId, arrayIndex, (int)range.RangeType, reference, referenceTime, count, _procReadRangeComplete));
+            else if (range is BACnetReadRangeByTimeRange)
+            {
+                referenceTime = OADateOf(((BACnetReadRangeByTimeRange)range).BeginTime, DateTime.MinValue);
+                endTime = OADateOf(((BACnetReadRangeByTimeRange)range).EndTime, DateTime.MaxValue);
+            }
+            return Send(invokeId, caller, "ReadRange", id => Module1.BACnetReadRange(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, NativeId(objId), (tagBACNET_PROPERTY_ID)(int)propId, arrayIndex, (int)range.RangeType, reference, referenceTime, endTime, count, _procReadRangeComplete));
+        }
+
+        /// <summary>
+        /// The time as an OLE date; a time with unspecified parts is taken as the given bound.
+        /// </summary>
+        static double OADateOf(BACnetDateTime t, DateTime unspecified)
+        {
+            try
+            {
+                return new DateTime(t.Date.Year, t.Date.Month, t.Date.DayOfMonth, t.Time.Hour, t.Time.Minute, t.Time.Second, t.Time.Hundredths * 10).ToOADate();
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                return unspecified.ToOADate();
+            }
         }
 
         static readonly BACnetReadRangeComplete _procReadRangeComplete = ProcReadRangeComplete;
