@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using SolreZo.BACnet.BACnetBaseLibrary;
+using SolreZo.BACnet.BACnetObjectLibrary;
+using Xunit;
+
+namespace SyveTor.Tests.ObjectLibrary
+{
+    /// <summary>
+    /// The object library on the stand-in's simulated network.
+    /// </summary>
+    [Collection("BACnetStack")]
+    public class NetworkTests : IDisposable
+    {
+        private const string Network =
+            @"<network>
+  <device instance='100' mac='7F000001BAC0' vendor='7'>
+    <object type='8' instance='100'><property id='77' type='7'>""Boiler room""</property></object>
+    <object type='2' instance='1'>
+      <property id='77' type='7'>""Flow temperature""</property>
+      <property id='85' type='4'>21.5</property>
+      <property id='87' type='4' array='true'>{NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL}</property>
+      <property id='104' type='4'>20</property>
+      <property id='36' type='9'>0</property>
+      <property id='17' type='2'>5</property>
+    </object>
+  </device>
+  <device instance='101' mac='7F000001BAC1' vendor='7' />
+  <device instance='500' mac='7F000001BAC2' vendor='7' />
+</network>";
+
+        private static readonly BACnetObjectId FlowTemperature = new BACnetObjectId(eBACnetObjectType.AnalogValue, 1);
+
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "SyveTorNet" + Guid.NewGuid().ToString("N"));
+
+        public NetworkTests()
+        {
+            Directory.CreateDirectory(_dir);
+            File.WriteAllText(Path.Combine(_dir, "net.xml"), Network);
+            File.WriteAllText(Path.Combine(_dir, "stack.ini"), "network_file=net.xml\n");
+            Assert.True(BACnetObjectFactory.ConnectClient(4000, 7, "Test", Path.Combine(_dir, "stack.ini"), "", "", "SyveTor",
+                                                          "", "", "", BACnetApduProperties.Default));
+        }
+
+        public void Dispose()
+        {
+            BACnetObjectFactory.CloseClient();
+            Directory.Delete(_dir, true);
+        }
+
+        private static BACnetDeviceInstance Boiler()
+        {
+            return new BACnetDeviceInstance
+                {
+                    InstNumber = 100,
+                    Addr = BACnetObjectFactory.CreateBACnetAddress(new IPEndPoint(IPAddress.Loopback, 47808), 0)
+                };
+        }
+
+        private static BACnetProperty Prop(BACnetObject obj, eBACnetPropertyId id)
+        {
+            return (BACnetProperty) obj[id];
+        }
+
+        [Fact]
+        public void FindDevicesReportsEachDeviceInRange()
+        {
+            var found = new List<BACnetDeviceInstance>();
+            EventHandler<BACnetReceivedDeviceEventArgs> onDevice = (s, e) => { lock (found) found.Add(e.Device); };
+            BACnetObjectFactory.ReceivedDevice += onDevice;
+            try
+            {
+                Assert.True(BACnetObjectFactory.FindDevices(100, 200));
+                Assert.True(SpinWait.SpinUntil(() => { lock (found) return found.Count >= 2; }, 5000));
+                Thread.Sleep(300);
+            }
+            finally
+            {
+                BACnetObjectFactory.ReceivedDevice -= onDevice;
+            }
+            Assert.Equal(new uint[] { 100, 101 }, found.Select(d => d.InstNumber).OrderBy(n => n));
+            Assert.Equal(new IPEndPoint(IPAddress.Loopback, 47808), found.First(d => d.InstNumber == 100).IpEndPoint);
+
+            BACnetObjectFactory.CloseClient();
+            Assert.False(BACnetObjectFactory.FindDevices(100, 200));
+        }
+
+        [Fact]
+        public void ObjectListAndPropertiesAreRead()
+        {
+            var dev = Boiler();
+            Assert.Equal(new[] { dev.DeviceObjectId, FlowTemperature }, dev.ReadAllObjectIds());
+
+            var devObj = dev.CreateNewBaseObject(dev.DeviceObjectId);
+            Assert.True(dev.ReadPropertyMultipleAll(50));
+            Assert.Equal("Boiler room", Prop(devObj, eBACnetPropertyId.ObjectName).DataToString);
+        }
+
+        [Fact]
+        public void WrittenValueReadsBackAndUnknownPropertyFails()
+        {
+            var av = Boiler().CreateNewBaseObject(FlowTemperature);
+            Assert.True(av.WriteProperty(eBACnetPriorityLevel.ManualOperator, eBACnetPropertyId.PresentValue, 42.5f, 50));
+            Assert.True(av.ReadProperty((int) eBACnetPropertyId.PresentValue));
+            Assert.Equal(42.5f, Prop(av, eBACnetPropertyId.PresentValue).DataToFloat);
+
+            Assert.False(av.ReadProperty((int) eBACnetPropertyId.Description));
+            Assert.Equal(eBACnetErrorCode.UnknownProperty, ((BACnetError) av.LastError).ErrorCode);
+        }
+
+        [Fact]
+        public void EventNotificationArrivesAndAlarmIsAcknowledged()
+        {
+            var dev = Boiler();
+            var av = dev.CreateNewBaseObject(FlowTemperature);
+            BACnetReceivedEventNotificationEventArgs received = null;
+            EventHandler<BACnetReceivedEventNotificationEventArgs> onEvent = (s, e) => received = e;
+            BACnetObjectFactory.ReceivedEventNotification += onEvent;
+            try
+            {
+                Assert.True(av.WriteProperty(eBACnetPriorityLevel.Undefined, eBACnetPropertyId.EventState, 3u, 50));
+                Assert.True(SpinWait.SpinUntil(() => received != null, 5000));
+            }
+            finally
+            {
+                BACnetObjectFactory.ReceivedEventNotification -= onEvent;
+            }
+            Assert.Equal(100, received.DeviceId);
+            Assert.Equal(1, received.ObjInstNo);
+            Assert.Equal(5u, received.NotificationClass);
+            Assert.Equal(eBacnetEventState.Normal, received.FromState);
+            Assert.Equal(eBacnetEventState.HighLimit, received.ToState);
+
+            Assert.True(BACnetObjectFactory.AcknowledgeAlarm(dev, FlowTemperature, 3, 0, received.Timestamp, received.Timestamp));
+            var unknown = new BACnetObjectId(eBACnetObjectType.AnalogValue, 99);
+            Assert.False(BACnetObjectFactory.AcknowledgeAlarm(dev, unknown, 3, 0, received.Timestamp, received.Timestamp));
+        }
+    }
+}
