@@ -312,11 +312,13 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
             lock (invokeInfo)
             {
                 if (!invokeInfo.Cancel()) return;
+                BACnetClient.CancelInvoke(invokeInfo.InvokeId, false);
+                // Reported while the waiting Backup or Restore still cannot return, so its caller
+                // finds this step when it does.
+                RaiseBackupRestoreProgress(backup ? eBackupRestoreSteps.eBackupCancelled : eBackupRestoreSteps.eRestoreCancelled,
+                                           100, 100, null, null, null, new BACnetObjectId());
+                if (backup) BackupRestoreInProgress = false;
             }
-            BACnetClient.CancelInvoke(invokeInfo.InvokeId, false);
-            RaiseBackupRestoreProgress(backup ? eBackupRestoreSteps.eBackupCancelled : eBackupRestoreSteps.eRestoreCancelled,
-                                       100, 100, null, null, null, new BACnetObjectId());
-            if (backup) BackupRestoreInProgress = false;
         }
 
         /// <summary>

@@ -18,8 +18,9 @@ namespace SyveTor.Tests.ObjectLibrary
     {
         private const string Network =
             @"<network>
-  <device instance='100' mac='7F000001BAC0' vendor='7'>
+  <device instance='100' mac='7F000001BAC0' vendor='7' password='pw'>
     <object type='8' instance='100'><property id='77' type='7'>""Boiler room""</property></object>
+    <object type='10' instance='1'><property id='77' type='7'>""cfg.bin""</property><property id='42' type='2'>2</property><data>0102</data></object>
     <object type='2' instance='1'>
       <property id='77' type='7'>""Flow temperature""</property>
       <property id='85' type='4'>21.5</property>
@@ -33,6 +34,7 @@ namespace SyveTor.Tests.ObjectLibrary
   <device instance='500' mac='7F000001BAC2' vendor='7' />
 </network>";
 
+        private static readonly BACnetObjectId ConfigFile = new BACnetObjectId(eBACnetObjectType.File, 1);
         private static readonly BACnetObjectId FlowTemperature = new BACnetObjectId(eBACnetObjectType.AnalogValue, 1);
 
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "SyveTorNet" + Guid.NewGuid().ToString("N"));
@@ -93,7 +95,7 @@ namespace SyveTor.Tests.ObjectLibrary
         public void ObjectListAndPropertiesAreRead()
         {
             var dev = Boiler();
-            Assert.Equal(new[] { dev.DeviceObjectId, FlowTemperature }, dev.ReadAllObjectIds());
+            Assert.Equal(new[] { dev.DeviceObjectId, ConfigFile, FlowTemperature }, dev.ReadAllObjectIds());
 
             var devObj = dev.CreateNewBaseObject(dev.DeviceObjectId);
             Assert.True(dev.ReadPropertyMultipleAll(50));
@@ -138,6 +140,48 @@ namespace SyveTor.Tests.ObjectLibrary
             Assert.True(BACnetObjectFactory.AcknowledgeAlarm(dev, FlowTemperature, 3, 0, received.Timestamp, received.Timestamp));
             var unknown = new BACnetObjectId(eBACnetObjectType.AnalogValue, 99);
             Assert.False(BACnetObjectFactory.AcknowledgeAlarm(dev, unknown, 3, 0, received.Timestamp, received.Timestamp));
+        }
+    
+
+        [Fact]
+        public void BackupArchiveIsRestored()
+        {
+            var dev = Boiler();
+            var steps = new List<eBackupRestoreSteps>();
+            dev.BackupRestoreProgress += (s, e) => steps.Add(e.Step);
+            string backup = Path.Combine(_dir, "backup"), restore = Path.Combine(_dir, "restore"), zip = Path.Combine(_dir, "b.bak");
+            Directory.CreateDirectory(Path.Combine(backup, "Device_100"));
+
+            Assert.False(dev.Backup(Path.Combine(backup, "Device_100"), "wrong"));
+            Assert.Equal(eBACnetErrorClass.Security, ((BACnetError) dev.LastError).ErrorClass);
+            Assert.True(dev.Backup(Path.Combine(backup, "Device_100"), "pw"));
+            Assert.Equal(eBackupRestoreSteps.eBackupCompleted, steps.Last());
+
+            Assert.True(Tools.ZipFolder(backup, zip, false, string.Empty));
+            Assert.True(Tools.UnzipFolder(zip, restore, string.Empty));
+            File.WriteAllBytes(Path.Combine(restore, "Device_100", "cfg.bin"), new byte[] { 1, 2, 3 });
+            Assert.True(dev.Restore(Path.Combine(restore, "Device_100"), "pw"));
+            Assert.Equal(eBackupRestoreSteps.eRestoreComplete, steps.Last());
+
+            var file = dev.CreateNewBaseObject(ConfigFile);
+            Assert.True(file.ReadProperty((int) eBACnetPropertyId.FileSize));
+            Assert.Equal(3u, Prop(file, eBACnetPropertyId.FileSize).DataToUint);
+        }
+    
+
+        [Fact]
+        public void CancelledBackupStops()
+        {
+            var dev = Boiler();
+            var steps = new List<eBackupRestoreSteps>();
+            dev.BackupRestoreProgress += (s, e) =>
+                {
+                    steps.Add(e.Step);
+                    if (e.Step == eBackupRestoreSteps.eBackupReadFile) dev.CancelBackupRestore(true);
+                };
+            Assert.False(dev.Backup(_dir, "pw"));
+            Assert.Equal(eBackupRestoreSteps.eBackupCancelled, steps.Last());
+            Assert.False(dev.BackupRestoreInProgress);
         }
     }
 }
