@@ -89,15 +89,15 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         }
 
         /// <summary>
-        /// Creates the device object if missing and reads its name.
+        /// Creates the device object if missing and reads its name from the device.
         /// </summary>
-        /// <returns>True if the device has its device object.</returns>
+        /// <returns>True if the name has been read.</returns>
         public bool LoadDeviceObject()
         {
             var devObj = this[DeviceObjectId] as BACnetObject ?? CreateNewBaseObject(DeviceObjectId);
-            if (devObj.ReadProperty((int) eBACnetPropertyId.ObjectName))
-                devObj.ObjectName = ((BACnetProperty) devObj[(BACnetPropertyId) eBACnetPropertyId.ObjectName]).DataToString;
-            return this[DeviceObjectId] != null;
+            if (!devObj.ReadProperty((int) eBACnetPropertyId.ObjectName)) return false;
+            devObj.ObjectName = ((BACnetProperty) devObj[(BACnetPropertyId) eBACnetPropertyId.ObjectName]).DataToString;
+            return true;
         }
 
         #region Object list

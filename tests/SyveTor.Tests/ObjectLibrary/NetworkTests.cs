@@ -97,7 +97,10 @@ namespace SyveTor.Tests.ObjectLibrary
             var dev = Boiler();
             Assert.Equal(new[] { dev.DeviceObjectId, ConfigFile, FlowTemperature }, dev.ReadAllObjectIds());
 
-            var devObj = dev.CreateNewBaseObject(dev.DeviceObjectId);
+            Assert.True(dev.LoadDeviceObject());
+            var devObj = (BACnetObject) dev[dev.DeviceObjectId];
+            Assert.Equal("Boiler room", devObj.ObjectName);
+            devObj[eBACnetPropertyId.ObjectName] = null;
             Assert.True(dev.ReadPropertyMultipleAll(50));
             Assert.Equal("Boiler room", Prop(devObj, eBACnetPropertyId.ObjectName).DataToString);
         }
