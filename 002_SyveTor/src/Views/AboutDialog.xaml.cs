@@ -23,7 +23,7 @@ namespace SyveTor.Views
 
             #region License Text
             // check type of license for text
-            if (Licensing.CurrentLicenseType == Licensing.LicenseType.Trial)
+            if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
             {
                 // License is a trial version
                 this.Demoversion.Visibility = Visibility.Visible;

@@ -86,7 +86,7 @@ namespace SyveTor.Views
         private void OnCSVExport_Click(object sender, RoutedEventArgs e) 
         {
             // The free version stops here before the export controller is touched.
-            if (Licensing.CurrentLicenseType == LicenseType.FreeVersion)
+            if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
             {
                 MessageBox.Show(SyveTor.StringTables.Resources.FunctionNotLicensedMessage, SyveTor.StringTables.Resources.MainWindow_MenuHelpLicensing_Licensing);
                 return;

@@ -105,7 +105,7 @@ namespace SyveTor.Views
 		private void OnCSVExport_Click(object sender, RoutedEventArgs e)
 		{
 			// Export is refused outright when no license type is set.
-			if (Licensing.CurrentLicenseType == Licensing.AppLicenseType.Undefined)
+			if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
 			{
 				System.Windows.MessageBox.Show(SyveTor.StringTables.Resources.FunctionNotLicensedMessage, SyveTor.StringTables.Resources.MainWindow_MenuHelpLicensing_Licensing);
 				return;

@@ -6,6 +6,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Input;
+using SyveTor.Factory.Controller;
 using SyveTor.Tools;
 
 namespace SyveTor.Views

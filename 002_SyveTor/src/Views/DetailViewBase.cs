@@ -25,6 +25,8 @@ namespace SyveTor.Views
     /// </summary>
     public class DetailViewBase : UserControl
     {
+        protected const string DETAILDATASOURCE = "DataSource";
+
         protected DetailViewBase()
         {
             // Property marking runs on every Loaded, so each time the view is shown again it
@@ -164,7 +166,7 @@ namespace SyveTor.Views
         private void SendButtonAction()
         {
             // Trial licences cannot send; the user gets a message and nothing is sent.
-            if (Licensing.CurrentLicenseType == eLicenseTypes.Trial)
+            if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
             {
                 MessageBox.Show(StringTables.Resources.FunctionNotLicensedMessage,StringTables.Resources.MainWindow_MenuHelpLicensing_Licensing);
                 return;

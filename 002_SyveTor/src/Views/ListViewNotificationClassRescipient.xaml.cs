@@ -399,7 +399,7 @@ namespace SyveTor.Views
                 return;
             }
             var isSelectedCheck = sender as CheckBox;
-            if (isSelectedCheck != null && Licensing.CurrentLicenseType == LicenseTypes.Free)
+            if (isSelectedCheck != null && Licensing.CurrentLicenseType == Licensing.LicenseType.None)
             {
                 _checkIsRejected = true;
                 isSelectedCheck.IsChecked = false;
@@ -440,7 +440,7 @@ namespace SyveTor.Views
             var isSelectedCheck = sender as CheckBox;
 			if (isSelectedCheck != null)
             {
-                if (Licensing.CurrentLicenseType == LicenseTypes.Free)
+                if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
                 {
                     // The header checkbox is two-state, so IsChecked always has a value here.
                     // Unchecking is still allowed on a free license, so the reset above does not

@@ -958,7 +958,7 @@ namespace SyveTor.Views
     private void BtnRestoreClick(object sender, RoutedEventArgs e)
     {
       // Restore is blocked for an invalid licence; backup has no such check.
-      if (Licensing.CurrentLicenseType == LicenseType.Invalid)
+      if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
       {
         MessageBox.Show(StringTables.Resources.FunctionNotLicensedMessage,
                         StringTables.Resources.MainWindow_MenuHelpLicensing_Licensing);
@@ -1467,7 +1467,7 @@ namespace SyveTor.Views
     private void MainWindowLoaded(object sender, RoutedEventArgs e)
     {
       // Only an invalid licence starts the five-minute reminder.
-      if (Licensing.CurrentLicenseType == LicenseType.Invalid)
+      if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
       {
         StartUnlicensedPopupTimer();
       }
@@ -1521,7 +1521,7 @@ namespace SyveTor.Views
       var popup = new UnlicensedPopup();
       popup.ShowDialog();
       // in case user imported license, activate license info dialog
-      if (Licensing.CurrentLicenseType != LicenseType.Invalid)
+      if (Licensing.CurrentLicenseType != Licensing.LicenseType.None)
       {
         var aboutDlg = new AboutDialog();
         aboutDlg.ShowDialog();

@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
+using SolreZo.BACnet.BACnetBaseLibrary;
 using SyveTor.Factory.Controller.BACnet;
 using SyveTor.Model.BACnet;
 using SyveTor.StringTables;

@@ -37,7 +37,7 @@ namespace SyveTor.Views
             Version.Text = @"Version " + Assembly.GetExecutingAssembly().GetName().Version;
 
             // In demo mode the licence lines are hidden and CustomerName stays empty.
-            if (Tools.Licensing.CurrentLicenseType == Tools.Licensing.LicenseType.Demo)
+            if (Tools.Licensing.CurrentLicenseType == Tools.Licensing.LicenseType.None)
             {
                 Demoversion.Visibility = Visibility.Visible;
                 Licensed.Visibility = Visibility.Collapsed;

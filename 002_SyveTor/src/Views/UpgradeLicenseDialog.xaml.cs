@@ -15,7 +15,7 @@ namespace SyveTor.Views
         {
             InitializeComponent();
             image1.Source = BacEye.DynamicResources.ResourceProvider.Resources.AboutLogo;
-            if (Licensing.CurrentLicenseType != Licensing.LicenseType.Full)
+            if (Licensing.CurrentLicenseType != Licensing.LicenseType.Standard)
             {
 
                 if (Licensing.CurrentLicense != null)

@@ -73,7 +73,7 @@ namespace SyveTor.Views
 
         private void TextBlockMouseUp(object sender, MouseButtonEventArgs e)
         {
-            DataSource.Close();
+            DataSource.Cleanup();
         }
 
         private void Refresh(object sender, RoutedEventArgs e)

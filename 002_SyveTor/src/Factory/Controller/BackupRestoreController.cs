@@ -1140,8 +1140,8 @@ namespace SyveTor.Factory.Controller
                 this.BackupZipName = this.GetArchivFileForBackup();
                 if (this.BackupZipName != null)
                 {
-                    Settings.Default.BackupDir = System.IO.Path.GetDirectoryName(this.BackupZipName);
-                    Settings.Default.Save();
+                    Properties.Settings.Default.BackupDir = System.IO.Path.GetDirectoryName(this.BackupZipName);
+                    Properties.Settings.Default.Save();
 
                     this.BackupStep = eBackupRestoreSteps.eUndefined;
                     this.BackupStepProgress = 0;
@@ -1191,9 +1191,9 @@ namespace SyveTor.Factory.Controller
 
             // The last-used folder, saved after each chosen archive, takes precedence over the
             // project folder.
-            if (!string.IsNullOrEmpty(Settings.Default.BackupDir))
+            if (!string.IsNullOrEmpty(Properties.Settings.Default.BackupDir))
             {
-                dlg.InitialDirectory = Settings.Default.BackupDir;
+                dlg.InitialDirectory = Properties.Settings.Default.BackupDir;
             }
 
             bool? bResult = dlg.ShowDialog();
@@ -1225,8 +1225,8 @@ namespace SyveTor.Factory.Controller
                 //Get the backup zipname
                 this.NotifyPropertyChanged("CaptionTextBlockSelectedArchiveFile");
 
-                Settings.Default.BackupDir = System.IO.Path.GetDirectoryName(this.BackupZipName);
-                Settings.Default.Save();
+                Properties.Settings.Default.BackupDir = System.IO.Path.GetDirectoryName(this.BackupZipName);
+                Properties.Settings.Default.Save();
 
                 this.BackupStep = eBackupRestoreSteps.eUndefined;
                 this.BackupStepProgress = 0;
@@ -1292,9 +1292,9 @@ namespace SyveTor.Factory.Controller
                 Filter = Resources.FileDialogFilterZIPFiles
             };
 
-            if (!string.IsNullOrEmpty(Settings.Default.BackupDir))
+            if (!string.IsNullOrEmpty(Properties.Settings.Default.BackupDir))
             {
-                dlg.InitialDirectory = Settings.Default.BackupDir;
+                dlg.InitialDirectory = Properties.Settings.Default.BackupDir;
             }
 
             bool? bResult = dlg.ShowDialog();

@@ -110,7 +110,7 @@ namespace SyveTor.Factory.Controller
             {
                 // Matches on instance number alone, which comes from the device's reply. An empty
                 // list gives false.
-                return this.DeviceList.List.Select(dd => dd.InstNumber).Contains(this.BacNetDevice.InstNumber);
+                return this.DeviceList.Select(dd => dd.InstNumber).Contains(this.BacNetDevice.InstNumber);
             }
             else
             {

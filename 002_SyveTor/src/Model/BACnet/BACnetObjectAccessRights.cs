@@ -28,7 +28,7 @@ namespace SyveTor.Model.BACnet
             new BACnetPropertyObjectString(PropertyLabel.Positive_Access_Rules);
 
         public BACnetObjectAccessRights(
-            BACnetObject baseObject, 
+            SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, 
             Project currentProject, 
             bool deviceSupportsReadPropMultiple) 
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)

@@ -24,7 +24,7 @@ namespace SyveTor.Model.BACnet
         /// All loading is done by the base constructor; this class only adds the property wrappers
         /// and the dispatch in HandlePropCall.
         /// </summary>
-        public BACnetObjectAccessUser(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+        public BACnetObjectAccessUser(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
                 : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {
         }

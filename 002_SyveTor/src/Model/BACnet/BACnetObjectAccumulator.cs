@@ -53,7 +53,7 @@ namespace SyveTor.Model.BACnet
 
         #region Constructor
 
-        public BACnetObjectAccumulator(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+        public BACnetObjectAccumulator(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {
         }

@@ -43,7 +43,7 @@ namespace SyveTor.Model.BACnet {
 		private readonly BACnetPropertyObjectUInt _windowSamples =
 			new BACnetPropertyObjectUInt(PropertyLabel.Window_Samples);
 
-		public BACnetObjectAveraging(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple) {}
+		public BACnetObjectAveraging(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple) {}
 		/// <summary>
 		/// Ids this object type adds to the common set. A new list is built on every read, so
 		/// callers cannot change it. Each id here needs a matching case in HandlePropCall, or its

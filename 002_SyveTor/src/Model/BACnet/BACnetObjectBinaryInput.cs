@@ -17,7 +17,7 @@ namespace SyveTor.Model.BACnet
             new BACnetPropertyObjectUInt(PropertyLabel.Polarity);
 
         public BACnetObjectBinaryInput(
-            BACnetObject baseObject, 
+            SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, 
             Project currentProject, 
             bool deviceSupportsReadPropMultiple) 
            : base(baseObject, currentProject, deviceSupportsReadPropMultiple)

@@ -69,7 +69,7 @@ namespace SyveTor.Model.BACnet
              new BACnetPropertyObjectBACnetTimeStampArray(PropertyLabel.Event_Time_Stamps);
 
         public BACnetObjectBinaryObject(
-            BACnetObject baseObject, 
+            SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, 
             Project currentProject, 
             bool deviceSupportsReadPropMultiple) 
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)

@@ -22,7 +22,7 @@ namespace SyveTor.Model.BACnet
     private readonly BACnetPropertyObjectBACnetDateTime _relinquishDefault =
       new BACnetPropertyObjectBACnetDateTime(PropertyLabel.Relinquish_Default);
 
-    public BACnetObjectDateTimePatternValue(BACnetObject baseObject, Project currentProject,
+    public BACnetObjectDateTimePatternValue(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject,
                                             bool deviceSupportsReadPropMultiple)
       : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
     {

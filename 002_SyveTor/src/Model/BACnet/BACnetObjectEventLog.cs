@@ -48,7 +48,7 @@ namespace SyveTor.Model.BACnet
 
         #region Constructor
 
-        public BACnetObjectEventLog(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+        public BACnetObjectEventLog(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {
         }

@@ -36,7 +36,7 @@ namespace SyveTor.Model.BACnet
         private readonly BACnetPropertyObjectListBACnetDevObjPropReference _groupMembers = new BACnetPropertyObjectListBACnetDevObjPropReference(PropertyLabel.Group_Members);
         private readonly BACnetPropertyObjectListString _groupMemberNames = new BACnetPropertyObjectListString(PropertyLabel.Group_Member_Names);
 
-        public BACnetObjectGlobalGroup(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple) { }
+        public BACnetObjectGlobalGroup(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple) { }
 
         /// <summary>
         /// Property ids this object type reports as supported. A new list is built on every access,

@@ -43,7 +43,7 @@ namespace SyveTor.Model.BACnet
         /// <param name="baseObject">The base object.</param>
         /// <param name="currentProject"></param>
         /// <param name="deviceSupportsReadPropMultiple"></param>
-        public BACnetObjectIntegerValue(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+        public BACnetObjectIntegerValue(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {
         }

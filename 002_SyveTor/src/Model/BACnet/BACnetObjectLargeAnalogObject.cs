@@ -37,7 +37,7 @@ namespace SyveTor.Model.BACnet
 
         #region Public Properties
 
-        public BACnetObjectLargeAnalogObject(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+        public BACnetObjectLargeAnalogObject(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {
         }

@@ -21,7 +21,7 @@ namespace SyveTor.Model.BACnet
         /// <param name="baseObject">The base object.</param>
         /// <param name="currentProject">The current project.</param>
         /// <param name="deviceSupportsReadPropMultiple">if set to <c>true</c> [device supports read prop multiple].</param>
-        public BACnetObjectLifeSafetyPoint(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+        public BACnetObjectLifeSafetyPoint(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {
             

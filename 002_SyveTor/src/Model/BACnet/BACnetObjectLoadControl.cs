@@ -41,7 +41,7 @@ namespace SyveTor.Model.BACnet
         /// <param name="baseObject">BACnetObject which ist needed to create all Properties</param>
         /// <param name="currentProject">Project where the Object ist List. Null is possible.</param>
         /// <param name="deviceSupportsReadPropMultiple">If it is false the app will send multiple readRequests</param>
-        public BACnetObjectLoadControl(BACnetObject baseObject, Project currentProject,
+        public BACnetObjectLoadControl(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject,
                                        bool deviceSupportsReadPropMultiple)
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {

@@ -11,7 +11,7 @@ namespace SyveTor.Model.BACnet
  /// </summary>
  public class BACnetObjectLoop : BACnetObject
  {
-  public BACnetObjectLoop(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple) {}
+  public BACnetObjectLoop(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple) {}
 
   /// <summary>
   /// Every loop property id this class adds to ExistingProperties. A new list is built on each

@@ -181,7 +181,7 @@ namespace SyveTor.Model.BACnet
         /// <param name="baseObject">The BACnetObject of the base.</param>
         /// <param name="currentProject">The selected project.</param>
         /// <param name="deviceSupportsReadPropMultiple">If set to 'true' device supports the read-property-multiple service.'</param>
-        public BACnetObjectMultistateObject(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+        public BACnetObjectMultistateObject(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {
             // Three bits each, one per transition (to-off-normal, to-fault, to-normal), so

@@ -45,7 +45,7 @@ namespace SyveTor.Model.BACnet
         /// <param name="baseObject">The BACnetObject of the base.</param>
         /// <param name="currentProject">The selected project.</param>
         /// <param name="deviceSupportsReadPropMultiple">If set to 'true' device supports the read-property-multiple service.'</param>
-        public BACnetObjectMultistateOutput(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+        public BACnetObjectMultistateOutput(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
             : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {
             // Starts empty so the priority view has a list before the device reports one.

@@ -13,7 +13,7 @@ namespace SyveTor.Model.BACnet
 		private readonly BACnetPropertyObjectBitArray _ackRequired = new BACnetPropertyObjectBitArray(PropertyLabel.Ack_Required);
 		private readonly BACnetPropertyObjectListBACnetDestination _recipientList = new BACnetPropertyObjectListBACnetDestination(PropertyLabel.Recipient_List);
 
-		public BACnetObjectNotificationClass(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple) { }
+		public BACnetObjectNotificationClass(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple) { }
 
 		private IEnumerable<eBACnetPropertyId> PropertyIds
 		{

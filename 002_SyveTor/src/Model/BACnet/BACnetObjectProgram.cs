@@ -19,7 +19,7 @@ namespace SyveTor.Model.BACnet
 		private readonly BACnetPropertyObjectInt _programChange = new BACnetPropertyObjectInt( PropertyLabel.Program_Change );
 		private readonly BACnetPropertyObjectUInt _reasonForHalt = new BACnetPropertyObjectUInt( PropertyLabel.Reason_For_Halt );
 
-		public BACnetObjectProgram(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
+		public BACnetObjectProgram(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple)
 			: base( baseObject, currentProject, deviceSupportsReadPropMultiple )
 		{
 		}

@@ -64,7 +64,7 @@ namespace SyveTor.Model.BACnet
 
         #region --- Construction ---
 
-        public BACnetObjectStructuredView(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
+        public BACnetObjectStructuredView(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {
         }
 

@@ -97,7 +97,7 @@ namespace SyveTor.Model.BACnet
 
         #region --- Construction ---
 
-        public BACnetObjectTimePatternValue(BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
+        public BACnetObjectTimePatternValue(SolreZo.BACnet.BACnetObjectLibrary.BACnetObject baseObject, Project currentProject, bool deviceSupportsReadPropMultiple) : base(baseObject, currentProject, deviceSupportsReadPropMultiple)
         {
         }
 

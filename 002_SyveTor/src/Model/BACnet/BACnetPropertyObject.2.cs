@@ -20,7 +20,7 @@ namespace SyveTor.Model.BACnet
         public System.Collections.Generic.List<BACnetDevObjPropRefGridDisplay> ItemsSource { get; set; }
 
         public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-                                      BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+                                      SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
         {
 			// The base class must be configured first, because it stores the property, caption and
 			// object that the base formatting relies on.
@@ -70,7 +70,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<KeyValueObjectBACnetAdressBinding> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<KeyValueObjectBACnetAdressBinding>;
@@ -119,7 +119,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<KeyValueObjectUInt> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<KeyValueObjectUInt>;
@@ -165,7 +165,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<BACnetCovSubscriptionDisplay> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<BACnetCovSubscriptionDisplay>;
@@ -215,7 +215,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<KeyValueObject> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<KeyValueObject>;
@@ -250,7 +250,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<BACnetVtSessionDisplay> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<BACnetVtSessionDisplay>;
@@ -297,7 +297,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<KeyValueObject> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<KeyValueObject>;
@@ -332,7 +332,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<BACnetDestinationDisplay> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<BACnetDestinationDisplay>;
@@ -386,7 +386,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<KeyValueObject> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<KeyValueObject>;
@@ -431,7 +431,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<KeyValueObjectUInt> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<KeyValueObjectUInt>;
@@ -493,7 +493,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<KeyValueObjectUIntPriority> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<KeyValueObjectUIntPriority>;
@@ -540,7 +540,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<LogRecordDisplayView> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<LogRecordDisplayView>;
@@ -586,7 +586,7 @@ namespace SyveTor.Model.BACnet
 		public System.Collections.Generic.List<LogRecordDisplayView> ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as System.Collections.Generic.List<LogRecordDisplayView>;
@@ -913,7 +913,7 @@ namespace SyveTor.Model.BACnet
 		public BACnetWeeklySchedule ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			// For schedules the items source is the schedule object itself rather than a list.
@@ -966,7 +966,7 @@ namespace SyveTor.Model.BACnet
 		public BACnetExceptionSchedule ItemsSource { get; set; }
 
 		public override void SetProperties( SolreZo.BACnet.BACnetObjectLibrary.BACnetProperty prop , string caption ,
-									  BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
+									  SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj , eListType listType = eListType.None , object itemsSource = null )
 		{
 			base.SetProperties( prop , caption , Obj , listType , itemsSource );
 			var testVal = itemsSource as BACnetExceptionSchedule;

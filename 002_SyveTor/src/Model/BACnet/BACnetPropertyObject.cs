@@ -110,7 +110,7 @@ namespace SyveTor.Model.BACnet
 
         public bool SendToNetwork { get; set; }
 
-        public BACnetObject BaseLibObject { get; set; }
+        public SolreZo.BACnet.BACnetObjectLibrary.BACnetObject BaseLibObject { get; set; }
 
         public bool IsReadOnly { get; set; }
 
@@ -127,7 +127,7 @@ namespace SyveTor.Model.BACnet
         /// <param name="obj"></param>
         /// <param name="listType"></param>
         /// <param name="itemsSource"></param>
-        public virtual void SetProperties(BACnetProperty prop, string caption, BACnetObject obj, eListType listType = eListType.None, object itemsSource = null)
+        public virtual void SetProperties(BACnetProperty prop, string caption, SolreZo.BACnet.BACnetObjectLibrary.BACnetObject obj, eListType listType = eListType.None, object itemsSource = null)
         {
             this.Exists = true;
             this.Caption = caption;
@@ -190,7 +190,7 @@ namespace SyveTor.Model.BACnet
         /// itemsSource is kept only if it is a List of KeyValueObjectUInt. Any other type leaves
         /// ItemsSource unchanged.
         /// </summary>
-        public override void SetProperties(BACnetProperty prop, string caption, BACnetObject Obj, eListType listType = eListType.None, object itemsSource = null)
+        public override void SetProperties(BACnetProperty prop, string caption, SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj, eListType listType = eListType.None, object itemsSource = null)
         {
             base.SetProperties(prop, caption, Obj, listType, itemsSource);
 
@@ -273,7 +273,7 @@ namespace SyveTor.Model.BACnet
         
         public List<KeyValueObject> ItemsSource { get; set; }
 
-        public override void SetProperties(BACnetProperty prop, string caption, BACnetObject obj, eListType listType = eListType.None, object itemsSource = null)
+        public override void SetProperties(BACnetProperty prop, string caption, SolreZo.BACnet.BACnetObjectLibrary.BACnetObject obj, eListType listType = eListType.None, object itemsSource = null)
         {
             base.SetProperties(prop, caption, obj, listType, itemsSource);
 
@@ -501,7 +501,7 @@ namespace SyveTor.Model.BACnet
 
         public List<KeyValueObjectBool> ItemsSource { get; set; }
 
-        public override void SetProperties(BACnetProperty prop, string caption, BACnetObject Obj, eListType listType = eListType.None, object itemsSource = null)
+        public override void SetProperties(BACnetProperty prop, string caption, SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj, eListType listType = eListType.None, object itemsSource = null)
         {
             base.SetProperties(prop, caption, Obj, listType, itemsSource);
 
@@ -655,7 +655,7 @@ namespace SyveTor.Model.BACnet
 
         public List<KeyValueObject> ItemsSource { get; set; }
 
-        public override void SetProperties(BACnetProperty prop, string caption, BACnetObject obj, eListType listType = eListType.None, object itemsSource = null)
+        public override void SetProperties(BACnetProperty prop, string caption, SolreZo.BACnet.BACnetObjectLibrary.BACnetObject obj, eListType listType = eListType.None, object itemsSource = null)
         {
             base.SetProperties(prop, caption, obj, listType, itemsSource);
 
@@ -712,7 +712,7 @@ namespace SyveTor.Model.BACnet
 
         public List<KeyValueObject> ItemsSource { get; set; }
 
-        public override void SetProperties(BACnetProperty prop, string caption, BACnetObject obj, eListType listType = eListType.None, object itemsSource = null)
+        public override void SetProperties(BACnetProperty prop, string caption, SolreZo.BACnet.BACnetObjectLibrary.BACnetObject obj, eListType listType = eListType.None, object itemsSource = null)
         {
             base.SetProperties(prop, caption, obj, listType, itemsSource);
 
@@ -799,7 +799,7 @@ namespace SyveTor.Model.BACnet
 
         public ObservableCollectionMt<CalendarEntryDisplay> ItemsSource { get; set; }
 
-        public override void SetProperties(BACnetProperty prop, string caption, BACnetObject Obj, eListType listType = eListType.None, object itemsSource = null)
+        public override void SetProperties(BACnetProperty prop, string caption, SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj, eListType listType = eListType.None, object itemsSource = null)
         {
             base.SetProperties(prop, caption, Obj, listType, itemsSource);
 
@@ -849,7 +849,7 @@ namespace SyveTor.Model.BACnet
 
         public List<BACnetRecipientDisplay> ItemsSource { get; set; }
 
-        public override void SetProperties(BACnetProperty prop, string caption, BACnetObject Obj, eListType listType = eListType.None, object itemsSource = null)
+        public override void SetProperties(BACnetProperty prop, string caption, SolreZo.BACnet.BACnetObjectLibrary.BACnetObject Obj, eListType listType = eListType.None, object itemsSource = null)
         {
             base.SetProperties(prop, caption, Obj, listType, itemsSource);
 
@@ -904,7 +904,7 @@ namespace SyveTor.Model.BACnet
 
         public List<BACnetDevObjRefDisplay> ItemsSource { get; set; }
 
-        public override void SetProperties(BACnetProperty prop, string caption, BACnetObject obj, eListType listType = eListType.None, object itemsSource = null)
+        public override void SetProperties(BACnetProperty prop, string caption, SolreZo.BACnet.BACnetObjectLibrary.BACnetObject obj, eListType listType = eListType.None, object itemsSource = null)
         {
             base.SetProperties(prop, caption, obj, listType, itemsSource);
 

@@ -36,7 +36,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// <summary>
         /// Kalendarobjekt
         /// </summary>
-        public BACnetObject CalendarObject
+        public Model.BACnet.BACnetObject CalendarObject
         {
             get; set;
         }
@@ -193,7 +193,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// type. For a calendar reference without a bacnetObject, none of these are set and
         /// ObjectId stays null.
         /// </summary>
-        public BACnetspecialEventData(BACnetSpecialEvent specialEvent, object scheduleDefault, BACnetDateRange effectivePeriod, BACnetObject bacnetObject = null)
+        public BACnetspecialEventData(BACnetSpecialEvent specialEvent, object scheduleDefault, BACnetDateRange effectivePeriod, Model.BACnet.BACnetObject bacnetObject = null)
         {
             this.SpecialEvent = specialEvent;
             this.EffectivePeriod = effectivePeriod;
@@ -237,7 +237,7 @@ namespace SyveTor.Factory.Controller.BACnet
                     specialEventHandled = true;
                     this.IsCalenderReference = false;
                     this.ObjectId = null;
-                    this.Description = BACnetObject.BacnetDateToString(((BACnetDateRange)this.SpecialEvent.Period).Start) + " - " + BACnetObject.BacnetDateToString(((BACnetDateRange)this.SpecialEvent.Period).End);
+                    this.Description = Model.BACnet.BACnetObject.BacnetDateToString(((BACnetDateRange)this.SpecialEvent.Period).Start) + " - " + Model.BACnet.BACnetObject.BacnetDateToString(((BACnetDateRange)this.SpecialEvent.Period).End);
                 }
 
                 if (!specialEventHandled && this.SpecialEvent.Period is BACnetDate)
@@ -245,7 +245,7 @@ namespace SyveTor.Factory.Controller.BACnet
                     specialEventHandled = true;
                     this.IsCalenderReference = false;
                     this.ObjectId = null;
-                    this.Description = BACnetObject.BacnetDateToString((BACnetDate)this.SpecialEvent.Period);
+                    this.Description = Model.BACnet.BACnetObject.BacnetDateToString((BACnetDate)this.SpecialEvent.Period);
                 }
 
                 if (!specialEventHandled && this.SpecialEvent.Period is BACnetWeekNDay)
@@ -413,7 +413,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// <param name="calendar">zu untersuchendes Kalenderobjekt</param>
         /// <param name="description">Rückgabe der Beschreibung des Kalenderobjektes</param>
         /// <returns>Datentyp, der alle betroffenen Tage des Readerobjektes beinhaltet</returns>
-        private List<DateTime> GetCalendarDays(int currentYear, BACnetObject calendar, out string description)
+        private List<DateTime> GetCalendarDays(int currentYear, Model.BACnet.BACnetObject calendar, out string description)
         {
             description = calendar.ObjectType + " (" + calendar.InstanceNumber + ")" + calendar.ObjectName;
             List<DateTime> result = new List<DateTime>();

@@ -21,7 +21,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
         /// <param name="bacnetObject">The device the window should show</param>
         /// <param name="deviceInstance">The BACnet device</param>
-        public DetailViewControllerBACnet(BACnetObject bacnetObject, BACnetDeviceInstance deviceInstance)
+        public DetailViewControllerBACnet(Model.BACnet.BACnetObject bacnetObject, BACnetDeviceInstance deviceInstance)
             : this()
         {
             // ! Important to do this first
@@ -51,6 +51,12 @@ namespace SyveTor.Factory.Controller.BACnet
 
             // Go!
             bacnetObject.ReadProperties(true, false);
+        }
+
+        /// <param name="bacnetObject">The object the window should show; the device is the one it belongs to</param>
+        public DetailViewControllerBACnet(Model.BACnet.BACnetObject bacnetObject)
+            : this(bacnetObject, bacnetObject.Obj.Device as BACnetDeviceInstance)
+        {
         }
 
         protected DetailViewControllerBACnet()
@@ -139,7 +145,7 @@ namespace SyveTor.Factory.Controller.BACnet
                 }
                 else
                 {
-                    BACnetObject.ReportUserError(Resources.DetailViewControllerBACnet_TimerIntervalSeconds_Der_Wert_darf_nicht_kleiner_als_3_sein__Zur_detaillierteren_Überwachung_verwenden_Sie_bitte_das_Überwachungsfenster_,
+                    Model.BACnet.BACnetObject.ReportUserError(Resources.DetailViewControllerBACnet_TimerIntervalSeconds_Der_Wert_darf_nicht_kleiner_als_3_sein__Zur_detaillierteren_Überwachung_verwenden_Sie_bitte_das_Überwachungsfenster_,
                                                  Resources.DetailViewControllerBACnet_TimerIntervalSeconds_Ungültige_Eingabe_,
                                                  MessageBoxImage.Hand);
                 }
@@ -373,7 +379,7 @@ namespace SyveTor.Factory.Controller.BACnet
             }
         }
 
-        public virtual BACnetObject Instance
+        public virtual Model.BACnet.BACnetObject Instance
         {
             get
             {
@@ -748,6 +754,6 @@ namespace SyveTor.Factory.Controller.BACnet
             Instance.ReadProprietaryProperties(propertyIds, bw);
         }
 
-        private BACnetObject _instance;
+        private Model.BACnet.BACnetObject _instance;
     }
 }

@@ -140,7 +140,7 @@ namespace SyveTor.Factory.Controller.BACnet
             get
             {
                 if (this._selectedPrio == -1)
-                    this._selectedPrio = CurrentProject.WritePropertyPriority;
+                    this._selectedPrio = (int)CurrentProject.WritePropertyPriority;
                 return this._selectedPrio;
             }
             set
@@ -266,7 +266,7 @@ namespace SyveTor.Factory.Controller.BACnet
             DataLoadedTimeStamp = DateTime.Now;
             IsRefreshing = true;
             // The IsRefreshing guard keeps this reset from queuing a present-value write.
-            SelectedPrio = CurrentProject.WritePropertyPriority;
+            SelectedPrio = (int)CurrentProject.WritePropertyPriority;
             IsRefreshing = false;
 
             base.RefreshData();

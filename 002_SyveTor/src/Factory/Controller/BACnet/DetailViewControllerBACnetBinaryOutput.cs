@@ -305,10 +305,10 @@ namespace SyveTor.Factory.Controller.BACnet
                     {
                         switch (keyValueObject.Key)
                         {
-                            case BACnetBinaryPV.Inactive:
+                            case (int)BACnetBinaryPV.Inactive:
                                 keyValueObject.Value = InactiveText;
                                 break;
-                            case BACnetBinaryPV.Active:
+                            case (int)BACnetBinaryPV.Active:
                                 keyValueObject.Value = ActiveText;
                                 break;
                         }

@@ -11,7 +11,7 @@ namespace SyveTor.Factory.Controller.BACnet {
       /// </summary>
       private readonly bool _deviceSupportsReadPropMultiple;
       public DetailViewControllerBACnetCredentialDataInput(BACnetObjectCredentialDataInput bacObj, BACnetDeviceInstance deviceInstance)
-         : base((BACnetObject)bacObj, deviceInstance) {
+         : base((Model.BACnet.BACnetObject)bacObj, deviceInstance) {
          _deviceSupportsReadPropMultiple = bacObj.DeviceSupportsPropReadMultiple;
       }
 

@@ -275,7 +275,7 @@ namespace SyveTor.Factory.Controller.BACnet
             get
             {
                 if (this._selectedPrio == -1)
-                    this._selectedPrio = CurrentProject.WritePropertyPriority;
+                    this._selectedPrio = (int)CurrentProject.WritePropertyPriority;
                 return this._selectedPrio;
             }
             set
@@ -330,7 +330,7 @@ namespace SyveTor.Factory.Controller.BACnet
             IsRefreshing = true;
             // Every refresh resets the selection to the project's write priority. The IsRefreshing
             // guard keeps this from queuing a change.
-            SelectedPrio = CurrentProject.WritePropertyPriority;
+            SelectedPrio = (int)CurrentProject.WritePropertyPriority;
             IsRefreshing = false;
 
             base.RefreshData();

@@ -804,7 +804,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// notification is raised; NotifyAll has to be called for the view to pick up the new
         /// object.
         /// </summary>
-        public void SetBaseInstanceObject(BACnetObject o)
+        public void SetBaseInstanceObject(Model.BACnet.BACnetObject o)
         {
             this.Instance = o;
         }

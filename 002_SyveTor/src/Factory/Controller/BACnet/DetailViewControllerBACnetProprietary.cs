@@ -19,7 +19,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// Adds nothing to the base controller; the object and its device instance are passed
         /// through unchanged, so proprietary objects get the generic BACnet detail behaviour.
         /// </summary>
-        public DetailViewControllerBACnetProprietary(BACnetObject bacObj, BACnetDeviceInstance deviceInstance)
+        public DetailViewControllerBACnetProprietary(Model.BACnet.BACnetObject bacObj, BACnetDeviceInstance deviceInstance)
             : base(bacObj, deviceInstance)
         {
         }

@@ -118,12 +118,12 @@ namespace SyveTor.Factory.Controller.BACnet
             {
                 foreach (var se in itemSource.SpecialEvents)
                 {
-                    BACnetObject calendarObj = null;
+                    Model.BACnet.BACnetObject calendarObj = null;
                     // Only calendar-type events carry an object id in Period. For other tags the
                     // cast below would not apply, so the lookup is skipped.
                     if (se.Tag == BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference)
                     {
-                        List<BACnetObject> listOfObjs = ItemsStore.ObjectPool.Values.ToList();
+                        List<Model.BACnet.BACnetObject> listOfObjs = ItemsStore.ObjectPool.Values.ToList();
                         foreach (var obj in listOfObjs)
                         {
                             // The whole pool is scanned without stopping, so if several objects
@@ -160,7 +160,7 @@ namespace SyveTor.Factory.Controller.BACnet
             get
             {
                 var result = new Dictionary<BACnetObjectId, string>();
-                List<BACnetObject> listOfObjs = ItemsStore.ObjectPool.Values.ToList();
+                List<Model.BACnet.BACnetObject> listOfObjs = ItemsStore.ObjectPool.Values.ToList();
                 foreach (var obj in listOfObjs)
                 {
                     // The type must match exactly, so subclasses of the calendar type are not
@@ -772,7 +772,7 @@ namespace SyveTor.Factory.Controller.BACnet
             }
 
             // EntryCount is resynced from the real list after the removal.
-            dailySchedule.EntryCount = dailySchedule.Entries.Count;
+            dailySchedule.EntryCount = (uint)dailySchedule.Entries.Count;
 
             AddChangedValue(weeklySchedule, itemSource);
             NotifyPropertyChanged("WeeklySchedule");

@@ -20,7 +20,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// changes on the object.
         /// </summary>
         public DetailViewControllerBACnetTimePatternValue(BACnetObjectTimePatternValue bacObj, BACnetDeviceInstance deviceInstance)
-            : base(bacObj as BACnetObject, deviceInstance as BACnetDeviceInstance)
+            : base(bacObj as Model.BACnet.BACnetObject, deviceInstance as BACnetDeviceInstance)
         {
             _deviceSupportsReadPropMultiple = bacObj.DeviceSupportsPropReadMultiple;
         }

@@ -22,7 +22,7 @@ namespace SyveTor.Factory.Controller.BACnet {
       private int _selectedPrio = -1;
       private Visibility _visHigherPrio = Visibility.Hidden;
       public DetailViewcontrollerBACnetIntegerValue(BACnetObjectIntegerValue bacObj, BACnetDeviceInstance deviceInstance)
-         : base((BACnetObject)bacObj, deviceInstance) {
+         : base((Model.BACnet.BACnetObject)bacObj, deviceInstance) {
          _deviceSupportsReadPropMultiple = bacObj.DeviceSupportsPropReadMultiple;
       }
 

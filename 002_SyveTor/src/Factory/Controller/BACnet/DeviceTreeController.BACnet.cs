@@ -11,6 +11,7 @@ namespace SyveTor.Factory.Controller.BACnet
     using System.Windows;
     using System.Windows.Input;
 
+    using SolreZo.BACnet.BACnetBaseLibrary;
     using SyveTor.Annotations;
     using SyveTor.Model;
     using SyveTor.Model.BACnet;

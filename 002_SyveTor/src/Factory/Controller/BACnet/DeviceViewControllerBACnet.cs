@@ -2679,7 +2679,7 @@ namespace SyveTor.Factory.Controller.BACnet
                     SecondsUntilRefresh = value;
                 } else
                 {
-                    BACnetObject.ReportUserError(String.Format(Resources.DeviceViewControllerBACnet_TimerIntervalSeconds, 3), StringTables.Resources.DetailViewControllerBACnet_TimerIntervalSeconds_Ungültige_Eingabe_, MessageBoxImage.Hand);
+                    Model.BACnet.BACnetObject.ReportUserError(String.Format(Resources.DeviceViewControllerBACnet_TimerIntervalSeconds, 3), StringTables.Resources.DetailViewControllerBACnet_TimerIntervalSeconds_Ungültige_Eingabe_, MessageBoxImage.Hand);
                 }
                 // Raised even when the input was rejected, so bound controls re-read the kept
                 // value and drop the invalid text.

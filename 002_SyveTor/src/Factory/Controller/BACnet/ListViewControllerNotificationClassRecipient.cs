@@ -863,8 +863,7 @@ namespace SyveTor.Factory.Controller.BACnet {
                 // carries a remote network number is replaced by this workstation's address with
                 // network 0. The replacement is built once and reused for all such items.
                 if (address.net == 0 && destination.RecipientType == eBACnetRecipientType.RecipientAddress) {
-                    BACnetAddress addr = destination.RecipientData as BACnetAddress;
-                    if (addr != null && addr.net != 0) {
+                    if (destination.RecipientData is BACnetAddress addr && addr.net != 0) {
                         // GetBacEyeDestination(false, 0) always returns this workstation's own
                         // address, whatever address was passed in, so a user-entered address is
                         // swapped for the local one on these devices.
