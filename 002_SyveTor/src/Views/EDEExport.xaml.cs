@@ -197,7 +197,7 @@ namespace SyveTor.Views
         private void StartImport(object sender, RoutedEventArgs e)
         {
             // Licensing check
-            if (Licensing.CurrentLicenseType == SolreZo.Gui.BACnetTreeView.LicenseChecker.CSLicenseType.unlicensed)
+            if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
             {
                 System.Windows.MessageBox.Show(SyveTor.StringTables.Resources.FunctionNotLicensedMessage, SyveTor.StringTables.Resources.MainWindow_MenuHelpLicensing_Licensing);
                 return;
