@@ -25,9 +25,9 @@ namespace SyveTor.Views
             // check type of license for text
             if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
             {
-                // License is a trial version
+                // No licence: the demo version
                 this.Demoversion.Visibility = Visibility.Visible;
-                // A trial shows only the demo marker, and every licence holder field is hidden.
+                // Without a licence only the demo marker shows, and every licence holder field is hidden.
                 this.Licensed.Visibility = Visibility.Collapsed;
                 this.CustomerName.Visibility = Visibility.Collapsed;
                 this.CustomerCompany.Visibility = Visibility.Collapsed;

@@ -85,7 +85,7 @@ namespace SyveTor.Views
 
         private void OnCSVExport_Click(object sender, RoutedEventArgs e) 
         {
-            // The free version stops here before the export controller is touched.
+            // Without a licence this stops here before the export controller is touched.
             if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
             {
                 MessageBox.Show(SyveTor.StringTables.Resources.FunctionNotLicensedMessage, SyveTor.StringTables.Resources.MainWindow_MenuHelpLicensing_Licensing);

@@ -88,7 +88,7 @@ namespace SyveTor.Views
 
         private void OnCSVExport_Click(object sender, RoutedEventArgs e)
         {
-            // Demo licenses get a message instead of the export.
+            // Without a licence the user gets a message instead of the export.
             if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
             {
                 MessageBox.Show(StringTables.Resources.FunctionNotLicensedMessage, StringTables.Resources.MainWindow_MenuHelpLicensing_Licensing);

@@ -165,7 +165,7 @@ namespace SyveTor.Views
         /// </summary>
         private void SendButtonAction()
         {
-            // Trial licences cannot send; the user gets a message and nothing is sent.
+            // Without a licence nothing can be sent; the user gets a message and nothing is sent.
             if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
             {
                 MessageBox.Show(StringTables.Resources.FunctionNotLicensedMessage,StringTables.Resources.MainWindow_MenuHelpLicensing_Licensing);

@@ -173,7 +173,7 @@ namespace SyveTor.Views
                         var binding = new Binding(columnDefinition.BindingPath)
                                           {
                                               Mode = columnDefinition.IsReadOnly ? BindingMode.OneWay : BindingMode.TwoWay,
-                                              Converter = columnDefinition.Converter,
+                                              Converter = (IValueConverter)columnDefinition.Converter,
                                               ConverterParameter = columnDefinition.ConverterParameter,
                                           };
                         col = new DataGridTextColumn { Binding = binding };
@@ -184,7 +184,7 @@ namespace SyveTor.Views
                         var binding = new Binding(columnDefinition.BindingPath)
                         {
                             Mode = columnDefinition.IsReadOnly ? BindingMode.OneWay : BindingMode.TwoWay,
-                            Converter = columnDefinition.Converter,
+                            Converter = (IValueConverter)columnDefinition.Converter,
                             ConverterParameter = columnDefinition.ConverterParameter,
                         };
                         col = new DataGridCheckBoxColumn { Binding = binding };
@@ -195,7 +195,7 @@ namespace SyveTor.Views
                         var binding = new Binding(columnDefinition.BindingPath)
                         {
                             Mode = columnDefinition.IsReadOnly ? BindingMode.OneWay : BindingMode.TwoWay,
-                            Converter = columnDefinition.Converter,
+                            Converter = (IValueConverter)columnDefinition.Converter,
                             ConverterParameter = columnDefinition.ConverterParameter,
                         };
                         col = new DataGridComboBoxColumn { SelectedItemBinding = binding };
@@ -206,7 +206,7 @@ namespace SyveTor.Views
                         var binding = new Binding(columnDefinition.BindingPath)
                         {
                             Mode = columnDefinition.IsReadOnly ? BindingMode.OneWay : BindingMode.TwoWay,
-                            Converter = columnDefinition.Converter,
+                            Converter = (IValueConverter)columnDefinition.Converter,
                             ConverterParameter = columnDefinition.ConverterParameter,
                         };
                         col = new DataGridHyperlinkColumn { Binding = binding };

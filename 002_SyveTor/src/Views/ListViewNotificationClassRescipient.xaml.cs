@@ -443,7 +443,7 @@ namespace SyveTor.Views
                 if (Licensing.CurrentLicenseType == Licensing.LicenseType.None)
                 {
                     // The header checkbox is two-state, so IsChecked always has a value here.
-                    // Unchecking is still allowed on a free license, so the reset above does not
+                    // Unchecking is still allowed without a licence, so the reset above does not
                     // show the message twice.
                     if (isSelectedCheck.IsChecked.Value)
                     {
