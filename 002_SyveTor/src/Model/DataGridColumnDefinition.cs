@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Windows.Data;
 
 namespace SyveTor.Model
 {
@@ -56,7 +55,10 @@ namespace SyveTor.Model
         /// </summary>
         public string SortMemberPath { get; set; }
 
-        public IValueConverter Converter { get; set; }
+        /// <summary>
+        /// The cells' IValueConverter; held as object so that the list controllers load without WPF.
+        /// </summary>
+        public object Converter { get; set; }
 
         public object ConverterParameter { get; set; }
 

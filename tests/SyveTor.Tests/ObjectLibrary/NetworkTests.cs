@@ -160,8 +160,8 @@ namespace SyveTor.Tests.ObjectLibrary
             Assert.True(dev.Backup(Path.Combine(backup, "Device_100"), "pw"));
             Assert.Equal(eBackupRestoreSteps.eBackupCompleted, steps.Last());
 
-            Assert.True(Tools.ZipFolder(backup, zip, false, string.Empty));
-            Assert.True(Tools.UnzipFolder(zip, restore, string.Empty));
+            Assert.True(SolreZo.BACnet.BACnetObjectLibrary.Tools.ZipFolder(backup, zip, false, string.Empty));
+            Assert.True(SolreZo.BACnet.BACnetObjectLibrary.Tools.UnzipFolder(zip, restore, string.Empty));
             File.WriteAllBytes(Path.Combine(restore, "Device_100", "cfg.bin"), new byte[] { 1, 2, 3 });
             Assert.True(dev.Restore(Path.Combine(restore, "Device_100"), "pw"));
             Assert.Equal(eBackupRestoreSteps.eRestoreComplete, steps.Last());

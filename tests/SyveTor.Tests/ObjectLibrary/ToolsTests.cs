@@ -16,8 +16,8 @@ namespace SyveTor.Tests.ObjectLibrary
             File.WriteAllText(notZip, "settings");
             try
             {
-                Assert.False(Tools.ZipFolder(dir, Path.Combine(dir, "..", "a" + Guid.NewGuid().ToString("N")), false, "secret"));
-                Assert.False(Tools.UnzipFolder(notZip, Path.Combine(dir, "out"), string.Empty));
+                Assert.False(SolreZo.BACnet.BACnetObjectLibrary.Tools.ZipFolder(dir, Path.Combine(dir, "..", "a" + Guid.NewGuid().ToString("N")), false, "secret"));
+                Assert.False(SolreZo.BACnet.BACnetObjectLibrary.Tools.UnzipFolder(notZip, Path.Combine(dir, "out"), string.Empty));
             }
             finally
             {
