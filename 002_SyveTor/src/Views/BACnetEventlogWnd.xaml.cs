@@ -138,6 +138,7 @@ namespace SyveTor.Views
             // Export stays disabled until a read has succeeded.
             _xCSVExportBtn.IsEnabled = false;
             _xBusyIndicator.Visibility = Visibility.Hidden;
+            _xReadRangeFilter.Content = _readRangeFilter;
         }
 
         #endregion Events

@@ -157,6 +157,7 @@ namespace SyveTor.Views
 			// Export stays disabled until a log buffer read finishes successfully.
 			this._xCSVExportBtn.IsEnabled = false;
 			this._xChartControl.Content = _trendlogChart;
+			this._xReadRangeFilter.Content = _readRangeFilter;
 			// hide the busy indicator
 			this._xBusyIndicator.Visibility = Visibility.Hidden;
 

@@ -139,6 +139,7 @@ namespace SyveTor.Views
             // Export stays disabled until a log buffer has been read successfully.
             _xCSVExportBtn.IsEnabled = false;
             _xChartControl.Content = _trendlogChart;
+            _xReadRangeFilter.Content = _readRangeFilter;
             _xBusyIndicator.Visibility = Visibility.Hidden;
             // The chart tab stays hidden until a read produces chart points.
             _xTabChart.Visibility = Visibility.Hidden;

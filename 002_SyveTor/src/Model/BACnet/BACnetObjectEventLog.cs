@@ -496,7 +496,7 @@ namespace SyveTor.Model.BACnet
         }
 
         /// <summary>
-        /// Starts an asynchronous read of the whole log buffer. Returns false if the request could
+        /// Starts an asynchronous read of the log buffer's records in the range filter. Returns false if the request could
         /// not be issued. "LogBufferCompleted" is raised exactly once, either immediately on
         /// failure or later from the completion handler.
         /// </summary>
@@ -505,8 +505,7 @@ namespace SyveTor.Model.BACnet
             // The handler must be attached before the request is sent. Otherwise a reply that
             // arrives quickly could be raised before anyone is listening.
             Obj.ReceivedReadRangeComplete += Obj_ReceivedReadRangeComplete;
-            var rangeData = new BACnetReadRangeAllData();
-            var success = Obj.ReadRangeAsync(eBACnetPropertyId.LogBuffer, -1, rangeData);
+            var success = Obj.ReadRangeAsync(eBACnetPropertyId.LogBuffer, -1, rangeFilter);
 
             if (!success)
             {

@@ -284,10 +284,9 @@ namespace SyveTor.Model.BACnet
             // is not missed; the handler detaches itself on completion.
             Obj.ReceivedReadRangeComplete += Obj_ReceivedReadRangeComplete;
 
-            var readAllData = new BACnetReadRangeAllData();
-            // The -1 and the all-data range ask the device for the whole log buffer in one
-            // request, whatever range filter was passed in; the filter argument is not used here.
-            var success = Obj.ReadRangeAsync(eBACnetPropertyId.LogBuffer, -1, readAllData);
+            // The -1 and the range filter (all data when no filter is chosen) ask the device for
+            // the records of the log buffer in one request.
+            var success = Obj.ReadRangeAsync(eBACnetPropertyId.LogBuffer, -1, rangeFilter);
             // When the request cannot be sent, no completion event will come, so the handler is
             // removed here and LogBufferCompleted is still raised, letting the view leave its
             // waiting state on both the failure and success paths.

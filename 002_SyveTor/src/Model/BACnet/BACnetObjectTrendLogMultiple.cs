@@ -432,14 +432,13 @@ namespace SyveTor.Model.BACnet
 
         /// <summary>
         /// Subscribes to the completion event before starting the asynchronous ReadRange on
-        /// LOG_BUFFER, so a quick reply cannot be missed. The request asks for the whole buffer
-        /// with array index -1. Returns false when the request could not be started.
+        /// LOG_BUFFER, so a quick reply cannot be missed. The request asks for the records of the
+        /// range filter with array index -1. Returns false when the request could not be started.
         /// </summary>
         public bool ReadLogBuffer(BACnetReadRangeRange rangeFilter)
         {
             Obj.ReceivedReadRangeComplete += Obj_ReceivedReadRangeComplete;
-            var readRangeAllData = new BACnetReadRangeAllData();
-            var result = Obj.ReadRangeAsync(eBACnetPropertyId.LogBuffer, -1, readRangeAllData);
+            var result = Obj.ReadRangeAsync(eBACnetPropertyId.LogBuffer, -1, rangeFilter);
             // A request that fails to start never raises ReceivedReadRangeComplete. The handler is
             // detached here and LogBufferCompleted is raised so the caller does not wait for a
             // reply that will not come.
