@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text;
 using SyveTor.Model;
 using SyveTor.StringTables;
@@ -187,7 +188,10 @@ namespace SyveTor.Factory.Controller
                     {
                         return 0;
                     }
-                    ReadEdeProperties(obj);
+                    if (BACnetObjectFactory.IsConnected)
+                    {
+                        ReadEdeProperties(obj);
+                    }
                     entries.Add(CreateEntry(device.InstNumber, obj));
                 }
             }
@@ -199,11 +203,12 @@ namespace SyveTor.Factory.Controller
             using (var writer = new StreamWriter(fileName, false, Encoding))
             {
                 var d = Delimiter;
+                var project = CurrentProject != null ? GetProjectNameAndAuthor() : new[] { string.Empty, string.Empty };
                 writer.WriteLine("# Proposal_Engineering-Data-Exchange - B.I.G.-EU");
-                writer.WriteLine("PROJECT_NAME" + d + (CurrentProject != null ? CurrentProject.ProjectName : string.Empty));
+                writer.WriteLine("PROJECT_NAME" + d + project[0]);
                 writer.WriteLine("VERSION_OF_REFERENCEFILE" + d + "1");
                 writer.WriteLine("TIMESTAMP_OF_LAST_CHANGE" + d + DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-                writer.WriteLine("AUTHOR_OF_LAST_CHANGE" + d + (CurrentProject != null ? CurrentProject.EditingPerson : string.Empty));
+                writer.WriteLine("AUTHOR_OF_LAST_CHANGE" + d + project[1]);
                 writer.WriteLine("VERSION_OF_LAYOUT" + d + "2.2");
                 writer.WriteLine("#mandatory" + string.Concat(Enumerable.Repeat(d + "mandatory", 4)) + string.Concat(Enumerable.Repeat(d + "optional", 11)));
                 writer.WriteLine(string.Join(d, "# keyname", "device obj.-instance", "object-name", "object-type", "object-instance", "description",
@@ -219,15 +224,20 @@ namespace SyveTor.Factory.Controller
         }
 
         /// <summary>
+        /// Kept apart so that the project's class is loaded only when there is a project.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string[] GetProjectNameAndAuthor()
+        {
+            return new[] { CurrentProject.ProjectName, CurrentProject.EditingPerson };
+        }
+
+        /// <summary>
         /// One request for all EDE properties; a device that refuses it gets one request each.
         /// Properties the object lacks just stay empty.
         /// </summary>
         private void ReadEdeProperties(BACnetObject obj)
         {
-            if (!BACnetObjectFactory.IsConnected)
-            {
-                return;
-            }
             int waitTurns = CurrentProject.ApduWaitTurns;
             var calls = EdePropertyIds.Select(id => new ReadPropertyCall(obj, (BACnetPropertyId)id)).ToList();
             if (!obj.ReadPropertyMultiple(calls, waitTurns))
