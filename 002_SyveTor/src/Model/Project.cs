@@ -120,7 +120,7 @@ namespace SyveTor.Model
             if (!File.Exists(projectFilePath))
             {
               // show open file dialog
-              OpenFileDialog();
+              projectFilePath = OpenFileDialog();
             }
           }
         }
@@ -1075,10 +1075,10 @@ namespace SyveTor.Model
             xAttForeignDeviceRegTimeout.Value = val;
           }
         }
-
-        xDocOpen.Save(ProjectFileTempPath);
-        IsLoadingFile = false;
       }
+
+      xDocOpen.Save(ProjectFileTempPath);
+      IsLoadingFile = false;
     }
     
     public void SaveProjectDetails(string savingFileName)

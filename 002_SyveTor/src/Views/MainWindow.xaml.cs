@@ -211,10 +211,9 @@ namespace SyveTor.Views
     {
       var border = new Thickness(0d);
 
-      // AssemblyName.ToString() gives the full display name, not just the simple name, so the pack
-      // URI holds the whole assembly identity.
+      // The pack URI names the assembly by its simple name.
       var imagePath = "pack://application:,,,/" +
-                      Assembly.GetExecutingAssembly().GetName() +
+                      Assembly.GetExecutingAssembly().GetName().Name +
                       ";component/Resources/Grippoints_horizontal.png";
 
       var iconSource = new BitmapImage(new Uri(imagePath));
@@ -613,7 +612,7 @@ namespace SyveTor.Views
         var imgSource = new BitmapImage();
         imgSource.BeginInit();
         imgSource.UriSource = new Uri("pack://application:,,,/" +
-                                      Assembly.GetExecutingAssembly().GetName() +
+                                      Assembly.GetExecutingAssembly().GetName().Name +
                                       ";component/Resources/sellario-logo-final-rgb.tif");
         imgSource.EndInit();
 
