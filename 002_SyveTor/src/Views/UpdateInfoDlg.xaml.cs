@@ -570,6 +570,7 @@ namespace SyveTor.Views
             {
                 acc.Error += AccError;
                 acc.Processing += AccProcessing;
+                acc.Progress += AccProgress;
 
                 ActionText = DialogsText.UPDATE_SEARCH;
                 IsWorking = true;
@@ -629,6 +630,7 @@ namespace SyveTor.Views
                 }
                 acc.Error -= AccError;
                 acc.Processing -= AccProcessing;
+                acc.Progress -= AccProgress;
             }
         }
 

@@ -787,7 +787,7 @@ namespace SyveTor.Factory.Controller
                             deviceIndex++;
                             this.BackupDeviceNumberAndTotalForDisplay = Resources.DeviceTreeControllerBACnet_DoRestore_Device_ + deviceIndex + Resources.Slash + deviceCount;
                             this.BackupDeviceName = Resources.DeviceTreeControllerBACnet_DoRestore_Device_ + dev.DeviceName + Resources.Slash + Resources.DeviceTreeControllerBACnet_DoRestore_Instance_number__ + dev.InstNumber + @" ";
-                            this.BackupDeviceProgressText = Resources.DeviceTreeControllerBACnet_DoRestore_Restore_in_progress__Device_ + deviceIndex + Resources.DeviceTreeControllerBACnet_DoBackup__ + this.SelectedBackupRestoreDevices.Count + Resources.DeviceTreeControllerBACnet_DoBackup__;
+                            this.BackupDeviceProgressText = Resources.DeviceTreeControllerBACnet_DoRestore_Restore_in_progress__Device_ + deviceIndex + Resources.DeviceTreeControllerBACnet_DoBackup__ + deviceCount + Resources.DeviceTreeControllerBACnet_DoBackup__;
                             this.DoRestoreDevice(dir, dev);
                             this.BackupProgressAllDevices += oneDevPercent;
                         }
@@ -954,7 +954,7 @@ namespace SyveTor.Factory.Controller
                     deviceIndex++;
                     this.BackupDeviceNumberAndTotalForDisplay = Resources.DeviceTreeControllerBACnet_DoRestore_Device_ + deviceIndex + " / " + deviceCount;
                     this.BackupDeviceName = Resources.DeviceTreeControllerBACnet_DoRestore_Device_ + dev.DeviceName + Resources.Slash + Resources.DeviceTreeControllerBACnet_DoRestore_Instance_number__ + dev.InstNumber + @" ";
-                    this.BackupDeviceProgressText = Resources.DeviceTreeControllerBACnet_DoBackup_Backup_in_progress__Device_ + deviceIndex + Resources.DeviceTreeControllerBACnet_DoBackup__ + this.SelectedBackupRestoreDevices.Count + Resources.DeviceTreeControllerBACnet_DoBackup__;
+                    this.BackupDeviceProgressText = Resources.DeviceTreeControllerBACnet_DoBackup_Backup_in_progress__Device_ + deviceIndex + Resources.DeviceTreeControllerBACnet_DoBackup__ + deviceCount + Resources.DeviceTreeControllerBACnet_DoBackup__;
 
                     // Devices without a device instance are skipped and do not advance the overall
                     // progress bar.
