@@ -24,10 +24,10 @@ namespace SyveTor.Views
 
         private static void OnDataSourceChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            BACnetEditTimeValueEntry value = o as BACnetEditTimeValueEntry;
+            EditSearchByIpAddress value = o as EditSearchByIpAddress;
             if (value != null)
             {
-                value.SetDataSource();
+                value.DataContext = value.DataSource;
             }
         }
 

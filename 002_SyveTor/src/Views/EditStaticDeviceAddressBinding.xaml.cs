@@ -32,9 +32,9 @@ namespace SyveTor.Views
 
 		private static void OnDataSourceChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
 		{
-			var view = o as BACnetEditTimeValueEntry;
+			var view = o as EditStaticDeviceAddressBinding;
 			if (view != null)
-				view.SetDataSource();
+				view.DataContext = view.DataSource;
 		}
 
 		public DetailViewControllerEditStaticDeviceAddressBinding DataSource
