@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using SolreZo.BACnet.BACnetBaseLibrary;
+using SolreZo.BACnet.BACnetObjectLibrary;
+using SyveTor.Model.BACnet;
+using Xunit;
+using LibObject = SolreZo.BACnet.BACnetObjectLibrary.BACnetObject;
+
+namespace SyveTor.Tests.App
+{
+    /// <summary>
+    /// Jobs 13-20 (devices and objects): the logs' reads run through their models on the stand-in's
+    /// network. Opening a device and reading or sending properties (objects, schedules, calendars,
+    /// proprietary ones) go through Project (wait turns), the detail view controllers load WPF
+    /// types, and the log windows and CSV exports show WPF message boxes: those have no test here.
+    /// </summary>
+    [Collection("BACnetStack")]
+    public class ObjectJobsTests : IDisposable
+    {
+        private const string Network =
+            @"<network>
+  <device instance='100' mac='7F000001BAC0' vendor='7'>
+    <object type='8' instance='100'><property id='77' type='7'>""Boiler room""</property></object>
+    <object type='20' instance='1'>
+      <record seq='1' time='2026-12-14T10:00:00' type='2'>60.5</record>
+      <record seq='2' time='2026-12-14T10:15:00' type='2'>61.0</record>
+      <record seq='3' time='2026-12-14T10:30:00' type='2'>61.5</record>
+    </object>
+    <object type='25' instance='1'>
+      <record seq='7' time='2026-12-14T09:00:00' status='0'/>
+      <record seq='8' time='2026-12-14T09:05:00' objectType='0' objectInstance='1' from='0' to='3' eventType='5' notificationClass='1'>Flow high</record>
+    </object>
+  </device>
+</network>";
+
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "SyveTorJobs" + Guid.NewGuid().ToString("N"));
+
+        public ObjectJobsTests()
+        {
+            Directory.CreateDirectory(_dir);
+            File.WriteAllText(Path.Combine(_dir, "net.xml"), Network);
+            File.WriteAllText(Path.Combine(_dir, "stack.ini"), "network_file=net.xml\n");
+            Assert.True(BACnetObjectFactory.ConnectClient(4000, 7, "Test", Path.Combine(_dir, "stack.ini"), "", "", "SyveTor",
+                                                          "", "", "", BACnetApduProperties.Default));
+        }
+
+        public void Dispose()
+        {
+            BACnetObjectFactory.CloseClient();
+            Directory.Delete(_dir, true);
+        }
+
+        private static LibObject Object(eBACnetObjectType type)
+        {
+            var device = new BACnetDeviceInstance
+                {
+                    InstNumber = 100,
+                    Addr = BACnetObjectFactory.CreateBACnetAddress(new IPEndPoint(IPAddress.Loopback, 47808), 0)
+                };
+            return (LibObject) device.CreateNewBaseObject(new BACnetObjectId(type, 1));
+        }
+
+        /// <summary>
+        /// Waits for the model's "LogBufferCompleted" after the read has been started.
+        /// </summary>
+        private static void ReadLog(SyveTor.Model.BACnet.BACnetObject log, Func<bool> startRead)
+        {
+            var done = false;
+            log.PropertyChanged += (s, e) => done |= e.PropertyName == "LogBufferCompleted";
+            Assert.True(startRead());
+            Assert.True(SpinWait.SpinUntil(() => done, 5000));
+        }
+
+        /// <summary>
+        /// Job 18: the trend log window reads the records of the range its filter chose.
+        /// </summary>
+        [Fact]
+        public void TrendLogReadsTheRangeOfTheFilter()
+        {
+            var log = new BACnetObjectTrendLog(Object(eBACnetObjectType.Trendlog), null, true);
+            ReadLog(log, () => log.ReadTrendLog(new BACnetReadRangeByPosition(2, 2)));
+            Assert.Equal(new[] { 61f, 61.5f }, log.LogBuffer.Value.Cast<BACnetLogRecordReal>().Select(r => r.Value));
+
+            ReadLog(log, () => log.ReadTrendLog(new BACnetReadRangeAllData()));
+            Assert.Equal(3, log.LogBuffer.Value.Count);
+        }
+
+        /// <summary>
+        /// Job 20: the event log window reads the records from the sequence number on.
+        /// </summary>
+        [Fact]
+        public void EventLogReadsFromTheSequenceNumber()
+        {
+            var log = new BACnetObjectEventLog(Object(eBACnetObjectType.Eventlog), null, true);
+            ReadLog(log, () => log.ReadLogBuffer(new BACnetReadRangeBySequenceNum(5, 8)));
+            Assert.Contains("Flow high", log.LogBuffer.Value.Single().EPICString);
+        }
+    }
+}
