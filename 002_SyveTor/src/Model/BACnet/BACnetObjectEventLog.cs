@@ -496,9 +496,9 @@ namespace SyveTor.Model.BACnet
         }
 
         /// <summary>
-        /// Starts an asynchronous read of the log buffer's records in the range filter. Returns false if the request could
-        /// not be issued. "LogBufferCompleted" is raised exactly once, either immediately on
-        /// failure or later from the completion handler.
+        /// Starts an asynchronous read of the log buffer's records in the range filter. Returns
+        /// false if the request could not be issued. "LogBufferCompleted" is raised exactly once,
+        /// either immediately on failure or later from the completion handler.
         /// </summary>
         public bool ReadLogBuffer(BACnetReadRangeRange rangeFilter)
         {
