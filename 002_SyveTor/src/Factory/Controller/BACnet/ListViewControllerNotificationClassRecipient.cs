@@ -150,7 +150,7 @@ namespace SyveTor.Factory.Controller.BACnet {
                 set {
                     if (_deviceName == value) return;
                     _deviceName = value;
-                    NotifyPropertyChanged(ColumnNameDeviceDescription);
+                    NotifyPropertyChanged(ColumnNameDeviceName);
                 }
             }
 
