@@ -317,9 +317,11 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             if (callbacks.Item1 == null)
                 return;
             var propId = (BACnetPropertyId)(int)pDataPoint->propertyId;
-            BACnetPropertyBase prop = status != tagBACNET_STATUS.BACNET_STATUS_OK ? null :
-                BACnetConverter.InitializeBACnetPropertyBase((BACnetObjectType)(int)pDataPoint->objectId.type, propId, pContents, pDataPoint->arrayIndex);
-            callbacks.Item1(prop, prop == null ? ErrorReply("ClientDataPointValueCallback", status, pError) : null, bPolled != 0);
+            var objType = (BACnetObjectType)(int)pDataPoint->objectId.type;
+            // A failed update still names its property, so the object reports the error with it.
+            BACnetPropertyBase prop = status != tagBACNET_STATUS.BACNET_STATUS_OK ? new BACnetPropertyBase(BACnetConverter.GetPropertyDescription(objType, propId), null, objType, null) :
+                BACnetConverter.InitializeBACnetPropertyBase(objType, propId, pContents, pDataPoint->arrayIndex);
+            callbacks.Item1(prop, prop == null || status != tagBACNET_STATUS.BACNET_STATUS_OK ? ErrorReply("ClientDataPointValueCallback", status, pError) : null, bPolled != 0);
         }
         #endregion
 
