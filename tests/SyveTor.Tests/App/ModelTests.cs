@@ -100,12 +100,28 @@ namespace SyveTor.Tests.App
             Assert.Equal("\"Vendor\"", obj.ProprietaryProperties[600].ValueAsString);
         }
 
+        /// <summary>
+        /// The priority array shows one row per level, keyed 1 to 16, and makes the present value
+        /// commandable.
+        /// </summary>
+        [Fact]
+        public void PriorityArrayShowsOneRowPerLevel()
+        {
+            var obj = new BACnetObjectAnalogOutput(Connect(1, 4, "1").CreateNewBaseObject(new BACnetObjectId(eBACnetObjectType.AnalogOutput, 1)), null, false);
+            Assert.True(obj.RegisterDatapoint(eBACnetPropertyId.PriorityArray, true, 0, 0));
+            Assert.True(SpinWait.SpinUntil(() => obj.PriorityArray.ItemsSource != null, 5000));
+            Assert.Equal(new[] { "8=5.5" }, obj.PriorityArray.ItemsSource.Where(r => r.Value != "").Select(r => r.Key + "=" + r.Value));
+            Assert.Equal(16, obj.PriorityArray.ItemsSource.Last().Key);
+            Assert.True(obj.PresentValue.IsCommandable);
+        }
+
         private BACnetDeviceInstance Connect(int type, int dataType, string value)
         {
             File.WriteAllText(Path.Combine(_dir, "net.xml"), string.Format(
                 "<network><device instance='100' mac='7F000001BAC0' vendor='7'><object type='{0}' instance='1'>"
                 + "<property id='77' type='7'>\"Boiler\"</property><property id='85' type='{1}'>{2}</property>"
-                + "<property id='111' type='8'>{{F,T,F,F}}</property><property id='600' type='7'>\"Vendor\"</property></object></device></network>", type, dataType, value));
+                + "<property id='111' type='8'>{{F,T,F,F}}</property><property id='600' type='7'>\"Vendor\"</property>"
+                + "<property id='87' type='4' array='true'>{{NULL,NULL,NULL,NULL,NULL,NULL,NULL,5.5,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL}}</property></object></device></network>", type, dataType, value));
             File.WriteAllText(Path.Combine(_dir, "stack.ini"), "network_file=net.xml\n");
             Assert.True(BACnetObjectFactory.ConnectClient(4000, 7, "Test", Path.Combine(_dir, "stack.ini"), "", "", "SyveTor",
                                                           "", "", "", BACnetApduProperties.Default));
