@@ -1218,6 +1218,7 @@ namespace SyveTor.Model
       var xDocOpen = XDocument.Load(ProjectFileTempPath);
 
       var xNode = xDocOpen.Descendants("Devices").FirstOrDefault();
+      var xDevicesList = xDocOpen.Descendants("DevicesList").FirstOrDefault();
       if (xNode != null)
       {
         xNode.RemoveNodes();
@@ -1227,10 +1228,17 @@ namespace SyveTor.Model
             new XAttribute("InstNumber", dvc.InstNumber),
             new XAttribute("IPAdr", dvc.DeviceAddress),
             new XAttribute("NetNumber", dvc.NetworkNumber)));
+          // an entry per device in DevicesList, which SaveDeviceListDevice fills below
+          if (xDevicesList != null && xDevicesList.Elements("Device").All(d => (string)d.Attribute("id") != dvc.InstNumber.ToString(CultureInfo.InvariantCulture)))
+            xDevicesList.Add(new XElement("Device", new XAttribute("id", dvc.InstNumber),
+              new XAttribute("showInDeviceList", dvc.ShowInDeviceList), new XAttribute("backupPw", Encrypt(string.Empty))));
         }
       }
 
       xDocOpen.Save(ProjectFileTempPath);
+
+      foreach (var dvc in CurrentDeviceTreeController.Devices)
+        SaveDeviceListDevice(dvc.InstNumber, dvc.ShowInDeviceList, dvc.BackupPassword);
     }
 
     public void SaveQuickViewList()
@@ -1986,6 +1994,8 @@ namespace SyveTor.Model
       SaveProjectDetails(save);
       SaveDeviceList();
       SaveQuickViewList();
+      SaveEventNotificationListSettings();
+      SaveStaticDeviceAddressBindingList();
       File.Copy(ProjectFileTempPath, save, true);
       IsDefaultProject = false;
       ProjectFilePath = save;

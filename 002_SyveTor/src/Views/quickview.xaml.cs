@@ -168,8 +168,8 @@ namespace SyveTor.Views
         {
             // Runs on the UI thread. It clears _bw and unticks the Select All box once the removal
             // has finished.
-            _bw.DoWork -= BwDoLoadQuickView;
-            _bw.RunWorkerCompleted -= BwLoadQuickViewCompleted;
+            ((BackgroundWorker) sender).DoWork -= BwDoRemoveSelectedItems;
+            ((BackgroundWorker) sender).RunWorkerCompleted -= BwRemoveSelectedItemsCompleted;
             _bw = null;
             ckAll.IsChecked = false;
         }
@@ -251,8 +251,8 @@ namespace SyveTor.Views
         {
             // The handlers are detached and the reference is cleared so OnClosing does not try to
             // cancel a worker that has already finished.
-            _bw.DoWork -= BwDoLoadQuickView;
-            _bw.RunWorkerCompleted -= BwLoadQuickViewCompleted;
+            ((BackgroundWorker) sender).DoWork -= BwDoLoadQuickView;
+            ((BackgroundWorker) sender).RunWorkerCompleted -= BwLoadQuickViewCompleted;
             _bw = null;
         }
 
