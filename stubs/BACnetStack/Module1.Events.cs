@@ -130,7 +130,7 @@ public static unsafe partial class Module1
         lock (c.DataPoints)
             if (!c.DataPoints.TryGetValue((IntPtr)dp, out point))
                 return;
-        SimDevice dev = _network.Find(dp->deviceInstance);
+        SimDevice dev = Route(dp->deviceInstance);
         Answer(null, m =>
         {
             if (dev == null || dev.IsSilent)

@@ -33,6 +33,7 @@ public static unsafe partial class Module1
     static readonly HashSet<IntPtr> _pending = new HashSet<IntPtr>();
     static readonly HashSet<IntPtr> _stackBlocks = new HashSet<IntPtr>();
     static uint _timeout = 3000, _retries = 3;
+    static readonly Dictionary<uint, Tuple<ushort, byte[]>> _bindings = new Dictionary<uint, Tuple<ushort, byte[]>>();
 
     #region Stack and customers
     /// <summary>
@@ -61,6 +62,8 @@ public static unsafe partial class Module1
         }
         lock (_descriptions)
             _descriptions.Clear();
+        lock (_bindings)
+            _bindings.Clear();
         return tagBACNET_STATUS.BACNET_STATUS_OK;
     }
 
@@ -207,9 +210,9 @@ public static unsafe partial class Module1
             return tagBACNET_STATUS.BACNET_STATUS_NOT_INITIALIZED;
         lock (_pending)
             _pending.Add((IntPtr)hTransaction);
+        SimDevice dev = Route(deviceInstance);
         Post(() =>
         {
-            SimDevice dev = _network.Find(deviceInstance);
             if (dev != null && !dev.IsSilent)
                 Answer(hTransaction, m => answer(dev, m));
             else
@@ -220,6 +223,33 @@ public static unsafe partial class Module1
             }
         });
         return tagBACNET_STATUS.BACNET_STATUS_OK;
+    }
+
+    /// <summary>
+    /// Binds a device instance to an address (a static binding): requests to the instance then go
+    /// to that address, and the device there answers them.
+    /// </summary>
+    public static tagBACNET_STATUS BACnetAddStaticDeviceAddressBinding(uint deviceInstance, tagBACNET_ADDRESS* address)
+    {
+        var mac = new byte[Math.Min((int)address->len, 8)];
+        for (int i = 0; i < mac.Length; i++)
+            mac[i] = address->adr[i];
+        lock (_bindings)
+            _bindings[deviceInstance] = Tuple.Create(address->net, mac);
+        return tagBACNET_STATUS.BACNET_STATUS_OK;
+    }
+
+    /// <summary>
+    /// The device that a request to the instance reaches: the one at the instance's bound address,
+    /// else the one of that instance.
+    /// </summary>
+    static SimDevice Route(uint deviceInstance)
+    {
+        Tuple<ushort, byte[]> address;
+        lock (_bindings)
+            if (!_bindings.TryGetValue(deviceInstance, out address))
+                return _network.Find(deviceInstance);
+        return _network.Devices.Find(d => d.Net == address.Item1 && d.Mac.SequenceEqual(address.Item2));
     }
 
     static tagBACNET_ERROR* Error(List<IntPtr> memory, int errorType, int errorClass, int errorCode)

@@ -22,8 +22,11 @@ internal class SimDevice
         get { return DateTime.UtcNow < SilentUntil; }
     }
 
+    /// <summary>
+    /// The object; the device object also under the wildcard instance 4194303 (ASHRAE 135 12.11.1).
+    /// </summary>
     public SimObject Find(int type, uint instance)
     {
-        return Objects.Find(o => o.Type == type && o.Instance == instance);
+        return Objects.Find(o => o.Type == type && (o.Instance == instance || type == 8 && instance == 4194303 && o.Instance == Instance));
     }
 }

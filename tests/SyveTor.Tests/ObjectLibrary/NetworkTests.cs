@@ -106,6 +106,23 @@ namespace SyveTor.Tests.ObjectLibrary
         }
 
         [Fact]
+        public void WildcardDeviceAtAnAddressAnswersAsTheDeviceThere()
+        {
+            SolreZo.BACnet.CliBACnetWrapper.BACnetClient.ClientGlobalTimingParameters =
+                new SolreZo.BACnet.CliBACnetWrapper.BACnetClientGlobalCommTimingParameters { Timeout = 100, RetryCount = 0, SegmentTimeout = 100 };
+            var dev = new BACnetDeviceInstance { InstNumber = 4194303, Addr = Boiler().Addr };
+            Assert.True(dev.LoadDeviceObject());
+            var devObj = (BACnetObject) dev[dev.DeviceObjectId];
+            Assert.Equal("Boiler room", devObj.ObjectName);
+            Assert.True(devObj.ReadProperty((int) eBACnetPropertyId.ObjectIdentifier));
+            Assert.Equal(new[] { Boiler().DeviceObjectId }, Prop(devObj, eBACnetPropertyId.ObjectIdentifier).DataToObjectList);
+
+            var nobody = new BACnetDeviceInstance { InstNumber = 4194303, Addr = BACnetObjectFactory.CreateBACnetAddress(new IPEndPoint(IPAddress.Loopback, 47900), 0) };
+            Assert.False(nobody.LoadDeviceObject());
+            Assert.Equal(eBACnetStatus.Timeout, ((BACnetObject) nobody[nobody.DeviceObjectId]).LastError.Status);
+        }
+
+        [Fact]
         public void WrittenValueReadsBackAndUnknownPropertyFails()
         {
             var av = Boiler().CreateNewBaseObject(FlowTemperature);

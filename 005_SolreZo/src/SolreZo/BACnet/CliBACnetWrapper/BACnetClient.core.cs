@@ -162,6 +162,22 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             };
         }
 
+        /// <summary>
+        /// The device's instance, once the stack has bound it to the device's address where it
+        /// has one (a static binding), so that the request goes to that address.
+        /// </summary>
+        static uint Bound(BACnetDeviceInstanceBase device)
+        {
+            if (device.Addr.len > 0 && device.Addr.adr != null)
+            {
+                tagBACNET_ADDRESS addr = new tagBACNET_ADDRESS { net = device.Addr.net, len = (byte)Math.Min(Math.Min((int)device.Addr.len, device.Addr.adr.Length), 8) };
+                for (int i = 0; i < addr.len; i++)
+                    addr.adr[i] = device.Addr.adr[i];
+                Module1.BACnetAddStaticDeviceAddressBinding(device.InstNumber, &addr);
+            }
+            return device.InstNumber;
+        }
+
         static tagBACNET_OBJECT_ID NativeId(BACnetObjectId objId)
         {
             tagBACNET_OBJECT_ID id;
@@ -182,7 +198,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         #region ### PROPERTIES ###
         public static IntPtr ReadProperty(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, BACnetObjectId objId, int propId, int arrayIndex)
         {
-            return Send(invokeId, caller, "ReadProperty", id => Module1.BACnetReadProperty(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, NativeId(objId), (tagBACNET_PROPERTY_ID)propId, arrayIndex, _procReadPropertyComplete));
+            return Send(invokeId, caller, "ReadProperty", id => Module1.BACnetReadProperty(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), NativeId(objId), (tagBACNET_PROPERTY_ID)propId, arrayIndex, _procReadPropertyComplete));
         }
 
         static readonly BACnetReadPropertyComplete _procReadPropertyComplete = ProcReadPropertyComplete;
@@ -227,7 +243,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                 fixed (tagBACNET_OBJECT_ID* pObjectIds = objectIds)
                 fixed (tagBACNET_PROPERTY_ID* pPropertyIds = propertyIds)
                 fixed (int* pIndexes = indexes)
-                    return Module1.BACnetReadPropertyMultiple(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, count, pObjectIds, pPropertyIds, pIndexes, _procReadPropertyMultipleComplete);
+                    return Module1.BACnetReadPropertyMultiple(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), count, pObjectIds, pPropertyIds, pIndexes, _procReadPropertyMultipleComplete);
             });
         }
 
@@ -309,7 +325,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                 return new IntPtr(-1);
             }
             tagBACNET_PROPERTY_CONTENTS* pCont = &cont;
-            IntPtr ret = Send(invokeId, caller, "WriteProperty", id => Module1.BACnetWriteProperty(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, NativeId(objId), (tagBACNET_PROPERTY_ID)(int)prop.PropertyId, index, (uint)writePrio, pCont, _procWritePropertyComplete));
+            IntPtr ret = Send(invokeId, caller, "WriteProperty", id => Module1.BACnetWriteProperty(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), NativeId(objId), (tagBACNET_PROPERTY_ID)(int)prop.PropertyId, index, (uint)writePrio, pCont, _procWritePropertyComplete));
             BACnetConverter.ClearPropertyContents(&cont);
             return ret;
         }
@@ -369,7 +385,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                 referenceTime = OADateOf(((BACnetReadRangeByTimeRange)range).BeginTime, DateTime.MinValue);
                 endTime = OADateOf(((BACnetReadRangeByTimeRange)range).EndTime, DateTime.MaxValue);
             }
-            return Send(invokeId, caller, "ReadRange", id => Module1.BACnetReadRange(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, NativeId(objId), (tagBACNET_PROPERTY_ID)(int)propId, arrayIndex, (int)range.RangeType, reference, referenceTime, endTime, count, _procReadRangeComplete));
+            return Send(invokeId, caller, "ReadRange", id => Module1.BACnetReadRange(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), NativeId(objId), (tagBACNET_PROPERTY_ID)(int)propId, arrayIndex, (int)range.RangeType, reference, referenceTime, endTime, count, _procReadRangeComplete));
         }
 
         /// <summary>

@@ -17,13 +17,13 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         /// </summary>
         public static IntPtr SubscribeCOV(IntPtr invokeId, IBACnetClientCaller caller, [MarshalAs(UnmanagedType.U1)] bool subscribe, BACnetObjectBase obj, [MarshalAs(UnmanagedType.U1)] bool issueConfirmed, uint lifetime)
         {
-            return Subscribe(invokeId, caller, subscribe, obj, BACnetPropertyId.Undefined, -1, "SubscribeCOV", id => Module1.BACnetSubscribeCOV(TheClient._customerHandle.ToPointer(), id.ToPointer(), obj.Device.InstNumber, NativeId(obj.ObjectId), _covProcessId, (byte)(subscribe ? 0 : 1), (byte)(issueConfirmed ? 1 : 0), lifetime,
+            return Subscribe(invokeId, caller, subscribe, obj, BACnetPropertyId.Undefined, -1, "SubscribeCOV", id => Module1.BACnetSubscribeCOV(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(obj.Device), NativeId(obj.ObjectId), _covProcessId, (byte)(subscribe ? 0 : 1), (byte)(issueConfirmed ? 1 : 0), lifetime,
                 SimpleAck("SubscribeCOV", (c, i, status, err) => c.ReceiveSimpleAckCovComplete(i, subscribe, status, err))));
         }
 
         public static IntPtr SubscribeCOVProperty(IntPtr invokeId, IBACnetClientCaller caller, [MarshalAs(UnmanagedType.U1)] bool subscribe, BACnetObjectBase obj, [MarshalAs(UnmanagedType.U1)] bool issueConfirmed, uint lifetime, BACnetPropertyId propId, int arrayIndex, double? increment)
         {
-            return Subscribe(invokeId, caller, subscribe, obj, propId, arrayIndex, "SubscribeCOVProperty", id => Module1.BACnetSubscribeCOVProperty(TheClient._customerHandle.ToPointer(), id.ToPointer(), obj.Device.InstNumber, NativeId(obj.ObjectId), _covProcessId, (byte)(subscribe ? 0 : 1), (byte)(issueConfirmed ? 1 : 0), lifetime, (tagBACNET_PROPERTY_ID)(int)propId, arrayIndex, (float)increment.GetValueOrDefault(), (byte)(increment.HasValue ? 1 : 0),
+            return Subscribe(invokeId, caller, subscribe, obj, propId, arrayIndex, "SubscribeCOVProperty", id => Module1.BACnetSubscribeCOVProperty(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(obj.Device), NativeId(obj.ObjectId), _covProcessId, (byte)(subscribe ? 0 : 1), (byte)(issueConfirmed ? 1 : 0), lifetime, (tagBACNET_PROPERTY_ID)(int)propId, arrayIndex, (float)increment.GetValueOrDefault(), (byte)(increment.HasValue ? 1 : 0),
                 SimpleAck("SubscribeCOVProperty", (c, i, status, err) => c.ReceiveSimpleAckCovPropertyComplete(i, subscribe, status, err))));
         }
 
@@ -159,7 +159,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             IntPtr id = Send(new IntPtr(-1), null, "AcknowledgeAlarm", i =>
             {
                 tagBACNET_TIME_STAMP eventStamp = eventTs, ackStamp = ackTs;
-                return Module1.BACnetAcknowledgeAlarm(TheClient._customerHandle.ToPointer(), i.ToPointer(), device.InstNumber, (uint)procId, NativeId(objId), toState, &eventStamp, &ackStamp, complete);
+                return Module1.BACnetAcknowledgeAlarm(TheClient._customerHandle.ToPointer(), i.ToPointer(), Bound(device), (uint)procId, NativeId(objId), toState, &eventStamp, &ackStamp, complete);
             });
             if (id.ToInt64() == -1)
                 return false;
@@ -187,7 +187,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool GetAlarmSummary(IBACnetClientCaller caller, BACnetDeviceInstanceBase device)
         {
-            return Send(new IntPtr(-1), caller, "GetAlarmSummary", id => Module1.BACnetGetAlarmSummary(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, (h, status, pInfo, pError) =>
+            return Send(new IntPtr(-1), caller, "GetAlarmSummary", id => Module1.BACnetGetAlarmSummary(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), (h, status, pInfo, pError) =>
             {
                 IBACnetClientCaller c = TakeCaller(new IntPtr(h));
                 ReleaseInvokeId(new IntPtr(h));
@@ -199,7 +199,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool GetEnrollmentSummary(IBACnetClientCaller caller, BACnetDeviceInstanceBase device)
         {
-            return Send(new IntPtr(-1), caller, "GetEnrollmentSummary", id => Module1.BACnetGetEnrollmentSummary(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, (h, status, pInfo, pError) =>
+            return Send(new IntPtr(-1), caller, "GetEnrollmentSummary", id => Module1.BACnetGetEnrollmentSummary(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), (h, status, pInfo, pError) =>
             {
                 IBACnetClientCaller c = TakeCaller(new IntPtr(h));
                 ReleaseInvokeId(new IntPtr(h));
@@ -216,7 +216,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         public static bool GetEventInfo(IBACnetClientCaller caller, BACnetDeviceInstanceBase device)
         {
             string address = device.Addr.adr == null ? string.Empty : BitConverter.ToString(device.Addr.adr, 0, device.Addr.len);
-            return Send(new IntPtr(-1), caller, "GetEventInfo", id => Module1.BACnetGetAlarmSummary(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, (h, status, pInfo, pError) =>
+            return Send(new IntPtr(-1), caller, "GetEventInfo", id => Module1.BACnetGetAlarmSummary(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), (h, status, pInfo, pError) =>
             {
                 IBACnetClientCaller c = TakeCaller(new IntPtr(h));
                 ReleaseInvokeId(new IntPtr(h));
@@ -328,13 +328,13 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         #region ### DEVICE MANAGEMENT ###
         public static IntPtr DeviceCommunicationControl(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, eBACnetDeviceCommControlType devcommctrl, byte[] password, int lengthOfPassword, eBACnetStringType stringtype, int codePage, uint timeout)
         {
-            return Send(invokeId, caller, "DeviceCommunicationControl", id => Module1.BACnetDeviceCommunicationControl(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, timeout, (int)devcommctrl, PasswordOf(password, lengthOfPassword, stringtype, codePage),
+            return Send(invokeId, caller, "DeviceCommunicationControl", id => Module1.BACnetDeviceCommunicationControl(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), timeout, (int)devcommctrl, PasswordOf(password, lengthOfPassword, stringtype, codePage),
                 SimpleAck("DeviceCommunicationControl", (c, i, status, err) => c.ReceiveSimpleAckDeviceCommControlComplete(i, err))));
         }
 
         public static IntPtr ReinitializeDevice(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, eBACnetReinitType reinit, byte[] password, int lengthOfPassword, eBACnetStringType stringtype, int codePage)
         {
-            return Send(invokeId, caller, "ReinitializeDevice", id => Module1.BACnetReinitializeDevice(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, (int)reinit, PasswordOf(password, lengthOfPassword, stringtype, codePage),
+            return Send(invokeId, caller, "ReinitializeDevice", id => Module1.BACnetReinitializeDevice(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), (int)reinit, PasswordOf(password, lengthOfPassword, stringtype, codePage),
                 SimpleAck("ReinitializeDevice", (c, i, status, err) => c.ReceiveSimpleAckReinitDeviceComplete(i, err))));
         }
 
@@ -347,7 +347,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             return Send(invokeId, caller, "SetLifeSafetyOperation", id =>
             {
                 tagBACNET_OBJECT_ID nativeId = NativeId(objId);
-                return Module1.BACnetLifeSafetyOperation(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, _covProcessId, string.Empty, (int)requestedLifeSafetyOperation, obj == null ? null : &nativeId,
+                return Module1.BACnetLifeSafetyOperation(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), _covProcessId, string.Empty, (int)requestedLifeSafetyOperation, obj == null ? null : &nativeId,
                     SimpleAck("SetLifeSafetyOperation", (c, i, status, err) => c.ReceiveSimpleAckLifeSafetyOperationComplete(i, requestedLifeSafetyOperation, objId, status, err)));
             });
         }
@@ -431,7 +431,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                 invokeId = GetInvokeId();
             InvokeHelper* hlp = (InvokeHelper*)invokeId.ToPointer();
             hlp->fileAccessMode = accessMethod == eBACnetFileAccessMethod.StreamAccess ? 0 : 1;
-            hlp->deviceInstance = device.InstNumber;
+            hlp->deviceInstance = Bound(device);
             hlp->fileId = NativeId(fileId);
             hlp->filePosition = 0;
             return hlp;
@@ -513,12 +513,12 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         /// </summary>
         public static IntPtr BackupDevice(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, string password, string backupPath)
         {
-            return Send(invokeId, caller, "BackupDevice", id => Module1.BACnetBackupDevice(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, password, backupPath, _procBackupRestoreProgress));
+            return Send(invokeId, caller, "BackupDevice", id => Module1.BACnetBackupDevice(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), password, backupPath, _procBackupRestoreProgress));
         }
 
         public static IntPtr RestoreDevice(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, string password, string backupPath)
         {
-            return Send(invokeId, caller, "RestoreDevice", id => Module1.BACnetRestoreDevice(TheClient._customerHandle.ToPointer(), id.ToPointer(), device.InstNumber, password, backupPath, _procBackupRestoreProgress));
+            return Send(invokeId, caller, "RestoreDevice", id => Module1.BACnetRestoreDevice(TheClient._customerHandle.ToPointer(), id.ToPointer(), Bound(device), password, backupPath, _procBackupRestoreProgress));
         }
 
         static readonly BACnetBackupRestoreProgress _procBackupRestoreProgress = ProcBackupRestoreProgress;
