@@ -329,6 +329,33 @@ public static unsafe partial class Module1
         return 0;
     }
 
+    /// <summary>
+    /// BACnet abort reason of a reply that needs segments the device cannot send.
+    /// </summary>
+    const int AbortSegmentationNotSupported = 4;
+
+    /// <summary>
+    /// True when a device that cannot segment (segmentation 3, none) would have to send a reply
+    /// longer than its max APDU: it then aborts with segmentation-not-supported. A ReadProperty
+    /// reply's header takes 15 bytes; a ReadPropertyMultiple's 3, 7 per object and 4 per result.
+    /// </summary>
+    static bool TooLong(SimDevice dev, int replySize)
+    {
+        return dev.Segmentation == 3 && replySize > dev.MaxApdu;
+    }
+
+    /// <summary>
+    /// Encoded size of the elements: a string its bytes and 3, a double 10, NULL 1, any other
+    /// element (an object identifier, a real, an unsigned...) 5.
+    /// </summary>
+    static int EncodedSize(tagBACNET_PROPERTY_CONTENTS* contents)
+    {
+        int dataType = contents->dataType;
+        return PrintElements(contents).Sum(e => e == "NULL" ? 1
+            : dataType == (int)tagBACNET_DATA_TYPE.BACNET_CHARACTER_STRING ? 3 + System.Text.Encoding.UTF8.GetByteCount(Unquote(e))
+            : dataType == (int)tagBACNET_DATA_TYPE.BACNET_DOUBLE ? 10 : 5);
+    }
+
     public static tagBACNET_STATUS BACnetReadProperty(void* customer, void* hTransaction, uint deviceInstance, tagBACNET_OBJECT_ID objectId, tagBACNET_PROPERTY_ID propertyId, int arrayIndex, BACnetReadPropertyComplete callback)
     {
         return Request(hTransaction, deviceInstance, (dev, m) =>
@@ -337,8 +364,11 @@ public static unsafe partial class Module1
             int errorClass;
             int code = ReadValue(dev, objectId, (int)propertyId, arrayIndex, contents, m, out errorClass);
             tagBACNET_OBJECT_ID id = objectId;
-            callback(hTransaction, code == 0 ? tagBACNET_STATUS.BACNET_STATUS_OK : tagBACNET_STATUS.BACNET_STATUS_BACNET_ERROR, &id, propertyId, arrayIndex,
-                     code == 0 ? contents : null, code == 0 ? null : Error(m, 2, errorClass, code));
+            if (code == 0 && TooLong(dev, 15 + EncodedSize(contents)))
+                callback(hTransaction, tagBACNET_STATUS.BACNET_STATUS_BACNET_ABORT, &id, propertyId, arrayIndex, null, Error(m, 0, AbortSegmentationNotSupported, 0));
+            else
+                callback(hTransaction, code == 0 ? tagBACNET_STATUS.BACNET_STATUS_OK : tagBACNET_STATUS.BACNET_STATUS_BACNET_ERROR, &id, propertyId, arrayIndex,
+                         code == 0 ? contents : null, code == 0 ? null : Error(m, 2, errorClass, code));
         }, status =>
         {
             tagBACNET_OBJECT_ID id = objectId;
@@ -363,6 +393,7 @@ public static unsafe partial class Module1
             var lists = (tagBACNET_READ_RESULT_LIST*)StackAlloc(m, (uint)(objects.Count * sizeof(tagBACNET_READ_RESULT_LIST)));
             result->iNumObjects = objects.Count;
             result->pElements = (int)lists;
+            int size = 3 + 7 * objects.Count;
             for (int k = 0; k < objects.Count; k++)
             {
                 SimObject obj = dev.Find((int)objects[k].type, objects[k].instance);
@@ -385,9 +416,13 @@ public static unsafe partial class Module1
                     results[y].bOk = code == 0 ? 1 : 0;
                     if (code != 0)
                         results[y].error = new tagBACNET_ERROR { errorType = 2, errorClass = errorClass, errorCode = code };
+                    size += 4 + (code == 0 ? EncodedSize(&results[y].contents) : 6);
                 }
             }
-            callback(hTransaction, tagBACNET_STATUS.BACNET_STATUS_OK, result, null);
+            if (TooLong(dev, size))
+                callback(hTransaction, tagBACNET_STATUS.BACNET_STATUS_BACNET_ABORT, null, Error(m, 0, AbortSegmentationNotSupported, 0));
+            else
+                callback(hTransaction, tagBACNET_STATUS.BACNET_STATUS_OK, result, null);
         }, status => callback(hTransaction, status, null, null));
     }
 

@@ -32,6 +32,8 @@ namespace SyveTor.Tests.ObjectLibrary
   </device>
   <device instance='101' mac='7F000001BAC1' vendor='7' />
   <device instance='500' mac='7F000001BAC2' vendor='7' />
+  <device instance='300' mac='7F000001BAC3' maxApdu='50' segmentation='3'><object type='8' instance='300'/><object type='0' instance='1'/><object type='0' instance='2'/>
+    <object type='0' instance='3'/><object type='0' instance='4'/><object type='0' instance='5'/><object type='0' instance='6'/><object type='0' instance='7'/></device>
 </network>";
 
         private static readonly BACnetObjectId ConfigFile = new BACnetObjectId(eBACnetObjectType.File, 1);
@@ -202,6 +204,17 @@ namespace SyveTor.Tests.ObjectLibrary
             Assert.False(dev.Backup(_dir, "pw"));
             Assert.Equal(eBackupRestoreSteps.eBackupCancelled, steps.Last());
             Assert.False(dev.BackupRestoreInProgress);
+        }
+
+        [Fact]
+        public void ObjectListTooLongForUnsegmentedReplyIsReadByIndex()
+        {
+            var dev = new BACnetDeviceInstance { InstNumber = 300 };
+            int progress = 0;
+            dev.ReadObjIdArrayProgress += (s, e) => progress++;
+            var expected = new[] { dev.DeviceObjectId }.Concat(Enumerable.Range(1, 7).Select(i => new BACnetObjectId(eBACnetObjectType.AnalogInput, (uint) i)));
+            Assert.Equal(expected, dev.ReadAllObjectIds());
+            Assert.Equal(8, progress);
         }
     }
 }
