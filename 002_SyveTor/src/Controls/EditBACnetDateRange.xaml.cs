@@ -10,7 +10,7 @@ using SyveTor.StringTables;
 
 namespace SyveTor.Controls
 {
-    public partial class EditBACnetDateRange : Window
+    public partial class EditBACnetDateRange : Window, INotifyPropertyChanged
     {
         /// <summary>
         /// Raw parts of the start date; the "To" fields hold the end date. The getters map
