@@ -58,7 +58,7 @@ namespace SyveTor.Factory.Controller.BACnet
                     ObjectTypes.Add(type, type.ToString());
                     if (reference.ObjectId.type == (BACnetObjectType)type)
                     {
-                        SelectedObjectType = i2;
+                        SelectedObjectType = ObjectTypes.Count - 1;
                     }
                 }
             }
@@ -95,7 +95,7 @@ namespace SyveTor.Factory.Controller.BACnet
                     ObjectTypes.Add(type, type.ToString());
                     if (reference.ObjectId.type == (BACnetObjectType)type)
                     {
-                        SelectedObjectType = i2;
+                        SelectedObjectType = ObjectTypes.Count - 1;
                     }
                 }
             }
