@@ -8,6 +8,11 @@ using Xunit;
 
 namespace SyveTor.Tests.App
 {
+    /// <summary>
+    /// Without a connection the export reads no properties (that would load Project): the tests
+    /// of the stack, which connect, must not run beside these.
+    /// </summary>
+    [Collection("BACnetStack")]
     public class EDEExportControllerTests
     {
         [Fact]
