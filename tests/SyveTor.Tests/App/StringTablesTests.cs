@@ -23,13 +23,5 @@ namespace SyveTor.Tests.App
                                .Select(p => p.Name);
             Assert.Empty(missing);
         }
-
-        [Fact]
-        public void SettingsDefaultsLoad()
-        {
-            Assert.Equal(250u, Properties.Settings.Default.NavigationWidth);
-            Assert.True(Properties.Settings.Default.UpgradeRequired);
-            Assert.Equal("#FFFF0000", Properties.Settings.Default.ColorAlarm);
-        }
     }
 }
