@@ -7,7 +7,6 @@ public struct tagBACNET_LOG_RECORD
     [FieldOffset(0)] public uint sequenceNumber;
     [FieldOffset(4)] public tagBACNET_DATE_TIME timeStamp;
     [FieldOffset(12)] public int logDatumType;
-    [FieldOffset(16)] public double doubleValue;
     [FieldOffset(16)] public float realValue;
     [FieldOffset(16)] public uint unsignedValue;
     [FieldOffset(16)] public int signedValue;
