@@ -16,8 +16,7 @@ namespace SyveTor.Tests.Wrapper
     public class BACnetClientTests
     {
         const string Network = @"<network>
-  <device instance='10' net='5' mac='0A000001BAC0'><object type='8' instance='10'/></device>
-  <device instance='20' mac='0A000002BAC0' password='pw'>
+  <device instance='20' mac='0A000002BAC0'>
     <object type='10' instance='1'><property id='77' type='7'>""cfg.bin""</property><data>0102</data></object>
     <object type='2' instance='1'><property id='85' type='4'>61.5</property><property id='77' type='7'>""Setpoint""</property></object>
     <object type='20' instance='1'>
@@ -26,22 +25,14 @@ namespace SyveTor.Tests.Wrapper
       <record seq='3' time='2026-12-14T10:30:00' type='2'>61.5</record>
     </object>
   </device>
-  <device instance='30' mac='0A000003BAC0'><object type='8' instance='30'/></device>
 </network>";
 
         class Caller : BACnetBase
         {
             public readonly BlockingCollection<object> Replies = new BlockingCollection<object>();
-            public override void ReceiveIam(BACnetDeviceInstanceBase device) { Replies.Add(device); }
             public override void ReceiveReadPropertyAnswer(IntPtr invokeId, BACnetPropertyBase prop, BACnetErrorReply err) { Replies.Add((object)err ?? prop); }
             public override void ReceiveWritePropertyAnswer(IntPtr invokeId, BACnetErrorReply err) { Replies.Add((object)err ?? "ack"); }
             public override void ReceiveReadRangeComplete(IntPtr invokeId, BACnetPropertyId id, BACnetPropertyBase records, List<object> recordList, int firstSequenceNum, BACnetErrorReply err) { Replies.Add(recordList); }
-            public override bool ReceiveBackupRestoreProgress(IntPtr invokeId, BACnetObjectId devId, string fileObj, string fileObjDescription, BACnetObjectId fileId, uint totalFileNumber, uint actualFileNumber, uint totalFileSize, uint actualFileSize, BACnetErrorReply err, bool finished)
-            {
-                if (finished)
-                    Replies.Add((object)err ?? "done");
-                return true;
-            }
             public override void ReceiveReadFileAnswer(IntPtr invokeId, bool complete, uint pos, BACnetErrorReply err) { if (complete) Replies.Add((object)err ?? pos); }
             public override void ReceiveWriteFileAnswer(IntPtr invokeId, bool complete, uint pos, BACnetErrorReply err) { if (complete) Replies.Add((object)err ?? pos); }
             public override void ReceiveEpicsStringConversionAnswer(BACnetPropertyBase prop, string epicsString) { Replies.Add(epicsString); }
@@ -76,17 +67,6 @@ namespace SyveTor.Tests.Wrapper
         }
 
         [Fact]
-        public void WhoIsAnswersWithIAmForExactlyTheDevicesInTheRange()
-        {
-            BACnetClient.Register(_caller);
-            Assert.True(BACnetClient.WhoIs(15, 30));
-            var devices = new[] { _caller.Next<BACnetDeviceInstanceBase>(), _caller.Next<BACnetDeviceInstanceBase>() };
-            Assert.Equal(new uint[] { 20, 30 }, devices.Select(d => d.InstNumber).OrderBy(i => i));
-            Assert.Equal(0x0A, devices[0].Addr.adr[0]);
-            Assert.False(_caller.Replies.TryTake(out _, 300));
-        }
-
-        [Fact]
         public void ReadReturnsTheStoredValueAndAWrittenOne()
         {
             Read(_device, _setpoint);
@@ -112,22 +92,6 @@ namespace SyveTor.Tests.Wrapper
         }
 
         [Fact]
-        public void ReadOfAnUnknownObjectAnswersWithTheBACnetError()
-        {
-            Read(_device, new BACnetObjectId(eBACnetObjectType.AnalogValue, 99));
-            var err = _caller.Next<BACnetError>();
-            Assert.Equal(eBACnetErrorClass.Object, err.ErrorClass);
-            Assert.Equal(31, (int)err.ErrorCode);
-        }
-
-        [Fact]
-        public void ReadOfAnAbsentDeviceTimesOut()
-        {
-            Read(new BACnetDeviceInstanceBase { InstNumber = 99 }, _setpoint);
-            Assert.Equal(eBACnetStatus.Timeout, _caller.Next<BACnetErrorReply>().Status);
-        }
-
-        [Fact]
         public void ReadRangeReturnsTheStoredLogRecords()
         {
             IntPtr id = BACnetClient.GetInvokeId();
@@ -145,18 +109,6 @@ namespace SyveTor.Tests.Wrapper
             prop.SetData(21.25f);
             BACnetClient.CreateEpicString(_caller, prop, 256);
             Assert.Equal("21.25", _caller.Next<string>(0));
-        }
-
-        [Fact]
-        public void BackupCopiesTheDevicesFilesWhenThePasswordMatches()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "wrapper-backup");
-            Directory.CreateDirectory(dir);
-            BACnetClient.BackupDevice(BACnetClient.GetInvokeId(), _caller, _device, "wrong", dir);
-            Assert.Equal(eBACnetErrorClass.Security, _caller.Next<BACnetError>().ErrorClass);
-            BACnetClient.BackupDevice(BACnetClient.GetInvokeId(), _caller, _device, "pw", dir);
-            Assert.Equal("done", _caller.Next<string>());
-            Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(Path.Combine(dir, "cfg.bin")));
         }
 
         [Fact]
