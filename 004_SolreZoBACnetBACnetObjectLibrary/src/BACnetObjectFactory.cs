@@ -84,7 +84,6 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
                                          BACnetApduProperties apduProperties)
         {
             CloseClient();
-            BACnetConverter.InitializeApi();
             IsConnected = BACnetClient.InitializeClient(deviceInstance, vendorId, vendorName, configFile, location,
                                                         description, objectName, modelName, applicationName,
                                                         applicationVersion, apduProperties)
