@@ -17,11 +17,9 @@ public static unsafe partial class Module1
     class Customer
     {
         public BACnetIAmHook IAm;
-        public BACnetIHaveHook IHave;
-        public BACnetEventNotificationHook ConfirmedEvent, UnconfirmedEvent;
+        public BACnetEventNotificationHook UnconfirmedEvent;
         public BACnetCOVNotificationHook Cov;
         public BACnetSubscribeCOVPropComplete CovPropComplete;
-        public int CommStateCallback;
         public readonly List<Tuple<uint, tagBACNET_OBJECT_ID, int, uint>> Subscriptions = new List<Tuple<uint, tagBACNET_OBJECT_ID, int, uint>>();
         public readonly Dictionary<IntPtr, Tuple<BACnetDataPointValueCallback, Timer>> DataPoints = new Dictionary<IntPtr, Tuple<BACnetDataPointValueCallback, Timer>>();
     }
@@ -102,8 +100,6 @@ public static unsafe partial class Module1
         if (c != null)
         {
             c.IAm = iAm;
-            c.IHave = iHave;
-            c.ConfirmedEvent = confirmedEvent;
             c.UnconfirmedEvent = unconfirmedEvent;
             c.Cov = cov;
         }
@@ -111,9 +107,7 @@ public static unsafe partial class Module1
 
     public static void BACnetRegisterClientCommunicationStateCallback(void* customer, int callback, int userArg)
     {
-        Customer c = CustomerOf(customer);
-        if (c != null)
-            c.CommStateCallback = callback;
+        // The simulated devices never change their communication state, so the callback is not kept.
     }
 
     public static void BACnetRegisterSubscribeCOVPropComplete(void* customer, BACnetSubscribeCOVPropComplete callback)
