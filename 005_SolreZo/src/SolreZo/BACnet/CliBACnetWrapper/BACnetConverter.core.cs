@@ -204,10 +204,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
          if (e is BACnetBaseLibrary.BACnetObjectId)
             return String.Format(inv, "({0}, {1})", ((BACnetBaseLibrary.BACnetObjectId)e).type.Value, ((BACnetBaseLibrary.BACnetObjectId)e).instNumber);
          if (e is BACnetBaseLibrary.BACnetTime)
-         {
-            var t = (BACnetBaseLibrary.BACnetTime)e;
-            return String.Format(inv, "{0:00}:{1:00}:{2:00}.{3:00}", t.Hour, t.Minute, t.Second, t.Hundredths);
-         }
+            return ((BACnetBaseLibrary.BACnetTime)e).TimeToString();
          if (e is BACnetBaseLibrary.BACnetDate)
          {
             var d = (BACnetBaseLibrary.BACnetDate)e;
