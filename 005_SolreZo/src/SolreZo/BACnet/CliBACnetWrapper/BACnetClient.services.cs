@@ -29,11 +29,6 @@ namespace SolreZo.BACnet.CliBACnetWrapper
 
         static IntPtr Subscribe(IntPtr invokeId, IBACnetClientCaller caller, bool subscribe, BACnetObjectBase obj, BACnetPropertyId propId, int arrayIndex, string function, Func<IntPtr, tagBACNET_STATUS> send)
         {
-            if (obj == null || obj.Device == null)
-            {
-                LastDirectError = new BACnetErrorReply(function, eBACnetStatus.InvalidParam);
-                return new IntPtr(-1);
-            }
             IntPtr ret = Send(invokeId, caller, function, send);
             var key = Tuple.Create(caller, obj.ObjectId, propId, arrayIndex);
             lock (_subscriptions)
