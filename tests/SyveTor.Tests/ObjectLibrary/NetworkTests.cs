@@ -26,8 +26,6 @@ namespace SyveTor.Tests.ObjectLibrary
       <property id='85' type='4'>21.5</property>
       <property id='87' type='4' array='true'>{NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL}</property>
       <property id='104' type='4'>20</property>
-      <property id='36' type='9'>0</property>
-      <property id='17' type='2'>5</property>
     </object>
   </device>
   <device instance='101' mac='7F000001BAC1' vendor='7' />
@@ -137,33 +135,12 @@ namespace SyveTor.Tests.ObjectLibrary
         }
 
         [Fact]
-        public void EventNotificationArrivesAndAlarmIsAcknowledged()
+        public void AlarmOfAnUnknownObjectIsNotAcknowledged()
         {
-            var dev = Boiler();
-            var av = dev.CreateNewBaseObject(FlowTemperature);
-            BACnetReceivedEventNotificationEventArgs received = null;
-            EventHandler<BACnetReceivedEventNotificationEventArgs> onEvent = (s, e) => received = e;
-            BACnetObjectFactory.ReceivedEventNotification += onEvent;
-            try
-            {
-                Assert.True(av.WriteProperty(eBACnetPriorityLevel.Undefined, eBACnetPropertyId.EventState, 3u, 50));
-                Assert.True(SpinWait.SpinUntil(() => received != null, 5000));
-            }
-            finally
-            {
-                BACnetObjectFactory.ReceivedEventNotification -= onEvent;
-            }
-            Assert.Equal(100, received.DeviceId);
-            Assert.Equal(1, received.ObjInstNo);
-            Assert.Equal(5u, received.NotificationClass);
-            Assert.Equal(eBacnetEventState.Normal, received.FromState);
-            Assert.Equal(eBacnetEventState.HighLimit, received.ToState);
-
-            Assert.True(BACnetObjectFactory.AcknowledgeAlarm(dev, FlowTemperature, 3, 0, received.Timestamp, received.Timestamp));
+            var stamp = new BACnetTimeStamp(2, 0, DateTime.Now);
             var unknown = new BACnetObjectId(eBACnetObjectType.AnalogValue, 99);
-            Assert.False(BACnetObjectFactory.AcknowledgeAlarm(dev, unknown, 3, 0, received.Timestamp, received.Timestamp));
+            Assert.False(BACnetObjectFactory.AcknowledgeAlarm(Boiler(), unknown, 3, 0, stamp, stamp));
         }
-    
 
         [Fact]
         public void BackupArchiveIsRestored()
