@@ -16,6 +16,7 @@ namespace SyveTor.Tests.Wrapper
     public class BACnetClientTests
     {
         const string Network = @"<network>
+  <device instance='10' net='5' mac='0A000001BAC0'><object type='8' instance='10'/></device>
   <device instance='20' mac='0A000002BAC0'>
     <object type='10' instance='1'><property id='77' type='7'>""cfg.bin""</property><data>0102</data></object>
     <object type='2' instance='1'><property id='85' type='4'>61.5</property><property id='77' type='7'>""Setpoint""</property></object>
@@ -25,11 +26,13 @@ namespace SyveTor.Tests.Wrapper
       <record seq='3' time='2026-12-14T10:30:00' type='2'>61.5</record>
     </object>
   </device>
+  <device instance='30' mac='0A000003BAC0'><object type='8' instance='30'/></device>
 </network>";
 
         class Caller : BACnetBase
         {
             public readonly BlockingCollection<object> Replies = new BlockingCollection<object>();
+            public override void ReceiveIam(BACnetDeviceInstanceBase device) { Replies.Add(device); }
             public override void ReceiveReadPropertyAnswer(IntPtr invokeId, BACnetPropertyBase prop, BACnetErrorReply err) { Replies.Add((object)err ?? prop); }
             public override void ReceiveWritePropertyAnswer(IntPtr invokeId, BACnetErrorReply err) { Replies.Add((object)err ?? "ack"); }
             public override void ReceiveReadRangeComplete(IntPtr invokeId, BACnetPropertyId id, BACnetPropertyBase records, List<object> recordList, int firstSequenceNum, BACnetErrorReply err) { Replies.Add(recordList); }
@@ -67,6 +70,17 @@ namespace SyveTor.Tests.Wrapper
         }
 
         [Fact]
+        public void WhoIsAnswersWithIAmForExactlyTheDevicesInTheRange()
+        {
+            BACnetClient.Register(_caller);
+            Assert.True(BACnetClient.WhoIs(15, 30));
+            var devices = new[] { _caller.Next<BACnetDeviceInstanceBase>(), _caller.Next<BACnetDeviceInstanceBase>() };
+            Assert.Equal(new uint[] { 20, 30 }, devices.Select(d => d.InstNumber).OrderBy(i => i));
+            Assert.Equal(0x0A, devices[0].Addr.adr[0]);
+            Assert.False(_caller.Replies.TryTake(out _, 300));
+        }
+
+        [Fact]
         public void ReadReturnsTheStoredValueAndAWrittenOne()
         {
             Read(_device, _setpoint);
@@ -89,6 +103,22 @@ namespace SyveTor.Tests.Wrapper
             IntPtr id = BACnetClient.GetInvokeId();
             Assert.NotEqual(id, BACnetClient.WritePropertyEpicsString(id, _caller, _device, _setpoint, prop, -1, eBACnetPriorityLevel.Undefined, "warm", false));
             Assert.Equal(eBACnetStatus.InvalidDataType, BACnetClient.LastDirectError.Status);
+        }
+
+        [Fact]
+        public void ReadOfAnUnknownObjectAnswersWithTheBACnetError()
+        {
+            Read(_device, new BACnetObjectId(eBACnetObjectType.AnalogValue, 99));
+            var err = _caller.Next<BACnetError>();
+            Assert.Equal(eBACnetErrorClass.Object, err.ErrorClass);
+            Assert.Equal(31, (int)err.ErrorCode);
+        }
+
+        [Fact]
+        public void ReadOfAnAbsentDeviceTimesOut()
+        {
+            Read(new BACnetDeviceInstanceBase { InstNumber = 99 }, _setpoint);
+            Assert.Equal(eBACnetStatus.Timeout, _caller.Next<BACnetErrorReply>().Status);
         }
 
         [Fact]
