@@ -483,7 +483,7 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
                 {
                     // A null value with no EPICS string, or with the string "NULL", is sent as a
                     // NULL write, which can relinquish a priority slot.
-                    var epicsNull = (newVal == null && (epicsString == null || epicsString == "NULL"));
+                    var epicsNull = (newVal == null && (string.IsNullOrEmpty(epicsString) || epicsString == "NULL"));
                     curInvokeId = BACnetClient.WritePropertyEpicsString(invokeInfo.InvokeId, this, Device, ObjectId,
                                                                         invokeInfo.Property, arrayIndex, priority,
                                                                         epicsString, epicsNull);

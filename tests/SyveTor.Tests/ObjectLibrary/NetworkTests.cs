@@ -135,6 +135,16 @@ namespace SyveTor.Tests.ObjectLibrary
         }
 
         [Fact]
+        public void NullWriteRelinquishesThePrioritySlot()
+        {
+            var av = Boiler().CreateNewBaseObject(FlowTemperature);
+            Assert.True(av.WriteProperty(eBACnetPriorityLevel.ManualOperator, eBACnetPropertyId.PresentValue, 42.5f, 50));
+            Assert.True(av.WriteProperty(eBACnetPriorityLevel.ManualOperator, eBACnetPropertyId.PresentValue, null, 50));
+            Assert.True(av.ReadProperty((int) eBACnetPropertyId.PresentValue));
+            Assert.Equal(20f, Prop(av, eBACnetPropertyId.PresentValue).DataToFloat);
+        }
+
+        [Fact]
         public void AlarmOfAnUnknownObjectIsNotAcknowledged()
         {
             var stamp = new BACnetTimeStamp(2, 0, DateTime.Now);
