@@ -116,6 +116,9 @@ namespace SyveTor.Views {
         /// pending value.
         /// </summary>
         private void ValueChanged(object value, BACnetPropertyObject prop) {
+            if (prop.PropertyId == eBACnetPropertyId.PresentValue) {
+                prop.Priority = DataSource.SelectedPrio;
+            }
             DataSource.AddChangedValue(prop, value);
             DataSource.NotifyAll();
         }

@@ -108,6 +108,10 @@ namespace SyveTor.Views
         /// </summary>
         private void ValueChanged(object value, BACnetPropertyObject prop)
         {
+            if (prop.PropertyId == eBACnetPropertyId.PresentValue)
+            {
+                prop.Priority = DataSource.SelectedPrio;
+            }
             DataSource.AddChangedValue(prop, value);
             DataSource.NotifyAll();
         }

@@ -108,11 +108,15 @@ namespace SyveTor.Views
         #region Event handler
 
         /// <summary>
-        /// Unlike the pattern-value view, no write priority is stamped on the property before it is
-        /// queued.
+        /// As in the pattern-value view, the present value gets the selected write priority before
+        /// it is queued.
         /// </summary>
         private void ValueChanged(object value, BACnetPropertyObject prop)
         {
+            if (prop.PropertyId == SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.PresentValue)
+            {
+                prop.Priority = DataSource.SelectedPrio;
+            }
             DataSource.AddChangedValue(prop, value);
             DataSource.NotifyAll();
         }

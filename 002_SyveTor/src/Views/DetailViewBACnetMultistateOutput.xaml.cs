@@ -63,6 +63,10 @@ namespace SyveTor.Views
         /// </summary>
         private void ValueChanged(object value, BACnetPropertyObject prop)
         {
+            if (prop.PropertyId == SolreZo.BACnet.BACnetBaseLibrary.eBACnetPropertyId.PresentValue)
+            {
+                prop.Priority = DataSource.SelectedPrio;
+            }
             DataSource.AddChangedValue(prop, value);
             DataSource.NotifyAll();
         }
