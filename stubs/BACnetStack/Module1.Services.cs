@@ -479,18 +479,18 @@ public static unsafe partial class Module1
 
     #region Logs
     /// <summary>
-    /// Reads log records of a trend log or an event log: rangeType as 003's eBACnetRangeType
-    /// (1 by position, 2 by time, 3 by time range, 4 by sequence number; else all); reference is
-    /// the position or sequence number, referenceTime and endTime (OLE dates) the times; count
-    /// &lt; 0 reads backwards.
+    /// Reads log records of a trend log, an event log or a trend log multiple: rangeType as
+    /// 003's eBACnetRangeType (1 by position, 2 by time, 3 by time range, 4 by sequence number;
+    /// else all); reference is the position or sequence number, referenceTime and endTime (OLE
+    /// dates) the times; count &lt; 0 reads backwards.
     /// </summary>
     public static tagBACNET_STATUS BACnetReadRange(void* customer, void* hTransaction, uint deviceInstance, tagBACNET_OBJECT_ID objectId, tagBACNET_PROPERTY_ID propertyId, int arrayIndex, int rangeType, uint reference, double referenceTime, double endTime, int count, BACnetReadRangeComplete callback)
     {
         return Request(hTransaction, deviceInstance, (dev, m) =>
         {
             SimObject obj = dev.Find((int)objectId.type, objectId.instance);
-            bool isEventLog = objectId.type == tagBACNET_OBJECT_TYPE.OBJECT_EVENT_LOG;
-            if (obj == null || propertyId != tagBACNET_PROPERTY_ID.PROP_LOG_BUFFER || !(isEventLog || objectId.type == tagBACNET_OBJECT_TYPE.OBJECT_TRENDLOG))
+            bool isEventLog = objectId.type == tagBACNET_OBJECT_TYPE.OBJECT_EVENT_LOG, isMultiple = objectId.type == tagBACNET_OBJECT_TYPE.OBJECT_TRENDLOG_MULTIPLE;
+            if (obj == null || propertyId != tagBACNET_PROPERTY_ID.PROP_LOG_BUFFER || !(isEventLog || isMultiple || objectId.type == tagBACNET_OBJECT_TYPE.OBJECT_TRENDLOG))
             {
                 callback(hTransaction, tagBACNET_STATUS.BACNET_STATUS_BACNET_ERROR, null,
                          obj == null ? Error(m, 2, SimNetwork.ErrorClassObject, SimNetwork.ErrorUnknownObject) : Error(m, 2, SimNetwork.ErrorClassProperty, SimNetwork.ErrorUnknownProperty));
@@ -523,7 +523,7 @@ public static unsafe partial class Module1
                     first = first - n + 1;
                 }
             }
-            int size = isEventLog ? sizeof(tagBACNET_EVENT_LOG_RECORD) : sizeof(tagBACNET_LOG_RECORD);
+            int size = isEventLog ? sizeof(tagBACNET_EVENT_LOG_RECORD) : isMultiple ? sizeof(tagBACNET_LOG_MULTIPLE_RECORD) : sizeof(tagBACNET_LOG_RECORD);
             var result = (tagBACNET_READ_RANGE_RESULT*)StackAlloc(m, (uint)sizeof(tagBACNET_READ_RANGE_RESULT));
             byte* elements = (byte*)StackAlloc(m, (uint)(Math.Max(1, n) * size));
             result->objectID = objectId;
@@ -538,6 +538,8 @@ public static unsafe partial class Module1
                     result->firstSequenceNumber = (uint)r.Attribute("seq");
                 if (isEventLog)
                     EventLogRecord((tagBACNET_EVENT_LOG_RECORD*)(elements + i * size), r, m);
+                else if (isMultiple)
+                    LogMultipleRecord((tagBACNET_LOG_MULTIPLE_RECORD*)(elements + i * size), r, m);
                 else
                     LogRecord((tagBACNET_LOG_RECORD*)(elements + i * size), r);
             }
@@ -571,6 +573,26 @@ public static unsafe partial class Module1
                 rec->unsignedValue = uint.Parse("0" + r.Value.Trim(), inv);
                 break;
         }
+    }
+
+    /// <summary>
+    /// &lt;record seq time status="bits"/&gt;, &lt;record seq time timeChange="seconds"/&gt; or
+    /// &lt;record seq time&gt; with one &lt;datum type&gt;EPICS text&lt;/datum&gt; per logged
+    /// property (type as in &lt;property&gt;)
+    /// </summary>
+    static void LogMultipleRecord(tagBACNET_LOG_MULTIPLE_RECORD* rec, XElement r, List<IntPtr> memory)
+    {
+        var data = r.Elements("datum").ToList();
+        var contents = (tagBACNET_PROPERTY_CONTENTS*)StackAlloc(memory, (uint)(Math.Max(1, data.Count) * sizeof(tagBACNET_PROPERTY_CONTENTS)));
+        rec->sequenceNumber = (uint)r.Attribute("seq");
+        rec->timeStamp = DateTimeOf((DateTime)r.Attribute("time"));
+        rec->logDatumType = r.Attribute("status") != null ? 0 : r.Attribute("timeChange") != null ? 2 : 1;
+        rec->logStatus = (uint?)r.Attribute("status") ?? 0;
+        rec->timeChange = (float?)r.Attribute("timeChange") ?? 0;
+        rec->logDataCount = data.Count;
+        rec->pLogData = (int)contents;
+        for (int i = 0; i < data.Count; i++)
+            Encode(contents + i, (int)data[i].Attribute("type"), new List<string> { data[i].Value.Trim() }, memory);
     }
 
     /// <summary>

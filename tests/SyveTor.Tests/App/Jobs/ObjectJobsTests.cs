@@ -5,6 +5,7 @@ using System.Net;
 using System.Threading;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
+using SyveTor.Model;
 using SyveTor.Model.BACnet;
 using Xunit;
 using LibObject = SolreZo.BACnet.BACnetObjectLibrary.BACnetObject;
@@ -32,6 +33,10 @@ namespace SyveTor.Tests.App
     <object type='25' instance='1'>
       <record seq='7' time='2026-12-14T09:00:00' status='0'/>
       <record seq='8' time='2026-12-14T09:05:00' objectType='0' objectInstance='1' from='0' to='3' eventType='5' notificationClass='1'>Flow high</record>
+    </object>
+    <object type='27' instance='1'>
+      <record seq='1' time='2026-12-14T10:00:00'><datum type='4'>60.5</datum><datum type='2'>7</datum></record>
+      <record seq='2' time='2026-12-14T10:15:00' status='4'/>
     </object>
   </device>
 </network>";
@@ -86,6 +91,19 @@ namespace SyveTor.Tests.App
 
             ReadLog(log, () => log.ReadTrendLog(new BACnetReadRangeAllData()));
             Assert.Equal(3, log.LogBuffer.Value.Count);
+        }
+
+        /// <summary>
+        /// Job 19: the trend log multiple window shows each record's values, one per logged
+        /// property, and its log status records.
+        /// </summary>
+        [Fact]
+        public void TrendLogMultipleShowsOneValuePerLoggedProperty()
+        {
+            var log = new BACnetObjectTrendLogMultiple(Object(eBACnetObjectType.TrendlogMultiple), null, true);
+            ReadLog(log, () => log.ReadLogBuffer(new BACnetReadRangeAllData()));
+            Assert.Equal("LogData Status", string.Join(" ", log.LogBuffer.Value.Select(r => r.RecordType)));
+            Assert.Equal(new[] { "60.50", "7" }, new LogMultipleRecordDisplayView(log.LogBuffer.Value[0]).LogDataList);
         }
 
         /// <summary>

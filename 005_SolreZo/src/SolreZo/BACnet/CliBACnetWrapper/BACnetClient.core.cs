@@ -357,8 +357,9 @@ namespace SolreZo.BACnet.CliBACnetWrapper
 
         #region ### LOGS ###
         /// <summary>
-        /// Reads log records; the answer holds the records as 003's log record classes (trend log)
-        /// or as printed event log records (event log).
+        /// Reads log records; the answer holds the records as 003's log record classes (trend log),
+        /// as 003's log multiple records (trend log multiple) or as printed event log records
+        /// (event log).
         /// </summary>
         public static IntPtr ReadRange(IntPtr invokeId, IBACnetClientCaller caller, BACnetDeviceInstanceBase device, BACnetObjectId objId, BACnetPropertyId propId, int arrayIndex, BACnetReadRangeRange range)
         {
@@ -418,7 +419,8 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             }
             var objType = (BACnetObjectType)(int)pResult->objectID.type;
             var propId = (BACnetPropertyId)(int)pResult->propertyID;
-            List<object> records = objType.EnumValue == eBACnetObjectType.Eventlog ? TheClient.BuildEventLogRecords(pResult) : BuildLogRecords(pResult);
+            List<object> records = objType.EnumValue == eBACnetObjectType.Eventlog ? TheClient.BuildEventLogRecords(pResult)
+                                 : objType.EnumValue == eBACnetObjectType.TrendlogMultiple ? BuildLogMultipleRecords(pResult) : BuildLogRecords(pResult);
             var prop = new BACnetPropertyBase(BACnetConverter.GetPropertyDescription(objType, propId), null, objType, records.Count, pResult->arrayIndex, records);
             try
             {
@@ -449,6 +451,41 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                 record.TimeStamp = DateTimeOf(rec->timeStamp);
                 record.StatusFlags = new BitArray(new[] { (int)rec->statusFlags }) { Length = 4 };
                 ret.Add(record);
+            }
+            return ret;
+        }
+
+        /// <summary>
+        /// The records of a trend log multiple: a log status, a time change, or log data with one
+        /// BACnetLogMultipleRecordAny per logged property, its value as that class shows it
+        /// (unsigned as ulong, signed as long).
+        /// </summary>
+        static List<object> BuildLogMultipleRecords(tagBACNET_READ_RANGE_RESULT* pResult)
+        {
+            var ret = new List<object>();
+            for (int n = 0; n < pResult->resultElementCount; n++)
+            {
+                var rec = (tagBACNET_LOG_MULTIPLE_RECORD*)((byte*)pResult->pElements + n * sizeof(tagBACNET_LOG_MULTIPLE_RECORD));
+                var data = new List<BACnetLogMultipleRecordLogDataEntry>();
+                for (int i = 0; i < rec->logDataCount; i++)
+                {
+                    var contents = (tagBACNET_PROPERTY_CONTENTS*)rec->pLogData + i;
+                    List<object> values = BACnetConverter.ElementsOf(contents);
+                    object value = values.FirstOrDefault();
+                    if (value is uint)
+                        value = (ulong)(uint)value;
+                    else if (value is int)
+                        value = (long)(int)value;
+                    data.Add(new BACnetLogMultipleRecordAny { DataType = (BACnetDataType)contents->dataType, Value = value, Elements = values.Count });
+                }
+                ret.Add(new BACnetLogMultipleRecord
+                {
+                    RecordType = (eBACnetLogMultipleRecordType)rec->logDatumType,
+                    TimeStamp = DateTimeOf(rec->timeStamp),
+                    Status = new BitArray(new[] { (int)rec->logStatus }) { Length = 3 },
+                    LogData = data,
+                    TimeChange = rec->timeChange
+                });
             }
             return ret;
         }
