@@ -510,7 +510,7 @@ namespace SyveTor.Views
             CheckBox cb = new CheckBox
                           {
                               Name = kvp.Key,
-                              Template = this.Resources["templateBigCheck"] as ControlTemplate,
+                              Template = TryFindResource("templateBigCheck") as ControlTemplate,
                               IsThreeState = true,
                               HorizontalAlignment = HorizontalAlignment.Stretch,
                               IsChecked = null // equals INDETERMINATE state during IsThreeState use
