@@ -149,18 +149,83 @@ public static unsafe partial class Module1
 
     #region Alarms and events
     /// <summary>
-    /// Acknowledges an alarm of an object that has an event state.
+    /// Acknowledges an alarm of an object that has an event state: the object's Acked_Transitions
+    /// then holds the transition to toState as acknowledged.
     /// </summary>
     public static tagBACNET_STATUS BACnetAcknowledgeAlarm(void* customer, void* hTransaction, uint deviceInstance, uint processId, tagBACNET_OBJECT_ID objectId, int toState, tagBACNET_TIME_STAMP* pEventTimeStamp, tagBACNET_TIME_STAMP* pAckTimeStamp, BACnetSimpleAckComplete callback)
     {
-        return ObjectService(hTransaction, deviceInstance, &objectId, (int)tagBACNET_PROPERTY_ID.PROP_EVENT_STATE, callback);
+        return ObjectService(hTransaction, deviceInstance, &objectId, (int)tagBACNET_PROPERTY_ID.PROP_EVENT_STATE, callback, obj => SetAckedTransition(obj, toState, true));
+    }
+
+    /// <summary>
+    /// Bit of the transition to an event state in Acked_Transitions and Ack_Required, index in
+    /// Priority: to-offnormal 0, to-fault 1 (state fault), to-normal 2 (state normal).
+    /// </summary>
+    static int TransitionOf(int toState)
+    {
+        return toState == 0 ? 2 : toState == 1 ? 1 : 0;
+    }
+
+    static void SetAckedTransition(SimObject obj, int toState, bool acked)
+    {
+        SimProperty p;
+        if (!obj.Properties.TryGetValue((int)tagBACNET_PROPERTY_ID.PROP_ACKED_TRANSITIONS, out p))
+            return;
+        List<string> bits = SimNetwork.SplitList(p.Elements[0]);
+        bits[TransitionOf(toState)] = acked ? "T" : "F";
+        p.Elements[0] = "{" + string.Join(",", bits) + "}";
+    }
+
+    /// <summary>
+    /// Fills in what a notification of the object's transition to toState takes from the
+    /// notification class that the object names (its Ack_Required and Priority for the
+    /// transition) and its event type. A transition that needs an acknowledgement is not
+    /// acknowledged until AcknowledgeAlarm.
+    /// </summary>
+    static void Enrollment(SimDevice dev, SimObject obj, tagBACNET_EVENT_NOTIF_INFO* info)
+    {
+        int transition = TransitionOf(info->toState);
+        SimObject nc = dev.Find((int)tagBACNET_OBJECT_TYPE.OBJECT_NOTIFICATION_CLASS, info->notificationClass);
+        SimProperty ackRequired, priority;
+        if (nc != null && nc.Properties.TryGetValue((int)tagBACNET_PROPERTY_ID.PROP_ACK_REQUIRED, out ackRequired))
+            info->ackRequired = SimNetwork.SplitList(ackRequired.Elements[0])[transition] == "T" ? 1 : 0;
+        if (nc != null && nc.Properties.TryGetValue((int)tagBACNET_PROPERTY_ID.PROP_PRIORITY, out priority))
+            info->priority = int.Parse(priority.Elements[transition], CultureInfo.InvariantCulture);
+        info->eventType = EventTypeOf(obj);
+        if (info->ackRequired != 0)
+            SetAckedTransition(obj, info->toState, false);
+    }
+
+    /// <summary>
+    /// The object's Event_Type (an event enrollment), else the algorithm of its type's intrinsic
+    /// reporting: out-of-range (analog objects, pulse converter), change-of-state (binary and
+    /// multistate inputs and values), command-failure (their outputs), floating-limit (loop),
+    /// change-of-life-safety, unsigned-range (accumulator), buffer-ready (logs); none (20) else.
+    /// </summary>
+    static int EventTypeOf(SimObject obj)
+    {
+        SimProperty p;
+        if (obj.Properties.TryGetValue((int)tagBACNET_PROPERTY_ID.PROP_EVENT_TYPE, out p))
+            return int.Parse(p.Elements[0], CultureInfo.InvariantCulture);
+        switch (obj.Type)
+        {
+            case 0: case 1: case 2: case 24: return 5;
+            case 3: case 5: case 13: case 19: return 1;
+            case 4: case 14: return 3;
+            case 12: return 4;
+            case 21: case 22: return 8;
+            case 23: return 11;
+            case 20: case 25: case 27: return 10;
+        }
+        return 20;
     }
 
     /// <summary>
     /// Answers a simple ack when the object exists (and has the property, if one is named), else
-    /// the error a device gives; a null object means the whole device.
+    /// the error a device gives; a null object means the whole device. The service's effect on
+    /// the object, if any, comes before the ack.
     /// </summary>
-    static tagBACNET_STATUS ObjectService(void* hTransaction, uint deviceInstance, tagBACNET_OBJECT_ID* pObjectId, int propertyId, BACnetSimpleAckComplete callback)
+    static tagBACNET_STATUS ObjectService(void* hTransaction, uint deviceInstance, tagBACNET_OBJECT_ID* pObjectId, int propertyId, BACnetSimpleAckComplete callback, Action<SimObject> service = null)
     {
         bool whole = pObjectId == null;
         tagBACNET_OBJECT_ID objectId = whole ? new tagBACNET_OBJECT_ID() : *pObjectId;
@@ -170,7 +235,11 @@ public static unsafe partial class Module1
             if (!whole && (obj == null || (propertyId >= 0 && !obj.Properties.ContainsKey(propertyId))))
                 callback(hTransaction, tagBACNET_STATUS.BACNET_STATUS_BACNET_ERROR, obj == null ? Error(m, 2, SimNetwork.ErrorClassObject, SimNetwork.ErrorUnknownObject) : Error(m, 2, SimNetwork.ErrorClassProperty, SimNetwork.ErrorUnknownProperty));
             else
+            {
+                if (service != null)
+                    service(obj);
                 callback(hTransaction, tagBACNET_STATUS.BACNET_STATUS_OK, null);
+            }
         }, status => callback(hTransaction, status, null));
     }
 

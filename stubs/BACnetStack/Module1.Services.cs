@@ -472,6 +472,7 @@ public static unsafe partial class Module1
                 info->fromState = int.Parse(oldState, CultureInfo.InvariantCulture);
                 info->toState = int.Parse(state.Elements[0], CultureInfo.InvariantCulture);
                 info->notifyType = 0;
+                Enrollment(dev, obj, info);
                 c.UnconfirmedEvent(null, AddressOf(dev, m), null, info);
             });
     }

@@ -37,7 +37,8 @@ namespace SyveTor.Tests.App
             Directory.CreateDirectory(_dir);
             File.WriteAllText(Path.Combine(_dir, "net.xml"), "<network><device instance='100' mac='7F000001BAC0' vendor='7'><object type='2' instance='1'>"
                 + "<property id='77' type='7'>\"Flow\"</property><property id='85' type='4'>21.5</property><property id='111' type='8'>{F,F,F,F}</property>"
-                + "<property id='36' type='9'>0</property><property id='17' type='2'>5</property></object></device></network>");
+                + "<property id='36' type='9'>0</property><property id='17' type='2'>5</property><property id='0' type='8'>{T,T,T}</property></object>"
+                + "<object type='15' instance='5'><property id='1' type='8'>{T,F,F}</property><property id='86' type='2' array='true'>{40,60,200}</property></object></device></network>");
             File.WriteAllText(Path.Combine(_dir, "stack.ini"), "network_file=net.xml\n");
             Assert.True(BACnetObjectFactory.ConnectClient(4000, 7, "Test", Path.Combine(_dir, "stack.ini"), "", "", "SyveTor",
                                                           "", "", "", BACnetApduProperties.Default));
@@ -64,7 +65,8 @@ namespace SyveTor.Tests.App
         }
 
         // 22: the list controller turns each factory notification into a BACnetEventNotification;
-        // Save exports it and the details window acknowledges it as the model sends it.
+        // Save exports it and the details window, enabled as the object's notification class
+        // requires an acknowledgement, acknowledges it as the model sends it.
         [Fact]
         public void EventNotificationIsExportedAndAcknowledged()
         {
@@ -82,10 +84,16 @@ namespace SyveTor.Tests.App
                 BACnetObjectFactory.ReceivedEventNotification -= onEvent;
             }
             var x = n.ExportToXml();
-            Assert.Equal(new[] { "100", Flow.ToString(), "5", "HighLimit" },
-                         new[] { x.Attribute("DeviceId").Value, x.Attribute("ObjectId").Value, x.Attribute("NotificationClass").Value, x.Attribute("ToState").Value });
+            Assert.Equal(new[] { "100", Flow.ToString(), "5", "HighLimit", "True", "40", "OutOfRange" },
+                         new[] { x.Attribute("DeviceId").Value, x.Attribute("ObjectId").Value, x.Attribute("NotificationClass").Value, x.Attribute("ToState").Value,
+                                 n.AckRequired.ToString(), n.Priority.ToString(), n.EventType.ToString() });
             var ack = new BACnetTimeStamp((int)n.Timestamp.Tag, n.Timestamp.SeqNumber, DateTime.Now);
+            var av = dev.CreateNewBaseObject(Flow);
+            Assert.True(av.ReadProperty((int)eBACnetPropertyId.AckedTransitions));
+            Assert.False(((BACnetProperty)av[eBACnetPropertyId.AckedTransitions]).DataToBitArray[0]);
             Assert.True(BACnetObjectFactory.AcknowledgeAlarm(dev, n.ObjectId, (int)n.ToState, n.ProcessId, n.Timestamp, ack));
+            Assert.True(av.ReadProperty((int)eBACnetPropertyId.AckedTransitions));
+            Assert.True(((BACnetProperty)av[eBACnetPropertyId.AckedTransitions]).DataToBitArray[0]);
         }
 
         // 26: the View menu stores App.SendDialogMode in the settings; the send dialog reads it
