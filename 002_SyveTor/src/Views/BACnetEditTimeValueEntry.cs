@@ -181,7 +181,7 @@ namespace SyveTor.Views
                         {
                             this.valuePanel.ContentTemplate = this.gridElement.Resources["templateComboBox"] as DataTemplate;
                         }
-                        else if ((int)dataType == 160)
+                        else if (dataType == eBACnetDataType.Date)
                         {
                             // This type always overwrites Value with the current time, including a
                             // value already present.
