@@ -37,14 +37,26 @@ namespace SolreZo.BACnet.BACnetObjectLibrary
         /// Unpacks a zip archive into a folder.
         /// </summary>
         /// <param name="zipFile">Archive to read.</param>
-        /// <param name="folder">Target folder; it is created if missing.</param>
+        /// <param name="folder">Target folder; it is created if missing; files already there are replaced.</param>
         /// <param name="password">Archive password; encrypted entries cannot be read and fail.</param>
         /// <returns>True if every entry has been unpacked.</returns>
         public static bool UnzipFolder(string zipFile, string folder, string password)
         {
             try
             {
-                ZipFile.ExtractToDirectory(zipFile, folder);
+                // Entry by entry, since ExtractToDirectory refuses files that exist; as there, an
+                // entry that would land outside the folder fails the archive.
+                string root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                using (ZipArchive archive = ZipFile.OpenRead(zipFile))
+                {
+                    foreach (ZipArchiveEntry entry in archive.Entries)
+                    {
+                        string path = Path.GetFullPath(Path.Combine(root, entry.FullName));
+                        if (!path.StartsWith(root, StringComparison.OrdinalIgnoreCase)) throw new IOException(entry.FullName);
+                        Directory.CreateDirectory(Path.GetDirectoryName(path));
+                        if (entry.Name.Length > 0) entry.ExtractToFile(path, true);
+                    }
+                }
                 return true;
             }
             catch (Exception ex) when (ex is IOException || ex is InvalidDataException || ex is UnauthorizedAccessException)

@@ -24,5 +24,26 @@ namespace SyveTor.Tests.ObjectLibrary
                 Directory.Delete(dir, true);
             }
         }
+
+        [Fact]
+        public void UnpackingOverTheArchivesFilesReplacesThem()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "SyveTorTools" + Guid.NewGuid().ToString("N"));
+            string zip = Path.Combine(dir, "b.bak"), target = Path.Combine(dir, "restore");
+            Directory.CreateDirectory(Path.Combine(dir, "backup", "Device_100"));
+            Directory.CreateDirectory(Path.Combine(target, "Device_100"));
+            File.WriteAllText(Path.Combine(dir, "backup", "Device_100", "cfg.bin"), "archived");
+            File.WriteAllText(Path.Combine(target, "Device_100", "cfg.bin"), "unpacked before");
+            try
+            {
+                Assert.True(SolreZo.BACnet.BACnetObjectLibrary.Tools.ZipFolder(Path.Combine(dir, "backup"), zip, false, string.Empty));
+                Assert.True(SolreZo.BACnet.BACnetObjectLibrary.Tools.UnzipFolder(zip, target, string.Empty));
+                Assert.Equal("archived", File.ReadAllText(Path.Combine(target, "Device_100", "cfg.bin")));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }
