@@ -23,5 +23,21 @@ namespace SyveTor.Tests.App
                                .Select(p => p.Name);
             Assert.Empty(missing);
         }
+
+        /// <summary>
+        /// Values that the code uses as data: the file dialogs' filters (FileDialog.Filter throws
+        /// on a value that is not pairs of caption|pattern) and the scan range's open bound.
+        /// </summary>
+        [Fact]
+        public void DialogFiltersAndScanAsteriskAreData()
+        {
+            foreach (string filter in new[] { StringTables.Resources.FileDialogFilterXMLFiles, StringTables.Resources.FileDialogFilterZIPFiles,
+                                              StringTables.Resources.FileDialogueFilterIniFilesOrAllFiles, StringTables.Resources.LicenseFileFilter })
+            {
+                string[] parts = filter.Split('|');
+                Assert.True(parts.Length % 2 == 0 && parts.Where((p, i) => i % 2 == 1).All(p => p.StartsWith("*.")), filter);
+            }
+            Assert.Equal("*", StringTables.Resources.Asterisk);
+        }
     }
 }
