@@ -139,16 +139,18 @@ namespace SyveTor.Factory.Controller
         }
 
         /// <summary>
-        /// Exports the selected devices to the file and tells the user the outcome. noReset is set
-        /// when nothing was written, so that the selection stays for another try.
+        /// Exports the selected devices to the file, their object lists loaded first, and tells the
+        /// user the outcome. noReset is set when nothing was written, so that the selection stays
+        /// for another try.
         /// </summary>
         public void WriteEdeFileToDisk(string fileName, ref bool noReset)
         {
-            var devices = ListViewItems.OfType<EDEDevice>().Where(d => d.IsSelectedForExport).Select(d => d.Device.Instance).ToList();
+            var devices = ListViewItems.OfType<EDEDevice>().Where(d => d.IsSelectedForExport).Select(d => d.Device).ToList();
             int rows;
             try
             {
-                rows = WriteEdeFile(fileName, devices);
+                LoadObjectLists(devices);
+                rows = WriteEdeFile(fileName, devices.Select(d => d.Instance));
             }
             catch (IOException)
             {
@@ -168,6 +170,32 @@ namespace SyveTor.Factory.Controller
             else
             {
                 ShowMessage(DialogsText.EDEExport_WriteEdeFile_Die_Erstellung_der_EDE_Datei_wurde_erfolgreich_abgeschlossen_);
+            }
+        }
+
+        /// <summary>
+        /// Loads the objects of each device whose object list has not been read (it holds its
+        /// device object at most) through ItemsStore, as the object list does; the loading of the
+        /// object list pauses meanwhile, and the view's Cancel stops it.
+        /// </summary>
+        private void LoadObjectLists(IEnumerable<Model.BACnet.BACnetDevice> devices)
+        {
+            var breakId = Guid.NewGuid();
+            var loadingQueue = ItemsStore.SharedInstance.BreakLoading(breakId);
+            try
+            {
+                foreach (var device in devices.Where(d => d.Instance.Objects.Count < 2))
+                {
+                    if (CancelationFlag)
+                    {
+                        return;
+                    }
+                    ItemsStore.SharedInstance.LoadObjectsForDevice(loadingQueue, device, ItemsStore.SharedInstance.GetListOfBacNetObjectIdsFromDevice(device), false);
+                }
+            }
+            finally
+            {
+                ItemsStore.SharedInstance.ResumeLoading(breakId);
             }
         }
 
