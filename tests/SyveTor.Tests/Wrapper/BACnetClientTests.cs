@@ -58,8 +58,10 @@ namespace SyveTor.Tests.Wrapper
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "net.xml"), Network.Replace('\'', '"'));
             File.WriteAllText(Path.Combine(dir, "BACnetClient.ini"), "[general]\nnetwork_file=net.xml\n");
-            Assert.True(BACnetClient.InitializeClient(1, 7, "", Path.Combine(dir, "BACnetClient.ini"), "", "", "", "", "", "", BACnetApduProperties.Default));
-            BACnetClient.ClientGlobalTimingParameters = new BACnetClientGlobalCommTimingParameters { Timeout = 100, RetryCount = 0, SegmentTimeout = 100 };
+            var apdu = BACnetApduProperties.Default;
+            apdu.nTimeout = 100;
+            apdu.nRetryCount = 0;
+            Assert.True(BACnetClient.InitializeClient(1, 7, "", Path.Combine(dir, "BACnetClient.ini"), "", "", "", "", "", "", apdu));
         }
 
         IntPtr Read(BACnetDeviceInstanceBase device, BACnetObjectId objId)
@@ -114,8 +116,12 @@ namespace SyveTor.Tests.Wrapper
             Assert.Equal(31, (int)err.ErrorCode);
         }
 
+        /// <summary>
+        /// The APDU timeout and retries given at the start govern the request: 100 ms without a
+        /// retry, where the stack's own timing would outlast the wait.
+        /// </summary>
         [Fact]
-        public void ReadOfAnAbsentDeviceTimesOut()
+        public void ReadOfAnAbsentDeviceTimesOutAfterTheStartsApduTimeout()
         {
             Read(new BACnetDeviceInstanceBase { InstNumber = 99 }, _setpoint);
             Assert.Equal(eBACnetStatus.Timeout, _caller.Next<BACnetErrorReply>().Status);

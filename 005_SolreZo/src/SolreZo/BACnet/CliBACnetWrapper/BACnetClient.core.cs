@@ -28,6 +28,12 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                 return false;
             }
             TheClient = new BACnetClient();
+            // The start's APDU timeout, retries and segment timeout govern the client's requests.
+            BACnetClientGlobalCommTimingParameters timing = ClientGlobalTimingParameters;
+            timing.Timeout = (int)apduProperties.nTimeout;
+            timing.RetryCount = (int)apduProperties.nRetryCount;
+            timing.SegmentTimeout = (int)apduProperties.nSegmentTimeout;
+            ClientGlobalTimingParameters = timing;
             void* handle = TheClient._customerHandle.ToPointer();
             Module1.BACnetRegisterClientHooks(handle, TheClient.ProcHookIamReply, TheClient.ProcHookIHaveReply, TheClient.ProcHookConfEventNotification, TheClient.ProcHookUnconfEventNotification, TheClient.ProcHookCOVNotification);
             Module1.BACnetRegisterSubscribeCOVPropComplete(handle, TheClient.ProcClientUnsubscribeComplete);
