@@ -2,7 +2,8 @@
 // runtime helpers the wrapper calls (malloc, free, memset, memcpy, new/delete, fclose) and the
 // wrapper's table of native entry points (fp). The devices on the network are simulated from an
 // XML file (SimNetwork). All native memory lies below 2 GB (LowMemory). This part: memory, the
-// property database and the text forms (EPICS) of values; Module1.Services.cs: the services.
+// property database and the text forms (EPICS) of values; Module1.Services.cs: the services;
+// Module1.Constructed.cs: the constructed values (schedules, calendar entries, date ranges...).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,7 +14,8 @@ using System.Text;
 
 public static unsafe partial class Module1
 {
-    static readonly string[] MonthNames = CultureInfo.InvariantCulture.DateTimeFormat.AbbreviatedMonthNames;
+    // Months 13 and 14 are BACnet's odd and even months.
+    static readonly string[] MonthNames = CultureInfo.InvariantCulture.DateTimeFormat.AbbreviatedMonthNames.Take(12).Concat(new[] { "Odd", "Even" }).ToArray();
     static readonly Dictionary<long, IntPtr> _descriptions = new Dictionary<long, IntPtr>();
 
     /// <summary>
@@ -172,6 +174,16 @@ public static unsafe partial class Module1
                 return sizeof(tagBACNET_STRING);
             case tagBACNET_DATA_TYPE.BACNET_BIT_STRING:
                 return sizeof(tagBACNET_BIT_STRING);
+            case tagBACNET_DATA_TYPE.BACNET_DATE_RANGE:
+                return sizeof(tagBACNET_DATE_RANGE);
+            case tagBACNET_DATA_TYPE.BACNET_DATE_TIME:
+                return sizeof(tagBACNET_DATE_TIME);
+            case tagBACNET_DATA_TYPE.BACNET_DAILY_SCHEDULE:
+                return sizeof(tagBACNET_DAILY_SCHEDULE);
+            case tagBACNET_DATA_TYPE.BACNET_SPECIAL_EVENT:
+                return sizeof(tagBACNET_SPECIAL_EVENT);
+            case tagBACNET_DATA_TYPE.BACNET_CALENDAR_ENTRY:
+                return sizeof(tagBACNET_CALENDAR_ENTRY);
             default:
                 return 4;
         }
@@ -179,13 +191,15 @@ public static unsafe partial class Module1
 
     /// <summary>
     /// Encodes element texts into contents, in one block at pData: the elements, one NULL flag
-    /// per element, then the bytes of the strings. False when a text does not fit the type.
+    /// per element, the bytes of the strings, then room for the time values of constructed
+    /// elements (one at most per '[' of their text). False when a text does not fit the type.
     /// </summary>
     static bool Encode(tagBACNET_PROPERTY_CONTENTS* c, int dataType, List<string> elements, List<IntPtr> owner)
     {
         int size = ElementSize(dataType);
         byte[][] texts = elements.Select(e => dataType == (int)tagBACNET_DATA_TYPE.BACNET_CHARACTER_STRING ? Encoding.UTF8.GetBytes(Unquote(e)) : new byte[0]).ToArray();
-        int length = elements.Count * (size + 1) + texts.Sum(t => t.Length);
+        int spareLength = IsConstructed(dataType) ? 8 + elements.Sum(e => e.Count(ch => ch == '[')) * sizeof(tagBACNET_TIME_VALUE) : 0;
+        int length = elements.Count * (size + 1) + texts.Sum(t => t.Length) + spareLength;
         byte* block = (byte*)StackAlloc(owner, (uint)length);
         c->dataType = dataType;
         c->contentsCount = elements.Count;
@@ -193,6 +207,7 @@ public static unsafe partial class Module1
         c->bufferLength = length;
         c->pNullMask = (int)(block + elements.Count * size);
         byte* text = block + elements.Count * (size + 1);
+        byte* spare = (byte*)(((long)(text + texts.Sum(t => t.Length)) + 7) & ~7L);
         for (int i = 0; i < elements.Count; i++)
         {
             byte* e = block + i * size;
@@ -205,7 +220,7 @@ public static unsafe partial class Module1
                 Marshal.Copy(texts[i], 0, (IntPtr)text, texts[i].Length);
                 text += texts[i].Length;
             }
-            else if (!ParseElement(dataType, elements[i], e))
+            else if (IsConstructed(dataType) ? !ParseConstructed(dataType, elements[i], e, ref spare) : !ParseElement(dataType, elements[i], e))
                 return false;
         }
         return true;
@@ -245,19 +260,7 @@ public static unsafe partial class Module1
                         return false;
                 return bits.Count <= 256;
             case tagBACNET_DATA_TYPE.BACNET_DATE:
-                string[] d = s.Split('-');
-                int month = d.Length == 3 ? Array.IndexOf(MonthNames, d[1]) + 1 : 0;
-                if (month == 0 && d.Length == 3 && d[1] == "*")
-                    month = 255;
-                int day, year;
-                if (month == 0 || !(int.TryParse(d[0], out day) || d[0] == "*") || !(int.TryParse(d[2], out year) || d[2] == "*"))
-                    return false;
-                var date = (tagBACNET_DATE*)e;
-                date->day = d[0] == "*" ? (byte)255 : (byte)day;
-                date->month = (byte)month;
-                date->year = d[2] == "*" ? (byte)255 : (byte)(year - 1900);
-                date->dayOfWeek = 255;
-                return true;
+                return Scan(s, r => ReadDate(r, (tagBACNET_DATE*)e));
             case tagBACNET_DATA_TYPE.BACNET_TIME:
                 string[] t = s.Split(':', '.');
                 var time = (byte*)e;
@@ -305,14 +308,14 @@ public static unsafe partial class Module1
                 return "{" + string.Join(",", Enumerable.Range(0, bs->bitCount).Select(i => (bs->bits[i / 8] & (0x80 >> (i % 8))) != 0 ? "T" : "F")) + "}";
             case tagBACNET_DATA_TYPE.BACNET_DATE:
                 var date = (tagBACNET_DATE*)e;
-                return (date->day == 255 ? "*" : date->day.ToString(inv)) + "-" + (date->month == 255 ? "*" : MonthNames[date->month - 1]) + "-" + (date->year == 255 ? "*" : (1900 + date->year).ToString(inv));
+                return (date->day == 255 ? "*" : date->day.ToString(inv)) + "-" + MonthText(date->month) + "-" + (date->year == 255 ? "*" : (1900 + date->year).ToString(inv));
             case tagBACNET_DATA_TYPE.BACNET_TIME:
                 return string.Join(":", Enumerable.Range(0, 3).Select(i => e[i] == 255 ? "*" : e[i].ToString("00", inv))) + "." + (e[3] == 255 ? "*" : e[3].ToString("00", inv));
             case tagBACNET_DATA_TYPE.BACNET_OBJECT_ID:
                 var oid = (tagBACNET_OBJECT_ID*)e;
                 return string.Format(inv, "({0}, {1})", (int)oid->type, oid->instance);
         }
-        return "NULL";
+        return IsConstructed(dataType) ? PrintConstructed(dataType, e) : "NULL";
     }
 
     static List<string> PrintElements(tagBACNET_PROPERTY_CONTENTS* c)
@@ -357,7 +360,11 @@ public static unsafe partial class Module1
     public static tagBACNET_STATUS BACnetSScanPropertyContents(tagBACNET_PROPERTY_CONTENTS* pContents, string text)
     {
         text = (text ?? "").Trim();
+        if (IsList(pContents->dataType) && text.StartsWith("(") && text.EndsWith(")"))
+            text = "{" + text.Substring(1, text.Length - 2) + "}";
         List<string> items = text.StartsWith("{") ? SimNetwork.SplitList(text) : new List<string> { text };
+        if (pContents->dataType == (int)tagBACNET_DATA_TYPE.BACNET_CALENDAR_ENTRY)
+            items = JoinUntagged(items);
         if (Encode(pContents, pContents->dataType, items, null))
             return tagBACNET_STATUS.BACNET_STATUS_OK;
         BACnetFreeStackAllocatedMemory(pContents->pData);

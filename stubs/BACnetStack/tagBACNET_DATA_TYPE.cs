@@ -1,4 +1,4 @@
-// Stand-in for the native BACnet stack's tagBACNET_DATA_TYPE: data types of property contents (the BACnet application tags)
+// Stand-in for the native BACnet stack's tagBACNET_DATA_TYPE: data types of property contents (the BACnet application tags, then the stack's constructed types)
 
 public enum tagBACNET_DATA_TYPE
 {
@@ -14,4 +14,9 @@ public enum tagBACNET_DATA_TYPE
     BACNET_DATE = 10,
     BACNET_TIME = 11,
     BACNET_OBJECT_ID = 12,
+    BACNET_DATE_RANGE = 13,
+    BACNET_DATE_TIME = 17,
+    BACNET_DAILY_SCHEDULE = 18,
+    BACNET_SPECIAL_EVENT = 19,
+    BACNET_CALENDAR_ENTRY = 20,
 }

@@ -214,8 +214,9 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         }
 
         /// <summary>
-        /// Returns an empty list unless the contents have the BACNET_TIME data type. Otherwise it
-        /// returns one daily schedule per content entry, normally seven, one for each weekday.
+        /// Returns an empty list unless the contents have the BACNET_DAILY_SCHEDULE data type.
+        /// Otherwise it returns one daily schedule per content entry, normally seven, one for each
+        /// weekday.
         /// </summary>
         internal List<object> BuildWeeklySchedule(tagBACNET_PROPERTY_CONTENTS* pContents)
         {
@@ -224,7 +225,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             int n;
 
             retVal = new List<object>();
-            if (pContents->dataType == (int)tagBACNET_DATA_TYPE.BACNET_TIME)
+            if (pContents->dataType == (int)tagBACNET_DATA_TYPE.BACNET_DAILY_SCHEDULE)
             {
                 tagBACNET_DATA_TYPE aTagBACNetDataType = (tagBACNET_DATA_TYPE)pContents->dataType;
                 for (n = 0; n < pContents->contentsCount; n++)

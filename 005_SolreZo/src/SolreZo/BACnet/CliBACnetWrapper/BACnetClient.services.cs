@@ -572,18 +572,25 @@ namespace SolreZo.BACnet.CliBACnetWrapper
 
         #region ### STRUCTURED PROPERTIES ###
         /// <summary>
-        /// The time values of a daily schedule (16 bytes each).
+        /// The time values of a daily schedule or a special event (16 bytes each), as the
+        /// schedule's views and editor hold them: Tag the data type, Buffer the value (a number or
+        /// boolean as itself, a date, time or object identifier as its EPICS text, NULL as null),
+        /// Elemnts 1 (0 for NULL) and RawBuffer its bytes.
         /// </summary>
-        static List<BACnetTimeValueObject> GetBACnetTimeValue(int pTimeValues, uint count)
+        internal static List<BACnetTimeValueObject> GetBACnetTimeValue(int pTimeValues, uint count)
         {
             var ret = new List<BACnetTimeValueObject>();
             for (int n = 0; n < count; n++)
             {
                 var tv = (tagBACNET_TIME_VALUE*)((byte*)pTimeValues + n * 16);
+                object value = tv->dataType == (int)tagBACNET_DATA_TYPE.BACNET_NULL ? null : BACnetConverter.ElementOf(tv->dataType, (byte*)&tv->doubleValue);
+                if (value is BACnetDate || value is BACnetTime || value is BACnetObjectId)
+                    value = BACnetConverter.ElementEpics(value);
                 ret.Add(new BACnetTimeValueObject
                 {
                     Time = new BACnetTime { Hour = tv->time.hour, Minute = tv->time.minute, Second = tv->time.second, Hundredths = tv->time.hundredths },
-                    Value = new BACnetPropertyContents { Tag = (BACnetDataType)tv->dataType, Elemnts = 1, Buffer = tv->dataType == (int)tagBACNET_DATA_TYPE.BACNET_REAL ? (object)tv->realValue : tv->unsignedValue }
+                    Value = new BACnetPropertyContents { Tag = (BACnetDataType)tv->dataType, Elemnts = value == null ? 0 : 1, Buffer = value,
+                                                         RawBuffer = value == null ? new byte[0] : BACnetConverter.ElementBytes(value) ?? Encoding.UTF8.GetBytes((string)value) }
                 });
             }
             return ret;

@@ -106,12 +106,28 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                return sizeof(tagBACNET_STRING);
             case tagBACNET_DATA_TYPE.BACNET_BIT_STRING:
                return sizeof(tagBACNET_BIT_STRING);
+            case tagBACNET_DATA_TYPE.BACNET_DATE_RANGE:
+               return sizeof(tagBACNET_DATE_RANGE);
+            case tagBACNET_DATA_TYPE.BACNET_DATE_TIME:
+               return sizeof(tagBACNET_DATE_TIME);
+            case tagBACNET_DATA_TYPE.BACNET_DAILY_SCHEDULE:
+               return sizeof(tagBACNET_DAILY_SCHEDULE);
+            case tagBACNET_DATA_TYPE.BACNET_SPECIAL_EVENT:
+               return sizeof(tagBACNET_SPECIAL_EVENT);
+            case tagBACNET_DATA_TYPE.BACNET_CALENDAR_ENTRY:
+               return sizeof(tagBACNET_CALENDAR_ENTRY);
             default:
                return 4;
          }
       }
 
-      static unsafe Object ElementOf(Int32 dataType, Byte* e)
+      /// <summary>
+      /// One element as its managed value: constructed ones as the 003 types that 004's DataTo*
+      /// and the app read (a daily schedule's and a special event's time values through
+      /// BACnetClient.GetBACnetTimeValue, a special event's period as its date, date range, week
+      /// and day or calendar identifier).
+      /// </summary>
+      internal static unsafe Object ElementOf(Int32 dataType, Byte* e)
       {
          switch ((tagBACNET_DATA_TYPE)dataType)
          {
@@ -143,11 +159,41 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             case tagBACNET_DATA_TYPE.BACNET_OBJECT_ID:
                var o = (tagBACNET_OBJECT_ID*)e;
                return new BACnetBaseLibrary.BACnetObjectId((BACnetBaseLibrary.BACnetObjectType)(Int32)o->type, o->instance);
+            case tagBACNET_DATA_TYPE.BACNET_DATE_RANGE:
+               return new BACnetBaseLibrary.BACnetDateRange { Start = (BACnetBaseLibrary.BACnetDate)ElementOf((Int32)tagBACNET_DATA_TYPE.BACNET_DATE, e), End = (BACnetBaseLibrary.BACnetDate)ElementOf((Int32)tagBACNET_DATA_TYPE.BACNET_DATE, e + 4) };
+            case tagBACNET_DATA_TYPE.BACNET_DATE_TIME:
+               return new BACnetBaseLibrary.BACnetDateTime { Date = (BACnetBaseLibrary.BACnetDate)ElementOf((Int32)tagBACNET_DATA_TYPE.BACNET_DATE, e), Time = (BACnetBaseLibrary.BACnetTime)ElementOf((Int32)tagBACNET_DATA_TYPE.BACNET_TIME, e + 4) };
+            case tagBACNET_DATA_TYPE.BACNET_DAILY_SCHEDULE:
+               var ds = (tagBACNET_DAILY_SCHEDULE*)e;
+               return new BACnetBaseLibrary.BACnetDailySchedule { EntryCount = ds->valueCount, Entries = BACnetClient.GetBACnetTimeValue(ds->time, ds->valueCount) };
+            case tagBACNET_DATA_TYPE.BACNET_CALENDAR_ENTRY:
+               return new BACnetBaseLibrary.BACnetCalendarEntry { Tag = *(Int32*)e, Entry = CalendarEntryOf(*(Int32*)e, e + 4) };
+            case tagBACNET_DATA_TYPE.BACNET_SPECIAL_EVENT:
+               var se = (tagBACNET_SPECIAL_EVENT*)e;
+               var ev = new BACnetBaseLibrary.BACnetSpecialEvent
+               {
+                  Tag = (BACnetBaseLibrary.BACnetSpecialEvent.eBACnetPeriodType)se->periodTag,
+                  Period = se->periodTag == 0 ? CalendarEntryOf(se->calendarEntry.tag, e + 8) : ElementOf((Int32)tagBACNET_DATA_TYPE.BACNET_OBJECT_ID, e + 4),
+                  EntryCount = se->valueCount,
+                  EventPriority = (Byte)se->priority
+               };
+               ev.Entries.AddRange(BACnetClient.GetBACnetTimeValue(se->timeValues, se->valueCount));
+               return ev;
          }
          return null;
       }
 
-      static Byte[] ElementBytes(Object e)
+      /// <summary>
+      /// A calendar entry's choice: a date (tag 0), a date range (1) or a week and day.
+      /// </summary>
+      static unsafe Object CalendarEntryOf(Int32 tag, Byte* e)
+      {
+         if (tag == 0 || tag == 1)
+            return ElementOf((Int32)(tag == 0 ? tagBACNET_DATA_TYPE.BACNET_DATE : tagBACNET_DATA_TYPE.BACNET_DATE_RANGE), e);
+         return new BACnetBaseLibrary.BACnetWeekNDay { Month = (BACnetBaseLibrary.eBACnetMonth)e[0], WeekOfMonth = e[1], DayOfWeek = (BACnetBaseLibrary.eBACnetDayOfWeek)e[2] };
+      }
+
+      internal static Byte[] ElementBytes(Object e)
       {
          if (e is BACnetBaseLibrary.BACnetObjectId)
          {
@@ -194,7 +240,12 @@ namespace SolreZo.BACnet.CliBACnetWrapper
          }
       }
 
-      static String ElementEpics(Object e)
+      /// <summary>
+      /// The EPICS text of one value; dates, date ranges and calendar entries as 003 prints them,
+      /// schedules' time values as "(time, [data type] value)", special events as "([0] calendar
+      /// entry or [1] calendar, (time values), priority)".
+      /// </summary>
+      internal static String ElementEpics(Object e)
       {
          var inv = CultureInfo.InvariantCulture;
          if (e == null) return "NULL";
@@ -206,9 +257,30 @@ namespace SolreZo.BACnet.CliBACnetWrapper
          if (e is BACnetBaseLibrary.BACnetTime)
             return ((BACnetBaseLibrary.BACnetTime)e).TimeToString();
          if (e is BACnetBaseLibrary.BACnetDate)
+            return ((BACnetBaseLibrary.BACnetDate)e).CreateEPICSWithoutType();
+         if (e is BACnetBaseLibrary.BACnetDateTime)
+            return "(" + ElementEpics(((BACnetBaseLibrary.BACnetDateTime)e).Date) + "," + ElementEpics(((BACnetBaseLibrary.BACnetDateTime)e).Time) + ")";
+         if (e is BACnetBaseLibrary.BACnetDateRange)
+            return ((BACnetBaseLibrary.BACnetDateRange)e).CreateEPICS();
+         if (e is BACnetBaseLibrary.BACnetCalendarEntry)
+            return ((BACnetBaseLibrary.BACnetCalendarEntry)e).BuildEpicsString();
+         if (e is BACnetBaseLibrary.BACnetTimeValueObject)
          {
-            var d = (BACnetBaseLibrary.BACnetDate)e;
-            return String.Format(inv, "{0}-{1}-{2}", d.DayOfMonth, inv.DateTimeFormat.GetAbbreviatedMonthName(d.Month), d.Year);
+            var tv = (BACnetBaseLibrary.BACnetTimeValueObject)e;
+            return "(" + tv.Time.TimeToString() + ", [" + (Int32)tv.Value.Tag + "] " + (tv.Value.Buffer as String ?? ElementEpics(tv.Value.Buffer)) + ")";
+         }
+         if (e is BACnetBaseLibrary.BACnetDailySchedule)
+            return "(" + String.Join(", ", ((BACnetBaseLibrary.BACnetDailySchedule)e).Entries.Select(ElementEpics)) + ")";
+         if (e is BACnetBaseLibrary.BACnetWeeklySchedule)
+            return "(" + String.Join(", ", ((BACnetBaseLibrary.BACnetWeeklySchedule)e).DailySchedules.Select(ElementEpics)) + ")";
+         if (e is BACnetBaseLibrary.BACnetExceptionSchedule)
+            return "(" + String.Join(", ", ((BACnetBaseLibrary.BACnetExceptionSchedule)e).SpecialEvents.Select(ElementEpics)) + ")";
+         if (e is BACnetBaseLibrary.BACnetSpecialEvent)
+         {
+            var se = (BACnetBaseLibrary.BACnetSpecialEvent)e;
+            String period = se.Tag == BACnetBaseLibrary.BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference ? "[1] " + ElementEpics(se.Period)
+               : "[0] " + ElementEpics(new BACnetBaseLibrary.BACnetCalendarEntry { Tag = se.Period is BACnetBaseLibrary.BACnetDate ? 0 : se.Period is BACnetBaseLibrary.BACnetDateRange ? 1 : 2, Entry = se.Period });
+            return "(" + period + ", (" + String.Join(", ", se.Entries.Select(ElementEpics)) + "), " + se.EventPriority.ToString(inv) + ")";
          }
          return Convert.ToString(e, inv);
       }
