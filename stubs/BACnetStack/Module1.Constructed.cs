@@ -1,6 +1,6 @@
 // Stand-in for the native BACnet stack's constructed values: date ranges, date-times, the daily
-// schedules of a weekly schedule, the special events of an exception schedule and calendar
-// entries. Their EPICS text is read into the native structs (time values go into the spare room
+// schedules of a weekly schedule, the special events of an exception schedule, calendar entries
+// and the destinations of a recipient list. Their EPICS text is read into the native structs (time values go into the spare room
 // that Encode leaves after the elements) and printed back from them.
 using System;
 using System.Collections.Generic;
@@ -18,7 +18,7 @@ public static unsafe partial class Module1
 
     /// <summary>
     /// The constructed types that a property holds as a list (a weekly schedule's days, an
-    /// exception schedule's events, a date list): "(a, b)" is read as "{a, b}".
+    /// exception schedule's events, a date list, a recipient list): "(a, b)" is read as "{a, b}".
     /// </summary>
     static bool IsList(int dataType)
     {
@@ -169,6 +169,9 @@ public static unsafe partial class Module1
                 case tagBACNET_DATA_TYPE.BACNET_CALENDAR_ENTRY:
                     ReadCalendarEntry(t, (tagBACNET_CALENDAR_ENTRY*)e);
                     break;
+                case tagBACNET_DATA_TYPE.BACNET_DESTINATION:
+                    ReadDestination(t, (tagBACNET_DESTINATION*)e);
+                    break;
                 default:
                     throw new FormatException();
             }
@@ -200,6 +203,13 @@ public static unsafe partial class Module1
                     return "[1] " + PrintConstructed((int)tagBACNET_DATA_TYPE.BACNET_DATE_RANGE, (byte*)&c->dateRange);
                 return "[2] " + MonthText(c->weekNDay.month) + "-" + (c->weekNDay.weekOfMonth == 255 ? "*" : c->weekNDay.weekOfMonth.ToString("00", CultureInfo.InvariantCulture))
                      + "-" + DayText(c->weekNDay.dayOfWeek);
+            case tagBACNET_DATA_TYPE.BACNET_DESTINATION:
+                var d = (tagBACNET_DESTINATION*)e;
+                string recipient = d->recipientTag == 0 ? "[0] " + PrintElement((int)tagBACNET_DATA_TYPE.BACNET_OBJECT_ID, (byte*)&d->device)
+                                 : "[1] (" + d->address.net.ToString(CultureInfo.InvariantCulture) + ", " + string.Concat(Enumerable.Range(0, d->address.len).Select(i => d->address.adr[i].ToString("X2"))) + ")";
+                return "(" + string.Join(", ", PrintBitsOf(d->validDays, 7), PrintElement((int)tagBACNET_DATA_TYPE.BACNET_TIME, (byte*)&d->fromTime),
+                                         PrintElement((int)tagBACNET_DATA_TYPE.BACNET_TIME, (byte*)&d->toTime), recipient, d->processId.ToString(CultureInfo.InvariantCulture),
+                                         d->issueConfirmedNotifications != 0 ? "TRUE" : "FALSE", PrintBitsOf(d->transitions, 3)) + ")";
         }
         return "NULL";
     }
@@ -313,6 +323,59 @@ public static unsafe partial class Module1
         }
         spare += n * sizeof(tagBACNET_TIME_VALUE);
         return n;
+    }
+
+    /// <summary>
+    /// A recipient list's destination: "(valid days, from time, to time, [0] (8, device) or
+    /// [1] (network, MAC in hex), process id, confirmed, transitions)".
+    /// </summary>
+    static void ReadDestination(EpicsText t, tagBACNET_DESTINATION* d)
+    {
+        t.Expect('(');
+        d->validDays = ReadBits(t);
+        t.Expect(',');
+        Read(tagBACNET_DATA_TYPE.BACNET_TIME, t.Word(), (byte*)&d->fromTime);
+        t.Expect(',');
+        Read(tagBACNET_DATA_TYPE.BACNET_TIME, t.Word(), (byte*)&d->toTime);
+        t.Expect(',');
+        d->recipientTag = t.Tag();
+        if (d->recipientTag == 0)
+            ReadObjectId(t, &d->device);
+        else
+        {
+            t.Expect('(');
+            d->address.net = ushort.Parse(t.Word(), CultureInfo.InvariantCulture);
+            t.Expect(',');
+            string mac = t.Word();
+            d->address.len = (byte)Math.Min(mac.Length / 2, 8);
+            for (int i = 0; i < d->address.len; i++)
+                d->address.adr[i] = byte.Parse(mac.Substring(2 * i, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+            t.Expect(')');
+        }
+        t.Expect(',');
+        d->processId = uint.Parse(t.Word(), CultureInfo.InvariantCulture);
+        t.Expect(',');
+        uint confirmed;
+        Read(tagBACNET_DATA_TYPE.BACNET_BOOLEAN, t.Word(), (byte*)&confirmed);
+        d->issueConfirmedNotifications = (byte)confirmed;
+        t.Expect(',');
+        d->transitions = ReadBits(t);
+        t.Expect(')');
+    }
+
+    /// <summary>
+    /// The first eight bits of a bit string, the first one as 0x80.
+    /// </summary>
+    static byte ReadBits(EpicsText t)
+    {
+        var bits = new tagBACNET_BIT_STRING();
+        Read(tagBACNET_DATA_TYPE.BACNET_BIT_STRING, t.Value(), (byte*)&bits);
+        return bits.bits[0];
+    }
+
+    static string PrintBitsOf(byte bits, int count)
+    {
+        return "{" + string.Join(",", Enumerable.Range(0, count).Select(i => (bits & (0x80 >> i)) != 0 ? "T" : "F")) + "}";
     }
 
     static string PrintTimeValues(int p, uint count)

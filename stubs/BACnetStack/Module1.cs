@@ -3,7 +3,7 @@
 // wrapper's table of native entry points (fp). The devices on the network are simulated from an
 // XML file (SimNetwork). All native memory lies below 2 GB (LowMemory). This part: memory, the
 // property database and the text forms (EPICS) of values; Module1.Services.cs: the services;
-// Module1.Constructed.cs: the constructed values (schedules, calendar entries, date ranges...).
+// Module1.Constructed.cs: the constructed values (schedules, calendar entries, recipients...).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -184,6 +184,8 @@ public static unsafe partial class Module1
                 return sizeof(tagBACNET_SPECIAL_EVENT);
             case tagBACNET_DATA_TYPE.BACNET_CALENDAR_ENTRY:
                 return sizeof(tagBACNET_CALENDAR_ENTRY);
+            case tagBACNET_DATA_TYPE.BACNET_DESTINATION:
+                return sizeof(tagBACNET_DESTINATION);
             default:
                 return 4;
         }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using SolreZo.BACnet.BACnetBaseLibrary;
 using SolreZo.BACnet.BACnetObjectLibrary;
 using Xunit;
@@ -9,8 +11,9 @@ using Xunit;
 namespace SyveTor.Tests.ObjectLibrary
 {
     /// <summary>
-    /// Schedules, calendars and date-times read and written through the object library on the
-    /// stand-in, as the views' Send and the models' writes hand them over.
+    /// Schedules, calendars, date-times and recipient lists read and written through the object
+    /// library on the stand-in, as the views' Send and the models' and controllers' writes hand
+    /// them over.
     /// </summary>
     [Collection("BACnetStack")]
     public class StructuredValueTests : IDisposable
@@ -28,6 +31,9 @@ namespace SyveTor.Tests.ObjectLibrary
       <property id='23' type='20' array='true'>{[0] (*,24-Dec-2026), [1] ((*,1-Jan-2026), (*,6-Jan-2026)), [2] Jan-*-Monday}</property>
     </object>
     <object type='44' instance='1'><property id='85' type='17'>((Monday,14-Dec-2026), 10:00:00.00)</property></object>
+    <object type='15' instance='1'>
+      <property id='102' type='21' array='true'>{({T,T,T,T,T,F,F}, 06:00:00.00, 18:00:00.00, [0] (8, 101), 3, FALSE, {T,T,F})}</property>
+    </object>
   </device>
 </network>";
 
@@ -95,6 +101,31 @@ namespace SyveTor.Tests.ObjectLibrary
             Assert.True(value.WriteProperty(eBACnetPriorityLevel.ManualOperator, eBACnetPropertyId.PresentValue, written, 50));
             var read = Read(value, eBACnetPropertyId.PresentValue).DataToBACnetDateTime;
             Assert.Equal(new[] { 2027, 1, 2, 6, 7, 30 }, new[] { read.Date.Year, read.Date.Month, read.Date.DayOfMonth, read.Date.DayOfWeek, read.Time.Hour, read.Time.Minute });
+        }
+
+        /// <summary>
+        /// Job 23: ListViewControllerNotificationClassRecipient cannot load its path under Mono
+        /// (it reads Project), so its write is made as it makes it: the read list plus this
+        /// program's address destination, then read back and found by Equals (HasRecipient).
+        /// </summary>
+        [Fact]
+        public void RecipientIsAddedToTheRecipientList()
+        {
+            var notificationClass = _device.CreateNewBaseObject(new BACnetObjectId(eBACnetObjectType.NotificationClass, 1));
+            var recipients = Read(notificationClass, eBACnetPropertyId.RecipientList).DataToDestinationList;
+            Assert.Equal(new BACnetObjectId(eBACnetObjectType.Device, 101), recipients.Single().RecipientData);
+            Assert.Equal(new object[] { true, false, 3 }, new object[] { recipients[0].ValidDays[DayOfWeek.Friday], recipients[0].ToNormal, (int) recipients[0].ProcessId });
+
+            var address = BACnetObjectFactory.CreateBACnetAddress(new IPEndPoint(IPAddress.Loopback, 47808), 0);
+            var destination = new BACnetDestination
+                {
+                    FromTime = new BACnetTime(), ToTime = new BACnetTime { Hour = 23, Minute = 59, Second = 59, Hundredths = 99 },
+                    ValidDaysRaw = new BitArray(7, true), Transitions = new BitArray(3, true), RecipientType = eBACnetRecipientType.RecipientAddress,
+                    IssueConfNotification = true, RecipientData = address, ProcessId = 1
+                };
+            recipients.Add(destination);
+            Assert.True(notificationClass.WriteProperty(eBACnetPriorityLevel.Undefined, eBACnetPropertyId.RecipientList, recipients, -1, null, recipients.Count, 50));
+            Assert.Equal(new[] { false, true }, Read(notificationClass, eBACnetPropertyId.RecipientList).DataToDestinationList.Select(d => d.Equals(destination)));
         }
     }
 }

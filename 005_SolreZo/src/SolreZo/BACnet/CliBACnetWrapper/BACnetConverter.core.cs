@@ -116,6 +116,8 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                return sizeof(tagBACNET_SPECIAL_EVENT);
             case tagBACNET_DATA_TYPE.BACNET_CALENDAR_ENTRY:
                return sizeof(tagBACNET_CALENDAR_ENTRY);
+            case tagBACNET_DATA_TYPE.BACNET_DESTINATION:
+               return sizeof(tagBACNET_DESTINATION);
             default:
                return 4;
          }
@@ -179,8 +181,31 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                };
                ev.Entries.AddRange(BACnetClient.GetBACnetTimeValue(se->timeValues, se->valueCount));
                return ev;
+            case tagBACNET_DATA_TYPE.BACNET_DESTINATION:
+               var dst = (tagBACNET_DESTINATION*)e;
+               return new BACnetBaseLibrary.BACnetDestination
+               {
+                  ValidDaysRaw = BitsOf(dst->validDays, 7),
+                  FromTime = (BACnetBaseLibrary.BACnetTime)ElementOf((Int32)tagBACNET_DATA_TYPE.BACNET_TIME, (Byte*)&dst->fromTime),
+                  ToTime = (BACnetBaseLibrary.BACnetTime)ElementOf((Int32)tagBACNET_DATA_TYPE.BACNET_TIME, (Byte*)&dst->toTime),
+                  IssueConfNotification = dst->issueConfirmedNotifications != 0,
+                  Transitions = BitsOf(dst->transitions, 3),
+                  ProcessId = dst->processId,
+                  RecipientType = (BACnetBaseLibrary.eBACnetRecipientType)dst->recipientTag,
+                  RecipientData = dst->recipientTag == 0 ? ElementOf((Int32)tagBACNET_DATA_TYPE.BACNET_OBJECT_ID, (Byte*)&dst->device)
+                     : new BACnetBaseLibrary.BACnetAddress { net = dst->address.net, len = dst->address.len, adr = Enumerable.Range(0, dst->address.len).Select(i => dst->address.adr[i]).ToArray() }
+               };
          }
          return null;
+      }
+
+      /// <summary>
+      /// The first count bits of a byte, the first one 0x80 (a destination's valid days and
+      /// transitions).
+      /// </summary>
+      static BitArray BitsOf(Byte bits, Int32 count)
+      {
+         return new BitArray(Enumerable.Range(0, count).Select(i => (bits & (0x80 >> i)) != 0).ToArray());
       }
 
       /// <summary>
@@ -243,7 +268,8 @@ namespace SolreZo.BACnet.CliBACnetWrapper
       /// <summary>
       /// The EPICS text of one value; dates, date ranges and calendar entries as 003 prints them,
       /// schedules' time values as "(time, [data type] value)", special events as "([0] calendar
-      /// entry or [1] calendar, (time values), priority)".
+      /// entry or [1] calendar, (time values), priority)", destinations as "(valid days, from, to,
+      /// [0] device or [1] (network, MAC), process id, confirmed, transitions)".
       /// </summary>
       internal static String ElementEpics(Object e)
       {
@@ -281,6 +307,18 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             String period = se.Tag == BACnetBaseLibrary.BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference ? "[1] " + ElementEpics(se.Period)
                : "[0] " + ElementEpics(new BACnetBaseLibrary.BACnetCalendarEntry { Tag = se.Period is BACnetBaseLibrary.BACnetDate ? 0 : se.Period is BACnetBaseLibrary.BACnetDateRange ? 1 : 2, Entry = se.Period });
             return "(" + period + ", (" + String.Join(", ", se.Entries.Select(ElementEpics)) + "), " + se.EventPriority.ToString(inv) + ")";
+         }
+         if (e is BACnetBaseLibrary.BACnetDestination)
+         {
+            var d = (BACnetBaseLibrary.BACnetDestination)e;
+            String recipient = "[0] " + ElementEpics(d.RecipientData);
+            if (d.RecipientType == BACnetBaseLibrary.eBACnetRecipientType.RecipientAddress)
+            {
+               var a = (BACnetBaseLibrary.BACnetAddress)d.RecipientData;
+               recipient = String.Format(inv, "[1] ({0}, {1})", a.net, BitConverter.ToString(a.adr, 0, a.len).Replace("-", ""));
+            }
+            return "(" + String.Join(", ", ElementEpics(d.ValidDaysRaw), ElementEpics(d.FromTime), ElementEpics(d.ToTime), recipient,
+                                     d.ProcessId.ToString(inv), ElementEpics(d.IssueConfNotification), ElementEpics(d.Transitions)) + ")";
          }
          return Convert.ToString(e, inv);
       }
