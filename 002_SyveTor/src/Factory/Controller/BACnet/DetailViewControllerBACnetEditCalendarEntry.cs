@@ -21,16 +21,18 @@ namespace SyveTor.Factory.Controller.BACnet
         public Dictionary<int, string> WeekDays { get; set; }
         public Dictionary<int, string> WndWeekItems { get; set; }
 
+        private int _entryType;
+
         /// <summary>
-        /// Changing the Tag only switches the kind of entry; the working fields keep their values
-        /// until SaveData builds the matching entry.
+        /// Changing the kind only switches the editor's fields; the entry keeps its Tag until
+        /// SaveData builds the matching entry, so Cancel leaves it as it was.
         /// </summary>
         public int EntryType
         {
-            get { return CalenderEntryInstance.Tag; }
+            get { return _entryType; }
             set
             {
-                CalenderEntryInstance.Tag = value;
+                _entryType = value;
                 NotifyPropertyChanged("EntryType");
                 NotifyPropertyChanged("IsDate");
                 NotifyPropertyChanged("IsDateRange");
@@ -57,9 +59,9 @@ namespace SyveTor.Factory.Controller.BACnet
         /// range, assuming those tags sort below the week-and-day tag; it drives the start-date
         /// controls shared by both.
         /// </summary>
-        public bool IsDate { get { return CalenderEntryInstance.Tag < (int)eBACnetCalenderEntryType.WeekNDay; } }
-        public bool IsDateRange { get { return CalenderEntryInstance.Tag == (int)eBACnetCalenderEntryType.CalenderEntryDateRange; } }
-        public bool IsWeekNDay { get { return CalenderEntryInstance.Tag == (int)eBACnetCalenderEntryType.WeekNDay; } }
+        public bool IsDate { get { return EntryType < (int)eBACnetCalenderEntryType.WeekNDay; } }
+        public bool IsDateRange { get { return EntryType == (int)eBACnetCalenderEntryType.CalenderEntryDateRange; } }
+        public bool IsWeekNDay { get { return EntryType == (int)eBACnetCalenderEntryType.WeekNDay; } }
 
         /// <summary>
         /// Any value the library reports as unspecified is normalised to the single UnspecifiedDay
@@ -336,6 +338,7 @@ namespace SyveTor.Factory.Controller.BACnet
             WndMonth = (int)eBACnetUnusedDate.UnspecifiedMonth;
             WndWeek = (int)eBACnetWeekOfMonth.WeekUnspecified;
 
+            _entryType = entry.Tag;
             switch (entry.Tag)
             {
                 case (int)eBACnetCalenderEntryType.CalenderEntryDate:

@@ -224,8 +224,7 @@ namespace SyveTor.Factory.Controller.BACnet
         public Dictionary<int, string> WndWeekItems { get; set; }
 
         /// <summary>
-        /// Exposes DateType as an int for binding. Any value below Reference sets the period tag to
-        /// date, and Reference or higher sets calendarReference.
+        /// Exposes DateType as an int for binding.
         /// </summary>
         public int EntryType
         {
@@ -236,11 +235,8 @@ namespace SyveTor.Factory.Controller.BACnet
 
             set
             {
-                // Only the tag is switched here. The Period object and the date fields are rebuilt
-                // only in SaveData.
-                BACnetSpecialEventInstance.Tag = value < (int)eDateType.Reference
-                                                     ? BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarEntry
-                                                     : BACnetSpecialEvent.eBACnetPeriodType.PeriodCalendarReference;
+                // Only the editor's kind is switched here. The event's tag and Period are rebuilt
+                // only in SaveData, so Cancel leaves the event as it was.
                 DateType = (eDateType)value;
                 HasChanged = true;
                 NotifyPropertyChanged("EntryType");
