@@ -75,8 +75,12 @@ namespace SyveTor.Tests.ObjectLibrary
             Assert.Equal(new object[] { 18f, (byte) 16, new BACnetObjectId(eBACnetObjectType.Calendar, 1) }, new[] { events[0].Entries[0].Value.Buffer, events[0].EventPriority, events[1].Period });
 
             monday[0].Value.Buffer = 22.5f;
+            // An object identifier as the time value editor stores it (issue 19.3).
+            monday[1].Value.Tag = eBACnetDataType.ObjectIdentifier;
+            monday[1].Value.Buffer = "analog-input,12";
             Assert.True(schedule.WriteProperty(eBACnetPriorityLevel.ManualOperator, eBACnetPropertyId.WeeklySchedule, weekly, 50));
-            Assert.Equal(22.5f, Read(schedule, eBACnetPropertyId.WeeklySchedule).DataToWeeklySchedule.DailySchedules[0].Entries[0].Value.Buffer);
+            var read = Read(schedule, eBACnetPropertyId.WeeklySchedule).DataToWeeklySchedule.DailySchedules[0].Entries;
+            Assert.Equal(new object[] { 22.5f, "(0, 12)" }, new[] { read[0].Value.Buffer, read[1].Value.Buffer });
         }
 
         [Fact]
@@ -106,12 +110,14 @@ namespace SyveTor.Tests.ObjectLibrary
         /// <summary>
         /// Job 23: ListViewControllerNotificationClassRecipient cannot load its path under Mono
         /// (it reads Project), so its write is made as it makes it: the read list plus this
-        /// program's address destination, then read back and found by Equals (HasRecipient).
+        /// program's address destination, then read back and found by Equals (HasRecipient), in
+        /// 004 and in the model.
         /// </summary>
         [Fact]
         public void RecipientIsAddedToTheRecipientList()
         {
             var notificationClass = _device.CreateNewBaseObject(new BACnetObjectId(eBACnetObjectType.NotificationClass, 1));
+            var model = new SyveTor.Model.BACnet.BACnetObjectNotificationClass(notificationClass, null, false);
             var recipients = Read(notificationClass, eBACnetPropertyId.RecipientList).DataToDestinationList;
             Assert.Equal(new BACnetObjectId(eBACnetObjectType.Device, 101), recipients.Single().RecipientData);
             Assert.Equal(new object[] { true, false, 3 }, new object[] { recipients[0].ValidDays[DayOfWeek.Friday], recipients[0].ToNormal, (int) recipients[0].ProcessId });
@@ -126,6 +132,8 @@ namespace SyveTor.Tests.ObjectLibrary
             recipients.Add(destination);
             Assert.True(notificationClass.WriteProperty(eBACnetPriorityLevel.Undefined, eBACnetPropertyId.RecipientList, recipients, -1, null, recipients.Count, 50));
             Assert.Equal(new[] { false, true }, Read(notificationClass, eBACnetPropertyId.RecipientList).DataToDestinationList.Select(d => d.Equals(destination)));
+            // The model follows 004's read-back (issue 19.4), so a Remove right after finds the entry.
+            Assert.Equal(new[] { false, true }, model.RecipientList.Value.Select(d => d.Equals(destination)));
         }
     }
 }

@@ -368,14 +368,10 @@ namespace SyveTor.Model.BACnet
 
         private bool ReadProperty(eBACnetPropertyId propertyId)
         {
+            // The answer, whole or element by element, reaches OnReceivedReadPropertyAnswer before
+            // the read returns.
             if (Obj.ReadProperty((int)propertyId, CurrentProject.ApduWaitTurns))
             {
-                // An array read element by element caches no whole property; its elements went to
-                // HandlePropArrayCall.
-                if (Obj[(BACnetPropertyId)propertyId] is BACnetProperty prop)
-                {
-                    HandlePropCall(prop);
-                }
                 return true;
             }
             MarkIfUnknownProperty(propertyId, Obj.LastError);
@@ -403,9 +399,14 @@ namespace SyveTor.Model.BACnet
 
         private void OnReceivedReadPropertyAnswer(object sender, BACnetReceiveReadPropertyAnswerEventArgs e)
         {
-            if (e.Error == null && e.ArrayIndex >= 0 && e.PropertyReceived != null)
+            if (e.Error == null && e.PropertyReceived != null)
             {
-                HandlePropArrayCall(new BACnetProperty(e.PropertyReceived), e.ArrayIndex, e.ArraySize);
+                // A whole property (ArrayIndex -1) also comes from reads made through Obj itself,
+                // such as a list's read-back after a write.
+                if (e.ArrayIndex < 0)
+                    HandlePropCall(new BACnetProperty(e.PropertyReceived));
+                else
+                    HandlePropArrayCall(new BACnetProperty(e.PropertyReceived), e.ArrayIndex, e.ArraySize);
             }
         }
 

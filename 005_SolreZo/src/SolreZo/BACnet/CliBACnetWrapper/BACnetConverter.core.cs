@@ -266,6 +266,20 @@ namespace SolreZo.BACnet.CliBACnetWrapper
       }
 
       /// <summary>
+      /// "type,instance", the type by its number or by its EPICS name (analog-input, event-enrollment).
+      /// </summary>
+      private static BACnetBaseLibrary.BACnetObjectId ObjectIdOf(String text)
+      {
+         var parts = text.Split(',');
+         String name = parts[0].Trim().Replace("-", "");
+         UInt32 type;
+         if (!UInt32.TryParse(name, NumberStyles.None, CultureInfo.InvariantCulture, out type))
+            type = (UInt32)Enum.GetValues(typeof(BACnetBaseLibrary.eBACnetObjectType)).Cast<BACnetBaseLibrary.eBACnetObjectType>()
+               .First(t => String.Equals(t.ToString().Replace("_", ""), name, StringComparison.OrdinalIgnoreCase));
+         return new BACnetBaseLibrary.BACnetObjectId(new BACnetBaseLibrary.BACnetObjectType(type), UInt32.Parse(parts[1].Trim(), CultureInfo.InvariantCulture));
+      }
+
+      /// <summary>
       /// The EPICS text of one value; dates, date ranges and calendar entries as 003 prints them,
       /// schedules' time values as "(time, [data type] value)", special events as "([0] calendar
       /// entry or [1] calendar, (time values), priority)", destinations as "(valid days, from, to,
@@ -293,7 +307,12 @@ namespace SolreZo.BACnet.CliBACnetWrapper
          if (e is BACnetBaseLibrary.BACnetTimeValueObject)
          {
             var tv = (BACnetBaseLibrary.BACnetTimeValueObject)e;
-            return "(" + tv.Time.TimeToString() + ", [" + (Int32)tv.Value.Tag + "] " + (tv.Value.Buffer as String ?? ElementEpics(tv.Value.Buffer)) + ")";
+            var text = tv.Value.Buffer as String;
+            // An object identifier as the time value editor takes it, "analog-input,12", is sent as
+            // the identifier it names; one read from a device is already "(0, 12)".
+            if (tv.Value.Tag == BACnetBaseLibrary.eBACnetDataType.ObjectIdentifier && text != null && !text.StartsWith("(", StringComparison.Ordinal))
+               text = ElementEpics(ObjectIdOf(text));
+            return "(" + tv.Time.TimeToString() + ", [" + (Int32)tv.Value.Tag + "] " + (text ?? ElementEpics(tv.Value.Buffer)) + ")";
          }
          if (e is BACnetBaseLibrary.BACnetDailySchedule)
             return "(" + String.Join(", ", ((BACnetBaseLibrary.BACnetDailySchedule)e).Entries.Select(ElementEpics)) + ")";
