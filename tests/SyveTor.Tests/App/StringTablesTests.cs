@@ -26,10 +26,11 @@ namespace SyveTor.Tests.App
 
         /// <summary>
         /// Values that the code uses as data: the file dialogs' filters (FileDialog.Filter throws
-        /// on a value that is not pairs of caption|pattern) and the scan range's open bound.
+        /// on a value that is not pairs of caption|pattern), the scan range's open bound and the
+        /// manufacturer's web address that the About box and the licence reminders open.
         /// </summary>
         [Fact]
-        public void DialogFiltersAndScanAsteriskAreData()
+        public void DialogFiltersScanAsteriskAndManufacturerUrlAreData()
         {
             foreach (string filter in new[] { StringTables.Resources.FileDialogFilterXMLFiles, StringTables.Resources.FileDialogFilterZIPFiles,
                                               StringTables.Resources.FileDialogueFilterIniFilesOrAllFiles, StringTables.Resources.LicenseFileFilter })
@@ -38,6 +39,7 @@ namespace SyveTor.Tests.App
                 Assert.True(parts.Length % 2 == 0 && parts.Where((p, i) => i % 2 == 1).All(p => p.StartsWith("*.")), filter);
             }
             Assert.Equal("*", StringTables.Resources.Asterisk);
+            Assert.True(Uri.IsWellFormedUriString(StringTables.Resources.ManufacturerURL, UriKind.Absolute));
         }
     }
 }
