@@ -464,7 +464,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         /// <summary>
         /// The records of a trend log multiple: a log status, a time change, or log data with one
         /// BACnetLogMultipleRecordAny per logged property, its value as that class shows it
-        /// (unsigned as ulong, signed as long).
+        /// (unsigned as ulong, signed as long) and its bytes.
         /// </summary>
         static List<object> BuildLogMultipleRecords(tagBACNET_READ_RANGE_RESULT* pResult)
         {
@@ -482,7 +482,12 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                         value = (ulong)(uint)value;
                     else if (value is int)
                         value = (long)(int)value;
-                    data.Add(new BACnetLogMultipleRecordAny { DataType = (BACnetDataType)contents->dataType, Value = value, Elements = values.Count });
+                    // A type that ValueToString has no case for (boolean, enumerated, bit string) is
+                    // shown by its bytes.
+                    Byte[] bytes = BACnetConverter.ElementBytes(value);
+                    if (value is BitArray)
+                        ((BitArray)value).CopyTo(bytes = new Byte[(((BitArray)value).Length + 7) / 8], 0);
+                    data.Add(new BACnetLogMultipleRecordAny { DataType = (BACnetDataType)contents->dataType, Value = value, Elements = values.Count, UnknownValue = bytes });
                 }
                 ret.Add(new BACnetLogMultipleRecord
                 {
