@@ -77,6 +77,8 @@ namespace SyveTor.Tests.ObjectLibrary
             monday[0].Value.Buffer = 22.5f;
             // An object identifier as the time value editor stores it (issue 19.3).
             monday[1].Value.Tag = eBACnetDataType.ObjectIdentifier;
+            monday[1].Value.Buffer = "analogue-input,12";
+            Assert.False(schedule.WriteProperty(eBACnetPriorityLevel.ManualOperator, eBACnetPropertyId.WeeklySchedule, weekly, 50));
             monday[1].Value.Buffer = "analog-input,12";
             Assert.True(schedule.WriteProperty(eBACnetPriorityLevel.ManualOperator, eBACnetPropertyId.WeeklySchedule, weekly, 50));
             var read = Read(schedule, eBACnetPropertyId.WeeklySchedule).DataToWeeklySchedule.DailySchedules[0].Entries;

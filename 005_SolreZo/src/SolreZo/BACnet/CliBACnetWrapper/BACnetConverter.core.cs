@@ -266,17 +266,23 @@ namespace SolreZo.BACnet.CliBACnetWrapper
       }
 
       /// <summary>
-      /// "type,instance", the type by its number or by its EPICS name (analog-input, event-enrollment).
+      /// "type,instance", the type by its number or by its EPICS name (analog-input, event-enrollment),
+      /// as the EPICS text of that identifier; text that names none stays as it is, for the stack
+      /// to refuse.
       /// </summary>
-      private static BACnetBaseLibrary.BACnetObjectId ObjectIdOf(String text)
+      private static String ObjectIdEpics(String text)
       {
          var parts = text.Split(',');
          String name = parts[0].Trim().Replace("-", "");
-         UInt32 type;
-         if (!UInt32.TryParse(name, NumberStyles.None, CultureInfo.InvariantCulture, out type))
-            type = (UInt32)Enum.GetValues(typeof(BACnetBaseLibrary.eBACnetObjectType)).Cast<BACnetBaseLibrary.eBACnetObjectType>()
-               .First(t => String.Equals(t.ToString().Replace("_", ""), name, StringComparison.OrdinalIgnoreCase));
-         return new BACnetBaseLibrary.BACnetObjectId(new BACnetBaseLibrary.BACnetObjectType(type), UInt32.Parse(parts[1].Trim(), CultureInfo.InvariantCulture));
+         UInt32 type, instance;
+         var named = Enum.GetValues(typeof(BACnetBaseLibrary.eBACnetObjectType)).Cast<BACnetBaseLibrary.eBACnetObjectType>()
+            .Where(t => String.Equals(t.ToString().Replace("_", ""), name, StringComparison.OrdinalIgnoreCase)).ToList();
+         Boolean isNumber = UInt32.TryParse(name, NumberStyles.None, CultureInfo.InvariantCulture, out type);
+         if (!isNumber && named.Count == 0 || parts.Length != 2 || !UInt32.TryParse(parts[1].Trim(), NumberStyles.None, CultureInfo.InvariantCulture, out instance))
+            return text;
+         if (!isNumber)
+            type = (UInt32)named[0];
+         return ElementEpics(new BACnetBaseLibrary.BACnetObjectId(new BACnetBaseLibrary.BACnetObjectType(type), instance));
       }
 
       /// <summary>
@@ -311,7 +317,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
             // An object identifier as the time value editor takes it, "analog-input,12", is sent as
             // the identifier it names; one read from a device is already "(0, 12)".
             if (tv.Value.Tag == BACnetBaseLibrary.eBACnetDataType.ObjectIdentifier && text != null && !text.StartsWith("(", StringComparison.Ordinal))
-               text = ElementEpics(ObjectIdOf(text));
+               text = ObjectIdEpics(text);
             return "(" + tv.Time.TimeToString() + ", [" + (Int32)tv.Value.Tag + "] " + (text ?? ElementEpics(tv.Value.Buffer)) + ")";
          }
          if (e is BACnetBaseLibrary.BACnetDailySchedule)
