@@ -35,7 +35,7 @@ namespace SyveTor.Tests.App
       <record seq='8' time='2026-12-14T09:05:00' objectType='0' objectInstance='1' from='0' to='3' eventType='5' notificationClass='1'>Flow high</record>
     </object>
     <object type='27' instance='1'>
-      <record seq='1' time='2026-12-14T10:00:00'><datum type='4'>60.5</datum><datum type='2'>7</datum><datum type='1'>TRUE</datum></record>
+      <record seq='1' time='2026-12-14T10:00:00'><datum type='4'>60.5</datum><datum type='2'>7</datum><datum type='1'>TRUE</datum><datum type='9'>1</datum></record>
       <record seq='2' time='2026-12-14T10:15:00' status='4'/>
     </object>
   </device>
@@ -95,8 +95,8 @@ namespace SyveTor.Tests.App
 
         /// <summary>
         /// Job 19: the trend log multiple window shows each record's values, one per logged
-        /// property (a boolean, which has no text of its own, by its bytes), and its log status
-        /// records.
+        /// property (a boolean or an enumerated datum, which has no text of its own, by its bytes),
+        /// and its log status records.
         /// </summary>
         [Fact]
         public void TrendLogMultipleShowsOneValuePerLoggedProperty()
@@ -104,7 +104,7 @@ namespace SyveTor.Tests.App
             var log = new BACnetObjectTrendLogMultiple(Object(eBACnetObjectType.TrendlogMultiple), null, true);
             ReadLog(log, () => log.ReadLogBuffer(new BACnetReadRangeAllData()));
             Assert.Equal("LogData Status", string.Join(" ", log.LogBuffer.Value.Select(r => r.RecordType)));
-            Assert.Equal(new[] { "60.50", "7", "01" }, new LogMultipleRecordDisplayView(log.LogBuffer.Value[0]).LogDataList);
+            Assert.Equal(new[] { "60.50", "7", "01", "01-00-00-00" }, new LogMultipleRecordDisplayView(log.LogBuffer.Value[0]).LogDataList);
         }
 
         /// <summary>

@@ -478,13 +478,13 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                     var contents = (tagBACNET_PROPERTY_CONTENTS*)rec->pLogData + i;
                     List<object> values = BACnetConverter.ElementsOf(contents);
                     object value = values.FirstOrDefault();
+                    // A type that ValueToString has no case for (boolean, enumerated, bit string) is
+                    // shown by its bytes, taken before the conversion below.
+                    Byte[] bytes = BACnetConverter.ElementBytes(value);
                     if (value is uint)
                         value = (ulong)(uint)value;
                     else if (value is int)
                         value = (long)(int)value;
-                    // A type that ValueToString has no case for (boolean, enumerated, bit string) is
-                    // shown by its bytes.
-                    Byte[] bytes = BACnetConverter.ElementBytes(value);
                     if (value is BitArray)
                         ((BitArray)value).CopyTo(bytes = new Byte[(((BitArray)value).Length + 7) / 8], 0);
                     data.Add(new BACnetLogMultipleRecordAny { DataType = (BACnetDataType)contents->dataType, Value = value, Elements = values.Count, UnknownValue = bytes });
