@@ -150,9 +150,8 @@ namespace SyveTor.Controls
 				}
 				else
 				{
-					// The foreground is not reset here, so text greyed earlier stays grey if the
-					// property later becomes writable.
 					this.dpIcons.Tag = black;
+					this.txtDisplayValue.Foreground = black;
 				}
 			}
 			if (!this.IsEnabled)

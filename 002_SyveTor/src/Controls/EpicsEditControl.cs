@@ -110,6 +110,7 @@ namespace SyveTor.Controls
                 else
                 {
                     this.dpIcons.Tag = textColor;
+                    this.txtDisplayValue.Foreground = textColor;
                 }
             }
             
