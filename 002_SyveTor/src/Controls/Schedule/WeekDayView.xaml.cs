@@ -286,6 +286,8 @@ namespace SyveTor.Controls.Schedule {
             // Screen-relative start position, compared in PreviewMouseMove against the drag
             // thresholds.
             startPoint = e.GetPosition(null);
+            dataToDrag = null;
+            dragSource = null;
 
             var Label = FindAnchestor<CustomCanvas>(e.OriginalSource as DependencyObject);
             if (Label != null) {
