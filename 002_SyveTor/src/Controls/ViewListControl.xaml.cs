@@ -958,7 +958,7 @@ namespace SyveTor.Controls
         if (processed == false)
         {
           BACnetPropertyObjectListObject propertyObjectListObject = PropertyObject as BACnetPropertyObjectListObject;
-          if (propertyObjectListObject != null)
+          if (propertyObjectListObject != null && propertyObjectListObject.ItemsSource != null)
           {
             // Only entries with a non-empty Value are previewed. Where all are empty, the tooltip
             // shows an empty grid with its headers.
