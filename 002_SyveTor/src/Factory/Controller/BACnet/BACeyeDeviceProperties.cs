@@ -52,8 +52,8 @@ namespace SyveTor.Factory.Controller.BACnet {
         }
 
         /// <summary>
-        /// Controller and the segmentation property object are shared, not duplicated, so a
-        /// segmentation change on either copy updates the same drop-down object. IsDirty is not
+        /// Controller is shared, not duplicated; the copy builds its own segmentation drop-down
+        /// object on first read. IsDirty is not
         /// copied, so the copy starts clean.
         /// </summary>
         public BACeyeDeviceProperties (BACeyeDeviceProperties props) {
@@ -70,9 +70,9 @@ namespace SyveTor.Factory.Controller.BACnet {
             this._segmentationSupported = props.SegmentationSupported;
             this._maxSegmentsAccepted = props.MaxSegmentsAccepted;
             this._windowSize = props.WindowSize;
-            // Copied by reference; a later SegmentationSupported change on either copy writes into
-            // this one object.
-            this._propertySegmentationSupported = props._propertySegmentationSupported;
+            // Not shared; the copy creates its own drop-down object from its own value on first
+            // read.
+            this._propertySegmentationSupported = null;
         }
 
         ProtocolSettingsAndOptionsControllerBACnet Controller { get; set; }
