@@ -508,7 +508,8 @@ namespace SyveTor.Factory.Controller.BACnet
             // check so that the result passes it.
             if (year > 0 && year < 100)
             {
-                result = (2000 + year).ToString(CultureInfo.InvariantCulture);
+                year = 2000 + year;
+                result = year.ToString(CultureInfo.InvariantCulture);
             }
             // Anything outside 1900 to 3000 after the offset, such as 0, is shown as "*".
             if (year < 1900 || year > 3000)
