@@ -729,10 +729,10 @@ namespace SyveTor.Factory.Controller.BACnet
                 BitArray ar;
                 if (TryGetChangedValueBitArray(PropertyLimitEnable, out ar))
                     return ar[1];
-                // The stored value counts only when it has exactly two bits and the property is
-                // writable; otherwise this reads as false. Bit 1 is the high-limit flag and bit 0
+                // The stored value counts only when it has exactly two bits; otherwise this reads
+                // as false. Bit 1 is the high-limit flag and bit 0
                 // the low-limit flag, matching the setters below.
-                return PropertyLimitEnable != null && PropertyLimitEnable.Value != null && PropertyLimitEnable.Value.Count == 2 && !PropertyLimitEnable.IsReadOnly && PropertyLimitEnable.Value[1];
+                return PropertyLimitEnable != null && PropertyLimitEnable.Value != null && PropertyLimitEnable.Value.Count == 2 && PropertyLimitEnable.Value[1];
             }
             set
             {
@@ -759,8 +759,8 @@ namespace SyveTor.Factory.Controller.BACnet
                 if (TryGetChangedValueBitArray(PropertyLimitEnable, out ar))
                     return ar[0];
                 // As with HighLimitEnable, this is true only when the stored value has exactly two
-                // bits and the property is writable; bit 0 holds the low-limit flag.
-                return PropertyLimitEnable != null && PropertyLimitEnable.Value != null && PropertyLimitEnable.Value.Count == 2 && !PropertyLimitEnable.IsReadOnly && PropertyLimitEnable.Value[0];
+                // bits; bit 0 holds the low-limit flag.
+                return PropertyLimitEnable != null && PropertyLimitEnable.Value != null && PropertyLimitEnable.Value.Count == 2 && PropertyLimitEnable.Value[0];
             }
             set
             {

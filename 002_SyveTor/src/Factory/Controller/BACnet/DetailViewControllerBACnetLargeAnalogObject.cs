@@ -496,7 +496,7 @@ namespace SyveTor.Factory.Controller.BACnet
                     return changedValue[1];
                 }
                 // no changes
-                return (PropertyLimitEnable != null && PropertyLimitEnable.Value != null && PropertyLimitEnable.Value.Count == 2 && PropertyLimitEnable.IsReadOnly == false && PropertyLimitEnable.Value[1]);
+                return (PropertyLimitEnable != null && PropertyLimitEnable.Value != null && PropertyLimitEnable.Value.Count == 2 && PropertyLimitEnable.Value[1]);
             }
             set
             {
@@ -529,7 +529,7 @@ namespace SyveTor.Factory.Controller.BACnet
                     return changedValue[0];
                 }
                 // no changes
-                return (PropertyLimitEnable != null && PropertyLimitEnable.Value != null && PropertyLimitEnable.Value.Count == 2 && PropertyLimitEnable.IsReadOnly == false && PropertyLimitEnable.Value[0]);
+                return (PropertyLimitEnable != null && PropertyLimitEnable.Value != null && PropertyLimitEnable.Value.Count == 2 && PropertyLimitEnable.Value[0]);
             }
             set
             {
