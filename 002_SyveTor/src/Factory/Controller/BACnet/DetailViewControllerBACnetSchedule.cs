@@ -887,7 +887,7 @@ namespace SyveTor.Factory.Controller.BACnet
             {
                 itemSource = PropertyWeeklySchedule.ItemsSource;
             }
-            var dailySchedule = itemSource.DailySchedules[0];
+            var dailySchedule = itemSource != null ? itemSource.DailySchedules[0] : null;
             if (dailySchedule != null && dailySchedule.Entries.Count > 0)
             {
                 var entry = dailySchedule.Entries[0];
@@ -909,7 +909,7 @@ namespace SyveTor.Factory.Controller.BACnet
             {
                 itemSource = PropertyExceptionSchedule.ItemsSource;
             }
-            if (itemSource.SpecialEvents.Count > 0)
+            if (itemSource != null && itemSource.SpecialEvents != null && itemSource.SpecialEvents.Count > 0)
             {
                 var specialEvent = itemSource.SpecialEvents[0];
                 if (specialEvent != null && specialEvent.Entries.Count > 0)
