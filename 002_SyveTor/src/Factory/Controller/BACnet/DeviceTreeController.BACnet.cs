@@ -134,7 +134,7 @@ public class DeviceTreeControllerBACnet : INotifyPropertyChanged
     /// <summary>
     /// Count of available networks
     /// </summary>
-    public int NumberOfFoundNetworks => this.Networks.Count - 1;
+    public int NumberOfFoundNetworks => this.Networks.Count(n => !ReferenceEquals(n, this._networks[0]));
 
     /// <summary>
     /// Counted available devices
