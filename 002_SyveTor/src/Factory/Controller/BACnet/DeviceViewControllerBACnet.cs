@@ -2631,6 +2631,7 @@ namespace SyveTor.Factory.Controller.BACnet
         /// </summary>
         public override void Cleanup()
         {
+            StopRefreshTimer();
             BACnetObjectFactory.ErrorReport -= OnBacNetErrorReport;
             Device.DidFinishedLoadingProperties -= OnDeviceDidFinishedLoadingProperties;
             Device.ProprietaryProperties.CollectionChanged -= OnInstanceProprietaryPropertiesCollectionChanged;
