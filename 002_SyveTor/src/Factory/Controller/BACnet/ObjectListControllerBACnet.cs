@@ -116,10 +116,10 @@ namespace SyveTor.Factory.Controller.BACnet
             get
             {
                 Dictionary<string, string> protocolSettings;
-                // Stays null when the project has no BACnet entry, and the search loops iterate
+                // Is empty when the project has no BACnet entry, and the search loops iterate
                 // this value.
                 _currentProject.ProtocolSettings.TryGetValue(Protocols.BACnet, out protocolSettings);
-                return protocolSettings;
+                return protocolSettings ?? new Dictionary<string, string>();
             }
         }
 
@@ -920,9 +920,17 @@ namespace SyveTor.Factory.Controller.BACnet
             MainWindow.Cursor = System.Windows.Input.Cursors.Wait;
             MainWindow.TitleCaptionObject.Text = " >> " + newSelectedObject.ObjectTypeName + newSelectedObject.ObjectId;
             var maxWaitTime = 500;
-            while (newSelectedObject.BaseObject == null)
+            // The FillObjectList task fills BaseObject in the background; it is waited for in
+            // rounds of maxWaitTime, at most 20 (10 s), so a task that never fills it cannot hang
+            // the UI thread.
+            for (var round = 0; newSelectedObject.BaseObject == null && round < 20; round++)
             {
                 System.Threading.Thread.Sleep(maxWaitTime);
+            }
+            if (newSelectedObject.BaseObject == null)
+            {
+                MainWindow.Cursor = System.Windows.Input.Cursors.Arrow;
+                return false;
             }
 
             // Only grids with at least three rows get the third row switched to automatic height.
