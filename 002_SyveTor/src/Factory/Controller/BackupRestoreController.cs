@@ -694,7 +694,7 @@ namespace SyveTor.Factory.Controller
                 this.CancelRestoreRequested = true;
 
                 //Foreach device that has backup restore in progress, cancel
-                foreach (BACnet.DeviceViewControllerBACnet device in this.Devices.Where(device => device.Instance.BackupRestoreInProgress))
+                foreach (BACnet.DeviceViewControllerBACnet device in this.Devices.Where(device => device.Instance != null && device.Instance.BackupRestoreInProgress))
                 {
                     device.Instance.CancelBackupRestore(false);
                 }
@@ -711,7 +711,7 @@ namespace SyveTor.Factory.Controller
                 this.CancelBackupRequested = true;
 
                 //Foreach device that has backup restore in progress, cancel
-                foreach (BACnet.DeviceViewControllerBACnet device in this.Devices.Where(device => device.Instance.BackupRestoreInProgress))
+                foreach (BACnet.DeviceViewControllerBACnet device in this.Devices.Where(device => device.Instance != null && device.Instance.BackupRestoreInProgress))
                 {
                     // The backup flag is cleared at once on cancel. The worker thread clears it
                     // again once its loop stops. Restore keeps the flag set until DoRestore
@@ -886,9 +886,12 @@ namespace SyveTor.Factory.Controller
             }
             finally //Ensure restore progress handler is disconnected before leaving thread
             {
-                // Dereferences dev.Device.Instance without a null check. The restore path in
+                // Checks dev.Device.Instance for null first. The restore path in
                 // DoRestore does not filter out devices that lack them.
-                dev.Device.Instance.BackupRestoreProgress -= this.InstanceBackupRestoreProgress;
+                if (dev.Device != null && dev.Device.Instance != null)
+                {
+                    dev.Device.Instance.BackupRestoreProgress -= this.InstanceBackupRestoreProgress;
+                }
             }
         }
 
