@@ -2222,10 +2222,10 @@ public class BACnetDevice : Device, IBacNetWritable
                 }
                 else
                 {
-                    // Other lengths join the decimal text of every byte and then reformat it as
-                    // hex. For example, a single byte 5 gives "5", which ConvertStringToHex turns
-                    // into "0x05".
-                    foreach (var b in adr.DeviceAddress.adr)
+                    // Other lengths join the decimal text of every address byte up to len and then
+                    // reformat it as hex. For example, a single byte 5 gives "5", which
+                    // ConvertStringToHex turns into "0x05".
+                    foreach (var b in adr.DeviceAddress.adr.Take(adr.DeviceAddress.len))
                     {
                         kvo.Address += b;
                     }
