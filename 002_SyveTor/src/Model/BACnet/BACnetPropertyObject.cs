@@ -595,7 +595,8 @@ namespace SyveTor.Model.BACnet
                     sb.Append((item == true) ? "T," : "F,");
                 }
                 // Drops the trailing comma left by the loop.
-                sb.Remove(sb.Length - 1, 1);
+                if (sb.Length > 0)
+                    sb.Remove(sb.Length - 1, 1);
             }
 
             return sb.ToString();
