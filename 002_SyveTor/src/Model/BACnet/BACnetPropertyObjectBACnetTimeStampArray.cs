@@ -65,7 +65,7 @@ namespace SyveTor.Model.BACnet
                 int lowLimitindex = EPICs.IndexOf('[');
                 int highLimitindex = EPICs.IndexOf('[', lowLimitindex + 1);
                 int endIndex = EPICs.LastIndexOf('[');
-                if ((lowLimitindex != -1) && (highLimitindex != -1) && (endIndex != -1))
+                if ((lowLimitindex != -1) && (highLimitindex != -1) && (endIndex != -1) && (endIndex > highLimitindex))
                 {
                     // Each value starts 4 characters after its '[' and ends one character before
                     // the next '['. With '[' at 0, 20 and 40, OffNormal is characters 4 to 18.
