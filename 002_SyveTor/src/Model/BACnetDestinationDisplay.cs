@@ -58,12 +58,12 @@ namespace SyveTor.Model
             retValue.RecipientType = destinationToCopy.RecipientType;
             // Transitions and ValidDaysRaw are each copied through a new byte array into a new
             // BitArray, so the copy shares neither bit set with the source.
-            var bytes = new byte[destinationToCopy.Transitions.Length]; ;
+            var bytes = new byte[(destinationToCopy.Transitions.Length + 7) / 8];
             destinationToCopy.Transitions.CopyTo(bytes, 0);
-            retValue.Transitions = new BitArray(bytes);
-            bytes = new byte[destinationToCopy.ValidDaysRaw.Length]; ;
+            retValue.Transitions = new BitArray(bytes) { Length = destinationToCopy.Transitions.Length };
+            bytes = new byte[(destinationToCopy.ValidDaysRaw.Length + 7) / 8];
             destinationToCopy.ValidDaysRaw.CopyTo(bytes, 0);
-            retValue.ValidDaysRaw = new BitArray(bytes);
+            retValue.ValidDaysRaw = new BitArray(bytes) { Length = destinationToCopy.ValidDaysRaw.Length };
 
             // RecipientData is copied only when its runtime type matches RecipientType. Otherwise
             // it is not set here.

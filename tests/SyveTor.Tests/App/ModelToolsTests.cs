@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using SolreZo.BACnet.BACnetBaseLibrary;
@@ -48,6 +49,25 @@ namespace SyveTor.Tests.App
             foreach (int i in list)
                 list.Remove(i);
             Assert.Empty(list);
+        }
+
+        /// <summary>
+        /// A destination copied for editing keeps the lengths of its bit strings, and an empty bit
+        /// string shows and exports as no text.
+        /// </summary>
+        [Fact]
+        public void BitStringsKeepTheirLengthWhenCopiedShownOrExported()
+        {
+            var copy = BACnetDestinationDisplay.CopyDestination(new BACnetDestination
+            {
+                FromTime = new BACnetTime(), ToTime = new BACnetTime(), ValidDaysRaw = new BitArray(7, true), Transitions = new BitArray(new[] { true, false, true })
+            });
+            Assert.Equal(new[] { true, false, true }, copy.Transitions.Cast<bool>());
+            Assert.Equal(7, copy.ValidDaysRaw.Length);
+
+            Assert.Equal("", new BACnetPropertyObjectBitArray("Status_Flags").GetTextForValue(new BitArray(0)));
+            var record = new BACnetLogRecordBitString { Value = new BitArray(0), TimeStamp = new BACnetDateTime { Date = new BACnetDate(), Time = new BACnetTime() } };
+            Assert.Null(new LogRecordExportProperties(record).LogDatum);
         }
 
         private static BacNetTimeValueObjectDisplay Entry(WeekDay day, int hour)
