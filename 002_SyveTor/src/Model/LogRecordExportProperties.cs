@@ -193,7 +193,7 @@ namespace SyveTor.Model
                         }
                         // The last " / " is cut off. Values a and b build "a / b / " and end as "a
                         // / b".
-                        if (LogDatum.Length > 3)
+                        if (LogDatum != null && LogDatum.Length > 3)
                             LogDatum = LogDatum.Substring(0, LogDatum.Length - 3);
                     }
                     break;
