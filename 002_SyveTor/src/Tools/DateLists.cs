@@ -299,10 +299,12 @@ namespace SyveTor.Tools
             }
             if (isStart)
             {
-                if (isEndExact)
+                if (isEndExact && bacNetRange.End.Month <= 12 &&
+                    bacNetRange.End.DayOfMonth <= DateTime.DaysInMonth(bacNetRange.End.Year, bacNetRange.End.Month))
                 {
-                    // The end is fully specified here, so the DateTime can be built directly. A
-                    // day of 32 to 34 or a month of 13 or 14 would make this constructor throw.
+                    // The end is fully specified here, so the DateTime can be built directly. An
+                    // end with a day of 32 to 34, a month of 13 or 14, or a day past the month's
+                    // end is left to the field checks below.
                     var endDatum = new DateTime(bacNetRange.End.Year, bacNetRange.End.Month,
                                                 bacNetRange.End.DayOfMonth);
                     //end datum bekend
@@ -315,7 +317,8 @@ namespace SyveTor.Tools
             }
             if (isEnd)
             {
-                if (isStartExact)
+                if (isStartExact && bacNetRange.Start.Month <= 12 &&
+                    bacNetRange.Start.DayOfMonth <= DateTime.DaysInMonth(bacNetRange.Start.Year, bacNetRange.Start.Month))
                 {
                     //begin datum bekend
                     var beginDatum = new DateTime(bacNetRange.Start.Year, bacNetRange.Start.Month,
@@ -359,13 +362,13 @@ namespace SyveTor.Tools
             if (check)
             {
                 // A weekday bound applies only when the matching day of month is a wildcard. The
-                // comparison uses .NET numbering, where Sunday is 0, so it is not shifted for a
-                // protocol Sunday of 7.
-                if (!IsDayOfWeekStarlet(bacNetRange.Start.DayOfWeek) && bacNetRange.Start.DayOfWeek > (byte)datumToCheck.DayOfWeek && IsDayStarlet(bacNetRange.Start.DayOfMonth))
+                // date's Sunday, which is 0 in .NET, is compared as 7 to match the protocol
+                // numbering.
+                if (!IsDayOfWeekStarlet(bacNetRange.Start.DayOfWeek) && bacNetRange.Start.DayOfWeek > (datumToCheck.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)datumToCheck.DayOfWeek) && IsDayStarlet(bacNetRange.Start.DayOfMonth))
                 {
                     check = false;
                 }
-                if (!IsDayOfWeekStarlet(bacNetRange.End.DayOfWeek) && bacNetRange.End.DayOfWeek < (byte)datumToCheck.DayOfWeek && IsDayStarlet(bacNetRange.End.DayOfMonth))
+                if (!IsDayOfWeekStarlet(bacNetRange.End.DayOfWeek) && bacNetRange.End.DayOfWeek < (datumToCheck.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)datumToCheck.DayOfWeek) && IsDayStarlet(bacNetRange.End.DayOfMonth))
                 {
                     check = false;
                 }
@@ -467,7 +470,8 @@ namespace SyveTor.Tools
             else
             {
                 check = CheckStartDateDayOnly(bacNetRange, check, datumToCheck);
-                check = CheckEndDateDayOnly(bacNetRange, check, datumToCheck);
+                if (IsMonthStarlet(bacNetRange.End.Month))
+                    check = CheckEndDateDayOnly(bacNetRange, check, datumToCheck);
             }
             if (check)
             {
@@ -482,7 +486,8 @@ namespace SyveTor.Tools
                 }
                 else
                 {
-                    check = CheckStartDateDayOnly(bacNetRange, check, datumToCheck);
+                    if (IsMonthStarlet(bacNetRange.Start.Month))
+                        check = CheckStartDateDayOnly(bacNetRange, check, datumToCheck);
                     check = CheckEndDateDayOnly(bacNetRange, check, datumToCheck); 
                 }
                     

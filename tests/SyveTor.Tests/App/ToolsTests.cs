@@ -76,6 +76,9 @@ namespace SyveTor.Tests.App
             Assert.Equal(61, DateLists.DayListForRange(2025, winter, null).Count);
 
             var any = Date(255, 255, 255, 255);
+            // An open start up to the last day of June, and Saturdays to Sundays (7 is Sunday).
+            Assert.Equal(181, DateLists.DayListForRange(2026, new BACnetDateRange { Start = any, End = Date(2026, 6, 32, 2) }, null).Count);
+            Assert.Equal(104, DateLists.DayListForRange(2026, new BACnetDateRange { Start = Date(255, 255, 255, 6), End = Date(255, 255, 255, 7) }, null).Count);
             var march = new BACnetDateRange { Start = Date(2026, 3, 1, 7), End = Date(2026, 3, 31, 2) };
             Assert.Equal(31, DateLists.DayListForDate(2026, any, march).Count);
             Assert.Equal(365, DateLists.DayListForDate(2026, any, winter).Count);
