@@ -69,13 +69,26 @@ namespace SyveTor.Tools
             return hasTcpListener || hasUdpListener || hasTcpConnection;
         }
 
+        private static bool IsListenerAddressMatch(IPAddress listenerAddress, string ipAddress)
+        {
+            if (string.CompareOrdinal(listenerAddress.ToString(), ipAddress) == 0)
+            {
+                return true;
+            }
+
+            IPAddress parsedAddress;
+            return (listenerAddress.Equals(IPAddress.Any) || listenerAddress.Equals(IPAddress.IPv6Any)) &&
+                IPAddress.TryParse(ipAddress, out parsedAddress) &&
+                parsedAddress.AddressFamily == listenerAddress.AddressFamily;
+        }
+
         private static bool CheckIfThereIsAnActiveUdpListener(string ipAddress, uint portNumber,
             IPGlobalProperties ipGlobalProperties)
         {
             IPEndPoint[] udpListeners = ipGlobalProperties.GetActiveUdpListeners();
 
             return udpListeners.Any(udpListener =>
-                string.CompareOrdinal(udpListener.Address.ToString(), ipAddress) == 0 &&
+                IsListenerAddressMatch(udpListener.Address, ipAddress) &&
                 udpListener.Port == portNumber);
         }
 
@@ -85,7 +98,7 @@ namespace SyveTor.Tools
             IPEndPoint[] tcpListeners = ipGlobalProperties.GetActiveTcpListeners();
 
             return tcpListeners.Any(tcpListener =>
-                string.CompareOrdinal(tcpListener.Address.ToString(), ipAddress) == 0 &&
+                IsListenerAddressMatch(tcpListener.Address, ipAddress) &&
                 tcpListener.Port == portNumber);
         }
 

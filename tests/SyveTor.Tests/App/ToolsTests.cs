@@ -110,6 +110,9 @@ namespace SyveTor.Tests.App
                 Assert.False(HelpFunctions.CheckIfConnectionIsAlreadyUsed("127.0.0.1", port));
                 HelpFunctions.CurrentIpAddress = null;
             }
+            // A listener on all addresses holds the port for each of them.
+            using (var any = new UdpClient(new IPEndPoint(IPAddress.Any, 0)))
+                Assert.True(HelpFunctions.CheckIfConnectionIsAlreadyUsed("127.0.0.1", (uint)((IPEndPoint)any.Client.LocalEndPoint).Port));
         }
 
         private static BACnetDate Date(int year, int month, int day, int dayOfWeek)
