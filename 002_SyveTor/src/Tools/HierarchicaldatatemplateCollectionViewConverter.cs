@@ -177,8 +177,8 @@ namespace SyveTor.Tools
 				}
 				return dt.ToString(CultureInfo.InvariantCulture);
 			}
-			// Non-DateTime values use their own ToString; a null value throws here.
-			return value.ToString();
+			// Non-DateTime values use their own ToString; a null value gives null.
+			return value == null ? null : value.ToString();
 		}
 
 		public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
