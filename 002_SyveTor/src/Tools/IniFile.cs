@@ -189,7 +189,10 @@ namespace SyveTor.Tools
                                     i++;
                                 }
                                 // Jump '=' char
-                                i++;
+                                if (sLine[i] == '=')
+                                {
+                                    i++;
+                                }
 
                                 string sOption = "";
                                 // Read until line end.

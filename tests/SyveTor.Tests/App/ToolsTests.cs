@@ -19,7 +19,7 @@ namespace SyveTor.Tests.App
         public void IniFileKeepsSectionsAndCommentsThroughSave()
         {
             var path = Path.GetTempFileName();
-            File.WriteAllText(path, "; stack\n[general]\ncnt_data_link = 1\n[data_link 1]\nlan_name=127.0.0.1\n=broken\n");
+            File.WriteAllText(path, "; stack\n[general]\nflag\ncnt_data_link = 1\n[data_link 1]\nlan_name=127.0.0.1\n=broken\n");
             var ini = new IniFile();
             Assert.True(ini.Load(path));
             Assert.Equal(IniFile.Error.NotWellformed, ini.LastError);
