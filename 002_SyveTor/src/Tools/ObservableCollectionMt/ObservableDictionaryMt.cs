@@ -61,18 +61,25 @@ namespace SyveTor.Tools.ObservableCollectionMt
 
 		public bool Remove(TKey key)
 		{
+			return this.Remove(key, false, default(TValue));
+		}
+
+		private bool Remove(TKey key, bool matchValue, TValue expected)
+		{
+			TValue value;
+			bool result;
+
+			// Remove events carry the position the key held before removal; the key order is
+			// snapshotted first because it is lost once the entry is gone.
+			int removedIndex = -1;
+
 			lock (SyncRoot)
 			{
-				TValue value;
-
-				if (!Dictionary.TryGetValue(key, out value))
+				if (!Dictionary.TryGetValue(key, out value)
+					|| (matchValue && !EqualityComparer<TValue>.Default.Equals(value, expected)))
 				{
 					return false;
 				}
-
-				// Remove events carry the position the key held before removal; the key order is
-				// snapshotted first because it is lost once the entry is gone.
-				int removedIndex = -1;
 
 				// Example: keys {a, b, c} removing b gives removedIndex 1.
 				TKey[] keyArray = new TKey[Dictionary.Count];
@@ -87,25 +94,25 @@ namespace SyveTor.Tools.ObservableCollectionMt
 					}
 				}
 
-				bool result = Dictionary.Remove(key);
-
-				// Unlike Add, these notifications are raised while still holding SyncRoot.
-				this.NotifyPropertyChanged(() => Count);
-				this.NotifyPropertyChanged("Item[]");
-				this.NotifyCollectionChanged(
-					new NotifyCollectionChangedEventArgs(
-						NotifyCollectionChangedAction.Remove,
-						new KeyValuePair<TKey, TValue>(key, value),
-						removedIndex));
-				this.NotifyKeysCollectionChanged(
-					new NotifyCollectionChangedEventArgs(
-						NotifyCollectionChangedAction.Remove, key));
-				this.NotifyValuesCollectionChanged(
-					new NotifyCollectionChangedEventArgs(
-						NotifyCollectionChangedAction.Remove, value));
-
-				return result;
+				result = Dictionary.Remove(key);
 			}
+
+			// Like Add, these notifications are raised after SyncRoot is released.
+			this.NotifyPropertyChanged(() => Count);
+			this.NotifyPropertyChanged("Item[]");
+			this.NotifyCollectionChanged(
+				new NotifyCollectionChangedEventArgs(
+					NotifyCollectionChangedAction.Remove,
+					new KeyValuePair<TKey, TValue>(key, value),
+					removedIndex));
+			this.NotifyKeysCollectionChanged(
+				new NotifyCollectionChangedEventArgs(
+					NotifyCollectionChangedAction.Remove, key, removedIndex));
+			this.NotifyValuesCollectionChanged(
+				new NotifyCollectionChangedEventArgs(
+					NotifyCollectionChangedAction.Remove, value, removedIndex));
+
+			return result;
 		}
 
 
@@ -121,41 +128,56 @@ namespace SyveTor.Tools.ObservableCollectionMt
 		{
 			get
 			{
-				return Dictionary[key];
+				lock (SyncRoot)
+				{
+					return Dictionary[key];
+				}
 			}
 			set
 			{
+				bool replaced;
+				TValue oldValue;
+
 				lock (SyncRoot)
 				{
-					if (Dictionary.ContainsKey(key))
-					{
-						// The old value is captured before overwriting so the Replace event can
-						// carry both values.
-						TValue oldValue = this[key];
+					// The old value is captured before overwriting so the Replace event can
+					// carry both values.
+					replaced = Dictionary.TryGetValue(key, out oldValue);
 
-						Dictionary[key] = value;
+					Dictionary[key] = value;
+				}
 
-						// Count is not announced on replace because the number of entries is
-						// unchanged.
-						this.NotifyPropertyChanged("Item[]");
-						this.NotifyCollectionChanged(
-							new NotifyCollectionChangedEventArgs(
-								NotifyCollectionChangedAction.Replace,
-								new KeyValuePair<TKey, TValue>(key, value),
-								new KeyValuePair<TKey, TValue>(key, oldValue)));
-						this.NotifyValuesCollectionChanged(
-							new NotifyCollectionChangedEventArgs(
-								NotifyCollectionChangedAction.Replace,
-								value,
-								oldValue));
-					}
-					else
-					{
-						// A missing key becomes an ordinary Add, which raises the Add
-						// notifications; the lock is re-entrant, so taking it again inside Add
-						// does not block.
-						this.Add(key, value);
-					}
+				if (replaced)
+				{
+					// Count is not announced on replace because the number of entries is
+					// unchanged.
+					this.NotifyPropertyChanged("Item[]");
+					this.NotifyCollectionChanged(
+						new NotifyCollectionChangedEventArgs(
+							NotifyCollectionChangedAction.Replace,
+							new KeyValuePair<TKey, TValue>(key, value),
+							new KeyValuePair<TKey, TValue>(key, oldValue)));
+					this.NotifyValuesCollectionChanged(
+						new NotifyCollectionChangedEventArgs(
+							NotifyCollectionChangedAction.Replace,
+							value,
+							oldValue));
+				}
+				else
+				{
+					// A missing key becomes an ordinary add and raises the same notifications
+					// as Add.
+					this.NotifyPropertyChanged(() => Count);
+					this.NotifyPropertyChanged("Item[]");
+					this.NotifyCollectionChanged(
+						new NotifyCollectionChangedEventArgs(
+							NotifyCollectionChangedAction.Add, new KeyValuePair<TKey, TValue>(key, value)));
+					this.NotifyKeysCollectionChanged(
+						new NotifyCollectionChangedEventArgs(
+							NotifyCollectionChangedAction.Add, key));
+					this.NotifyValuesCollectionChanged(
+						new NotifyCollectionChangedEventArgs(
+							NotifyCollectionChangedAction.Add, value));
 				}
 			}
 		}
@@ -180,10 +202,7 @@ namespace SyveTor.Tools.ObservableCollectionMt
 
 		void ICollection<KeyValuePair<TKey, TValue>>.Add(KeyValuePair<TKey, TValue> item)
 		{
-			lock (SyncRoot)
-			{
-				((IDictionary<TKey, TValue>)Dictionary).Add(item);
-			}
+			this.Add(item.Key, item.Value);
 		}
 
 		public void Clear()
@@ -243,10 +262,7 @@ namespace SyveTor.Tools.ObservableCollectionMt
 
 		bool ICollection<KeyValuePair<TKey, TValue>>.Remove(KeyValuePair<TKey, TValue> item)
 		{
-			lock (SyncRoot)
-			{
-				return ((IDictionary<TKey, TValue>)Dictionary).Remove(item);
-			}
+			return this.Remove(item.Key, true, item.Value);
 		}
 
 		public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
@@ -323,31 +339,38 @@ namespace SyveTor.Tools.ObservableCollectionMt
 
 		protected void NotifyCollectionChanged(NotifyCollectionChangedEventArgs e)
 		{
-			// This lock is on the inner dictionary, not SyncRoot.
+			Delegate[] delegates = null;
+
+			// This lock is on the inner dictionary, not SyncRoot, and is released before any
+			// handler runs.
 			lock (Dictionary)
 			{
 				NotifyCollectionChangedEventHandler eve = this.CollectionChanged;
 				if (eve != null)
 				{
-					// Each subscriber is handled separately so that every handler runs on the
-					// thread of its own dispatcher object.
-					Delegate[] delegates = eve.GetInvocationList();
-					foreach (NotifyCollectionChangedEventHandler handler in delegates)
+					delegates = eve.GetInvocationList();
+				}
+			}
+
+			if (delegates != null)
+			{
+				// Each subscriber is handled separately so that every handler runs on the
+				// thread of its own dispatcher object.
+				foreach (NotifyCollectionChangedEventHandler handler in delegates)
+				{
+					DispatcherObject dispatcherObject = handler.Target as DispatcherObject;
+					// Handlers whose target is not a DispatcherObject, or that are already on
+					// the right thread, are called directly.
+					if (dispatcherObject != null && !dispatcherObject.CheckAccess())
 					{
-						DispatcherObject dispatcherObject = handler.Target as DispatcherObject;
-                        // Handlers whose target is not a DispatcherObject, or that are already on
-                        // the right thread, are called directly.
-                        if (dispatcherObject != null && !dispatcherObject.CheckAccess())
-						{
-							// Invoke is synchronous: the raising thread waits at DataBind priority
-							// until the UI thread has run the handler.
-							dispatcherObject.Dispatcher.Invoke(
-								System.Windows.Threading.DispatcherPriority.DataBind, handler, this, e);
-						}
-						else
-						{
-							handler(this, e);
-						}
+						// Invoke is synchronous: the raising thread waits at DataBind priority
+						// until the UI thread has run the handler.
+						dispatcherObject.Dispatcher.Invoke(
+							System.Windows.Threading.DispatcherPriority.DataBind, handler, this, e);
+					}
+					else
+					{
+						handler(this, e);
 					}
 				}
 			}
