@@ -251,8 +251,7 @@ namespace SyveTor.Tools
         }
 
         /// <summary>
-        /// A visible list control ends the loop, but a later sibling's recursion can overwrite an
-        /// earlier result with null.
+        /// A visible list control ends the loop, whether found directly or by a nested search.
         /// </summary>
         public static DependencyObject FindChildViewListControl(DependencyObject reference)
         {
@@ -273,6 +272,10 @@ namespace SyveTor.Tools
                         }
                     }
                     result = FindChildViewListControl(child);
+                    if (result != null)
+                    {
+                        break;
+                    }
                 }
             }
 
