@@ -39,8 +39,8 @@ namespace SyveTor.Views
                 var tr = new TextRange(rtbNote.Document.ContentStart, rtbNote.Document.ContentEnd);
                 TextRange source = note.Document;
                 var ms = new System.IO.MemoryStream();
-                XamlWriter.Save(source, ms);
                 source.Save(ms, DataFormats.XamlPackage);
+                ms.Position = 0;
                 tr.Load(ms, DataFormats.XamlPackage);
             }
             _note = note;
@@ -121,9 +121,9 @@ namespace SyveTor.Views
         {
             // Falls back to "Note" when there is no note or it has no caption yet.
             string subject = _note == null || _note.NoteCaption == null ? "Note" : "Note: " + _note.NoteCaption;
-            string mail = "mailto:&subject=" + subject + "&body=" + Document.Text.Replace("\r\n", "%0A");
             try
             {
+                string mail = "mailto:?subject=" + Uri.EscapeDataString(subject) + "&body=" + Uri.EscapeDataString(Document.Text.Replace("\r\n", "\n"));
                 Process.Start(mail);
             }
             catch (Exception ex)
