@@ -183,9 +183,15 @@ namespace SyveTor.Views
                         }
                         else if (dataType == eBACnetDataType.Date)
                         {
-                            // This type always overwrites Value with the current time, including a
-                            // value already present.
-                            this.DataSource.Value = DateTime.Now;
+                            // A stored date, as read ("Monday,24-January-2011") or as saved
+                            // ("Monday,05-03-2012"), is kept; anything else becomes the current time.
+                            DateTime storedDate;
+                            if (!(this.DataSource.Value is DateTime))
+                            {
+                                this.DataSource.Value = DateTime.TryParseExact(Convert.ToString(this.DataSource.Value, CultureInfo.InvariantCulture),
+                                    new[] { "dddd,d-MMMM-yyyy", "dddd,d-M-yyyy" }, new CultureInfo("en-US"), DateTimeStyles.None, out storedDate)
+                                    ? storedDate : DateTime.Now;
+                            }
                             this.valuePanel.ContentTemplate = this.gridElement.Resources["templateDatePicker"] as DataTemplate;
                         }
                         else if (dataType == eBACnetDataType.Null)
