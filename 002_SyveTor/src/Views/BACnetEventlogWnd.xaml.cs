@@ -112,7 +112,7 @@ namespace SyveTor.Views
                         {
                             // Start the save process.                                
                             _xBusyIndicator.Visibility = Visibility.Visible;
-                            _xCSVExportBtn.IsEnabled = true;
+                            _xCSVExportBtn.IsEnabled = false;
                             _bwCSV.RunWorkerAsync(logBufferController);
                         }
                     }
@@ -280,7 +280,7 @@ namespace SyveTor.Views
             // Use the Completed event to reset the
             // state of the UI.
             _xBusyIndicator.Visibility = Visibility.Hidden;
-            // A cancelled or failed export disables export without showing a message.
+            // A cancelled or failed export disables export; only a failed one shows a message.
             if (e.Cancelled)
             {
                 _xCSVExportBtn.IsEnabled = false;
@@ -288,6 +288,8 @@ namespace SyveTor.Views
             else if (e.Error != null)
             {
                 _xCSVExportBtn.IsEnabled = false;
+                MessageBox.Show(this, e.Error.Message, SyveTor.StringTables.Resources.ProductName,
+                    MessageBoxButton.OK, MessageBoxImage.Exclamation);
             }
             else
             {
