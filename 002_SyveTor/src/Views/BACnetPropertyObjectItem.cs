@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace SyveTor.Views
 {
-    internal class BACnetPropertyObjectItem
+    internal class BACnetPropertyObjectItem : INotifyPropertyChanged
     	{
         private bool? _sendingSucceeded;
 
