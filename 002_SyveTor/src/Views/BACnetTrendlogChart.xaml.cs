@@ -133,6 +133,7 @@ namespace SyveTor.Views
             {
                 _currentChartPointsList.Clear();
             }
+            _currentChartPointsList = null;
 
             if (_orgChartPoints != null && _orgChartPoints.Count > 0)
             {
@@ -410,6 +411,8 @@ namespace SyveTor.Views
                     // ChartPoints is the same List instance, refilled in place, and List raises no
                     // collection-change notifications. The source is detached and reattached so
                     // the series redraws.
+                    _currentChartPointsList = null;
+                    _chartPointsStack.Clear();
                     _xLogBufferChart.ItemsSource = null;
                     _xLogBufferChart.ItemsSource = ChartPoints;
                     UpdateChartAxesX();
@@ -435,6 +438,8 @@ namespace SyveTor.Views
                         UpdateChartPoints(_fromSelectedDate, selectedDate);
                     }
                     NotifyPropertyChanged("ChartPoints");
+                    _currentChartPointsList = null;
+                    _chartPointsStack.Clear();
                     _xLogBufferChart.ItemsSource = null;
                     _xLogBufferChart.ItemsSource = ChartPoints;
                     UpdateChartAxesX();
