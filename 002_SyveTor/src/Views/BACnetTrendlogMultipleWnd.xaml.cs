@@ -135,7 +135,7 @@ namespace SyveTor.Views
 						if (!_bwCSV.IsBusy)
 						{
 							this._xBusyIndicator.Visibility = System.Windows.Visibility.Visible;
-							this._xCSVExportBtn.IsEnabled = true;
+							this._xCSVExportBtn.IsEnabled = false;
 
 							_bwCSV.RunWorkerAsync(controller);
 						}
@@ -219,6 +219,8 @@ namespace SyveTor.Views
 				if (e.Error != null)
 				{
 					this._xCSVExportBtn.IsEnabled = false;
+					MessageBox.Show(this, e.Error.Message, SyveTor.StringTables.Resources.ProductName,
+						MessageBoxButton.OK, MessageBoxImage.Error);
 				}
 				else
 				{
@@ -339,7 +341,7 @@ namespace SyveTor.Views
 
 			BACnetErrorReply errorReply = null;
 			// look out for abort error reply
-			var detailViewController = e.Result as DetailViewControllerBACnetTrendLogMultiple;
+			var detailViewController = (e.Cancelled || e.Error != null) ? this.DataSource : e.Result as DetailViewControllerBACnetTrendLogMultiple;
 			if (detailViewController != null)
 			{
 				errorReply = detailViewController.AbortError;
