@@ -115,7 +115,7 @@ namespace SyveTor.Views
                         if (!_bwCSV.IsBusy)
                         {
                             _xBusyIndicator.Visibility = Visibility.Visible;
-                            _xCSVExportBtn.IsEnabled = true;
+                            _xCSVExportBtn.IsEnabled = false;
                             _bwCSV.RunWorkerAsync(tlHandler);
                         }
                     }
@@ -300,6 +300,8 @@ namespace SyveTor.Views
             else if (e.Error != null)
             {
                 _xCSVExportBtn.IsEnabled = false;
+                MessageBox.Show(this, e.Error.Message, StringTables.Resources.ProductName,
+                    MessageBoxButton.OK, MessageBoxImage.Error);
             }
             else
             {
@@ -358,7 +360,7 @@ namespace SyveTor.Views
         {
             _xBusyIndicator.Visibility = Visibility.Hidden;
             BACnetErrorReply abortError = null;
-            var trendLogController = e.Result as DetailViewControllerBACnetTrendLog;
+            var trendLogController = (e.Cancelled || e.Error != null) ? DataSource : e.Result as DetailViewControllerBACnetTrendLog;
             if (trendLogController != null)
             {
                 abortError = trendLogController.AbortError;
