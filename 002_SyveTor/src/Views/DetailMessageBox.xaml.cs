@@ -15,13 +15,6 @@ namespace SyveTor.Views
     public partial class DetailMessageBox
     {
 
-        /// <summary>
-        /// One slot per thread. Each Show replaces it with the box it creates, and reads Result
-        /// from whatever box the slot holds once ShowDialog returns.
-        /// </summary>
-        [ThreadStatic]
-        private static DetailMessageBox _messageBox;
-
         public DetailMessageBox()
         {
             InitializeComponent();
@@ -145,16 +138,17 @@ namespace SyveTor.Views
 
         public static MessageBoxResult Show(Window owner, string title, string message, string details, MessageBoxButton buttonOption, MessageBoxImage image)
         {
-            _messageBox = new DetailMessageBox { Owner = owner };
+            var box = new DetailMessageBox { Owner = owner };
             // The view model keeps the box so its commands can set Result and close it.
-            var viewModel = new MessageBoxViewModel(_messageBox, title, message, details, buttonOption, image);
+            var viewModel = new MessageBoxViewModel(box, title, message, details, buttonOption, image);
 
-            _messageBox.DataContext = viewModel;
+            box.DataContext = viewModel;
+            box.Result = buttonOption == MessageBoxButton.YesNo ? MessageBoxResult.No : MessageBoxResult.Cancel;
 
             // Blocks until the window closes; a command sets Result just before closing, and that
             // value is returned next.
-            _messageBox.ShowDialog();
-            return _messageBox.Result;
+            box.ShowDialog();
+            return box.Result;
         }
 
         public static MessageBoxResult ShowException(string title, Exception exception, MessageBoxButton buttonOption, MessageBoxImage image)
