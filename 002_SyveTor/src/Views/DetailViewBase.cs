@@ -281,8 +281,8 @@ namespace SyveTor.Views
         #endregion
 
         /// <summary>
-        /// This may be called off the UI thread, so all work is dispatched. Only the error handler
-        /// is detached, so later errors from this controller no longer raise the abort message.
+        /// This may be called off the UI thread, so all work is dispatched. Both handlers are
+        /// detached, so later errors from this controller no longer raise the abort message.
         /// </summary>
         private void OnControllerDataRefreshed()
         {
@@ -292,6 +292,7 @@ namespace SyveTor.Views
                               if (controller != null)
                               {
                                   controller.ErrorReport -= OnControllerRefreshDataError;
+                                  controller.RefreshedDataAction -= OnControllerDataRefreshed;
                               }
                               // Marking runs again after every reload, because the Exists and
                               // IsReadOnly values can change with the new data.
