@@ -393,8 +393,14 @@ namespace SyveTor.Views
             btnExport.IsEnabled = true;
             progBarDev.Visibility = Visibility.Hidden;
             progBarSteps.Visibility = Visibility.Hidden;
-            // The device selection is cleared unless the export asked to keep it through _noReset.
-            if (!_noReset)
+            // The device selection is cleared unless the export failed or asked to keep it
+            // through _noReset.
+            if (e.Error != null)
+            {
+                wait.Visibility = Visibility.Collapsed;
+                MessageBox.Show(e.Error.Message, DialogsText.EDEExport_WriteEdeFileToDisk_EDE_Datei_erstellen_, MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
+            else if (!_noReset)
                 ResetComponets();
 
             // Handlers are removed and the worker is dropped so the next InitBackGroundWorker
