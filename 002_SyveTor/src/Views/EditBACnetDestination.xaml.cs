@@ -126,7 +126,7 @@ namespace SyveTor.Views
             TextBox obj = sender as TextBox;
             // One handler serves both boxes and picks the limit by control name. Writing the
             // clamped text raises TextChanged again, but the value then equals the limit, so it
-            // settles after one pass. For example, 5000000 becomes 4194304.
+            // settles after one pass. For example, 5000000 becomes 4194303.
             if (obj != null && obj.Name == "txtInstNo")
             {
                 uint number = 0;
@@ -138,9 +138,9 @@ namespace SyveTor.Views
                     {
                         obj.Text = "0";
                     }
-                    else if (number > 4194304)
+                    else if (number > 4194303)
                     {
-                        obj.Text = "4194304";
+                        obj.Text = "4194303";
                     }
                 }
                 else
@@ -157,9 +157,9 @@ namespace SyveTor.Views
                     {
                         obj.Text = "0";
                     }
-                    else if (number > 65536)
+                    else if (number > 65535)
                     {
-                        obj.Text = "65536";
+                        obj.Text = "65535";
                     }
                 }
                 else

@@ -49,8 +49,8 @@ namespace SyveTor.Views
 			uint val;
 			if ((txtBox != null) && UInt32.TryParse(txtBox.Text, out val))
 			{
-				if (val > 65536)
-					txtBox.Text = @"65536";
+				if (val > 65535)
+					txtBox.Text = @"65535";
 
 				return;
 			}

@@ -113,10 +113,10 @@ namespace SyveTor.Views
                 if (uint.TryParse(textbox.Text, out result))
                 {
                     // Values above the limit are replaced by the limit itself: typing 5000000
-                    // leaves "4194304" in the box.
-                    if (result > 4194304)
+                    // leaves "4194303" in the box.
+                    if (result > 4194303)
                     {
-                        textbox.Text = "4194304";
+                        textbox.Text = "4194303";
                     }
                 }
                 else
@@ -132,10 +132,10 @@ namespace SyveTor.Views
 
                 if (uint.TryParse(textbox.Text, out result))
                 {
-                    // Same clamping for the network number: 70000 becomes "65536".
-                    if (result > 65536)
+                    // Same clamping for the network number: 70000 becomes "65535".
+                    if (result > 65535)
                     {
-                        textbox.Text = "65536";
+                        textbox.Text = "65535";
                     }
                 }
                 else
