@@ -402,14 +402,14 @@ namespace SyveTor.Views
                                         FontSize = 10,
                                         Text = columnDefinition.Header.ToString()
                                     };
-                // Placement uses DisplayIndex as the grid column index, which only lines up with
-                // the data grid when no hidden column comes earlier.
-                Grid.SetColumn(textBlock, columnDefinition.DisplayIndex);
+                // Placement uses the index of the filter column added above, so hidden columns
+                // that come earlier do not shift it.
+                Grid.SetColumn(textBlock, filterGrid.ColumnDefinitions.IndexOf(colDef));
                 Grid.SetRow(textBlock, 1);
                 filterGrid.Children.Add(textBlock);
             }
 
-            Grid.SetColumn(ctrl, columnDefinition.DisplayIndex);
+            Grid.SetColumn(ctrl, filterGrid.ColumnDefinitions.IndexOf(colDef));
             Grid.SetRow(ctrl, 2);
             filterGrid.Children.Add(ctrl);
         }
