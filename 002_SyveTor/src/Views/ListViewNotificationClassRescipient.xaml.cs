@@ -46,7 +46,10 @@ namespace SyveTor.Views
             RbBacEye.IsChecked = true;
             // Called with null sender and args; nothing below reads them except ResetSelection,
             // which passes them on to OnLoaded.
-            RadioButtonDestination_Checked(null, null);
+            if (_bwLoading == null)
+            {
+                RadioButtonDestination_Checked(null, null);
+            }
             XDataGridNotificationClassObjects.Sorted += OnDataGridSorted;
         }
 
@@ -143,13 +146,17 @@ namespace SyveTor.Views
 
         private void OnBwRunWorkerLoadingCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // A completion that arrives after the worker has been released is ignored.
-            if (_bwLoading == null)
+            var bw = sender as BackgroundWorker;
+            if (bw != null)
+            {
+                bw.DoWork -= OnBwDoLoading;
+                bw.RunWorkerCompleted -= OnBwRunWorkerLoadingCompleted;
+            }
+            // A completion that arrives after the worker has been released or replaced is ignored.
+            if (_bwLoading == null || bw != _bwLoading)
             {
                 return;
             }
-            _bwLoading.DoWork -= OnBwDoLoading;
-            _bwLoading.RunWorkerCompleted -= OnBwRunWorkerLoadingCompleted;
             _bwLoading = null;
             // A cancelled load only happens on the way to closing, so the window finishes closing
             // instead of showing a partial list.
@@ -261,10 +268,11 @@ namespace SyveTor.Views
 
         protected override void OnClosing(CancelEventArgs e)
         {
-            // While an add or remove is running, this returns without setting e.Cancel and without
-            // calling the base class.
+            // While an add or remove is running, closing is cancelled and the base class is not
+            // called.
             if (XBtnAddToRecipients.IsBusy || XBtnRemoveFromRecipients.IsBusy)
             {
+                e.Cancel = true;
                 return;
             }
             var dataSource = DataSource;            
@@ -538,14 +546,18 @@ namespace SyveTor.Views
 
         private void ResetSelection(object sender, RoutedEventArgs e)
         {
-            // Each call starts a fresh loading worker and overwrites _bwLoading, so changing the
+            // Each call cancels any running loader and starts a fresh loading worker, so changing the
             // destination or editing the recipient reloads the list. The constructor reaches this
-            // path too, through the Checked event raised by setting RbBacEye and through the
-            // direct call after it.
-            OnLoaded(sender, e);
+            // path too, through the Checked event raised by setting RbBacEye or through the
+            // direct call after it when no load was started.
+            if (_bwLoading != null)
+            {
+                _bwLoading.CancelAsync();
+            }
             DataSource.ClearSendSuccess();
             DataSource.ClearSendErrors();
             DataSource.ClearSelection();
+            OnLoaded(sender, e);
         }
     }
 }

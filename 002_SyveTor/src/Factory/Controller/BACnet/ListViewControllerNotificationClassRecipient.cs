@@ -682,8 +682,11 @@ namespace SyveTor.Factory.Controller.BACnet {
                 }
             } finally {
                 ItemsStore.SharedInstance.LoadingStatus -= OnItemsStoreLoadingStatus;
-                _bwLoading = null;
-                _bwLoadingDevice = null;
+                // A newer load that started meanwhile keeps its own worker and device.
+                if (_bwLoading == bwLoading) {
+                    _bwLoading = null;
+                    _bwLoadingDevice = null;
+                }
                 ItemsStore.SharedInstance.ResumeLoading(breakId);
             }
         }
