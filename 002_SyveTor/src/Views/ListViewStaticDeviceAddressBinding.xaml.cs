@@ -126,6 +126,7 @@ namespace SyveTor.Views
         private void OnRemoveSelectedItemsClicked(object sender, RoutedEventArgs e)
         {
             DataSource.RemoveSelectedItems();
+            BACnetObjectFactory.SetStaticallyBoundDevices(DataSource.StaticallyBoundDevices());
         }
 
         private void OnCloseClicked(object sender, RoutedEventArgs e)
