@@ -244,8 +244,8 @@ namespace SyveTor.Views
     }
 
     /// <summary>
-    /// Each assignment adds a new ProjectSettings control to ProjectSettingsGridNavigation without
-    /// removing the old one. MainKeyDown and RefreshNotes visit every ProjectSettings child they
+    /// Each assignment replaces the ProjectSettings control in ProjectSettingsGridNavigation with a
+    /// new one. MainKeyDown and RefreshNotes visit every ProjectSettings child they
     /// find there.
     /// </summary>
     public Project CurrentProject
@@ -261,6 +261,14 @@ namespace SyveTor.Views
         
         var projectSettingsController = new ProjectSettingsController(_currentProject);
         var ctrl = new ProjectSettings(projectSettingsController);
+
+        for (var i = this.ProjectSettingsGridNavigation.Children.Count - 1; i >= 0; i--)
+        {
+          if (this.ProjectSettingsGridNavigation.Children[i] is ProjectSettings)
+          {
+            this.ProjectSettingsGridNavigation.Children.RemoveAt(i);
+          }
+        }
 
         // Neu einfügen
         this.ProjectSettingsGridNavigation.Children.Add(ctrl);
@@ -488,6 +496,8 @@ namespace SyveTor.Views
 
     public void AddToSettingsGrid(UserControl ctrl)
     {
+      // The panel of a project opened before is replaced, not kept under the new one.
+      this.SettingsGridNavigation.Children.Clear();
       this.SettingsGridNavigation.Children.Add(ctrl);
     }
 
