@@ -505,7 +505,8 @@ namespace SyveTor.Views
             KeyValuePair<string, GridFilter> kvp,
             string toolTip = null)
         {
-            // A three-state box starts indeterminate, which FilterForCheckbox treats as no filter.
+            // A three-state box shows an active stored filter, else starts indeterminate, which
+            // FilterForCheckbox treats as no filter.
             // The checked and unchecked states filter for true and false.
             CheckBox cb = new CheckBox
                           {
@@ -513,7 +514,7 @@ namespace SyveTor.Views
                               Template = TryFindResource("templateBigCheck") as ControlTemplate,
                               IsThreeState = true,
                               HorizontalAlignment = HorizontalAlignment.Stretch,
-                              IsChecked = null // equals INDETERMINATE state during IsThreeState use
+                              IsChecked = kvp.Value.IsActive && kvp.Value.FilterValue != null ? (bool?)(kvp.Value.FilterValue.ToString().ToLowerInvariant() == "true") : null // null equals INDETERMINATE state during IsThreeState use
                           };
 
             if (toolTip != null)
