@@ -68,14 +68,16 @@ namespace SyveTor.Views
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
+            base.OnClosing(e);
+            if (e.Cancel)
+                return;
+
             ResetTheSendToNetworkFlags();
             CleanupTheSendPreparations();
             DeregisterTheSendEventHandlers();
 
             if (SendErrors != null)
                 SendErrors.Clear();
-
-            base.OnClosing(e);
         }
 
         /// <summary>
