@@ -160,10 +160,6 @@ namespace SolreZo.BACnet.BACnetBaseLibrary
                 if (!replace)
                 {
                     succ = _objects.ContainsKey(id);
-                    if (succ)
-                    {
-                        RemoveObject(obj);
-                    }
                 }
                 if (!succ)
                 {
