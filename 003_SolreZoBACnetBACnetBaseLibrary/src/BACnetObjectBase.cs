@@ -171,7 +171,8 @@ namespace SolreZo.BACnet.BACnetBaseLibrary
             if (_properties.TryGetValue(id, out bp) )            
             {
                 // The property's data is cleared before it is dropped from the collection.
-                bp.Clear();
+                if (bp != null)
+                    bp.Clear();
                 this._properties.Remove(id);
             }
         }
