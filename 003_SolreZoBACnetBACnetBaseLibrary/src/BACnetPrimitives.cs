@@ -115,7 +115,7 @@ namespace SolreZo.BACnet.BACnetBaseLibrary
         /// <param name="startIndex"></param>
         public void FromByteArray(byte[] arr, int startIndex)
         {
-            Tag = BitConverter.ToUInt32(arr, 4);
+            Tag = BitConverter.ToUInt32(arr, 4 + startIndex);
             // Tag values other than 0 and 1 leave Recipient unchanged.
             if (Tag == 1) //context-specific -Tag.BACnetAddress
             {
@@ -139,7 +139,7 @@ namespace SolreZo.BACnet.BACnetBaseLibrary
             else if (Tag == 0) //BACnetObjectIdentifier
             {
                 BACnetObjectId objId = new BACnetObjectId();
-                objId.FromByteArray(arr, 1);
+                objId.FromByteArray(arr, 1 + startIndex);
                 Recipient = objId;
             }            
         }
