@@ -105,8 +105,8 @@ namespace SolreZo.BACnet.CliBACnetWrapper
         }
 
         /// <summary>
-        /// Native callback for an I-Have reply. Unlike the I-Am hook, it copies the target list
-        /// without taking _lockObjectRegisteredTargets.
+        /// Native callback for an I-Have reply. Like the I-Am hook, it copies the target list
+        /// while holding _lockObjectRegisteredTargets.
         /// </summary>
         unsafe internal tagBACNET_CB_STATUS ProcHookIHaveReply(void* pTr, tagBACNET_ADDRESS* pSrcAddr, tagBACNET_ADDRESS* pDestAddr, tagBACNET_I_HAVE_INFO* pIhave)
         {
@@ -116,7 +116,15 @@ namespace SolreZo.BACnet.CliBACnetWrapper
 
             if ((_registeredTargets != null) && (_registeredTargets.Count > 0))
             {
-                targetsCopy = new List<BACnetBaseLibrary.IBACnetClientCaller>(_registeredTargets);
+                try
+                {
+                    Monitor.Enter(_lockObjectRegisteredTargets);
+                    targetsCopy = new List<BACnetBaseLibrary.IBACnetClientCaller>(_registeredTargets);
+                }
+                finally
+                {
+                    Monitor.Exit(_lockObjectRegisteredTargets);
+                }
 
                 BACnetObjectId anObjId = new BACnetObjectId();
                 anObjId.instNumber = pIhave->objectIdentifier;
