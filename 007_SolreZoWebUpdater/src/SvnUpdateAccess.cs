@@ -216,6 +216,7 @@ namespace SolreZo.WebUpdater {
                      if (_canceled == false) {
                          if (Directory.Exists(toPath)) {
                              tempPath = SafeCreateTempDir();
+                             if (tempPath == null) return retV;
                              CopyDirectory(toPath, tempPath);
                              DestroyDir(toPath);
                              _downloadTempDir = tempPath;
