@@ -75,7 +75,7 @@ namespace SyveTor.Tests.ObjectLibrary
             Assert.Equal(new object[] { 18f, (byte) 16, new BACnetObjectId(eBACnetObjectType.Calendar, 1) }, new[] { events[0].Entries[0].Value.Buffer, events[0].EventPriority, events[1].Period });
 
             monday[0].Value.Buffer = 22.5f;
-            // An object identifier as the time value editor stores it (issue 19.3).
+            // An object identifier as the time value editor stores it.
             monday[1].Value.Tag = eBACnetDataType.ObjectIdentifier;
             monday[1].Value.Buffer = "analogue-input,12";
             Assert.False(schedule.WriteProperty(eBACnetPriorityLevel.ManualOperator, eBACnetPropertyId.WeeklySchedule, weekly, 50));
@@ -110,7 +110,7 @@ namespace SyveTor.Tests.ObjectLibrary
         }
 
         /// <summary>
-        /// Job 23: ListViewControllerNotificationClassRecipient cannot load its path under Mono
+        /// The recipient list: ListViewControllerNotificationClassRecipient cannot load its path under Mono
         /// (it reads Project), so its write is made as it makes it: the read list plus this
         /// program's address destination, then read back and found by Equals (HasRecipient), in
         /// 004 and in the model.
@@ -134,7 +134,7 @@ namespace SyveTor.Tests.ObjectLibrary
             recipients.Add(destination);
             Assert.True(notificationClass.WriteProperty(eBACnetPriorityLevel.Undefined, eBACnetPropertyId.RecipientList, recipients, -1, null, recipients.Count, 50));
             Assert.Equal(new[] { false, true }, Read(notificationClass, eBACnetPropertyId.RecipientList).DataToDestinationList.Select(d => d.Equals(destination)));
-            // The model follows 004's read-back (issue 19.4), so a Remove right after finds the entry.
+            // The model follows 004's read-back, so a Remove right after finds the entry.
             Assert.Equal(new[] { false, true }, model.RecipientList.Value.Select(d => d.Equals(destination)));
         }
     }

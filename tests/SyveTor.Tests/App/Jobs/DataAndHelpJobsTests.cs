@@ -16,7 +16,7 @@ using static SyveTor.Tools.Enums;
 namespace SyveTor.Tests.App
 {
     /// <summary>
-    /// Jobs 21-30. Under Mono only the parts of their paths that touch no window and no Project
+    /// The data, options and help jobs. Under Mono only the parts of their paths that touch no window and no Project
     /// run: the quick view's item and controller, the recipient-list and backup controllers, the
     /// updater, the support mail (006's resources), the licence dialogs and About do not load.
     /// </summary>

@@ -13,7 +13,7 @@ using LibObject = SolreZo.BACnet.BACnetObjectLibrary.BACnetObject;
 namespace SyveTor.Tests.App
 {
     /// <summary>
-    /// Jobs 13-20 (devices and objects): the logs' reads run through their models on the stand-in's
+    /// The device and object jobs: the logs' reads run through their models on the stand-in's
     /// network. Opening a device and reading or sending properties (objects, schedules, calendars,
     /// proprietary ones) go through Project (wait turns), the detail view controllers load WPF
     /// types, and the log windows and CSV exports show WPF message boxes: those have no test here.
@@ -80,7 +80,7 @@ namespace SyveTor.Tests.App
         }
 
         /// <summary>
-        /// Job 18: the trend log window reads the records of the range its filter chose.
+        /// The trend log window reads the records of the range its filter chose.
         /// </summary>
         [Fact]
         public void TrendLogReadsTheRangeOfTheFilter()
@@ -94,7 +94,7 @@ namespace SyveTor.Tests.App
         }
 
         /// <summary>
-        /// Job 19: the trend log multiple window shows each record's values, one per logged
+        /// The trend log multiple window shows each record's values, one per logged
         /// property (a boolean or an enumerated datum, which has no text of its own, by its bytes),
         /// and its log status records.
         /// </summary>
@@ -108,7 +108,7 @@ namespace SyveTor.Tests.App
         }
 
         /// <summary>
-        /// Job 20: the event log window reads the records from the sequence number on.
+        /// The event log window reads the records from the sequence number on.
         /// </summary>
         [Fact]
         public void EventLogReadsFromTheSequenceNumber()

@@ -5,7 +5,7 @@ using Xunit;
 namespace SyveTor.Tests.App
 {
     /// <summary>
-    /// Start, close and jobs 1-6 (project and files). Close, New, Open, Save, Exit, project details
+    /// Start, close and the project and file jobs. Close, New, Open, Save, Exit, project details
     /// and notes all run through Project, a window or RegistryPersister (which shows a MessageBox),
     /// none of which load under Mono; only the start's licence read runs here.
     /// </summary>
