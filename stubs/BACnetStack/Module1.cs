@@ -1,7 +1,7 @@
 // Stand-in for the native BACnet stack that 005 wraps: its C entry points (BACnet*), the C
 // runtime helpers the wrapper calls (malloc, free, memset, memcpy, new/delete, fclose) and the
-// wrapper's table of native entry points (fp). The devices on the network are simulated from an
-// XML file (SimNetwork). All native memory lies below 2 GB (LowMemory). This part: memory, the
+// wrapper's table of native entry points (NativeEntryPoints). The devices on the network are
+// simulated from an XML file (SimNetwork). All native memory lies below 2 GB (LowMemory). This part: memory, the
 // property database and the text forms (EPICS) of values; Module1.Services.cs: the services;
 // Module1.Constructed.cs: the constructed values (schedules, calendar entries, recipients...).
 using System;
@@ -22,7 +22,7 @@ public static unsafe partial class Module1
     /// The wrapper's table of native entry points; the stack gets its entries as opaque ids
     /// (entry 3 is the communication-state callback).
     /// </summary>
-    public static int* fp = MakeEntryTable();
+    public static int* NativeEntryPoints = MakeEntryTable();
 
     static int* MakeEntryTable()
     {
@@ -62,13 +62,13 @@ public static unsafe partial class Module1
     }
 
     /// <summary>operator new</summary>
-    public static void* qn(uint size)
+    public static void* OperatorNew(uint size)
     {
         return LowMemory.Alloc(size);
     }
 
     /// <summary>operator delete[]</summary>
-    public static void qm(void* p)
+    public static void OperatorDeleteArray(void* p)
     {
         LowMemory.Free(p);
     }

@@ -57,7 +57,7 @@ namespace msclr.interop
       private void InternalFinalize()
       {
          // The native buffer is freed on both explicit dispose and the finalizer path.
-         Module1.qm((void*)_ptr);
+         Module1.OperatorDeleteArray((void*)_ptr);
       }
 
       protected virtual void Dispose(Boolean disposing)

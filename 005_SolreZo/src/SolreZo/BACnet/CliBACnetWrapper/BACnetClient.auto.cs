@@ -46,7 +46,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                     // Timing is applied only after _customerHandle is assigned, because the setter
                     // pushes it to the native stack for the current client.
                     ClientGlobalTimingParameters = BACnetClientGlobalCommTimingParameters.Default;
-                    Module1.BACnetRegisterClientCommunicationStateCallback(_theClient._customerHandle.ToPointer(), *(int*)((uint)Module1.fp + 12u), 0);
+                    Module1.BACnetRegisterClientCommunicationStateCallback(_theClient._customerHandle.ToPointer(), *(int*)((uint)Module1.NativeEntryPoints + 12u), 0);
                     // Invokes are accepted again only once the communication-state callback is
                     // registered.
                     _theClient._isClosing = false;

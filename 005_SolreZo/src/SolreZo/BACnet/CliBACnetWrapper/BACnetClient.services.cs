@@ -244,7 +244,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                 LastDirectError = new BACnetErrorReply("RegisterClientDataPoint", eBACnetStatus.NotInitialized);
                 return new IntPtr(-1);
             }
-            RegisteredDataPoint* dp = (RegisteredDataPoint*)Module1.qn((uint)sizeof(RegisteredDataPoint));
+            RegisteredDataPoint* dp = (RegisteredDataPoint*)Module1.OperatorNew((uint)sizeof(RegisteredDataPoint));
             dp->deviceInstance = deviceInstance;
             dp->objectId = NativeId(objId);
             dp->propertyId = (tagBACNET_PROPERTY_ID)(int)propId;

@@ -427,7 +427,7 @@ namespace SolreZo.BACnet.CliBACnetWrapper
                // characters; it is zeroed so the text is always terminated.
                Int32 val = (*((Int32*)pBs)) * 2 + 10;
                sbyte* str = null;
-               str = (sbyte*)Module1.qn((UInt32)val);
+               str = (sbyte*)Module1.OperatorNew((UInt32)val);
                Module1.memset(str, 0, (UInt32)val);
 
                Int32 res = Module1.BACnetSPrintBitString(str, val, pBs, (Byte)(bSymbolNames ? 1 : 0));
