@@ -789,8 +789,8 @@ namespace SyveTor.Factory.Controller.BACnet {
                 BACnetProtocol protocol = CurrentProject.CurrentDeviceTreeController.Protocol;
                 BACnetAddress addressData = protocol.BACnetAddress;
                 if (networkNumber != -1) {
-                    // The address object comes straight from the protocol, so this assignment
-                    // changes that object's net field as well.
+                    // BACnetAddress is a struct, so this sets the net field of a copy; the
+                    // protocol's own address keeps its network number.
                     addressData.net = (ushort) networkNumber;
                 }
                 recipientData = addressData;
