@@ -149,7 +149,14 @@ namespace SyveTor.Model
         // update project file (if old schema is used)
         string errorMessage;
         if (!UpdateProjectFile.Update(projectFilePath, BacnetExplorerVersion, out errorMessage))
+        {
+          // The error is shown, and the default project opens as a new project, so a save does
+          // not copy it over the user's file.
+          MessageBox.Show(errorMessage, Resources.Project_InitProjectFromFile_Fehler, MessageBoxButton.OK, MessageBoxImage.Hand);
           projectFilePath = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "ProjectFiles\\DefaultProject.xml");
+          ProjectFilePath = projectFilePath;
+          isDefaultProject = true;
+        }
 
         File.Copy(projectFilePath, tempPath, true);
 
