@@ -1177,6 +1177,10 @@ namespace SyveTor.Model
       var fileName = $"{entry.NoteCaption}_{dateTime:yyyyMMddhhmmss}.rtf";
 
       fileName = $"{tempPath}{fileName}";
+      // The notes folder is emptied before a save, so a file that exists here belongs to a note
+      // with the same caption saved in this call; a number keeps the two apart.
+      for (var number = 2; File.Exists(fileName); number++)
+        fileName = $"{tempPath}{entry.NoteCaption}_{dateTime:yyyyMMddhhmmss}_{number}.rtf";
 
       var fileStream = new FileStream(fileName, FileMode.Create);
       entry.Document?.Save(fileStream, DataFormats.Rtf);
