@@ -101,7 +101,12 @@ namespace SyveTor.Views
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
-            DataSource.Save();
+            // An address that is not whole hex bytes keeps the dialog open.
+            if (!DataSource.Save())
+            {
+                MessageBox.Show(StringTables.Resources.IncorrectHex);
+                return;
+            }
             // Setting DialogResult closes the dialog. An unedited existing entry returns false,
             // the same result as Cancel.
             DialogResult = DataSource.HasChanged;

@@ -89,7 +89,12 @@ namespace SyveTor.Views
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
-            DataSource.Save();
+            // An address that is not whole hex bytes keeps the dialog open.
+            if (!DataSource.Save())
+            {
+                MessageBox.Show(SyveTor.StringTables.Resources.IncorrectHex);
+                return;
+            }
             // The dialog result follows HasChanged after saving, so OK on an unchanged recipient
             // in edit mode returns false, as Cancel does.
             DialogResult = DataSource.HasChanged;

@@ -70,6 +70,26 @@ namespace SyveTor.Tests.App
             Assert.Null(new LogRecordExportProperties(record).LogDatum);
         }
 
+        /// <summary>
+        /// An edited recipient address is stored only when it is whole hex bytes.
+        /// </summary>
+        [Fact]
+        public void AnEditedDestinationAddressIsStoredOnlyAsWholeBytes()
+        {
+            var address = new BACnetAddress { net = 5, adr = new byte[] { 0x0A }, len = 1 };
+            var edit = new DetailViewControllerEditBACnetDestination(new BACnetDestination
+            {
+                FromTime = new BACnetTime(), ToTime = new BACnetTime(), ValidDaysRaw = new BitArray(7, true), Transitions = new BitArray(3, true),
+                RecipientType = eBACnetRecipientType.RecipientAddress, RecipientData = address
+            }) { Address = "0A1" };
+            Assert.False(edit.Save());
+            Assert.Equal(new byte[] { 0x0A }, ((BACnetAddress)edit.Destination.RecipientData).adr);
+
+            edit.Address = "0A1B";
+            Assert.True(edit.Save());
+            Assert.Equal(new byte[] { 0x0A, 0x1B }, ((BACnetAddress)edit.Destination.RecipientData).adr);
+        }
+
         private static BacNetTimeValueObjectDisplay Entry(WeekDay day, int hour)
         {
             return new BacNetTimeValueObjectDisplay(day, new BACnetTime { Hour = hour }, null, null);

@@ -480,7 +480,8 @@ namespace SyveTor.Factory.Controller.BACnet
     ///<summary>
     /// Speichert die Daten bzw. schreibt die Daten in die Eigenschaft Destination 
     ///</summary>
-    public void Save()
+    /// <returns>false when the address is not whole hex bytes; the address is then not stored</returns>
+    public bool Save()
     {
       // Does nothing unless some setter ran; HasChanged is never cleared here, so repeated calls
       // rewrite the same values.
@@ -535,15 +536,18 @@ namespace SyveTor.Factory.Controller.BACnet
           var ad = new BACnetAddress();
           ad.net = NetNo;
           ad.adr = StringToByteArray(Address);
+          if (ad.adr == null)
+            return false;
           // The byte cast wraps without error, so an address of 256 bytes stores a length of 0.
           ad.len = (byte) ad.adr.Length;
           Destination.RecipientData = ad;
         }
       }
+      return true;
     }
 
     /// <summary>
-    /// Turns a hex string into bytes; null or unparsable input gives an empty array.
+    /// Turns a hex string into bytes; null input gives an empty array, unparsable input null.
     /// </summary>
     private static byte[] StringToByteArray(string hex)
     {
@@ -552,7 +556,7 @@ namespace SyveTor.Factory.Controller.BACnet
         if (hex != null)
         {
           // Reads two hex digits at each even index, so "0A1B" becomes { 0x0A, 0x1B }. An odd
-          // length or a non-hex character throws and ends in the empty array below.
+          // length or a non-hex character throws and ends in null below.
           return Enumerable.Range(0, hex.Length)
               .Where(x => x%2 == 0)
               .Select(x => Convert.ToByte(hex.Substring(x, 2), 16))
@@ -562,7 +566,7 @@ namespace SyveTor.Factory.Controller.BACnet
       }
       catch (Exception)
       {
-        return new byte[0];
+        return null;
       }
     }
 

@@ -139,12 +139,15 @@ namespace SyveTor.Factory.Controller.BACnet
 
 
         /// <summary>
-        /// Without an edit, nothing is written back to the list entry.
+        /// Without an edit, nothing is written back to the list entry. An address recipient whose
+        /// address is not whole hex bytes is not written either, and false is returned.
         /// </summary>
-        public void Save()
+        public bool Save()
         {
             if (!HasChanged)
-                return;
+                return true;
+            if (RecType.Key == (int) eBACnetRecipientType.RecipientAddress && StringToByteArray(Address) == null)
+                return false;
 
             _lvcNotificationClassRecipient.RecType = RecType;
             _lvcNotificationClassRecipient.RecipientType =
@@ -160,7 +163,7 @@ namespace SyveTor.Factory.Controller.BACnet
 
                 _lvcNotificationClassRecipient.RecipientData = bacObjectId;
                 _lvcNotificationClassRecipient.InstanceNo = InstanceNo;
-                return;
+                return true;
             }
 
             if (_lvcNotificationClassRecipient.RecipientType == eBACnetRecipientType.RecipientAddress)
@@ -177,10 +180,12 @@ namespace SyveTor.Factory.Controller.BACnet
                 _lvcNotificationClassRecipient.NetNo = NetNo;
                 _lvcNotificationClassRecipient.RecipientData = bacAdr;
             }
+            return true;
         }
 
         /// <summary>
         /// Reads the string two characters at a time as hex, so "0A1B" becomes { 0x0A, 0x1B }.
+        /// Null, an odd length or a non-hex character gives null.
         /// </summary>
         private static byte[] StringToByteArray(string hex)
         {
@@ -192,7 +197,7 @@ namespace SyveTor.Factory.Controller.BACnet
             }
             catch (Exception)
             {
-                return new byte[] {};
+                return null;
             }
         }
 
