@@ -392,7 +392,7 @@ namespace SyveTor.Model
           _creationDate = StringToDateTime(value);
 
           if (!IsLoadingFile)
-            IsDirty = false;
+            IsDirty = true;
         }
       }
     }
@@ -408,7 +408,7 @@ namespace SyveTor.Model
           _lastEditDate = StringToDateTime(value);
 
           if (!IsLoadingFile)
-            IsDirty = false;
+            IsDirty = true;
         }
       }
     }
@@ -424,7 +424,7 @@ namespace SyveTor.Model
           _projectVersion = value;
 
           if (!IsLoadingFile)
-            IsDirty = false;
+            IsDirty = true;
         }
       }
     }
@@ -448,7 +448,7 @@ namespace SyveTor.Model
           _contactPerson = value;
           if (!IsLoadingFile)
           {
-            IsDirty = false;
+            IsDirty = true;
           }
         }
       }
@@ -463,7 +463,7 @@ namespace SyveTor.Model
         {
           _editingPerson = value;
           if (!IsLoadingFile)
-            IsDirty = false;
+            IsDirty = true;
         }
       }
     }
