@@ -814,28 +814,28 @@ namespace SyveTor.Views
         {
             this.ExpandTheFilterViewWhenItIsCollapsed();
 
-            this.SetSelectedIndexOfComboBox(9, 2);
+            this.SetStatusFilter("StatusInAlarm", true);
         }
 
         private void FaultBlockChecked(object sender, RoutedEventArgs e)
         {
             this.ExpandTheFilterViewWhenItIsCollapsed();
 
-            this.SetSelectedIndexOfComboBox(11, 2);
+            this.SetStatusFilter("StatusFault", true);
         }
 
         private void ReliabilityChecked(object sender, RoutedEventArgs e)
         {
             this.ExpandTheFilterViewWhenItIsCollapsed();
 
-            this.SetSelectedIndexOfComboBox(15, 2);
+            this.SetStatusFilter("IsOverridden", true);
         }
 
         private void OutOfServiceChecked(object sender, RoutedEventArgs e)
         {
             this.ExpandTheFilterViewWhenItIsCollapsed();
 
-            this.SetSelectedIndexOfComboBox(13, 2);
+            this.SetStatusFilter("IsOutOfService", true);
         }
 
         private void ExpandTheFilterViewWhenItIsCollapsed()
@@ -850,21 +850,17 @@ namespace SyveTor.Views
         }
 
         /// <summary>
-        /// Filter children are looked up by position, not by name. The index counts entries in
-        /// FilterGrid.Children, which InitFilterGridView fills in groups of three per shown filter
-        /// (label, value control, header). It therefore only points at the intended control for one
-        /// particular column order. Only a ComboBox at that slot is changed; any other control
-        /// there is left untouched.
+        /// The status filter's check box is looked up by its filter key; setting it raises
+        /// SwitchFilter. True shows only objects with that status, null shows all. A filter whose
+        /// column is hidden has no check box and is left as it is.
         /// </summary>
-        private void SetSelectedIndexOfComboBox(int comboBoxIndex, int selectedIndex)
+        private void SetStatusFilter(string filterName, bool? isChecked)
         {
             if (this.FilterGrid.Children != null && this.FilterGrid.Children.Count > 0)
             {
-                // Indexing Children throws ArgumentOutOfRangeException when comboBoxIndex is at or
-                // past Count. The Count > 0 check above does not guard against that.
-                if (this.FilterGrid.Children[comboBoxIndex] is ComboBox statusBusyComboBox)
+                if (this.FilterGrid.Children.OfType<CheckBox>().FirstOrDefault(c => c.Name == filterName) is CheckBox statusCheckBox)
                 {
-                    statusBusyComboBox.SelectedIndex = selectedIndex;
+                    statusCheckBox.IsChecked = isChecked;
                 }
             }
         }
@@ -885,22 +881,22 @@ namespace SyveTor.Views
 
         private void AlarmBlockUnchecked(object sender, RoutedEventArgs e)
         {
-            this.SetSelectedIndexOfComboBox(9, 0);
+            this.SetStatusFilter("StatusInAlarm", null);
         }
 
         private void FaultBlockUnchecked(object sender, RoutedEventArgs e)
         {
-            this.SetSelectedIndexOfComboBox(11, 0);
+            this.SetStatusFilter("StatusFault", null);
         }
 
         private void ReliabilityUnchecked(object sender, RoutedEventArgs e)
         {
-            this.SetSelectedIndexOfComboBox(15, 0);
+            this.SetStatusFilter("IsOverridden", null);
         }
 
         private void OutOfServiceUnchecked(object sender, RoutedEventArgs e)
         {
-            this.SetSelectedIndexOfComboBox(13, 0);
+            this.SetStatusFilter("IsOutOfService", null);
         }
 
         private void SwitchFilterButtonMouseLeftButtonUp(object sender, RoutedEventArgs e)
