@@ -20,6 +20,7 @@ namespace SyveTor.Factory.Controller.BACnet
     public class DetailViewControllerBACnetEditSchedulerTimeValue : DetailViewControllerBACnet
     {
       private object _value;
+      private eBACnetDataType _selectedDataType;
       public BACnetTimeValueObject BACnetTimeValueObjectInstance;
       //Es darf nur am Anfang des Initialwertsetzens auf init gesetzt werden !!!
       private bool Init { get; set; }
@@ -85,6 +86,7 @@ namespace SyveTor.Factory.Controller.BACnet
           if (this.BACnetTimeValueObjectInstance != null && this.BACnetTimeValueObjectInstance.Value != null)
           {
             //Wert bzw. Datentyp setzen 
+            this._selectedDataType = this.BACnetTimeValueObjectInstance.Value.Tag.EnumValue;
             this.Value = this.BACnetTimeValueObjectInstance.Value.Buffer;
 
             //Time setzen
@@ -168,17 +170,16 @@ namespace SyveTor.Factory.Controller.BACnet
         /// </summary>
         public eBACnetDataType SelectedDataType
         {
-            // The selected type is read straight from the entry's tag, so the entry's value must
-            // not be null when the view binds to it.
+            // Starts from the entry's tag; a changed type reaches the entry only with the value
+            // that Save converts.
             get
             {
-                return this.BACnetTimeValueObjectInstance.Value.Tag.EnumValue;
+                return this._selectedDataType;
             }
             set
             {
-              // Changing the type writes the tag to the entry at once, before any Save, and clears
-              // the typed text because it may not fit the new type.
-              this.BACnetTimeValueObjectInstance.Value.Tag = value;
+              // Clears the typed text because it may not fit the new type.
+              this._selectedDataType = value;
               this.Value = null;
               this.HasChanged = true;
               NotifyPropertyChanged("SelectedDataType");
@@ -495,6 +496,10 @@ namespace SyveTor.Factory.Controller.BACnet
           {
             BACnetTimeValueObjectInstance.Value.Elemnts = tmpBackupElements;
             BACnetTimeValueObjectInstance.Value.Buffer = tmpBackupBuffer;
+          }
+          else
+          {
+            BACnetTimeValueObjectInstance.Value.Tag = SelectedDataType;
           }
         }
 
