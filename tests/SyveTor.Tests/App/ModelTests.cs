@@ -115,6 +115,19 @@ namespace SyveTor.Tests.App
             Assert.True(obj.PresentValue.IsCommandable);
         }
 
+        /// <summary>
+        /// The properties that a model handles and shows are marked as existing, so they are read.
+        /// </summary>
+        [Fact]
+        public void ShownPropertiesAreRead()
+        {
+            var device = Connect(21, 9, "1");
+            var point = new BACnetObjectLifeSafetyPoint(device.CreateNewBaseObject(new BACnetObjectId(eBACnetObjectType.LifeSafetyPoint, 1)), null, false);
+            var loop = new BACnetObjectLoop(device.CreateNewBaseObject(new BACnetObjectId(eBACnetObjectType.Loop, 1)), null, false);
+            Assert.True(point.IsExistingProperty(eBACnetPropertyId.Mode) && point.IsExistingProperty(eBACnetPropertyId.Setting));
+            Assert.True(loop.IsExistingProperty(eBACnetPropertyId.OutputUnits));
+        }
+
         private BACnetDeviceInstance Connect(int type, int dataType, string value)
         {
             File.WriteAllText(Path.Combine(_dir, "net.xml"), string.Format(

@@ -52,6 +52,8 @@ namespace SyveTor.Model.BACnet
                 eBACnetPropertyId.Units,  // 117
                 eBACnetPropertyId.TrackingValue,  // 164
                 eBACnetPropertyId.DeviceType,  // 31
+                eBACnetPropertyId.Mode,  // 160
+                eBACnetPropertyId.Setting,  // 162
                 eBACnetPropertyId.Silenced,  // 163
                 eBACnetPropertyId.OperationExpected,  // 161
                 eBACnetPropertyId.MaintenanceRequired,  // 158

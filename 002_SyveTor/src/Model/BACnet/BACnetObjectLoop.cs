@@ -32,7 +32,7 @@ namespace SyveTor.Model.BACnet
             eBACnetPropertyId.NotifyType,
             eBACnetPropertyId.TimeDelay,
             eBACnetPropertyId.PresentValue,
-            eBACnetPropertyId.Units,
+            eBACnetPropertyId.OutputUnits,
             eBACnetPropertyId.ControlledVariableUnits,
             eBACnetPropertyId.ProportionalConstantUnits,
             eBACnetPropertyId.IntegralConstantUnits,
