@@ -18,7 +18,7 @@ namespace SyveTor.Views
         /// Gets the menu entry for this file name in the recent file list.
         /// </summary>
         /// <param name="recentFileMenu">The menu where the entry is in.</param>
-        /// <returns>The according MenuItem.</returns>
+        /// <returns>The according MenuItem, or null when no item has this file name.</returns>
         public MenuItem GetMenuItem(MenuItem recentFileMenu)
         {
             string fileName = this.FileName;
@@ -26,13 +26,14 @@ namespace SyveTor.Views
             MenuItem result = null;
             foreach (object item in recentFileMenu.Items)
             {
-                result = item as MenuItem;
+                var menu = item as MenuItem;
 
-                if (result != null)
+                if (menu != null)
                 {
                     // A MenuItem with a null Header throws here.
-                    if (fileName.Equals(result.Header.ToString(), StringComparison.Ordinal))
+                    if (fileName.Equals(menu.Header.ToString(), StringComparison.Ordinal))
                     {
+                        result = menu;
                         break;
                     }
                 }
@@ -48,7 +49,8 @@ namespace SyveTor.Views
         }
 
         /// <summary>
-        /// Sets the visibility of the recent file list entry menu items.
+        /// Sets the visibility of this entry's menu item; the other entries' items are left as
+        /// they are.
         /// </summary>
         /// <param name="recentFileMenu">The menu where the entries are in.</param>
         /// <param name="numberOfRecentFilesDisplayed">The number of recent files displayed in the file menu.</param>
@@ -58,10 +60,10 @@ namespace SyveTor.Views
             {
                 var menu = item as MenuItem;
 
-                if (menu != null)
+                if (menu != null && (string)menu.Header == this.FileName)
                 {
-                    // A count of zero or less collapses every item.
-                    menu.Visibility = (string)menu.Header == this.FileName && numberOfRecentFilesDisplayed > 0 ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+                    // A count of zero or less collapses the item.
+                    menu.Visibility = numberOfRecentFilesDisplayed > 0 ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
                 }
             }
         }
